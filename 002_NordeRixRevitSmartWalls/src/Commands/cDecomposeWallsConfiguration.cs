@@ -1,0 +1,49 @@
+using NordeRix.Revit.SmartWalls.Core;
+using Autodesk.Revit.UI;
+using Ac.AppApi.Controllers.Interfaces;
+using Autodesk.Revit.Attributes;
+
+namespace NordeRix.Revit.SmartWalls.Commands
+{
+    /// <summary>
+    /// Manual transaction mode: any transaction is left to the core engine.
+    /// </summary>
+    [Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
+    [Regeneration(RegenerationOption.Manual)]
+    public class cDecomposeWallsConfiguration : IExternalCommand, IExternalCommandAvailability, ISmartRevitAppWithResult
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+        /// <summary>
+        /// Static entry lets other code run the command with only a UIApplication.
+        /// </summary>
+        public static Result Execute(UIApplication UiApp)
+        {
+            cDecomposeWallsConfiguration tDecomposeWallsConfiguration = new cDecomposeWallsConfiguration();
+            return tDecomposeWallsConfiguration.Start(UiApp);
+        }
+		/// <summary>
+		/// Always true, so the command stays enabled whatever is selected, including nothing.
+		/// </summary>
+		public bool IsCommandAvailable(UIApplication applicationData, Autodesk.Revit.DB.CategorySet selectedCategories)
+		{
+			return true;
+		}
+
+		public Result Start(UIApplication UiApp)
+        {
+            var tCore = new Core.Core();
+            // uiApp is static and shared by every Core instance; set it before Start or the engine
+            // sees the previous run's application.
+            Core.Core.uiApp = UiApp;
+            // Distinct from the decompose action itself; must match the engine's action name
+            // exactly, with no extra argument.
+            tCore.action = "commandDecomposeWallsConfiguration";
+            tCore.actionParam = "";
+            tCore.Start();
+            return tCore.Result;
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using NordeRix.Revit.SmartWalls.Core;
+using Autodesk.Revit.UI;
+using Ac.AppApi.Controllers.Interfaces;
+using Autodesk.Revit.Attributes;
+
+namespace NordeRix.Revit.SmartWalls.Commands
+{
+    /// <summary>
+    /// Manual transaction mode: any transaction is left to the core engine.
+    /// </summary>
+    [Transaction(Autodesk.Revit.Attributes.TransactionMode.Manual)]
+    [Regeneration(RegenerationOption.Manual)]
+    public class cHorizontalSplitSettings : IExternalCommand, IExternalCommandAvailability, ISmartRevitAppWithResult
+    {
+        public Result Execute(ExternalCommandData commandData, ref string message, Autodesk.Revit.DB.ElementSet elements)
+        {
+            return Execute(commandData.Application);
+        }
+        /// <summary>
+        /// Static entry lets other code run the command with only a UIApplication.
+        /// </summary>
+        public static Result Execute(UIApplication UiApp)
+        {
+            cHorizontalSplitSettings tHorizontalSplitSettings = new cHorizontalSplitSettings();
+            return tHorizontalSplitSettings.Start(UiApp);
+        }
+		/// <summary>
+		/// Always true, so the command stays enabled whatever is selected, including nothing.
+		/// </summary>
+		public bool IsCommandAvailable(UIApplication applicationData, Autodesk.Revit.DB.CategorySet selectedCategories)
+		{
+			return true;
+		}
+
+		public Result Start(UIApplication UiApp)
+        {
+            var tCore = new Core.Core();
+            Core.Core.uiApp = UiApp;
+            // This action name is the class name; it must match what the engine dispatches on, so
+            // renaming the class must not change it.
+            tCore.action = "cHorizontalSplitSettings";
+            tCore.actionParam = "";
+            tCore.Start();
+            return tCore.Result;
+        }
+    }
+}
