@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("RevitAPI")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+6513a37664edaf70af3e71883276817317e2147e")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+9191a401d932f056a6de0b3485eeca56c99062cc")]
 [assembly: System.Reflection.AssemblyProductAttribute("RevitAPI")]
 [assembly: System.Reflection.AssemblyTitleAttribute("RevitAPI")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]

@@ -1,0 +1,6 @@
+namespace NordeRix.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
+{
+    public interface IParsedElement
+    {
+    }
+}

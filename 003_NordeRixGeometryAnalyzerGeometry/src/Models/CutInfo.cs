@@ -1,0 +1,6 @@
+namespace NordeRix.GeometryAnalyzer.Models
+{
+    public class CutInfo
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace NordeRix.Revit.ExcelReader.Utils
+{
+    public interface IArgument<out T>
+    {
+        T Value { get; }
+    }
+}

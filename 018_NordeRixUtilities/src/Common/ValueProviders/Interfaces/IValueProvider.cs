@@ -1,0 +1,7 @@
+namespace NordeRix.Common.ValueProviders.Interfaces
+{
+    public interface IValueProvider<in TIn, out TOut>
+    {
+        TOut Provide(TIn input);
+    }
+}
