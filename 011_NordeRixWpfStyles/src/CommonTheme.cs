@@ -1,0 +1,4 @@
+namespace NordeRix.Wpf.Styles {
+    public class CommonTheme : IThemeResources {
+    }
+}

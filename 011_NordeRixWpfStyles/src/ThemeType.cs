@@ -1,0 +1,6 @@
+namespace NordeRix.Wpf.Styles {
+    public enum ThemeType {
+        Light,
+        Dark
+    }
+}

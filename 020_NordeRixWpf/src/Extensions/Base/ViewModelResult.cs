@@ -1,0 +1,9 @@
+namespace NordeRix.Wpf.Extensions.Base
+{
+    public enum ViewModelResult
+    {
+        None,
+        Ok,
+        Select
+    }
+}
