@@ -60,7 +60,7 @@ void IFCGeometryInfoToNative(IFCGeometryInfoProxy managedObj, IFCAPIGeometryInfo
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCAPIGeometryInfo();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCAPIGeometryInfo();
     
   }
 

@@ -60,7 +60,7 @@ void IFCProductWrapperToNative(IFCProductWrapperProxy managedObj, IFCAPIProductW
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCAPIProductWrapper();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCAPIProductWrapper();
     
   }
 

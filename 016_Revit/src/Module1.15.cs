@@ -61,7 +61,7 @@ void IFCTransformSetterToNative(IFCTransformSetterProxy managedObj, IFCAPITmpTrf
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCAPITmpTrfSetter();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCAPITmpTrfSetter();
     
   }
 

@@ -46,7 +46,7 @@ void IFCExportBodyParamsToNative(IFCExtrusionCreationDataProxy managedObj, IFCEx
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCExportBodyParams();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCExportBodyParams();
     
   }
 

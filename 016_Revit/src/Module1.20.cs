@@ -81,7 +81,7 @@ void IFCLevelInfoToNative(IFCLevelInfoProxy managedObj, IFCLevelInfo** nativeObj
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCLevelInfo();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCLevelInfo();
     
   }
 

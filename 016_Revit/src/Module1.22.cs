@@ -33,7 +33,7 @@ void IFCRangeToNative(IFCRangeProxy managedObj, IFCRange** nativeObj,
   }
   else
   {
-    *(long*) nativeObj = managedObj.getNativeObjectAsIFCRange();
+    *(long*) nativeObj = (long) managedObj.getNativeObjectAsIFCRange();
     
   }
 

@@ -13,6 +13,16 @@ namespace Autodesk.Revit
     internal class WeakImporterHolder : IDisposable
     {
         private unsafe NativeWeakImporterHandle* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+        internal unsafe ImporterIFC* getValidPtr()
+        {
+            Module1.validateManagedInstance((void*)m_weakPtr);
+            ImporterIFC* ptr = (ImporterIFC*)Module1.qqz((ProxyLink*)m_weakPtr);
+            Module1.validateNativeInstance((void*)ptr);
+            return ptr;
+        }
+
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();
 
@@ -59,7 +69,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class ImporterIFCProxy : IDisposable
     {
-        protected readonly Autodesk.Revit.WeakImporterHolder m_wpRefObject;
+        protected readonly Autodesk.Revit.WeakImporterHolder m_wpRefObject = new Autodesk.Revit.WeakImporterHolder();
         protected unsafe ImporterIFC* m_pOwnedObject;
 
         private unsafe void OnDispose() => ReleaseUnmanagedResources(true);

@@ -10,6 +10,7 @@ namespace Autodesk.Revit
     internal class IFCExportScopeWeakHandle : IDisposable
     {
         private unsafe ajn *m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCExportScopeWeakHandle()
         {

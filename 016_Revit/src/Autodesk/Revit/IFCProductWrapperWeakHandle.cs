@@ -9,6 +9,13 @@ namespace Autodesk.Revit
     internal class IFCProductWrapperWeakHandle : IDisposable
     {
         private unsafe ajp *m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+        internal unsafe IFCProductWrapperWeakHandle(IFCAPIProductWrapper* pObject)
+        {
+            m_weakPtr = (ajp*)Module1.@new(8ul);
+            Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        }
 
         ~IFCProductWrapperWeakHandle()
         {

@@ -9,6 +9,13 @@ namespace Autodesk.Revit
     internal class IFCTransformSetterWeakHandle : IDisposable
     {
         private unsafe ajo *m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+        internal unsafe IFCTransformSetterWeakHandle(IFCAPITmpTrfSetter* pObject)
+        {
+            m_weakPtr = (ajo*)Module1.@new(8ul);
+            Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        }
 
         ~IFCTransformSetterWeakHandle()
         {

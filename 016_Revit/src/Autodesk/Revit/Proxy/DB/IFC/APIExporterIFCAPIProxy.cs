@@ -204,6 +204,13 @@ namespace Autodesk.Revit
     internal class HostObjectSubcomponentInfoWeakRef: IDisposable
     {
       private unsafe WeakHostObjectSubcomponentInfoPtr* m_weakPtr;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+      internal unsafe HostObjectSubcomponentInfoWeakRef(global::HostObjectSubcomponentInfo* pObject)
+      {
+        m_weakPtr = (WeakHostObjectSubcomponentInfoPtr*)Module1.@new(8ul);
+        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+      }
 
       /// <summary>
       /// The finally clears the field even if mwk throws, so a second call can never pass the same
@@ -272,6 +279,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     {
       protected readonly Autodesk.Revit.HostObjectSubcomponentInfoWeakRef m_wpRefObject;
       protected unsafe global::HostObjectSubcomponentInfo* m_pOwnedObject;
+
+      internal unsafe HostObjectSubcomponentInfoProxy(global::HostObjectSubcomponentInfo* @object, bool owned)
+      {
+        m_wpRefObject = new Autodesk.Revit.HostObjectSubcomponentInfoWeakRef(@object);
+        m_pOwnedObject = owned ? @object : null;
+      }
 
       internal virtual unsafe void ReleaseUnmanagedResources(bool disposing)
       {
@@ -386,6 +399,13 @@ namespace Autodesk.Revit
     internal class RoofComponentsWeakRef: IDisposable
     {
       private unsafe WeakRoofComponentsPtr* m_weakPtr;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+      internal unsafe RoofComponentsWeakRef(global::RoofComponents* pObject)
+      {
+        m_weakPtr = (WeakRoofComponentsPtr*)Module1.@new(8ul);
+        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+      }
 
       private unsafe void deleteWeakPointer()
       {
@@ -440,6 +460,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     {
       protected readonly Autodesk.Revit.RoofComponentsWeakRef m_wpRefObject;
       protected unsafe global::RoofComponents* m_pOwnedObject;
+
+      internal unsafe RoofComponentsProxy(global::RoofComponents* @object, bool owned)
+      {
+        m_wpRefObject = new Autodesk.Revit.RoofComponentsWeakRef(@object);
+        m_pOwnedObject = owned ? @object : null;
+      }
 
       internal virtual unsafe void ReleaseUnmanagedResources(bool disposing)
       {
@@ -540,6 +566,13 @@ namespace Autodesk.Revit
     internal class IFCOpeningDataWeakRef: IDisposable
     {
       private unsafe WeakIFCOpeningDataPtr* m_weakPtr;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+      internal unsafe IFCOpeningDataWeakRef(global::IFCOpeningData* pObject)
+      {
+        m_weakPtr = (WeakIFCOpeningDataPtr*)Module1.@new(8ul);
+        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+      }
 
       private unsafe void deleteWeakPointer()
       {
@@ -594,6 +627,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     {
       protected readonly Autodesk.Revit.IFCOpeningDataWeakRef m_wpRefObject;
       protected unsafe global::IFCOpeningData* m_pOwnedObject;
+
+      internal unsafe IFCOpeningDataProxy(global::IFCOpeningData* @object, bool owned)
+      {
+        m_wpRefObject = new Autodesk.Revit.IFCOpeningDataWeakRef(@object);
+        m_pOwnedObject = owned ? @object : null;
+      }
 
       internal virtual unsafe void ReleaseUnmanagedResources(bool disposing)
       {
@@ -865,6 +904,13 @@ namespace Autodesk.Revit
     internal class IFCLevelInfoWeakRef: IDisposable
     {
       private unsafe WeakIFCLevelInfoPtr* m_weakPtr;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+      internal unsafe IFCLevelInfoWeakRef(global::IFCLevelInfo* pObject)
+      {
+        m_weakPtr = (WeakIFCLevelInfoPtr*)Module1.@new(8ul);
+        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+      }
 
       private unsafe void deleteWeakPointer()
       {

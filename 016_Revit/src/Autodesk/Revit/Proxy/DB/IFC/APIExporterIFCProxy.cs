@@ -15,6 +15,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         protected readonly Autodesk.Revit.IFCLevelInfoWeakRef m_wpRefObject;
         protected unsafe IFCLevelInfo* m_pOwnedObject;
 
+        internal unsafe IFCLevelInfoProxy(IFCLevelInfo* @object, bool owned)
+        {
+            m_wpRefObject = new Autodesk.Revit.IFCLevelInfoWeakRef(@object);
+            m_pOwnedObject = owned ? @object : null;
+        }
+
         private unsafe void OnDispose() => ReleaseUnmanagedResources(true);
         private unsafe void OnFinalize() => ReleaseUnmanagedResources(false);
 
@@ -233,6 +239,16 @@ namespace Autodesk.Revit
         /// Native weak handle; it is null before assignment and again after deletion.
         /// </summary>
         private unsafe NativeWeakHandle* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+
+        internal unsafe ExporterIFC* getValidPtr()
+        {
+            Module1.validateManagedInstance((void*)m_weakPtr);
+            ExporterIFC* ptr = (ExporterIFC*)Module1.qqz((ProxyLink*)m_weakPtr);
+            Module1.validateNativeInstance((void*)ptr);
+            return ptr;
+        }
+
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();
 
@@ -287,7 +303,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class ExporterIFCProxy : IDisposable
     {
-        protected readonly Autodesk.Revit.WeakPointerHolder m_wpRefObject;
+        protected readonly Autodesk.Revit.WeakPointerHolder m_wpRefObject = new Autodesk.Revit.WeakPointerHolder();
         protected unsafe ExporterIFC* m_pOwnedObject;
 
         private unsafe void OnDispose() => ReleaseUnmanagedResources(true);

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class IFCHybridImportOptionsProxy : IDisposable
     {
-        protected readonly Autodesk.Revit.WeakHybridImportOptionsHolder m_wpRefObject;
+        protected readonly Autodesk.Revit.WeakHybridImportOptionsHolder m_wpRefObject = new Autodesk.Revit.WeakHybridImportOptionsHolder();
         protected unsafe IFCHybridImportOptions* m_pOwnedObject;
 
         private unsafe void OnDispose() => ReleaseUnmanagedResources(true);
@@ -127,7 +127,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class IFCHybridImportProxy : IDisposable
     {
-        protected readonly Autodesk.Revit.WeakHybridImportHolder m_wpRefObject;
+        protected readonly Autodesk.Revit.WeakHybridImportHolder m_wpRefObject = new Autodesk.Revit.WeakHybridImportHolder();
         protected unsafe IFCHybridImport* m_pOwnedObject;
 
         private unsafe void OnDispose() => ReleaseUnmanagedResources(true);
@@ -279,6 +279,7 @@ namespace Autodesk.Revit
     internal class WeakHybridImportOptionsHolder : IDisposable
     {
         private unsafe NativeWeakHybridImportOptionsHandle* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();
 
@@ -337,6 +338,7 @@ namespace Autodesk.Revit
     internal class WeakHybridImportHolder : IDisposable
     {
         private unsafe NativeWeakHybridImportHandle* m_weakPtr;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
         internal unsafe WeakHybridImportHolder() => m_weakPtr = null;
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();

@@ -11,7 +11,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class IFCFileProxy : IDisposable
     {
-        protected readonly global::Autodesk.Revit.IFCFileOwnerWeakHandle m_wpRefObject;
+        protected readonly global::Autodesk.Revit.IFCFileOwnerWeakHandle m_wpRefObject = new global::Autodesk.Revit.IFCFileOwnerWeakHandle();
         protected unsafe global::IFCFileOwner* m_pOwnedObject;
 
         // Release the native object.

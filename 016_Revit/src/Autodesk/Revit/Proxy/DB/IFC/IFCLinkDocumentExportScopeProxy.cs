@@ -11,7 +11,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
     /// </summary>
     internal class IFCLinkDocumentExportScopeProxy : IDisposable
     {
-        protected readonly global::Autodesk.Revit.IFCExportScopeWeakHandle m_wpRefObject;
+        protected readonly global::Autodesk.Revit.IFCExportScopeWeakHandle m_wpRefObject = new global::Autodesk.Revit.IFCExportScopeWeakHandle();
         protected unsafe global::IFCLinkDocumentExportScope* m_pOwnedObject;
 
         // Release the native object.

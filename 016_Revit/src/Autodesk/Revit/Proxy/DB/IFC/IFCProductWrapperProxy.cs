@@ -14,6 +14,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         protected readonly global::Autodesk.Revit.IFCProductWrapperWeakHandle m_wpRefObject;
         protected unsafe global::IFCAPIProductWrapper* m_pOwnedObject;
 
+        internal unsafe IFCProductWrapperProxy(global::IFCAPIProductWrapper* @object, bool owned)
+        {
+            m_wpRefObject = new global::Autodesk.Revit.IFCProductWrapperWeakHandle(@object);
+            m_pOwnedObject = owned ? @object : null;
+        }
+
         // Release the native object.
         // Should not reference other objects since this may be called from the finalizer thread.
         ~IFCProductWrapperProxy()

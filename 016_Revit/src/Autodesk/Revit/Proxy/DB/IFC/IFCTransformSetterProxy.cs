@@ -14,6 +14,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         protected readonly global::Autodesk.Revit.IFCTransformSetterWeakHandle m_wpRefObject;
         protected unsafe global::IFCAPITmpTrfSetter* m_pOwnedObject;
 
+        internal unsafe IFCTransformSetterProxy(global::IFCAPITmpTrfSetter* @object, bool owned)
+        {
+            m_wpRefObject = new global::Autodesk.Revit.IFCTransformSetterWeakHandle(@object);
+            m_pOwnedObject = owned ? @object : null;
+        }
+
         // Release the native object.
         // Should not reference other objects since this may be called from the finalizer thread.
         ~IFCTransformSetterProxy()

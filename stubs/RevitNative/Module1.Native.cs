@@ -1,0 +1,283 @@
+// Stand-in for Revit's native layer under the IFC proxies (RevitAPIIFC): not Autodesk code. The
+// native functions Module1 calls: a sized heap on unmanaged memory, constructors and destructors,
+// weak ProxyLinks, the discarded-objects hospice and validation; compiled into
+// 016_Revit/RevitAPIIFC.csproj.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Autodesk.Revit.Proxy.DB.IFC;
+using Autodesk.Revit.Proxy.Exceptions;
+
+internal unsafe partial class Module1
+{
+    /// <summary>Live blocks of the native heap and the size each was allocated with.</summary>
+    internal static readonly Dictionary<IntPtr, ulong> Heap = new Dictionary<IntPtr, ulong>();
+
+    /// <summary>Every block delete freed, with the size the caller passed.</summary>
+    internal static readonly List<KeyValuePair<IntPtr, ulong>> Freed = new List<KeyValuePair<IntPtr, ulong>>();
+
+    /// <summary>Objects finalizers handed to the hospice, to be destroyed off the finalizer thread.</summary>
+    internal static readonly List<IntPtr> Discarded = new List<IntPtr>();
+
+    private static readonly Dictionary<IntPtr, IntPtr> s_links = new Dictionary<IntPtr, IntPtr>();
+    private static readonly Dictionary<IntPtr, object> s_sections = new Dictionary<IntPtr, object>();
+    private static readonly DiscardedObjectsHospice* s_hospice = (DiscardedObjectsHospice*)@new(8UL);
+
+    // operator new: zero-filled unmanaged memory, recorded with its size.
+    internal static void* @new(ulong size)
+    {
+        byte* block = (byte*)Marshal.AllocHGlobal((IntPtr)(long)size);
+        for (ulong i = 0; i < size; i++)
+        {
+            block[i] = 0;
+        }
+        lock (Heap)
+        {
+            Heap.Add((IntPtr)block, size);
+        }
+        return block;
+    }
+
+    // Sized operator delete: the size must be the one the block was allocated with.
+    internal static void delete(void* p, ulong size)
+    {
+        if (p == null)
+        {
+            return;
+        }
+        lock (Heap)
+        {
+            ulong allocated;
+            if (!Heap.TryGetValue((IntPtr)p, out allocated) || allocated != size)
+            {
+                throw new InvalidOperationException("delete of " + size + " bytes at 0x" + ((long)p).ToString("X") + " does not match a live block.");
+            }
+            Heap.Remove((IntPtr)p);
+            Freed.Add(new KeyValuePair<IntPtr, ulong>((IntPtr)p, size));
+        }
+        Marshal.FreeHGlobal((IntPtr)p);
+    }
+
+    internal static IFCRange* mbo() => (IFCRange*)@new(16UL);
+
+    internal static IFCRange* mbo(double start, double end)
+    {
+        IFCRange* range = mbo();
+        range->start = start;
+        range->end = end;
+        return range;
+    }
+
+    internal static IFCRange* mbo(IFCRangeProxy from)
+    {
+        IFCRange* source = from.getNativeObjectAsIFCRange();
+        return mbo(source->start, source->end);
+    }
+
+    internal static IFCExportBodyParams* mdo() => (IFCExportBodyParams*)@new(168UL);
+
+    internal static IFCGuidKey* mfy(string ifcGuid)
+    {
+        IFCGuidKey* key = (IFCGuidKey*)@new(8UL);
+        key->m_guid = Marshal.StringToHGlobalUni(ifcGuid);
+        return key;
+    }
+
+    internal static IFCGuidKey* mfy(IFCGuidKeyProxy other) => mfy(Marshal.PtrToStringUni(other.getNativeObjectAsIFCGuidKey()->m_guid));
+
+    internal static IFCFileReadOptions* mhd() => (IFCFileReadOptions*)@new(16UL);
+
+    internal static IFCTransaction* mhh(IFCFileProxy file)
+    {
+        IFCFileOwner* owner = file.getNativeObjectAsIFCFileOwner();
+        IFCTransaction* transaction = (IFCTransaction*)@new(16UL);
+        transaction->m_file = owner;
+        return transaction;
+    }
+
+    // Destructors: a destroyed object can no longer be reached through any ProxyLink.
+    private static void Destruct(void* target)
+    {
+        lock (s_links)
+        {
+            foreach (IntPtr link in new List<IntPtr>(s_links.Keys))
+            {
+                if (s_links[link] == (IntPtr)target)
+                {
+                    ((ProxyLink*)link)->m_target = null;
+                    s_links.Remove(link);
+                }
+            }
+        }
+    }
+
+    internal static void qmx(ForgeTypeId* p) => Destruct(p);
+    internal static void qmz(FailureDefinitionId* p) => Destruct(p);
+    internal static void qnf(IFCAnyHandle* p) => Destruct(p);
+    internal static void qoi(IFCAPIProductWrapper* p) => Destruct(p);
+    internal static void qoz(IFCFamilyInstanceExtrusionExportResults* p) => Destruct(p);
+    internal static void qpa(IFCLegacyStairOrRamp* p) => Destruct(p);
+    internal static void qpb(HostObjectSubcomponentInfo* p) => Destruct(p);
+    internal static void qpc(RoofComponents* p) => Destruct(p);
+    internal static void qpd(IFCOpeningData* p) => Destruct(p);
+    internal static void qpe(IFCAPIGeometryInfo* p) => Destruct(p);
+    internal static void qpf(IFCLevelInfo* p) => Destruct(p);
+    internal static void qpg(ExporterIFC* p) => Destruct(p);
+    internal static void qpw(IFCHybridImportOptions* p) => Destruct(p);
+    internal static void qpx(IFCHybridImport* p) => Destruct(p);
+    internal static void qqb(IFCFileReadOptions* p) => Destruct(p);
+    internal static void qqd(ImporterIFC* p) => Destruct(p);
+    internal static void qsp(IFCTransaction* p) => Destruct(p);
+    internal static void qyo(IFCFileOwner* p) => Destruct(p);
+    internal static void raf(IFCExportBodyParams* p) => Destruct(p);
+    internal static void reh(IFCAPITmpTrfSetter* p) => Destruct(p);
+    internal static void reo(IFCLinkDocumentExportScope* p) => Destruct(p);
+    internal static void DestructProductWrapper(IFCAPIProductWrapper* p) => Destruct(p);
+    internal static void DestroyPlane(Plane* p) => Destruct(p);
+
+    internal static void qps(IFCGuidKey* p)
+    {
+        Marshal.FreeHGlobal(p->m_guid);
+        Destruct(p);
+    }
+
+    // The hospice is always there; finalizers queue their objects on it.
+    internal static DiscardedObjectsHospice* req() => s_hospice;
+    internal static DiscardedObjectsHospice* qoy(DiscardedObjectsHospice* hospice) => hospice;
+
+    // Never destroy on the finalizer thread: the hospice takes every finalized object.
+    internal static bool rep() => false;
+
+    private static void Discard(DiscardedObjectsHospice* hospice, void* p)
+    {
+        lock (Discarded)
+        {
+            Discarded.Add((IntPtr)p);
+        }
+    }
+
+    internal static void ngk(DiscardedObjectsHospice* h, IFCLinkDocumentExportScope* p) => Discard(h, p);
+    internal static void ngm(DiscardedObjectsHospice* h, IFCRange* p) => Discard(h, p);
+    internal static void ngq(DiscardedObjectsHospice* h, IFCAPITmpTrfSetter* p) => Discard(h, p);
+    internal static void ngx(DiscardedObjectsHospice* h, IFCAPIProductWrapper* p) => Discard(h, p);
+    internal static void nhh(DiscardedObjectsHospice* h, IFCFamilyInstanceExtrusionExportResults* p) => Discard(h, p);
+    internal static void nhl(DiscardedObjectsHospice* h, IFCLegacyStairOrRamp* p) => Discard(h, p);
+    internal static void nht(DiscardedObjectsHospice* h, HostObjectSubcomponentInfo* p) => Discard(h, p);
+    internal static void nhx(DiscardedObjectsHospice* h, RoofComponents* p) => Discard(h, p);
+    internal static void nia(DiscardedObjectsHospice* h, IFCOpeningData* p) => Discard(h, p);
+    internal static void njw(DiscardedObjectsHospice* h, IFCAPIGeometryInfo* p) => Discard(h, p);
+    internal static void nka(DiscardedObjectsHospice* h, IFCExportBodyParams* p) => Discard(h, p);
+    internal static void nke(DiscardedObjectsHospice* h, IFCLevelInfo* p) => Discard(h, p);
+    internal static void nkg(DiscardedObjectsHospice* h, IFCConnectedWallData* p) => Discard(h, p);
+    internal static void nki(DiscardedObjectsHospice* h, ExporterIFC* p) => Discard(h, p);
+    internal static void nlh(DiscardedObjectsHospice* h, IFCGuidKey* p) => Discard(h, p);
+    internal static void nlk(DiscardedObjectsHospice* h, IFCHybridImportOptions* p) => Discard(h, p);
+    internal static void nln(DiscardedObjectsHospice* h, IFCHybridImport* p) => Discard(h, p);
+    internal static void nmw(DiscardedObjectsHospice* h, IFCFileReadOptions* p) => Discard(h, p);
+    internal static void nmx(DiscardedObjectsHospice* h, IFCFileOwner* p) => Discard(h, p);
+    internal static void nnc(DiscardedObjectsHospice* h, IFCTransaction* p) => Discard(h, p);
+    internal static void nnl(DiscardedObjectsHospice* h, ImporterIFC* p) => Discard(h, p);
+
+    // Weak links.
+    internal static ReferenceableClass* qrf(ReferenceableClass* p) => p;
+
+    internal static void qrg(ProxyLink* link, ReferenceableClass* target)
+    {
+        link->m_target = target;
+        if (target != null)
+        {
+            lock (s_links)
+            {
+                s_links[(IntPtr)link] = (IntPtr)target;
+            }
+        }
+    }
+
+    internal static void* qqz(ProxyLink* link) => link->m_target;
+
+    internal static void DestroyProxyLink(ProxyLink* link)
+    {
+        lock (s_links)
+        {
+            s_links.Remove((IntPtr)link);
+        }
+        link->m_target = null;
+    }
+
+    // Scalar-deleting destructor of a link block: unlink, and free its 8 bytes when flags & 1.
+    private static void* DeleteLink(void* link, uint flags)
+    {
+        DestroyProxyLink((ProxyLink*)link);
+        if ((flags & 1u) != 0u)
+        {
+            delete(link, 8UL);
+        }
+        return link;
+    }
+
+    internal static void* mwc(NativeWeakImporterHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwd(NativeWeakHybridImportHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwe(NativeWeakHybridImportOptionsHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwg(NativeWeakHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwh(WeakIFCLevelInfoPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwi(WeakIFCOpeningDataPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwj(WeakRoofComponentsPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwk(WeakHostObjectSubcomponentInfoPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwl(ajp* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwm(ajo* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwn(ajn* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwo(ajm* p, uint flags) => DeleteLink(p, flags);
+
+    internal static void validateManagedInstance(void* weakLink)
+    {
+        if (weakLink == null)
+        {
+            throw new InvalidObjectExceptionProxy(new FunctionIdProxy("Module1.Native.cs", 0, "validateManagedInstance"), "The managed object is not valid.");
+        }
+    }
+
+    internal static void validateNativeInstance(void* target)
+    {
+        if (target == null)
+        {
+            throw new InvalidObjectExceptionProxy(new FunctionIdProxy("Module1.Native.cs", 0, "validateNativeInstance"), "The referenced object has been deleted.");
+        }
+    }
+
+    internal static void EnterCriticalSection(_RTL_CRITICAL_SECTION* cs)
+    {
+        object section;
+        lock (s_sections)
+        {
+            if (!s_sections.TryGetValue((IntPtr)cs, out section))
+            {
+                s_sections.Add((IntPtr)cs, section = new object());
+            }
+        }
+        Monitor.Enter(section);
+    }
+
+    // Wraps a native object in the proxy of the requested type (the stand-in's natives carry no
+    // run-time type, so the requested type is the most derived one known).
+    internal static void NativeToManagedDowncastCore<T>(void* native, ref T managed) where T : class
+    {
+        if (native == null)
+        {
+            managed = null;
+        }
+        else if (typeof(T) == typeof(IFCConnectedWallDataProxy))
+        {
+            managed = (T)(object)new IFCConnectedWallDataProxy((IFCConnectedWallData*)native);
+        }
+        else if (typeof(T) == typeof(IFCExtrusionCreationDataProxy))
+        {
+            managed = (T)(object)new IFCExtrusionCreationDataProxy((IFCExportBodyParams*)native);
+        }
+        else
+        {
+            managed = (T)Activator.CreateInstance(typeof(T), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { (long)native }, null);
+        }
+    }
+}
