@@ -20,6 +20,7 @@ namespace Autodesk.Revit.DB
         OST_Levels = -2000240,
         OST_Dimensions = -2000260,
         OST_Views = -2000279,
+        OST_SWallRectOpening = -2000999,
         OST_StructuralFraming = -2001320,
     }
 

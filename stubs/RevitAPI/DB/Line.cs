@@ -25,6 +25,14 @@ namespace Autodesk.Revit.DB
             return line;
         }
 
+        /// <summary>A bound line without the short-curve check, for the edges of computed solids.</summary>
+        internal static Line Between(XYZ endpoint1, XYZ endpoint2)
+        {
+            var line = new Line(endpoint1, endpoint2 - endpoint1);
+            line.MakeBound(0, endpoint1.DistanceTo(endpoint2));
+            return line;
+        }
+
         public static Line CreateUnbound(XYZ origin, XYZ direction)
         {
             var line = new Line(origin, direction);
@@ -33,12 +41,19 @@ namespace Autodesk.Revit.DB
         }
 
         protected override XYZ PointAt(double parameter) => Origin + Direction * parameter;
+        protected override XYZ DerivativeAt(double parameter, int order) => order == 1 ? Direction : XYZ.Zero;
         protected override double ParameterOf(XYZ point) => (point - Origin).DotProduct(Direction);
         protected override double BoundLength => EndParameter - StartParameter;
 
-        protected override Curve Copy()
+        protected override Curve Copy() => WithBounds(new Line(Origin, Direction));
+
+        protected override Curve Reversed() => Between(GetEndPoint(1), GetEndPoint(0));
+
+        protected override Curve Transformed(Transform transform) =>
+            WithBounds(new Line(transform.OfPoint(Origin), transform.OfVector(Direction)));
+
+        private Line WithBounds(Line line)
         {
-            var line = new Line(Origin, Direction);
             if (IsBound)
             {
                 line.MakeBound(StartParameter, EndParameter);

@@ -4,26 +4,97 @@ namespace Autodesk.Revit.DB
 {
     public class Location
     {
+        public virtual bool Move(XYZ translation) => false;
+        public virtual bool Rotate(Line axis, double angle) => false;
     }
 
+    /// <summary>The curve of an element; reading it gives a copy, setting it moves the element.</summary>
     public class LocationCurve : Location
     {
+        private readonly Element _owner;
+
         public LocationCurve(Curve curve)
         {
-            Curve = curve;
+            Raw = curve;
         }
 
-        public Curve Curve { get; set; }
+        internal LocationCurve(Element owner, Curve curve) : this(curve)
+        {
+            _owner = owner;
+        }
+
+        internal Curve Raw { get; set; }
+
+        public Curve Curve
+        {
+            get => Raw.Clone();
+            set
+            {
+                _owner?.Document?.EnsureModifiable();
+                if (value == null || !value.IsBound)
+                {
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The curve must be bound.");
+                }
+                Raw = _owner is Wall wall ? wall.PlaceLocation(value) : value.Clone();
+            }
+        }
+
+        /// <summary>The walls joined at an end: the wall itself and those whose ends or sides meet that end.</summary>
+        public ElementArray get_ElementsAtJoin(int end) => (_owner as Wall)?.ElementsAtJoin(end) ?? new ElementArray();
+
+        public override bool Move(XYZ translation)
+        {
+            Curve = Raw.CreateTransformed(Transform.CreateTranslation(translation));
+            return true;
+        }
+
+        public override bool Rotate(Line axis, double angle)
+        {
+            Curve = Raw.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
+            return true;
+        }
     }
 
+    /// <summary>The point of an element with its rotation about the vertical axis.</summary>
     public class LocationPoint : Location
     {
+        private readonly Element _owner;
+        private XYZ _point;
+
         public LocationPoint(XYZ point)
         {
-            Point = point;
+            _point = point;
         }
 
-        public XYZ Point { get; set; }
-        public double Rotation { get; set; }
+        internal LocationPoint(Element owner, XYZ point) : this(point)
+        {
+            _owner = owner;
+        }
+
+        public XYZ Point
+        {
+            get => _point;
+            set
+            {
+                _owner?.Document?.EnsureModifiable();
+                _point = value;
+            }
+        }
+
+        public double Rotation => (_owner as FamilyInstance)?.RotationAngle ?? 0;
+
+        public override bool Move(XYZ translation)
+        {
+            Point = _point + translation;
+            return true;
+        }
+
+        public override bool Rotate(Line axis, double angle)
+        {
+            var rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
+            Point = rotation.OfPoint(_point);
+            (_owner as FamilyInstance)?.RotateOrientation(rotation);
+            return true;
+        }
     }
 }

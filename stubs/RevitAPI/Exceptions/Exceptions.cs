@@ -12,9 +12,20 @@ namespace Autodesk.Revit.Exceptions
         public InvalidOperationException(string message = null) : base(message) { }
     }
 
+    /// <summary>Thrown when the model is changed while no transaction is open.</summary>
+    public class ModificationOutsideTransactionException : InvalidOperationException
+    {
+        public ModificationOutsideTransactionException(string message = null) : base(message) { }
+    }
+
     public class ArgumentException : ApplicationException
     {
         public ArgumentException(string message = null) : base(message) { }
+    }
+
+    public class ArgumentNullException : ArgumentException
+    {
+        public ArgumentNullException(string message = null) : base(message) { }
     }
 
     public class ArgumentOutOfRangeException : ArgumentException

@@ -1,0 +1,155 @@
+// Stand-in for Revit's RevitAPI.dll (Autodesk.Revit.DB): not Autodesk code. A plain, working
+// replacement so the project's code can run without Revit; see README.md, "Stand-ins".
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Level : Element
+    {
+        private double _elevation;
+
+        private Level(Document document, double elevation) : base(document)
+        {
+            _elevation = elevation;
+            Category = Category.GetCategory(document, BuiltInCategory.OST_Levels);
+            Name = Datum.FreeName(document, "Level ", Document.Elements.OfType<Level>().Count());
+        }
+
+        public static Level Create(Document document, double elevation) => new Level(document, elevation);
+
+        public double Elevation
+        {
+            get => _elevation;
+            set
+            {
+                Document.EnsureModifiable();
+                _elevation = value;
+            }
+        }
+
+        public double ProjectElevation => _elevation;
+
+        internal override IEnumerable<Parameter> CreateParameters() => base.CreateParameters().Concat(new[]
+        {
+            Computed(BuiltInParameter.LEVEL_ELEV, StorageType.Double, SpecTypeId.Length, () => Elevation, v => Elevation = (double)v),
+            Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v),
+        });
+    }
+
+    public class Grid : Element
+    {
+        private Curve _curve;
+
+        private Grid(Document document, Curve curve) : base(document)
+        {
+            _curve = curve.Clone();
+            Category = Category.GetCategory(document, BuiltInCategory.OST_Grids);
+            Name = Datum.FreeName(document, "", Document.Elements.OfType<Grid>().Count());
+        }
+
+        public static Grid Create(Document document, Line line) => new Grid(document, line);
+
+        public static Grid Create(Document document, Arc arc) => new Grid(document, arc);
+
+        public Curve Curve
+        {
+            get
+            {
+                Curve curve = _curve.Clone();
+                curve.Reference = new Reference(this);
+                return curve;
+            }
+        }
+
+        public bool IsCurved => _curve is Arc;
+
+        internal override IEnumerable<GeometryObject> CreateGeometry() => new[] { Curve };
+
+        internal override IEnumerable<Parameter> CreateParameters() =>
+            base.CreateParameters().Append(Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v));
+    }
+
+    /// <summary>A plane through the line from BubbleEnd to FreeEnd and along the cut vector.</summary>
+    public class ReferencePlane : Element
+    {
+        private XYZ _cutVector;
+
+        internal ReferencePlane(Document document, XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec) : base(document)
+        {
+            BubbleEnd = bubbleEnd;
+            FreeEnd = freeEnd;
+            _cutVector = cutVec.Normalize();
+            Category = Category.GetCategory(document, BuiltInCategory.OST_CLines);
+        }
+
+        public XYZ BubbleEnd { get; set; }
+        public XYZ FreeEnd { get; set; }
+        public XYZ Direction => (FreeEnd - BubbleEnd).Normalize();
+        public XYZ Normal => Direction.CrossProduct(_cutVector).Normalize();
+
+        public Plane GetPlane() => Plane.CreateByOriginAndBasis(BubbleEnd, Direction, Normal.CrossProduct(Direction));
+
+        public Reference GetReference() => new Reference(this);
+
+        internal override IEnumerable<GeometryObject> CreateGeometry() => new[] { Line.CreateBound(BubbleEnd, FreeEnd) };
+
+        internal override IEnumerable<Parameter> CreateParameters() =>
+            base.CreateParameters().Append(Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v));
+    }
+
+    internal static class Datum
+    {
+        /// <summary>The first of prefix + 1, prefix + 2, ... after the given count that no element uses.</summary>
+        internal static string FreeName(Document document, string prefix, int count)
+        {
+            var names = new HashSet<string>(document.Elements.Select(e => e.Name));
+            int number = count;
+            while (names.Contains(prefix + number))
+            {
+                number++;
+            }
+            return prefix + number;
+        }
+    }
+
+    public enum ViewType
+    {
+        Undefined = 0,
+        FloorPlan = 1,
+        CeilingPlan = 2,
+        Elevation = 3,
+        ThreeD = 4,
+        DraftingView = 10,
+        Section = 117,
+    }
+
+    public class View : Element
+    {
+        internal View(Document document, string name, ViewType viewType) : base(document)
+        {
+            Name = name;
+            ViewType = viewType;
+            Category = Category.GetCategory(document, BuiltInCategory.OST_Views);
+        }
+
+        public ViewType ViewType { get; }
+        public int Scale { get; set; } = 100;
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
+        public bool IsTemplate => false;
+        public Level GenLevel { get; internal set; }
+        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+        public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
+        public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
+        public XYZ Origin { get; internal set; } = XYZ.Zero;
+    }
+
+    public class ViewPlan : View
+    {
+        internal ViewPlan(Document document, Level level) : base(document, level.Name, ViewType.FloorPlan)
+        {
+            GenLevel = level;
+            LevelId = level.Id;
+        }
+    }
+}
