@@ -25,9 +25,13 @@ namespace Autodesk.Revit.DB
         {
         }
 
-        internal Reference(Element element, int faceIndex, XYZ globalPoint)
+        internal Reference(Element element, int faceIndex, XYZ globalPoint) : this(element.Id, faceIndex, globalPoint)
         {
-            ElementId = element.Id;
+        }
+
+        internal Reference(ElementId elementId, int faceIndex, XYZ globalPoint)
+        {
+            ElementId = elementId;
             FaceIndex = faceIndex;
             GlobalPoint = globalPoint;
             ElementReferenceType = faceIndex < 0 ? ElementReferenceType.REFERENCE_TYPE_NONE : ElementReferenceType.REFERENCE_TYPE_SURFACE;

@@ -1,0 +1,212 @@
+// Stand-in for Revit's RevitAPIUI.dll (Autodesk.Revit.UI): not Autodesk code. A plain, working
+// replacement so the project's code can run without Revit; see README.md.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    public enum Result
+    {
+        Failed = -1,
+        Succeeded = 0,
+        Cancelled = 1,
+    }
+
+    /// <summary>The running application; the one made last receives the ExternalEvent calls.</summary>
+    public class UIApplication
+    {
+        public UIApplication(Autodesk.Revit.ApplicationServices.Application application)
+        {
+            Application = application;
+            Current = this;
+        }
+
+        internal static UIApplication Current { get; private set; }
+
+        public Autodesk.Revit.ApplicationServices.Application Application { get; }
+
+        /// <summary>The document shown to the user; the host sets it (Revit opens and activates documents itself).</summary>
+        public UIDocument ActiveUIDocument { get; set; }
+    }
+
+    public class UIDocument
+    {
+        public UIDocument(Document document)
+        {
+            Document = document;
+            Selection = new Autodesk.Revit.UI.Selection.Selection(this);
+        }
+
+        public Document Document { get; }
+        public Autodesk.Revit.UI.Selection.Selection Selection { get; }
+        public View ActiveGraphicalView => ActiveView;
+
+        public View ActiveView
+        {
+            get => Document.ActiveView;
+            set => Document.ActiveView = value;
+        }
+
+        /// <summary>Nothing is drawn by the stand-in, so there is no view to redraw.</summary>
+        public void RefreshActiveView()
+        {
+        }
+    }
+
+    public class ExternalCommandData
+    {
+        public ExternalCommandData(UIApplication application)
+        {
+            Application = application;
+        }
+
+        public UIApplication Application { get; set; }
+        public IDictionary<string, string> JournalData { get; } = new Dictionary<string, string>();
+        public View View => Application.ActiveUIDocument?.ActiveView;
+    }
+
+    public interface IExternalCommand
+    {
+        Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements);
+    }
+
+    public interface IExternalApplication
+    {
+        Result OnStartup(UIControlledApplication application);
+        Result OnShutdown(UIControlledApplication application);
+    }
+
+    public interface IExternalCommandAvailability
+    {
+        bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories);
+    }
+
+    public interface IExternalEventHandler
+    {
+        void Execute(UIApplication app);
+        string GetName();
+    }
+
+    public enum ExternalEventRequest
+    {
+        Accepted = 0,
+        Pending = 1,
+        Denied = 2,
+        TimedOut = 3,
+    }
+
+    /// <summary>Raise runs the handler at once with the current UIApplication (Revit runs it when idle).</summary>
+    public class ExternalEvent : IDisposable
+    {
+        private readonly IExternalEventHandler _handler;
+
+        private ExternalEvent(IExternalEventHandler handler)
+        {
+            _handler = handler;
+        }
+
+        public bool IsPending => false;
+
+        public static ExternalEvent Create(IExternalEventHandler handler) =>
+            new ExternalEvent(handler ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(handler)));
+
+        public ExternalEventRequest Raise()
+        {
+            if (UIApplication.Current == null)
+            {
+                return ExternalEventRequest.Denied;
+            }
+            _handler.Execute(UIApplication.Current);
+            return ExternalEventRequest.Accepted;
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    [Flags]
+    public enum TaskDialogCommonButtons
+    {
+        None = 0,
+        Ok = 1,
+        Yes = 2,
+        No = 4,
+        Cancel = 8,
+        Retry = 16,
+        Close = 32,
+    }
+
+    public enum TaskDialogResult
+    {
+        None = 0,
+        Ok = 1,
+        Cancel = 2,
+        Retry = 4,
+        Yes = 6,
+        No = 7,
+        Close = 8,
+        CommandLink1 = 1001,
+        CommandLink2 = 1002,
+        CommandLink3 = 1003,
+        CommandLink4 = 1004,
+    }
+
+    public enum TaskDialogCommandLinkId
+    {
+        CommandLink1 = 1001,
+        CommandLink2 = 1002,
+        CommandLink3 = 1003,
+        CommandLink4 = 1004,
+    }
+
+    public enum TaskDialogIcon
+    {
+        TaskDialogIconNone = 0,
+        TaskDialogIconWarning = 1,
+        TaskDialogIconError = 2,
+        TaskDialogIconInformation = 3,
+        TaskDialogIconShield = 4,
+    }
+
+    /// <summary>Writes the dialog to the console; nobody answers, so it returns the default button.</summary>
+    public class TaskDialog
+    {
+        private readonly List<string> _links = new List<string>();
+
+        public TaskDialog(string title)
+        {
+            Title = title;
+        }
+
+        public string Title { get; set; }
+        public string MainInstruction { get; set; }
+        public string MainContent { get; set; }
+        public string ExpandedContent { get; set; }
+        public string FooterText { get; set; }
+        public TaskDialogIcon MainIcon { get; set; }
+        public TaskDialogCommonButtons CommonButtons { get; set; }
+        public TaskDialogResult DefaultButton { get; set; }
+
+        public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent) => _links.Add((int)id - 1000 + ". " + mainContent);
+
+        public static TaskDialogResult Show(string title, string mainInstruction) => new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
+
+        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons) =>
+            new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
+
+        public TaskDialogResult Show()
+        {
+            Console.WriteLine("[" + Title + "] " + string.Join(Environment.NewLine, new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Concat(_links).Where(t => !string.IsNullOrEmpty(t))));
+            if (DefaultButton != TaskDialogResult.None)
+            {
+                return DefaultButton;
+            }
+            var order = new[] { (TaskDialogCommonButtons.Ok, TaskDialogResult.Ok), (TaskDialogCommonButtons.Yes, TaskDialogResult.Yes), (TaskDialogCommonButtons.No, TaskDialogResult.No),
+                (TaskDialogCommonButtons.Cancel, TaskDialogResult.Cancel), (TaskDialogCommonButtons.Retry, TaskDialogResult.Retry) };
+            return order.Where(b => CommonButtons.HasFlag(b.Item1)).Select(b => b.Item2).DefaultIfEmpty(TaskDialogResult.Close).First();
+        }
+    }
+}
