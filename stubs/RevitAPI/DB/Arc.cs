@@ -38,9 +38,6 @@ namespace Autodesk.Revit.DB
             return arc;
         }
 
-        public static Arc Create(Plane plane, double radius, double startAngle, double endAngle) =>
-            Create(plane.Origin, radius, startAngle, endAngle, plane.XVec, plane.YVec);
-
         /// <summary>The arc from end0 through pointOnArc to end1.</summary>
         public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
         {

@@ -22,7 +22,6 @@ namespace Autodesk.Revit.DB
         }
 
         public T get_Item(int index) => _items[index];
-        public void set_Item(int index, T item) => _items[index] = item;
         public void Append(T item) => _items.Add(item);
         public void Insert(T item, int index) => _items.Insert(index, item);
         public void Clear() => _items.Clear();
@@ -56,10 +55,6 @@ namespace Autodesk.Revit.DB
     }
 
     public class CurveArray : ApiArray<Curve>
-    {
-    }
-
-    public class CurveArrArray : ApiArray<CurveArray>
     {
     }
 

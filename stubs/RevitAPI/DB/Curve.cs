@@ -96,12 +96,6 @@ namespace Autodesk.Revit.DB
         public bool IsInside(double parameter) =>
             !IsBound || (parameter >= StartParameter - 1e-9 && parameter <= EndParameter + 1e-9);
 
-        public bool IsInside(double parameter, out int end)
-        {
-            end = !IsBound ? -1 : Math.Abs(parameter - StartParameter) < 1e-9 ? 0 : Math.Abs(parameter - EndParameter) < 1e-9 ? 1 : -1;
-            return IsInside(parameter);
-        }
-
         public IntersectionResult Project(XYZ point)
         {
             double parameter = ParameterOf(point);

@@ -30,11 +30,7 @@ namespace Autodesk.Revit.DB
 
         public double ProjectElevation => _elevation;
 
-        internal override IEnumerable<Parameter> CreateParameters() => base.CreateParameters().Concat(new[]
-        {
-            Computed(BuiltInParameter.LEVEL_ELEV, StorageType.Double, SpecTypeId.Length, () => Elevation, v => Elevation = (double)v),
-            Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v),
-        });
+        internal override IEnumerable<Parameter> CreateParameters() => new[] { Datum.NameParameter(this) };
     }
 
     public class Grid : Element
@@ -62,12 +58,9 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public bool IsCurved => _curve is Arc;
-
         internal override IEnumerable<GeometryObject> CreateGeometry() => new[] { Curve };
 
-        internal override IEnumerable<Parameter> CreateParameters() =>
-            base.CreateParameters().Append(Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v));
+        internal override IEnumerable<Parameter> CreateParameters() => new[] { Datum.NameParameter(this) };
     }
 
     /// <summary>A plane through the line from BubbleEnd to FreeEnd and along the cut vector.</summary>
@@ -90,16 +83,16 @@ namespace Autodesk.Revit.DB
 
         public Plane GetPlane() => Plane.CreateByOriginAndBasis(BubbleEnd, Direction, Normal.CrossProduct(Direction));
 
-        public Reference GetReference() => new Reference(this);
-
         internal override IEnumerable<GeometryObject> CreateGeometry() => new[] { Line.CreateBound(BubbleEnd, FreeEnd) };
 
-        internal override IEnumerable<Parameter> CreateParameters() =>
-            base.CreateParameters().Append(Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => Name, v => Name = (string)v));
+        internal override IEnumerable<Parameter> CreateParameters() => new[] { Datum.NameParameter(this) };
     }
 
     internal static class Datum
     {
+        internal static Parameter NameParameter(Element datum) =>
+            datum.Computed(BuiltInParameter.DATUM_TEXT, StorageType.String, null, () => datum.Name, v => datum.Name = (string)v);
+
         /// <summary>The first of prefix + 1, prefix + 2, ... after the given count that no element uses.</summary>
         internal static string FreeName(Document document, string prefix, int count)
         {
@@ -120,7 +113,6 @@ namespace Autodesk.Revit.DB
         CeilingPlan = 2,
         Elevation = 3,
         ThreeD = 4,
-        DraftingView = 10,
         Section = 117,
     }
 
@@ -134,14 +126,7 @@ namespace Autodesk.Revit.DB
         }
 
         public ViewType ViewType { get; }
-        public int Scale { get; set; } = 100;
-        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Coarse;
-        public bool IsTemplate => false;
         public Level GenLevel { get; internal set; }
-        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
-        public XYZ UpDirection { get; internal set; } = XYZ.BasisY;
-        public XYZ RightDirection { get; internal set; } = XYZ.BasisX;
-        public XYZ Origin { get; internal set; } = XYZ.Zero;
     }
 
     public class ViewPlan : View

@@ -28,8 +28,6 @@ namespace Autodesk.Revit.DB
         public string PathName { get; set; } = "";
         public bool IsFamilyDocument { get; set; }
         public bool IsLinked { get; set; }
-        public bool IsWorkshared => false;
-        public bool IsReadOnly => false;
         public Autodesk.Revit.ApplicationServices.Application Application { get; internal set; }
         public Autodesk.Revit.Creation.Document Create { get; }
         public DisplayUnit DisplayUnitSystem { get; internal set; } = DisplayUnit.METRIC;
@@ -186,10 +184,5 @@ namespace Autodesk.Revit.Creation
 
         public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView) =>
             new ReferencePlane(_document, bubbleEnd, freeEnd, cutVec);
-
-        public Dimension NewDimension(View view, Line line, ReferenceArray references) => NewDimension(view, line, references, null);
-
-        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType) =>
-            new Dimension(_document, view, line, references, dimensionType);
     }
 }

@@ -67,14 +67,10 @@ namespace Autodesk.Revit.DB
             }
         }
 
-        public IList<Parameter> GetOrderedParameters() => CreateParameters().ToList();
-
         public Parameter get_Parameter(BuiltInParameter parameterId) =>
             CreateParameters().FirstOrDefault(p => ((InternalDefinition)p.Definition).BuiltInParameter == parameterId);
 
         public Parameter LookupParameter(string name) => CreateParameters().FirstOrDefault(p => p.Definition.Name == name);
-
-        public IList<Parameter> GetParameters(string name) => CreateParameters().Where(p => p.Definition.Name == name).ToList();
 
         public GeometryElement get_Geometry(Options options) => new GeometryElement(CreateGeometry());
 
@@ -104,14 +100,6 @@ namespace Autodesk.Revit.DB
             _entities[entity.SchemaGUID] = new Entity(entity);
         }
 
-        public bool DeleteEntity(Schema schema)
-        {
-            Document?.EnsureModifiable();
-            return _entities.Remove(schema.GUID);
-        }
-
-        public IList<Guid> GetEntitySchemaGuids() => _entities.Keys.ToList();
-
         public void Dispose()
         {
         }
@@ -119,18 +107,7 @@ namespace Autodesk.Revit.DB
         public override string ToString() => GetType().Name + " " + Id;
 
         /// <summary>The element's parameters, created afresh on each call from the element's state.</summary>
-        internal virtual IEnumerable<Parameter> CreateParameters()
-        {
-            if (!(this is ElementType))
-            {
-                yield return Stored(BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, StorageType.String, "");
-                yield return Stored(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "");
-            }
-            if (CanHaveTypeAssigned())
-            {
-                yield return Computed(BuiltInParameter.ELEM_TYPE_PARAM, StorageType.ElementId, null, GetTypeId, v => ChangeTypeId((ElementId)v));
-            }
-        }
+        internal virtual IEnumerable<Parameter> CreateParameters() => Enumerable.Empty<Parameter>();
 
         internal void CopyValuesFrom(Element source)
         {

@@ -17,18 +17,16 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
     public class Field
     {
-        internal Field(Schema schema, string fieldName, Type valueType, string documentation)
+        internal Field(Schema schema, string fieldName, Type valueType)
         {
             Schema = schema;
             FieldName = fieldName;
             ValueType = valueType;
-            Documentation = documentation;
         }
 
         public Schema Schema { get; }
         public string FieldName { get; }
         public Type ValueType { get; }
-        public string Documentation { get; }
     }
 
     public class FieldBuilder
@@ -41,21 +39,14 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         internal string FieldName { get; }
         internal Type ValueType { get; }
-        internal string Documentation { get; private set; } = "";
 
-        public FieldBuilder SetDocumentation(string documentation)
-        {
-            Documentation = documentation;
-            return this;
-        }
-
-        public FieldBuilder SetSpec(ForgeTypeId specTypeId) => this;
+        public FieldBuilder SetDocumentation(string documentation) => this;
     }
 
     public class Schema
     {
         private static readonly Dictionary<Guid, Schema> Schemas = new Dictionary<Guid, Schema>();
-        private readonly List<Field> _fields = new List<Field>();
+        private readonly List<Field> _fields;
 
         internal Schema(SchemaBuilder builder)
         {
@@ -64,8 +55,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Documentation = builder.Documentation;
             ReadAccessLevel = builder.ReadAccess;
             WriteAccessLevel = builder.WriteAccess;
-            VendorId = builder.VendorId;
-            _fields.AddRange(builder.Fields.Select(f => new Field(this, f.FieldName, f.ValueType, f.Documentation)));
+            _fields = builder.Fields.Select(f => new Field(this, f.FieldName, f.ValueType)).ToList();
             lock (Schemas)
             {
                 Schemas[GUID] = this;
@@ -77,7 +67,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public string Documentation { get; }
         public AccessLevel ReadAccessLevel { get; }
         public AccessLevel WriteAccessLevel { get; }
-        public string VendorId { get; }
 
         public static Schema Lookup(Guid guid)
         {
@@ -87,18 +76,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             }
         }
 
-        public static IList<Schema> ListSchemas()
-        {
-            lock (Schemas)
-            {
-                return Schemas.Values.ToList();
-            }
-        }
-
         public Field GetField(string fieldName) => _fields.FirstOrDefault(f => f.FieldName == fieldName);
         public IList<Field> ListFields() => _fields.ToList();
-        public bool ReadAccessGranted() => true;
-        public bool WriteAccessGranted() => true;
     }
 
     public class SchemaBuilder
@@ -109,7 +88,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         {
             if (Schema.Lookup(guid) != null)
             {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("A schema with this GUID already exists.");
+                throw new Autodesk.Revit.Exceptions.ArgumentException("A schema with this GUID exists already.");
             }
             Guid = guid;
         }
@@ -117,7 +96,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         internal Guid Guid { get; }
         internal string Name { get; private set; }
         internal string Documentation { get; private set; } = "";
-        internal string VendorId { get; private set; } = "";
         internal AccessLevel ReadAccess { get; private set; } = AccessLevel.Public;
         internal AccessLevel WriteAccess { get; private set; } = AccessLevel.Public;
         internal List<FieldBuilder> Fields { get; } = new List<FieldBuilder>();
@@ -134,11 +112,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return this;
         }
 
-        public SchemaBuilder SetVendorId(string vendorId)
-        {
-            VendorId = vendorId;
-            return this;
-        }
+        public SchemaBuilder SetVendorId(string vendorId) => this;
 
         public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel)
         {
@@ -163,14 +137,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return field;
         }
 
-        public Schema Finish()
-        {
-            if (Name == null)
-            {
-                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The schema has no name.");
-            }
-            return new Schema(this);
-        }
+        public Schema Finish() => Name != null ? new Schema(this) : throw new Autodesk.Revit.Exceptions.InvalidOperationException("The schema has no name.");
 
         private static string Checked(string name) =>
             name != null && Identifier.IsMatch(name) ? name : throw new Autodesk.Revit.Exceptions.ArgumentException("The name is not a valid identifier.");
@@ -206,31 +173,18 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(FieldOf(fieldName, typeof(FieldType)));
 
-        public FieldType Get<FieldType>(string fieldName, ForgeTypeId unitTypeId) => Get<FieldType>(fieldName);
-
-        public FieldType Get<FieldType>(Field field)
-        {
-            if (_values.TryGetValue(field.FieldName, out object value))
-            {
-                return (FieldType)value;
-            }
-            return typeof(FieldType) == typeof(string) ? (FieldType)(object)"" : default(FieldType);
-        }
+        /// <summary>The stored value; an unset string field reads as empty, other unset fields as their default.</summary>
+        public FieldType Get<FieldType>(Field field) =>
+            _values.TryGetValue(field.FieldName, out object value) ? (FieldType)value : typeof(FieldType) == typeof(string) ? (FieldType)(object)"" : default(FieldType);
 
         public void Set<FieldType>(string fieldName, FieldType value) => Set(FieldOf(fieldName, typeof(FieldType)), value);
-
-        public void Set<FieldType>(string fieldName, FieldType value, ForgeTypeId unitTypeId) => Set(fieldName, value);
 
         public void Set<FieldType>(Field field, FieldType value) => _values[field.FieldName] = value;
 
         private Field FieldOf(string fieldName, Type type)
         {
             Field field = Schema?.GetField(fieldName);
-            if (field == null || field.ValueType != type)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The schema has no field of this name and type.");
-            }
-            return field;
+            return field != null && field.ValueType == type ? field : throw new Autodesk.Revit.Exceptions.ArgumentException("The schema has no field of this name and type.");
         }
     }
 }

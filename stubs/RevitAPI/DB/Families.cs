@@ -43,11 +43,11 @@ namespace Autodesk.Revit.DB
 
         protected override ElementType CreateCopy() => new FamilySymbol(Family, Name);
 
-        internal override IEnumerable<Parameter> CreateParameters() => base.CreateParameters().Concat(new[]
+        internal override IEnumerable<Parameter> CreateParameters() => new[]
         {
             Stored(BuiltInParameter.FAMILY_WIDTH_PARAM, StorageType.Double, 0.0, SpecTypeId.Length),
             Stored(BuiltInParameter.FAMILY_HEIGHT_PARAM, StorageType.Double, 0.0, SpecTypeId.Length),
-        });
+        };
     }
 
     /// <summary>
@@ -95,9 +95,6 @@ namespace Autodesk.Revit.DB
         public Element SuperComponent => null;
         public bool FacingFlipped { get; private set; }
         public bool HandFlipped { get; private set; }
-        public bool Mirrored => FacingFlipped != HandFlipped;
-        public bool CanFlipFacing => true;
-        public bool CanFlipHand => true;
         public XYZ FacingOrientation => FacingFlipped ? _facing.Negate() : _facing;
         public XYZ HandOrientation => HandFlipped ? _hand.Negate() : _hand;
         public override string Name => Symbol?.Name ?? "";
@@ -123,8 +120,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public ICollection<ElementId> GetSubComponentIds() => new List<ElementId>();
-
         /// <summary>Origin at the location point; BasisX the hand, BasisY the facing orientation.</summary>
         public Transform GetTransform()
         {
@@ -134,12 +129,6 @@ namespace Autodesk.Revit.DB
             transform.BasisY = FacingOrientation;
             transform.BasisZ = HandOrientation.CrossProduct(FacingOrientation).Normalize();
             return transform;
-        }
-
-        internal void RotateOrientation(Transform rotation)
-        {
-            _hand = rotation.OfVector(_hand);
-            _facing = rotation.OfVector(_facing);
         }
 
         /// <summary>A box of the symbol's width and height, as deep as the host wall (one foot unhosted).</summary>
@@ -157,12 +146,11 @@ namespace Autodesk.Revit.DB
             return new[] { Box.Create(corner, _hand, width, height, _facing, depth, this) };
         }
 
-        internal override IEnumerable<Parameter> CreateParameters() => base.CreateParameters().Concat(new[]
+        internal override IEnumerable<Parameter> CreateParameters() => new[]
         {
             Stored(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, StorageType.Double, 0.0, SpecTypeId.Length),
-            Computed(BuiltInParameter.FAMILY_LEVEL_PARAM, StorageType.ElementId, null, () => LevelId),
             Computed(BuiltInParameter.FACING_FLIP, StorageType.Integer, null, () => FacingFlipped ? 1 : 0),
-        });
+        };
     }
 
     /// <summary>A rectangular opening cut in a wall between two corner points.</summary>
@@ -179,7 +167,6 @@ namespace Autodesk.Revit.DB
         public Element Host { get; }
         public bool IsRectBoundary => true;
         public IList<XYZ> BoundaryRect { get; }
-        public CurveArray BoundaryCurves => new CurveArray();
 
         internal override IEnumerable<GeometryObject> CreateGeometry()
         {
@@ -224,21 +211,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot be cut by the instance, or already is.");
             }
         }
-
-        public static void RemoveInstanceVoidCut(Document document, Element element, Element cuttingInstance)
-        {
-            document.EnsureModifiable();
-            if (!document.VoidCuts.Remove((element.Id, cuttingInstance.Id)))
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The element is not cut by the instance.");
-            }
-        }
-
-        public static ICollection<ElementId> GetElementsBeingCut(Element cuttingInstance) =>
-            cuttingInstance.Document.VoidCuts.Where(c => c.Item2 == cuttingInstance.Id).Select(c => c.Item1).ToList();
-
-        public static ICollection<ElementId> GetCuttingVoidInstances(Element element) =>
-            element.Document.VoidCuts.Where(c => c.Item1 == element.Id).Select(c => c.Item2).ToList();
     }
 
     public static class ElementTransformUtils
@@ -250,51 +222,22 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot be moved.");
             }
         }
-
-        public static void MoveElements(Document document, ICollection<ElementId> elementsToMove, XYZ translation)
-        {
-            foreach (ElementId id in elementsToMove)
-            {
-                MoveElement(document, id, translation);
-            }
-        }
-
-        public static void RotateElement(Document document, ElementId elementToRotate, Line axis, double angle)
-        {
-            if (document.GetElement(elementToRotate)?.Location?.Rotate(axis, angle) != true)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The element cannot be rotated.");
-            }
-        }
     }
 
     public class DimensionType : ElementType
     {
-        internal DimensionType(Document document, string name) : base(document)
+        private DimensionType(Document document) : base(document)
         {
-            Name = name;
         }
 
-        protected override ElementType CreateCopy() => new DimensionType(Document, Name);
+        protected override ElementType CreateCopy() => new DimensionType(Document);
     }
 
-    /// <summary>A dimension along a line through the referenced elements.</summary>
     public class Dimension : Element
     {
-        internal Dimension(Document document, View view, Line line, ReferenceArray references, DimensionType dimensionType) : base(document)
+        private Dimension(Document document) : base(document)
         {
-            View = view;
-            Curve = line;
-            References = references;
-            DimensionType = dimensionType;
-            Category = Category.GetCategory(document, BuiltInCategory.OST_Dimensions);
         }
-
-        public View View { get; }
-        public Curve Curve { get; }
-        public ReferenceArray References { get; }
-        public DimensionType DimensionType { get; }
-        public int NumberOfSegments => Math.Max(0, References.Size - 1);
     }
 
     public class IndependentTag : Element

@@ -79,34 +79,6 @@ namespace Autodesk.Revit.DB
         private protected abstract bool Matches(Element element);
     }
 
-    public class ElementCategoryFilter : ElementFilter
-    {
-        private readonly ElementId _categoryId;
-
-        public ElementCategoryFilter(BuiltInCategory category, bool inverted = false) : this(new ElementId(category), inverted)
-        {
-        }
-
-        public ElementCategoryFilter(ElementId categoryId, bool inverted = false) : base(inverted)
-        {
-            _categoryId = categoryId;
-        }
-
-        private protected override bool Matches(Element element) => element.Category?.Id == _categoryId;
-    }
-
-    public class ElementClassFilter : ElementFilter
-    {
-        private readonly Type _type;
-
-        public ElementClassFilter(Type type, bool inverted = false) : base(inverted)
-        {
-            _type = type;
-        }
-
-        private protected override bool Matches(Element element) => _type.IsInstanceOfType(element);
-    }
-
     /// <summary>Elements whose bounding box meets the outline (within the tolerance).</summary>
     public class BoundingBoxIntersectsFilter : ElementFilter
     {

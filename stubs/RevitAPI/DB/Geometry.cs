@@ -44,17 +44,6 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, basisX, basisY);
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            XYZ x = point2 - point1;
-            XYZ normal = x.CrossProduct(point3 - point1);
-            if (normal.GetLength() < 1e-9)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The points are collinear.");
-            }
-            return new Plane(point1, x, normal.CrossProduct(x));
-        }
-
         public void Project(XYZ point, out UV uv, out double distance)
         {
             XYZ v = point - Origin;
@@ -100,22 +89,7 @@ namespace Autodesk.Revit.DB
             return rotation;
         }
 
-        public static Transform CreateReflection(Plane plane)
-        {
-            XYZ n = plane.Normal;
-            XYZ Reflect(XYZ v) => v - n * (2 * v.DotProduct(n));
-            var reflection = new Transform(XYZ.Zero, Reflect(XYZ.BasisX), Reflect(XYZ.BasisY), Reflect(XYZ.BasisZ));
-            reflection.Origin = plane.Origin - reflection.OfVector(plane.Origin);
-            return reflection;
-        }
-
-        public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
-        public bool HasReflection => Determinant < 0;
-        public double Scale => BasisX.GetLength();
-        public bool IsIdentity => IsTranslation && Origin.IsZeroLength();
-
-        public bool IsTranslation =>
-            BasisX.IsAlmostEqualTo(XYZ.BasisX) && BasisY.IsAlmostEqualTo(XYZ.BasisY) && BasisZ.IsAlmostEqualTo(XYZ.BasisZ);
+        private double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
 
         public XYZ OfPoint(XYZ point) => Origin + OfVector(point);
 
@@ -146,8 +120,6 @@ namespace Autodesk.Revit.DB
 
         public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
 
-        public bool AlmostEqual(Transform other) =>
-            Origin.IsAlmostEqualTo(other.Origin) && BasisX.IsAlmostEqualTo(other.BasisX) && BasisY.IsAlmostEqualTo(other.BasisY) && BasisZ.IsAlmostEqualTo(other.BasisZ);
     }
 
     public class BoundingBoxXYZ
@@ -165,7 +137,6 @@ namespace Autodesk.Revit.DB
         public XYZ Min { get; set; } = XYZ.Zero;
         public XYZ Max { get; set; } = XYZ.Zero;
         public Transform Transform { get; set; } = Transform.Identity;
-        public bool Enabled { get; set; } = true;
     }
 
     /// <summary>An axis-aligned box; the constructor orders the corners per coordinate.</summary>
@@ -184,8 +155,6 @@ namespace Autodesk.Revit.DB
         public XYZ MinimumPoint { get; set; }
         public XYZ MaximumPoint { get; set; }
 
-        public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
-
         public void AddPoint(XYZ point)
         {
             MinimumPoint = new XYZ(Math.Min(MinimumPoint.X, point.X), Math.Min(MinimumPoint.Y, point.Y), Math.Min(MinimumPoint.Z, point.Z));
@@ -203,7 +172,5 @@ namespace Autodesk.Revit.DB
             outline.MinimumPoint.X <= MaximumPoint.X + tolerance && outline.MaximumPoint.X >= MinimumPoint.X - tolerance
             && outline.MinimumPoint.Y <= MaximumPoint.Y + tolerance && outline.MaximumPoint.Y >= MinimumPoint.Y - tolerance
             && outline.MinimumPoint.Z <= MaximumPoint.Z + tolerance && outline.MaximumPoint.Z >= MinimumPoint.Z - tolerance;
-
-        public double GetDiagonalLength() => MinimumPoint.DistanceTo(MaximumPoint);
     }
 }

@@ -5,7 +5,6 @@ namespace Autodesk.Revit.DB
     public class Location
     {
         public virtual bool Move(XYZ translation) => false;
-        public virtual bool Rotate(Line axis, double angle) => false;
     }
 
     /// <summary>The curve of an element; reading it gives a copy, setting it moves the element.</summary>
@@ -47,12 +46,6 @@ namespace Autodesk.Revit.DB
             Curve = Raw.CreateTransformed(Transform.CreateTranslation(translation));
             return true;
         }
-
-        public override bool Rotate(Line axis, double angle)
-        {
-            Curve = Raw.CreateTransformed(Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin));
-            return true;
-        }
     }
 
     /// <summary>The point of an element with its rotation about the vertical axis.</summary>
@@ -86,14 +79,6 @@ namespace Autodesk.Revit.DB
         public override bool Move(XYZ translation)
         {
             Point = _point + translation;
-            return true;
-        }
-
-        public override bool Rotate(Line axis, double angle)
-        {
-            var rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
-            Point = rotation.OfPoint(_point);
-            (_owner as FamilyInstance)?.RotateOrientation(rotation);
             return true;
         }
     }

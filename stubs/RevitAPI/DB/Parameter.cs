@@ -24,21 +24,13 @@ namespace Autodesk.Revit.DB
         WALL_BOTTOM_EXTENSION_DIST_PARAM = -1001116,
         WALL_KEY_REF_PARAM = -1001122,
         WALL_ATTR_ROOM_BOUNDING = -1001128,
-        ALL_MODEL_MARK = -1001203,
         WALL_USER_HEIGHT_PARAM = -1001300,
         FAMILY_WIDTH_PARAM = -1001301,
         FAMILY_HEIGHT_PARAM = -1001302,
         INSTANCE_SILL_HEIGHT_PARAM = -1001364,
         WALL_STRUCTURAL_SIGNIFICANT = -1001575,
-        ELEM_TYPE_PARAM = -1002052,
-        FAMILY_LEVEL_PARAM = -1002063,
         DATUM_TEXT = -1002500,
         FACING_FLIP = -1002501,
-        CURVE_ELEM_LENGTH = -1004005,
-        LEVEL_ELEV = -1007000,
-        ALL_MODEL_INSTANCE_COMMENTS = -1010106,
-        HOST_AREA_COMPUTED = -1012805,
-        HOST_VOLUME_COMPUTED = -1012806,
     }
 
     public enum StorageType
@@ -100,16 +92,12 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType { get; }
         public ElementId Id => ((InternalDefinition)Definition).Id;
         public bool IsReadOnly => _set == null;
-        public bool UserModifiable => _set != null;
-        public bool IsShared => false;
         public bool HasValue => _get() != null;
 
         public double AsDouble() => StorageType == StorageType.Double ? (double)_get() : 0;
         public int AsInteger() => StorageType == StorageType.Integer ? (int)_get() : 0;
         public ElementId AsElementId() => StorageType == StorageType.ElementId ? (ElementId)_get() : ElementId.InvalidElementId;
         public string AsString() => StorageType == StorageType.String ? (string)_get() : null;
-
-        public ForgeTypeId GetUnitTypeId() => Element.Document.GetUnits().GetFormatOptions(Definition.GetDataType()).GetUnitTypeId();
 
         /// <summary>The value as the user interface shows it: lengths in the document's units, ids as element names.</summary>
         public string AsValueString()
@@ -131,9 +119,6 @@ namespace Autodesk.Revit.DB
         public bool Set(int value) => SetValue(StorageType.Integer, value);
         public bool Set(ElementId value) => SetValue(StorageType.ElementId, value ?? ElementId.InvalidElementId);
         public bool Set(string value) => SetValue(StorageType.String, value);
-
-        public bool SetValueString(string text) =>
-            StorageType == StorageType.Double && UnitFormatUtils.TryParse(Element.Document.GetUnits(), Definition.GetDataType(), text, out double value) && Set(value);
 
         private bool SetValue(StorageType storageType, object value)
         {
@@ -169,26 +154,16 @@ namespace Autodesk.Revit.DB
             { BuiltInParameter.WALL_BOTTOM_EXTENSION_DIST_PARAM, "Base Extension Distance" },
             { BuiltInParameter.WALL_KEY_REF_PARAM, "Location Line" },
             { BuiltInParameter.WALL_ATTR_ROOM_BOUNDING, "Room Bounding" },
-            { BuiltInParameter.ALL_MODEL_MARK, "Mark" },
             { BuiltInParameter.WALL_USER_HEIGHT_PARAM, "Unconnected Height" },
             { BuiltInParameter.FAMILY_WIDTH_PARAM, "Width" },
             { BuiltInParameter.FAMILY_HEIGHT_PARAM, "Height" },
             { BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM, "Sill Height" },
             { BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT, "Structural" },
-            { BuiltInParameter.ELEM_TYPE_PARAM, "Type" },
-            { BuiltInParameter.FAMILY_LEVEL_PARAM, "Level" },
             { BuiltInParameter.DATUM_TEXT, "Name" },
             { BuiltInParameter.FACING_FLIP, "Facing Flipped" },
-            { BuiltInParameter.CURVE_ELEM_LENGTH, "Length" },
-            { BuiltInParameter.LEVEL_ELEV, "Elevation" },
-            { BuiltInParameter.ALL_MODEL_INSTANCE_COMMENTS, "Comments" },
-            { BuiltInParameter.HOST_AREA_COMPUTED, "Area" },
-            { BuiltInParameter.HOST_VOLUME_COMPUTED, "Volume" },
         };
 
         public static string GetLabelFor(BuiltInParameter builtInParameter) =>
             Labels.TryGetValue(builtInParameter, out string label) ? label : builtInParameter.ToString();
-
-        public static string GetLabelFor(BuiltInCategory builtInCategory) => builtInCategory.ToString().Replace("OST_", "");
     }
 }

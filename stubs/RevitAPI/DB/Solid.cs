@@ -54,8 +54,6 @@ namespace Autodesk.Revit.DB
 
         public double Volume => Regions.Sum(r => r.Sum(l => Flat.SignedArea(Frame, l))) * Depth;
 
-        public double SurfaceArea => Faces.Sum(f => f.Area);
-
         public XYZ ComputeCentroid()
         {
             double area = 0, u = 0, v = 0;
@@ -191,8 +189,6 @@ namespace Autodesk.Revit.DB
 
         public EdgeArrayArray EdgeLoops { get; }
         public Reference Reference { get; internal set; }
-        public ElementId MaterialElementId => ElementId.InvalidElementId;
-        public bool IsTwoSided => false;
         public abstract double Area { get; }
 
         public IList<CurveLoop> GetEdgesAsCurveLoops() => _loops.Select(CurveLoop.CreateViaCopy).ToList();
@@ -290,9 +286,6 @@ namespace Autodesk.Revit.DB
 
         public double ApproximateLength => _curve.Length;
         public Curve AsCurve() => _curve.Clone();
-        public Curve AsCurveFollowingFace(Face faceForDir) => _curve.Clone();
-        public XYZ Evaluate(double param) => _curve.Evaluate(param, true);
-        public IList<XYZ> Tessellate() => _curve.Tessellate();
     }
 
     public enum ViewDetailLevel

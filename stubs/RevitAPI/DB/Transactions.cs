@@ -28,14 +28,6 @@ namespace Autodesk.Revit.DB
         ProceedWithCommit = 3,
     }
 
-    public enum FailureSeverity
-    {
-        None = 0,
-        Warning = 1,
-        Error = 2,
-        DocumentCorruption = 3,
-    }
-
     public class FailureDefinitionId : IEquatable<FailureDefinitionId>
     {
         public FailureDefinitionId(Guid guid)
@@ -65,32 +57,24 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    /// <summary>A warning about the failing elements (the stand-in posts warnings only).</summary>
     public class FailureMessage
     {
-        private readonly List<ElementId> _failingElements = new List<ElementId>();
-
         public FailureMessage(FailureDefinitionId id)
         {
             Id = id;
         }
 
         internal FailureDefinitionId Id { get; }
-        public FailureSeverity Severity { get; set; } = FailureSeverity.Warning;
+        internal List<ElementId> FailingElements { get; } = new List<ElementId>();
 
         public FailureMessage SetFailingElement(ElementId id)
         {
-            _failingElements.Add(id);
-            return this;
-        }
-
-        public FailureMessage SetFailingElements(ICollection<ElementId> ids)
-        {
-            _failingElements.AddRange(ids);
+            FailingElements.Add(id);
             return this;
         }
 
         public FailureDefinitionId GetFailureDefinitionId() => Id;
-        internal ICollection<ElementId> GetFailingElements() => _failingElements.ToList();
     }
 
     public class FailureMessageAccessor
@@ -102,9 +86,7 @@ namespace Autodesk.Revit.DB
 
         internal FailureMessage Message { get; }
         public FailureDefinitionId GetFailureDefinitionId() => Message.Id;
-        public FailureSeverity GetSeverity() => Message.Severity;
-        public ICollection<ElementId> GetFailingElementIds() => Message.GetFailingElements();
-        public string GetDescriptionText() => Message.Id.Guid.ToString();
+        public ICollection<ElementId> GetFailingElementIds() => Message.FailingElements.ToList();
     }
 
     /// <summary>The failures posted while a transaction was open, handed to its preprocessor on commit.</summary>
@@ -121,23 +103,8 @@ namespace Autodesk.Revit.DB
 
         public Document GetDocument() => _document;
         public string GetTransactionName() => _transactionName;
-
         public IList<FailureMessageAccessor> GetFailureMessages() => _document.Failures.Select(f => new FailureMessageAccessor(f)).ToList();
-
-        public FailureSeverity GetSeverity() =>
-            _document.Failures.Select(f => f.Severity).DefaultIfEmpty(FailureSeverity.None).Max();
-
-        public void DeleteWarning(FailureMessageAccessor failure)
-        {
-            if (failure.GetSeverity() != FailureSeverity.Warning)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The failure is not a warning.");
-            }
-            _document.Failures.Remove(failure.Message);
-        }
-
-        public void DeleteAllWarnings() => _document.Failures.RemoveAll(f => f.Severity == FailureSeverity.Warning);
-
+        public void DeleteWarning(FailureMessageAccessor failure) => _document.Failures.Remove(failure.Message);
         public void ResolveFailure(FailureMessageAccessor failure) => _document.Failures.Remove(failure.Message);
     }
 
@@ -149,9 +116,6 @@ namespace Autodesk.Revit.DB
     public class FailureHandlingOptions
     {
         private IFailuresPreprocessor _preprocessor;
-        private bool _clearAfterRollback;
-        private bool _forcedModalHandling = true;
-        private bool _delayedMiniWarnings;
 
         internal FailureHandlingOptions Copy() => (FailureHandlingOptions)MemberwiseClone();
 
@@ -163,29 +127,10 @@ namespace Autodesk.Revit.DB
 
         public IFailuresPreprocessor GetFailuresPreprocessor() => _preprocessor;
 
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback)
-        {
-            _clearAfterRollback = clearAfterRollback;
-            return this;
-        }
+        /// <summary>Without dialogs or undo, the clearing and modal settings change nothing here.</summary>
+        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
 
-        public bool GetClearAfterRollback() => _clearAfterRollback;
-
-        public FailureHandlingOptions SetForcedModalHandling(bool forcedModal)
-        {
-            _forcedModalHandling = forcedModal;
-            return this;
-        }
-
-        public bool GetForcedModalHandling() => _forcedModalHandling;
-
-        public FailureHandlingOptions SetDelayedMiniWarnings(bool delayedMiniWarnings)
-        {
-            _delayedMiniWarnings = delayedMiniWarnings;
-            return this;
-        }
-
-        public bool GetDelayedMiniWarnings() => _delayedMiniWarnings;
+        public FailureHandlingOptions SetForcedModalHandling(bool forcedModal) => this;
     }
 
     /// <summary>One transaction at a time per document; the document is modifiable while it is started.</summary>
@@ -209,9 +154,6 @@ namespace Autodesk.Revit.DB
         public string GetName() => _name;
         public void SetName(string name) => _name = name;
         public TransactionStatus GetStatus() => _status;
-        public bool HasStarted() => _status == TransactionStatus.Started;
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
-        public bool IsValidObject => true;
         public FailureHandlingOptions GetFailureHandlingOptions() => _options.Copy();
         public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options.Copy();
 
@@ -237,8 +179,8 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// Hands the posted failures to the preprocessor (if any); a roll-back result or an error
-        /// left over rolls the transaction back, remaining warnings are dismissed.
+        /// Hands the posted failures to the preprocessor (if any); a roll-back result rolls the
+        /// transaction back, remaining warnings are dismissed.
         /// </summary>
         public TransactionStatus Commit()
         {
@@ -248,9 +190,8 @@ namespace Autodesk.Revit.DB
             {
                 result = _options.GetFailuresPreprocessor().PreprocessFailures(new FailuresAccessor(_document, _name));
             }
-            bool rollBack = result == FailureProcessingResult.ProceedWithRollBack || _document.Failures.Any(f => f.Severity != FailureSeverity.Warning);
             End();
-            return _status = rollBack ? TransactionStatus.RolledBack : TransactionStatus.Committed;
+            return _status = result == FailureProcessingResult.ProceedWithRollBack ? TransactionStatus.RolledBack : TransactionStatus.Committed;
         }
 
         public TransactionStatus RollBack()
@@ -299,8 +240,6 @@ namespace Autodesk.Revit.DB
         }
 
         public TransactionStatus GetStatus() => _status;
-        public bool HasStarted() => _status == TransactionStatus.Started;
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
 
         public TransactionStatus Start()
         {
@@ -351,12 +290,9 @@ namespace Autodesk.Revit.DB
             _name = name;
         }
 
-        public bool IsFailureHandlingForcedModal { get; set; } = true;
         public string GetName() => _name;
         public void SetName(string name) => _name = name;
         public TransactionStatus GetStatus() => _status;
-        public bool HasStarted() => _status == TransactionStatus.Started;
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
 
         public TransactionStatus Start(string name)
         {

@@ -21,12 +21,6 @@ namespace Autodesk.Revit.DB
         Metric = 1,
     }
 
-    public enum DecimalSymbol
-    {
-        Dot = 0,
-        Comma = 1,
-    }
-
     public class ForgeTypeId : IEquatable<ForgeTypeId>
     {
         public ForgeTypeId() : this("")
@@ -63,7 +57,6 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Feet => new ForgeTypeId("autodesk.unit.unit:feet-1.0.1");
         public static ForgeTypeId Inches => new ForgeTypeId("autodesk.unit.unit:inches-1.0.1");
         public static ForgeTypeId FeetFractionalInches => new ForgeTypeId("autodesk.unit.unit:feetFractionalInches-1.0.0");
-        public static ForgeTypeId FractionalInches => new ForgeTypeId("autodesk.unit.unit:fractionalInches-1.0.0");
         public static ForgeTypeId Millimeters => new ForgeTypeId("autodesk.unit.unit:millimeters-1.0.1");
         public static ForgeTypeId Centimeters => new ForgeTypeId("autodesk.unit.unit:centimeters-1.0.1");
         public static ForgeTypeId Meters => new ForgeTypeId("autodesk.unit.unit:meters-1.0.1");
@@ -72,18 +65,7 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId CubicFeet => new ForgeTypeId("autodesk.unit.unit:cubicFeet-1.0.1");
         public static ForgeTypeId CubicMeters => new ForgeTypeId("autodesk.unit.unit:cubicMeters-1.0.1");
         public static ForgeTypeId Degrees => new ForgeTypeId("autodesk.unit.unit:degrees-1.0.1");
-        public static ForgeTypeId Radians => new ForgeTypeId("autodesk.unit.unit:radians-1.0.1");
         public static ForgeTypeId General => new ForgeTypeId("autodesk.unit.unit:general-1.0.1");
-    }
-
-    public static class SymbolTypeId
-    {
-        public static ForgeTypeId Mm => new ForgeTypeId("autodesk.unit.symbol:mm-1.0.1");
-        public static ForgeTypeId Cm => new ForgeTypeId("autodesk.unit.symbol:cm-1.0.1");
-        public static ForgeTypeId Meter => new ForgeTypeId("autodesk.unit.symbol:meter-1.0.1");
-        public static ForgeTypeId Ft => new ForgeTypeId("autodesk.unit.symbol:ft-1.0.1");
-        public static ForgeTypeId In => new ForgeTypeId("autodesk.unit.symbol:in-1.0.1");
-        public static ForgeTypeId Degree => new ForgeTypeId("autodesk.unit.symbol:degree-1.0.1");
     }
 
     public static class UnitUtils
@@ -94,7 +76,6 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.Feet.TypeId, (1, "'") },
             { UnitTypeId.Inches.TypeId, (1 / 12.0, "\"") },
             { UnitTypeId.FeetFractionalInches.TypeId, (1, "") },
-            { UnitTypeId.FractionalInches.TypeId, (1 / 12.0, "\"") },
             { UnitTypeId.Millimeters.TypeId, (1 / 304.8, "mm") },
             { UnitTypeId.Centimeters.TypeId, (1 / 30.48, "cm") },
             { UnitTypeId.Meters.TypeId, (1 / 0.3048, "m") },
@@ -103,7 +84,6 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.CubicFeet.TypeId, (1, "CF") },
             { UnitTypeId.CubicMeters.TypeId, (1 / 0.028316846592, "m³") },
             { UnitTypeId.Degrees.TypeId, (Math.PI / 180, "°") },
-            { UnitTypeId.Radians.TypeId, (1, "rad") },
             { UnitTypeId.General.TypeId, (1, "") },
         };
 
@@ -112,15 +92,11 @@ namespace Autodesk.Revit.DB
 
         public static double ConvertToInternalUnits(double value, ForgeTypeId unitTypeId) => value * Factor(unitTypeId);
         public static double ConvertFromInternalUnits(double value, ForgeTypeId unitTypeId) => value / Factor(unitTypeId);
-        public static double Convert(double value, ForgeTypeId currentUnitTypeId, ForgeTypeId desiredUnitTypeId) =>
-            ConvertFromInternalUnits(ConvertToInternalUnits(value, currentUnitTypeId), desiredUnitTypeId);
-        public static bool IsUnit(ForgeTypeId forgeTypeId) => Known.ContainsKey(forgeTypeId.TypeId);
     }
 
     public class FormatOptions
     {
         private ForgeTypeId _unitTypeId = UnitTypeId.General;
-        private ForgeTypeId _symbolTypeId = new ForgeTypeId();
 
         public FormatOptions()
         {
@@ -132,29 +108,19 @@ namespace Autodesk.Revit.DB
             _unitTypeId = unitTypeId;
         }
 
-        public FormatOptions(ForgeTypeId unitTypeId, ForgeTypeId symbolTypeId) : this(unitTypeId)
-        {
-            _symbolTypeId = symbolTypeId;
-        }
-
         public FormatOptions(FormatOptions formatOptions)
         {
             _unitTypeId = formatOptions._unitTypeId;
-            _symbolTypeId = formatOptions._symbolTypeId;
             UseDefault = formatOptions.UseDefault;
             Accuracy = formatOptions.Accuracy;
             SuppressTrailingZeros = formatOptions.SuppressTrailingZeros;
-            SuppressSpaces = formatOptions.SuppressSpaces;
         }
 
         public bool UseDefault { get; set; }
         public double Accuracy { get; set; } = 0.01;
         public bool SuppressTrailingZeros { get; set; }
-        public bool SuppressSpaces { get; set; }
         public ForgeTypeId GetUnitTypeId() => _unitTypeId;
         public void SetUnitTypeId(ForgeTypeId unitTypeId) => _unitTypeId = unitTypeId;
-        public ForgeTypeId GetSymbolTypeId() => _symbolTypeId;
-        public void SetSymbolTypeId(ForgeTypeId symbolTypeId) => _symbolTypeId = symbolTypeId;
     }
 
     public class FormatValueOptions
@@ -162,14 +128,6 @@ namespace Autodesk.Revit.DB
         private FormatOptions _formatOptions;
 
         public bool AppendUnitSymbol { get; set; }
-        public FormatOptions GetFormatOptions() => _formatOptions;
-        public void SetFormatOptions(FormatOptions formatOptions) => _formatOptions = formatOptions;
-    }
-
-    public class ValueParsingOptions
-    {
-        private FormatOptions _formatOptions;
-
         public FormatOptions GetFormatOptions() => _formatOptions;
         public void SetFormatOptions(FormatOptions formatOptions) => _formatOptions = formatOptions;
     }
@@ -190,14 +148,11 @@ namespace Autodesk.Revit.DB
 
         internal Units(Units units)
         {
-            DecimalSymbol = units.DecimalSymbol;
             foreach (var option in units._options)
             {
                 _options[option.Key] = new FormatOptions(option.Value);
             }
         }
-
-        public DecimalSymbol DecimalSymbol { get; set; } = DecimalSymbol.Dot;
 
         public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) =>
             new FormatOptions(_options.TryGetValue(specTypeId, out FormatOptions options) ? options : new FormatOptions(UnitTypeId.General));
@@ -220,9 +175,9 @@ namespace Autodesk.Revit.DB
             }
             string unit = format.GetUnitTypeId().TypeId;
             double accuracy = format.Accuracy > 0 ? format.Accuracy : 0.01;
-            if (unit == UnitTypeId.FeetFractionalInches.TypeId || unit == UnitTypeId.FractionalInches.TypeId)
+            if (unit == UnitTypeId.FeetFractionalInches.TypeId)
             {
-                return FractionalInches(value, accuracy * (unit == UnitTypeId.FeetFractionalInches.TypeId ? 12 : 1), unit == UnitTypeId.FeetFractionalInches.TypeId, format.SuppressSpaces);
+                return FeetAndInches(value, accuracy * 12);
             }
             double shown = Math.Round(UnitUtils.ConvertFromInternalUnits(value, format.GetUnitTypeId()) / accuracy) * accuracy;
             int decimals = Math.Max(0, (int)Math.Ceiling(-Math.Log10(accuracy) - 1e-9));
@@ -231,11 +186,7 @@ namespace Autodesk.Revit.DB
             {
                 text = text.TrimEnd('0').TrimEnd('.');
             }
-            if (units.DecimalSymbol == DecimalSymbol.Comma)
-            {
-                text = text.Replace('.', ',');
-            }
-            if (options.AppendUnitSymbol || !format.GetSymbolTypeId().Empty())
+            if (options.AppendUnitSymbol)
             {
                 text += " " + UnitUtils.Known[unit].Symbol;
             }
@@ -243,11 +194,11 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>Feet and inches with the inch fraction reduced: 10' - 6 1/2".</summary>
-        private static string FractionalInches(double feet, double inchAccuracy, bool withFeet, bool suppressSpaces)
+        private static string FeetAndInches(double feet, double inchAccuracy)
         {
             int denominator = (int)Math.Round(1 / inchAccuracy);
             long steps = (long)Math.Round(Math.Abs(feet) * 12 * denominator);
-            long wholeFeet = withFeet ? steps / (12L * denominator) : 0;
+            long wholeFeet = steps / (12L * denominator);
             long rest = steps - wholeFeet * 12 * denominator;
             long inches = rest / denominator, numerator = rest % denominator, divisor = denominator;
             while (numerator > 0 && numerator % 2 == 0 && divisor % 2 == 0)
@@ -257,37 +208,23 @@ namespace Autodesk.Revit.DB
             }
             string inchText = inches.ToString(CultureInfo.InvariantCulture) + (numerator > 0 ? " " + numerator + "/" + divisor : "") + "\"";
             string sign = feet < 0 && steps > 0 ? "-" : "";
-            return sign + (withFeet ? wholeFeet + (suppressSpaces ? "'-" : "' - ") + inchText : inchText);
-        }
-
-        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, out double value) =>
-            TryParse(units, specTypeId, stringToParse, new ValueParsingOptions(), out value);
-
-        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, out double value, out string message)
-        {
-            bool parsed = TryParse(units, specTypeId, stringToParse, out value);
-            message = parsed ? "" : "The value is not valid.";
-            return parsed;
+            return sign + wholeFeet + "' - " + inchText;
         }
 
         private static readonly Regex FeetInches =
-            new Regex("^(?<sign>-)?\\s*(?:(?<feet>\\d+(?:\\.\\d*)?)\\s*')?\\s*-?\\s*(?:(?<inches>\\d+(?:\\.\\d*)?)(?:\\s+(?<num>\\d+)\\s*/\\s*(?<den>\\d+))?\\s*\"?|(?<num2>\\d+)\\s*/\\s*(?<den2>\\d+)\\s*\"?)?$");
+            new Regex("^(?<sign>-)?\\s*(?:(?<feet>\\d+(?:\\.\\d*)?)\\s*')?\\s*-?\\s*(?:(?<inches>\\d+(?:\\.\\d*)?)(?:\\s+(?<num>\\d+)\\s*/\\s*(?<den>\\d+))?\\s*\"?)?$");
 
-        private static readonly Regex Number = new Regex("^(?<number>[-+]?(?:\\d+(?:\\.\\d*)?|\\.\\d+))\\s*(?<symbol>mm|cm|m|ft|in|'|\"|°|rad)?$");
+        private static readonly Regex Number = new Regex("^(?<number>[-+]?(?:\\d+(?:\\.\\d*)?|\\.\\d+))\\s*(?<symbol>mm|cm|m|ft|in|'|\"|°)?$");
 
         /// <summary>
         /// Reads a number in the display unit, or with a unit symbol (mm, cm, m, ft, in, ', ", °),
         /// or in feet and inches (10' - 6 1/2"), into internal units.
         /// </summary>
-        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, ValueParsingOptions options, out double value)
+        public static bool TryParse(Units units, ForgeTypeId specTypeId, string stringToParse, out double value)
         {
             value = 0;
             string text = (stringToParse ?? "").Trim();
-            if (units.DecimalSymbol == DecimalSymbol.Comma)
-            {
-                text = text.Replace(',', '.');
-            }
-            FormatOptions format = options.GetFormatOptions() ?? units.GetFormatOptions(specTypeId);
+            FormatOptions format = units.GetFormatOptions(specTypeId);
             Match number = Number.Match(text);
             if (number.Success)
             {
@@ -303,7 +240,7 @@ namespace Autodesk.Revit.DB
                 return false;
             }
             double Group(string name) => feetInches.Groups[name].Success ? double.Parse(feetInches.Groups[name].Value, CultureInfo.InvariantCulture) : 0;
-            double inches = Group("feet") * 12 + Group("inches") + (Group("den") > 0 ? Group("num") / Group("den") : 0) + (Group("den2") > 0 ? Group("num2") / Group("den2") : 0);
+            double inches = Group("feet") * 12 + Group("inches") + (Group("den") > 0 ? Group("num") / Group("den") : 0);
             value = (feetInches.Groups["sign"].Success ? -inches : inches) / 12;
             return true;
         }

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
 {
     public enum WallKind
     {
-        Unknown = -1,
         Basic = 0,
         Curtain = 1,
         Stacked = 2,
@@ -38,8 +37,6 @@ namespace Autodesk.Revit.DB
         Insulation = 3,
         Finish1 = 4,
         Finish2 = 5,
-        Membrane = 100,
-        StructuralDeck = 200,
     }
 
     public enum AttachmentLocation
@@ -50,10 +47,6 @@ namespace Autodesk.Revit.DB
 
     public class CompoundStructureLayer
     {
-        public CompoundStructureLayer()
-        {
-        }
-
         public CompoundStructureLayer(double width, MaterialFunctionAssignment function, ElementId materialId)
         {
             Width = width;
@@ -63,59 +56,31 @@ namespace Autodesk.Revit.DB
 
         public double Width { get; set; }
         public MaterialFunctionAssignment Function { get; set; }
-        public ElementId MaterialId { get; set; } = ElementId.InvalidElementId;
-        public int LayerId { get; set; }
+        public ElementId MaterialId { get; set; }
+        public int LayerId { get; internal set; }
     }
 
     /// <summary>Layers from the exterior to the interior; the core runs from the first to the last structure layer.</summary>
     public class CompoundStructure
     {
-        private List<CompoundStructureLayer> _layers = new List<CompoundStructureLayer>();
+        private List<CompoundStructureLayer> _layers;
 
-        private CompoundStructure()
-        {
-        }
-
-        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers)
-        {
-            var structure = new CompoundStructure();
-            structure.SetLayers(layers);
-            return structure;
-        }
-
-        internal CompoundStructure Copy() => CreateSimpleCompoundStructure(_layers);
+        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers) =>
+            new CompoundStructure { _layers = layers.Select((l, i) => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId) { LayerId = i }).ToList() };
 
         public int LayerCount => _layers.Count;
-        public bool IsVerticallyCompound => false;
-
-        public IList<CompoundStructureLayer> GetLayers() =>
-            _layers.Select((l, i) => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId) { LayerId = i }).ToList();
-
-        public void SetLayers(IList<CompoundStructureLayer> layers)
-        {
-            _layers = layers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList();
-        }
-
+        public IList<CompoundStructureLayer> GetLayers() => CreateSimpleCompoundStructure(_layers)._layers;
         public double GetWidth() => _layers.Sum(l => l.Width);
         public double GetLayerWidth(int layerIdx) => _layers[layerIdx].Width;
-        public void SetLayerWidth(int layerIdx, double width) => _layers[layerIdx].Width = width;
         public MaterialFunctionAssignment GetLayerFunction(int layerIdx) => _layers[layerIdx].Function;
-        public ElementId GetMaterialId(int layerIdx) => _layers[layerIdx].MaterialId;
 
-        public int GetFirstCoreLayerIndex()
-        {
-            int index = _layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
-            return index < 0 ? 0 : index;
-        }
+        public int GetFirstCoreLayerIndex() => Math.Max(0, _layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure));
 
         public int GetLastCoreLayerIndex()
         {
             int index = _layers.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure);
             return index < 0 ? _layers.Count - 1 : index;
         }
-
-        public int GetCoreBoundaryLayerIndex(ShellLayerType shellLayerType) =>
-            shellLayerType == ShellLayerType.Exterior ? GetFirstCoreLayerIndex() : GetLastCoreLayerIndex();
 
         public int GetNumberOfShellLayers(ShellLayerType shellLayerType) =>
             shellLayerType == ShellLayerType.Exterior ? GetFirstCoreLayerIndex() : _layers.Count - 1 - GetLastCoreLayerIndex();
@@ -126,60 +91,38 @@ namespace Autodesk.Revit.DB
             double half = GetWidth() / 2;
             double coreExterior = half - _layers.Take(GetFirstCoreLayerIndex()).Sum(l => l.Width);
             double coreInterior = -half + _layers.Skip(GetLastCoreLayerIndex() + 1).Sum(l => l.Width);
-            switch (wallLocationLine)
-            {
-                case WallLocationLine.FinishFaceExterior:
-                    return half;
-                case WallLocationLine.FinishFaceInterior:
-                    return -half;
-                case WallLocationLine.CoreExterior:
-                    return coreExterior;
-                case WallLocationLine.CoreInterior:
-                    return coreInterior;
-                case WallLocationLine.CoreCenterline:
-                    return (coreExterior + coreInterior) / 2;
-                default:
-                    return 0;
-            }
+            double[] offsets = { 0, (coreExterior + coreInterior) / 2, half, -half, coreExterior, coreInterior };
+            return offsets[(int)wallLocationLine];
         }
     }
 
-    public class HostObjAttributes : ElementType
+    public class WallType : ElementType
     {
         private CompoundStructure _structure;
 
-        internal HostObjAttributes(Document document, CompoundStructure structure) : base(document)
+        internal WallType(Document document, string name, CompoundStructure structure) : base(document)
         {
             _structure = structure;
-        }
-
-        public CompoundStructure GetCompoundStructure() => _structure?.Copy();
-
-        public void SetCompoundStructure(CompoundStructure structure)
-        {
-            Document?.EnsureModifiable();
-            _structure = structure.Copy();
-        }
-
-        protected override ElementType CreateCopy() => new HostObjAttributes(Document, _structure?.Copy());
-    }
-
-    public class WallType : HostObjAttributes
-    {
-        internal WallType(Document document, string name, CompoundStructure structure) : base(document, structure)
-        {
             Name = name;
             FamilyName = "Basic Wall";
             Category = Category.GetCategory(document, BuiltInCategory.OST_Walls);
         }
 
-        public WallKind Kind { get; internal set; } = WallKind.Basic;
-        public double Width => GetCompoundStructure()?.GetWidth() ?? 0;
+        public WallKind Kind => WallKind.Basic;
+        public double Width => _structure.GetWidth();
 
-        protected override ElementType CreateCopy() => new WallType(Document, Name, GetCompoundStructure()) { Kind = Kind };
+        public CompoundStructure GetCompoundStructure() => CompoundStructure.CreateSimpleCompoundStructure(_structure.GetLayers());
+
+        public void SetCompoundStructure(CompoundStructure structure)
+        {
+            Document.EnsureModifiable();
+            _structure = CompoundStructure.CreateSimpleCompoundStructure(structure.GetLayers());
+        }
+
+        protected override ElementType CreateCopy() => new WallType(Document, Name, GetCompoundStructure());
 
         internal override IEnumerable<Parameter> CreateParameters() =>
-            base.CreateParameters().Append(Computed(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, StorageType.Double, SpecTypeId.Length, () => Width));
+            new[] { Computed(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, StorageType.Double, SpecTypeId.Length, () => Width) };
     }
 
     public class HostObject : Element
@@ -208,7 +151,6 @@ namespace Autodesk.Revit.DB
         private ElementId _topLevelId = ElementId.InvalidElementId;
         private List<List<UV>> _profile;
         private double _profileLength;
-
         private bool _flipped;
 
         private Wall(Document document, Curve curve, WallType type, Level level, bool structural) : base(Checked(document, curve))
@@ -312,14 +254,10 @@ namespace Autodesk.Revit.DB
             _flipped = !_flipped;
         }
 
-        public bool IsJoinAllowedAtEnd(int end) => _joinAllowed[end];
+        internal bool IsJoinAllowedAtEnd(int end) => _joinAllowed[end];
 
         internal void SetJoinAllowed(int end, bool allowed)
         {
-            if (end != 0 && end != 1)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentOutOfRangeException(nameof(end));
-            }
             Document.EnsureModifiable();
             _joinAllowed[end] = allowed;
         }
@@ -328,12 +266,6 @@ namespace Autodesk.Revit.DB
         {
             Document.EnsureModifiable();
             _attachments.Add((targetId, attachmentLocation));
-        }
-
-        public void RemoveAttachment(ElementId targetId)
-        {
-            Document.EnsureModifiable();
-            _attachments.RemoveWhere(a => a.Item1 == targetId);
         }
 
         private Level BaseLevel => Document.GetElement(LevelId) as Level;
@@ -435,7 +367,7 @@ namespace Autodesk.Revit.DB
         {
             ForgeTypeId length = SpecTypeId.Length;
             bool connected = Document.GetElement(_topLevelId) is Level;
-            return base.CreateParameters().Concat(new[]
+            return new[]
             {
                 Computed(BuiltInParameter.WALL_BASE_CONSTRAINT, StorageType.ElementId, null, () => LevelId, v =>
                 {
@@ -472,10 +404,7 @@ namespace Autodesk.Revit.DB
                 Stored(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING, StorageType.Integer, 1),
                 Stored(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT, StorageType.Integer, 0),
                 Computed(BuiltInParameter.WALL_ATTR_WIDTH_PARAM, StorageType.Double, length, () => Width),
-                Computed(BuiltInParameter.CURVE_ELEM_LENGTH, StorageType.Double, length, () => _location.Raw.Length),
-                Computed(BuiltInParameter.HOST_AREA_COMPUTED, StorageType.Double, SpecTypeId.Area, () => CentreLine.Length * Height),
-                Computed(BuiltInParameter.HOST_VOLUME_COMPUTED, StorageType.Double, SpecTypeId.Volume, () => ((Solid)CreateGeometry().First()).Volume),
-            });
+            };
         }
 
         /// <summary>A wall made from a profile keeps its shape when its height changes; Revit warns so.</summary>
@@ -503,15 +432,9 @@ namespace Autodesk.Revit.DB
         public static IList<Reference> GetSideFaces(HostObject hostObject, ShellLayerType side)
         {
             XYZ outward = ((Wall)hostObject).Orientation * (side == ShellLayerType.Exterior ? 1 : -1);
-            return Faces(hostObject, f => (f is PlanarFace p ? p.FaceNormal : ((CylindricalFace)f).MiddleNormal).DotProduct(outward) > 0.5);
+            return hostObject.CreateGeometry().OfType<Solid>().SelectMany(s => s.Faces)
+                .Where(f => (f is PlanarFace p ? p.FaceNormal : ((CylindricalFace)f).MiddleNormal).DotProduct(outward) > 1 - 1e-9).Select(f => f.Reference).ToList();
         }
-
-        public static IList<Reference> GetTopFaces(HostObject hostObject) => Faces(hostObject, f => f is PlanarFace p && p.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ));
-
-        public static IList<Reference> GetBottomFaces(HostObject hostObject) => Faces(hostObject, f => f is PlanarFace p && p.FaceNormal.IsAlmostEqualTo(XYZ.BasisZ.Negate()));
-
-        private static IList<Reference> Faces(HostObject hostObject, Func<Face, bool> predicate) =>
-            hostObject.CreateGeometry().OfType<Solid>().SelectMany(s => s.Faces).Where(predicate).Select(f => f.Reference).ToList();
     }
 
     public static class JoinGeometryUtils
@@ -539,8 +462,5 @@ namespace Autodesk.Revit.DB
 
         public static bool AreElementsJoined(Document document, Element firstElement, Element secondElement) =>
             document.GeometryJoins.Contains(Pair(firstElement, secondElement));
-
-        public static ICollection<ElementId> GetJoinedElements(Document document, Element element) =>
-            document.GeometryJoins.Where(j => j.Item1 == element.Id || j.Item2 == element.Id).Select(j => j.Item1 == element.Id ? j.Item2 : j.Item1).ToList();
     }
 }

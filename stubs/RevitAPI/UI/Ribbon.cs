@@ -1,9 +1,10 @@
 // Stand-in for Revit's RevitAPIUI.dll (Autodesk.Revit.UI): not Autodesk code. A plain, working
 // replacement so the project's code can run without Revit; see README.md.
-// The ribbon is not shown; tabs, panels and buttons are recorded so they can be listed.
+// The ribbon is not shown; tabs, panels and buttons are recorded so they can be listed. Images are
+// kept as objects (WPF image sources in Revit), so the ribbon loads where WPF does not run.
+using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Media;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI
@@ -14,13 +15,6 @@ namespace Autodesk.Revit.UI
         Url = 1,
         ContextId = 2,
         ChmFile = 3,
-        HelpTopicUrl = 4,
-    }
-
-    public enum RibbonItemType
-    {
-        PushButton = 0,
-        PulldownButton = 1,
     }
 
     public class ContextualHelp
@@ -37,8 +31,6 @@ namespace Autodesk.Revit.UI
 
     public abstract class RibbonItemData
     {
-        private ContextualHelp _help;
-
         protected RibbonItemData(string name, string text)
         {
             Name = name;
@@ -48,23 +40,13 @@ namespace Autodesk.Revit.UI
         public string Name { get; set; }
         public string Text { get; set; }
         public string ToolTip { get; set; }
-        public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
-        public void SetContextualHelp(ContextualHelp contextualHelp) => _help = contextualHelp;
-        public ContextualHelp GetContextualHelp() => _help;
+        public object Image { get; set; }
+        public object LargeImage { get; set; }
+        internal ContextualHelp Help { get; private set; }
+        public void SetContextualHelp(ContextualHelp contextualHelp) => Help = contextualHelp;
     }
 
-    public abstract class ButtonData : RibbonItemData
-    {
-        protected ButtonData(string name, string text) : base(name, text)
-        {
-        }
-
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
-    }
-
-    public class PushButtonData : ButtonData
+    public class PushButtonData : RibbonItemData
     {
         public PushButtonData(string name, string text, string assemblyName, string className) : base(name, text)
         {
@@ -77,7 +59,7 @@ namespace Autodesk.Revit.UI
         public string AvailabilityClassName { get; set; }
     }
 
-    public class PulldownButtonData : ButtonData
+    public class PulldownButtonData : RibbonItemData
     {
         public PulldownButtonData(string name, string text) : base(name, text)
         {
@@ -93,36 +75,23 @@ namespace Autodesk.Revit.UI
             Name = data.Name;
             ItemText = data.Text;
             ToolTip = data.ToolTip;
-            LongDescription = data.LongDescription;
-            ToolTipImage = data.ToolTipImage;
-            _help = data.GetContextualHelp();
+            Image = data.Image;
+            LargeImage = data.LargeImage;
+            _help = data.Help;
         }
 
         public string Name { get; }
         public string ItemText { get; set; }
         public string ToolTip { get; set; }
-        public string LongDescription { get; set; }
-        public ImageSource ToolTipImage { get; set; }
+        public object Image { get; set; }
+        public object LargeImage { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
-        public abstract RibbonItemType ItemType { get; }
         public void SetContextualHelp(ContextualHelp contextualHelp) => _help = contextualHelp;
         public ContextualHelp GetContextualHelp() => _help;
     }
 
-    public abstract class RibbonButton : RibbonItem
-    {
-        protected RibbonButton(ButtonData data) : base(data)
-        {
-            Image = data.Image;
-            LargeImage = data.LargeImage;
-        }
-
-        public ImageSource Image { get; set; }
-        public ImageSource LargeImage { get; set; }
-    }
-
-    public class PushButton : RibbonButton
+    public class PushButton : RibbonItem
     {
         internal PushButton(PushButtonData data) : base(data)
         {
@@ -131,13 +100,12 @@ namespace Autodesk.Revit.UI
             AvailabilityClassName = data.AvailabilityClassName;
         }
 
-        public string AssemblyName { get; set; }
-        public string ClassName { get; set; }
+        public string AssemblyName { get; }
+        public string ClassName { get; }
         public string AvailabilityClassName { get; set; }
-        public override RibbonItemType ItemType => RibbonItemType.PushButton;
     }
 
-    public class PulldownButton : RibbonButton
+    public class PulldownButton : RibbonItem
     {
         private readonly List<PushButton> _items = new List<PushButton>();
 
@@ -145,18 +113,7 @@ namespace Autodesk.Revit.UI
         {
         }
 
-        public override RibbonItemType ItemType => RibbonItemType.PulldownButton;
-
-        public PushButton AddPushButton(PushButtonData buttonData)
-        {
-            if (_items.Any(i => i.Name == buttonData.Name))
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("An item of this name is already in the pulldown button.");
-            }
-            var button = new PushButton(buttonData);
-            _items.Add(button);
-            return button;
-        }
+        public PushButton AddPushButton(PushButtonData buttonData) => Ribbon.Add(_items, new PushButton(buttonData), i => i.Name);
 
         /// <summary>Separators are not recorded: GetItems lists the buttons only.</summary>
         public void AddSeparator()
@@ -176,37 +133,33 @@ namespace Autodesk.Revit.UI
             Title = name;
         }
 
-        public string Name { get; set; }
+        public string Name { get; }
         public string Title { get; set; }
         public bool Visible { get; set; } = true;
         public bool Enabled { get; set; } = true;
 
-        public RibbonItem AddItem(RibbonItemData itemData)
-        {
-            if (_items.Any(i => i.Name == itemData.Name))
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("An item of this name is already on the panel.");
-            }
-            RibbonItem item = itemData is PushButtonData push ? new PushButton(push) : (RibbonItem)new PulldownButton((PulldownButtonData)itemData);
-            _items.Add(item);
-            return item;
-        }
+        public RibbonItem AddItem(RibbonItemData itemData) =>
+            Ribbon.Add(_items, itemData is PushButtonData push ? new PushButton(push) : (RibbonItem)new PulldownButton((PulldownButtonData)itemData), i => i.Name);
 
-        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2) => new[] { AddItem(item1), AddItem(item2) };
-
-        public IList<RibbonItem> AddStackedItems(RibbonItemData item1, RibbonItemData item2, RibbonItemData item3) =>
-            new[] { AddItem(item1), AddItem(item2), AddItem(item3) };
-
-        /// <summary>Separators and the slide-out are not recorded: GetItems lists the items only.</summary>
+        /// <summary>Separators are not recorded: GetItems lists the items only.</summary>
         public void AddSeparator()
         {
         }
 
-        public void AddSlideOut()
-        {
-        }
-
         public IList<RibbonItem> GetItems() => _items.ToList();
+    }
+
+    internal static class Ribbon
+    {
+        internal static T Add<T>(List<T> items, T item, Func<T, string> name)
+        {
+            if (items.Any(i => name(i) == name(item)))
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("An item of this name exists already.");
+            }
+            items.Add(item);
+            return item;
+        }
     }
 
     /// <summary>The application while add-ins start; the ribbon tabs and panels they create are kept.</summary>
@@ -233,23 +186,16 @@ namespace Autodesk.Revit.UI
 
         public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel(AddInsTab, panelName);
 
-        public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
-        {
-            if (!_tabs.TryGetValue(tabName, out List<RibbonPanel> panels) || panels.Any(p => p.Name == panelName))
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The tab does not exist or already has a panel of this name.");
-            }
-            var panel = new RibbonPanel(panelName);
-            panels.Add(panel);
-            return panel;
-        }
+        public RibbonPanel CreateRibbonPanel(string tabName, string panelName) => Ribbon.Add(Panels(tabName), new RibbonPanel(panelName), p => p.Name);
 
         public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels(AddInsTab);
 
-        public List<RibbonPanel> GetRibbonPanels(string tabName) =>
-            _tabs.TryGetValue(tabName, out List<RibbonPanel> panels) ? panels.ToList() : throw new Autodesk.Revit.Exceptions.ArgumentException("The tab does not exist.");
+        public List<RibbonPanel> GetRibbonPanels(string tabName) => Panels(tabName).ToList();
 
         /// <summary>The stand-in's own listing: the names of the ribbon tabs, "Add-Ins" first.</summary>
         public IList<string> GetRibbonTabNames() => _tabs.Keys.ToList();
+
+        private List<RibbonPanel> Panels(string tabName) =>
+            _tabs.TryGetValue(tabName, out List<RibbonPanel> panels) ? panels : throw new Autodesk.Revit.Exceptions.ArgumentException("The tab does not exist.");
     }
 }

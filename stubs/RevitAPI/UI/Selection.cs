@@ -19,15 +19,6 @@ namespace Autodesk.Revit.UI.Selection
         Subelement = 6,
     }
 
-    public enum ObjectSnapTypes
-    {
-        None = 0,
-        Endpoints = 1,
-        Midpoints = 2,
-        Nearest = 4,
-        Intersections = 32,
-    }
-
     public interface ISelectionFilter
     {
         bool AllowElement(Element elem);
@@ -89,12 +80,7 @@ namespace Autodesk.Revit.UI.Selection
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
             Next<List<Reference>>().Where(r => Allowed(r, objectType, selectionFilter)).ToList();
 
-        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt, IList<Reference> pPreSelected) =>
-            pPreSelected.Where(r => Allowed(r, objectType, selectionFilter)).Concat(PickObjects(objectType, selectionFilter, statusPrompt)).ToList();
-
-        public XYZ PickPoint() => Next<XYZ>();
         public XYZ PickPoint(string statusPrompt) => Next<XYZ>();
-        public XYZ PickPoint(ObjectSnapTypes snapSettings, string statusPrompt) => Next<XYZ>();
 
         /// <summary>The next queued answer; none left, or one of another kind, is the user's Esc.</summary>
         private T Next<T>() where T : class

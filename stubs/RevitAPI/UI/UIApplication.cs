@@ -1,7 +1,6 @@
 // Stand-in for Revit's RevitAPIUI.dll (Autodesk.Revit.UI): not Autodesk code. A plain, working
 // replacement so the project's code can run without Revit; see README.md.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 
@@ -41,7 +40,6 @@ namespace Autodesk.Revit.UI
 
         public Document Document { get; }
         public Autodesk.Revit.UI.Selection.Selection Selection { get; }
-        public View ActiveGraphicalView => ActiveView;
 
         public View ActiveView
         {
@@ -63,8 +61,6 @@ namespace Autodesk.Revit.UI
         }
 
         public UIApplication Application { get; set; }
-        public IDictionary<string, string> JournalData { get; } = new Dictionary<string, string>();
-        public View View => Application.ActiveUIDocument?.ActiveView;
     }
 
     public interface IExternalCommand
@@ -148,34 +144,11 @@ namespace Autodesk.Revit.UI
         Yes = 6,
         No = 7,
         Close = 8,
-        CommandLink1 = 1001,
-        CommandLink2 = 1002,
-        CommandLink3 = 1003,
-        CommandLink4 = 1004,
-    }
-
-    public enum TaskDialogCommandLinkId
-    {
-        CommandLink1 = 1001,
-        CommandLink2 = 1002,
-        CommandLink3 = 1003,
-        CommandLink4 = 1004,
-    }
-
-    public enum TaskDialogIcon
-    {
-        TaskDialogIconNone = 0,
-        TaskDialogIconWarning = 1,
-        TaskDialogIconError = 2,
-        TaskDialogIconInformation = 3,
-        TaskDialogIconShield = 4,
     }
 
     /// <summary>Writes the dialog to the console; nobody answers, so it returns the default button.</summary>
     public class TaskDialog
     {
-        private readonly List<string> _links = new List<string>();
-
         public TaskDialog(string title)
         {
             Title = title;
@@ -184,13 +157,8 @@ namespace Autodesk.Revit.UI
         public string Title { get; set; }
         public string MainInstruction { get; set; }
         public string MainContent { get; set; }
-        public string ExpandedContent { get; set; }
-        public string FooterText { get; set; }
-        public TaskDialogIcon MainIcon { get; set; }
         public TaskDialogCommonButtons CommonButtons { get; set; }
         public TaskDialogResult DefaultButton { get; set; }
-
-        public void AddCommandLink(TaskDialogCommandLinkId id, string mainContent) => _links.Add((int)id - 1000 + ". " + mainContent);
 
         public static TaskDialogResult Show(string title, string mainInstruction) => new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
 
@@ -199,7 +167,7 @@ namespace Autodesk.Revit.UI
 
         public TaskDialogResult Show()
         {
-            Console.WriteLine("[" + Title + "] " + string.Join(Environment.NewLine, new[] { MainInstruction, MainContent, ExpandedContent, FooterText }.Concat(_links).Where(t => !string.IsNullOrEmpty(t))));
+            Console.WriteLine("[" + Title + "] " + string.Join(Environment.NewLine, new[] { MainInstruction, MainContent }.Where(t => !string.IsNullOrEmpty(t))));
             if (DefaultButton != TaskDialogResult.None)
             {
                 return DefaultButton;
