@@ -121,8 +121,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// A family file can't be read here: loading an existing file adds a generic-model family
-        /// named after it, with one symbol of the same name. False when the file is missing or the
-        /// family is already loaded.
+        /// named after it, with one symbol of the same name, not yet active. False when the file is
+        /// missing or the family is already loaded.
         /// </summary>
         public bool LoadFamily(string filename, out Family family)
         {
@@ -134,7 +134,7 @@ namespace Autodesk.Revit.DB
             }
             EnsureModifiable();
             family = new Family(this, name, BuiltInCategory.OST_GenericModel);
-            new FamilySymbol(family, name);
+            new FamilySymbol(family, name) { IsActive = false };
             return true;
         }
 

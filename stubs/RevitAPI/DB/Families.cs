@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB
         }
 
         public Family Family { get; }
-        public bool IsActive { get; private set; } = true;
+        public bool IsActive { get; internal set; } = true;
 
         public void Activate()
         {
@@ -60,12 +60,8 @@ namespace Autodesk.Revit.DB
         private XYZ _hand, _facing;
 
         internal FamilyInstance(Document document, FamilySymbol symbol, XYZ location, Element host, Level level, XYZ referenceDirection, StructuralType structuralType)
-            : base(document)
+            : base(symbol.IsActive ? document : throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active."))
         {
-            if (!symbol.IsActive)
-            {
-                throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active.");
-            }
             TypeId = symbol.Id;
             Category = symbol.Category;
             Host = host;
@@ -166,7 +162,7 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; }
         public bool IsRectBoundary => true;
-        public IList<XYZ> BoundaryRect { get; }
+        public IList<XYZ> BoundaryRect { get; internal set; }
 
         internal override IEnumerable<GeometryObject> CreateGeometry()
         {

@@ -1,5 +1,7 @@
 // Stand-in for Revit's RevitAPI.dll (Autodesk.Revit.DB): not Autodesk code. A plain, working
 // replacement so the project's code can run without Revit; see README.md, "Stand-ins".
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
     public class Location
@@ -41,9 +43,18 @@ namespace Autodesk.Revit.DB
         /// <summary>The walls joined at an end: the wall itself and those whose ends or sides meet that end.</summary>
         public ElementArray get_ElementsAtJoin(int end) => (_owner as Wall)?.ElementsAtJoin(end) ?? new ElementArray();
 
+        /// <summary>Moves the element; a wall's inserts move with it.</summary>
         public override bool Move(XYZ translation)
         {
             Curve = Raw.CreateTransformed(Transform.CreateTranslation(translation));
+            foreach (Element insert in (_owner as Wall)?.FindInserts(true, false, false, false).Select(_owner.Document.GetElement) ?? Enumerable.Empty<Element>())
+            {
+                if (insert is Opening opening)
+                {
+                    opening.BoundaryRect = opening.BoundaryRect.Select(p => p + translation).ToList();
+                }
+                insert.Location?.Move(translation);
+            }
             return true;
         }
     }
