@@ -174,11 +174,12 @@ namespace Autodesk.Revit.Creation
             new FamilyInstance(_document, symbol, location, host, null, referenceDirection, structuralType);
 
         /// <summary>Face-based placement: hosted by the referenced element, facing out of the referenced face.</summary>
-        public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol) =>
-            new FamilyInstance(_document, symbol, location, _document.GetElement(reference), null, referenceDirection, StructuralType.NonStructural)
-            {
-                HostFace = reference,
-            };
+        public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+        {
+            Element host = _document.GetElement(reference);
+            return new FamilyInstance(_document, symbol, location, host, null, referenceDirection, StructuralType.NonStructural,
+                (host.GetGeometryObjectFromReference(reference) as PlanarFace)?.FaceNormal);
+        }
 
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd) => new Opening(wall, pntStart, pntEnd);
 

@@ -52,14 +52,15 @@ namespace Autodesk.Revit.DB
 
     /// <summary>
     /// A placed family symbol. A wall-hosted instance sits on the wall's location line on its level
-    /// and faces the wall's exterior; HandOrientation is FacingOrientation turned a quarter clockwise.
+    /// and faces the wall's exterior; a face-based one sits where placed and faces out of its face.
+    /// HandOrientation is FacingOrientation turned a quarter clockwise.
     /// </summary>
     public class FamilyInstance : Element
     {
         private readonly LocationPoint _location;
         private XYZ _hand, _facing;
 
-        internal FamilyInstance(Document document, FamilySymbol symbol, XYZ location, Element host, Level level, XYZ referenceDirection, StructuralType structuralType)
+        internal FamilyInstance(Document document, FamilySymbol symbol, XYZ location, Element host, Level level, XYZ referenceDirection, StructuralType structuralType, XYZ faceNormal = null)
             : base(symbol.IsActive ? document : throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active."))
         {
             TypeId = symbol.Id;
@@ -69,7 +70,7 @@ namespace Autodesk.Revit.DB
             LevelId = level?.Id ?? host?.LevelId ?? ElementId.InvalidElementId;
             _facing = XYZ.BasisY;
             _hand = XYZ.BasisX;
-            if (host is Wall wall && wall.Location is LocationCurve locationCurve)
+            if (host is Wall wall && faceNormal == null && wall.Location is LocationCurve locationCurve)
             {
                 XYZ onLine = locationCurve.Curve.Project(new XYZ(location.X, location.Y, locationCurve.Curve.GetEndPoint(0).Z)).XYZPoint;
                 location = new XYZ(onLine.X, onLine.Y, (Document.GetElement(LevelId) as Level)?.Elevation ?? onLine.Z);
@@ -79,14 +80,13 @@ namespace Autodesk.Revit.DB
             if (referenceDirection != null && !referenceDirection.IsZeroLength())
             {
                 _hand = referenceDirection.Normalize();
-                _facing = XYZ.BasisZ.CrossProduct(_hand);
+                _facing = faceNormal ?? XYZ.BasisZ.CrossProduct(_hand);
             }
             _location = new LocationPoint(this, location);
         }
 
         public override Location Location => _location;
         public Element Host { get; }
-        public Reference HostFace { get; internal set; }
         public StructuralType StructuralType { get; }
         public Element SuperComponent => null;
         public bool FacingFlipped { get; private set; }
@@ -138,7 +138,8 @@ namespace Autodesk.Revit.DB
             }
             double depth = (Host as Wall)?.Width ?? 1;
             double sill = get_Parameter(BuiltInParameter.INSTANCE_SILL_HEIGHT_PARAM).AsDouble();
-            XYZ corner = _location.Point - _hand * (width / 2) - _facing * (depth / 2) + XYZ.BasisZ * sill;
+            XYZ centre = Host is Wall wall ? wall.CentreLine.Project(_location.Point).XYZPoint : _location.Point;
+            XYZ corner = new XYZ(centre.X, centre.Y, _location.Point.Z) - _hand * (width / 2) - _facing * (depth / 2) + XYZ.BasisZ * sill;
             return new[] { Box.Create(corner, _hand, width, height, _facing, depth, this) };
         }
 
