@@ -177,8 +177,10 @@ namespace Autodesk.Revit.Creation
         public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
         {
             Element host = _document.GetElement(reference);
-            return new FamilyInstance(_document, symbol, location, host, null, referenceDirection, StructuralType.NonStructural,
+            var instance = new FamilyInstance(_document, symbol, location, host, null, referenceDirection, StructuralType.NonStructural,
                 (host.GetGeometryObjectFromReference(reference) as PlanarFace)?.FaceNormal);
+            instance.HostFace = reference;
+            return instance;
         }
 
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd) => new Opening(wall, pntStart, pntEnd);

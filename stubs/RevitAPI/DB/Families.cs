@@ -89,6 +89,8 @@ namespace Autodesk.Revit.DB
         public Element Host { get; }
         public StructuralType StructuralType { get; }
         public Element SuperComponent => null;
+        /// <summary>The face a face-based instance was placed on; null for other instances.</summary>
+        public Reference HostFace { get; internal set; }
         public bool FacingFlipped { get; private set; }
         public bool HandFlipped { get; private set; }
         public XYZ FacingOrientation => FacingFlipped ? _facing.Negate() : _facing;

@@ -39,12 +39,12 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
             // disallowed stay that way.
             if (_startJoinedOrg)
             {
-                WallUtilities.AllowWallJoinAtEnd(_wall, NordeRix.ElementUtils.WallUtils.WallEndType.StartPoint);
+                WallUtilities.AllowWallJoinAtEnd(_wall, NordeRix.ElementUtils.WallUtils.WallEndType.Start);
             }
 
             if (_endJoinedOrg)
             {
-                WallUtilities.AllowWallJoinAtEnd(_wall, NordeRix.ElementUtils.WallUtils.WallEndType.EndPoint);
+                WallUtilities.AllowWallJoinAtEnd(_wall, NordeRix.ElementUtils.WallUtils.WallEndType.End);
             }
         }
     }

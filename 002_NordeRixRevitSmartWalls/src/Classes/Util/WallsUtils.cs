@@ -10,7 +10,7 @@ using NordeRix.GeometryAnalyzer.DataClasses;
 
 namespace NordeRix.Revit.SmartWalls.Classes.Util
 {
-    public class WallsUtils
+    public static class WallsUtils
     {
         /// <summary>
         /// References that do not resolve to a wall are skipped. Returns false when doc or the list
@@ -58,7 +58,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.Util
             }
             return false;
         }
-        public static XYZ GetStartToEndDirectionOfWall(Wall wall)
+        public static XYZ GetStartToEndDirectionOfWall(this Wall wall)
         {
             Curve curve = LocationUtils.GetLocationCurveCurve(wall);
             if (wall.Flipped)

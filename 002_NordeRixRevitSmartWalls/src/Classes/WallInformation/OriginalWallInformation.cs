@@ -205,9 +205,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
         {
             switch (end)
             {
-                case NordeRix.ElementUtils.WallUtils.WallEndType.START_END: 
+                case NordeRix.ElementUtils.WallUtils.WallEndType.Start: 
                     return this.StartJoinIsAllowed;
-                case NordeRix.ElementUtils.WallUtils.WallEndType.END_END: 
+                case NordeRix.ElementUtils.WallUtils.WallEndType.End: 
                     return this.EndJoinIsAllowed;
             }
             return false;
@@ -287,7 +287,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
         /// else, since offsets only make sense against the correct levels. For other walls the
         /// heights are then taken from the profile's Z range.
         /// </summary>
-        public void RestoreParameters(Wall fi, CurveArray profile, bool isWallRectangle = false)
+        public void RestoreParameters(Wall fi, CurveArray profile = null, bool isWallRectangle = false)
         {
             // A non-short-circuit & is used here, so isWallRectangle is evaluated even when
             // _parameters is null.
@@ -463,7 +463,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
         /// then other hosted elements. Any exception drops the rest, and the method returns
         /// whatever was restored so far.
         /// </summary>
-        public List<RestoredFamilyInstance> RestoreHostInserts(Wall splittedWall, double gap, bool tryToInsert = false, bool reinsertInstnceOpenings = false)
+        public List<RestoredFamilyInstance> RestoreHostInserts(Wall splittedWall, double gap = 0, bool tryToInsert = false, bool reinsertInstnceOpenings = false)
         {
             List<RestoredFamilyInstance> restoredInserts = new List<RestoredFamilyInstance>();
             try
@@ -655,11 +655,11 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                             var reference = HostObjectUtils.GetSideFaces(splittedWall, shellLayerType).First();
                             // Face-based placement reuses the stored X basis as the reference
                             // direction, so the rotation is preserved.
-                            newFI = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, instanceInfo.LocationP, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
+                            newFI = CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, instanceInfo.LocationP, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
                         }
                         else
                         {
-                            newFI = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(
+                            newFI = CreateFamilyInstanceUtils.NewFamilyInstance(
                                                       splittedWall.Document,
                                                       instanceInfo.LocationP,
                                                       instanceInfo.familySymbol, splittedWall, splittedWall.GetLevel(), StructuralType.NonStructural);
@@ -715,11 +715,11 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                     {
                     }
                     var reference = HostObjectUtils.GetSideFaces(splittedWall, shellLayerType).First();
-                    newFI = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, NewL, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
+                    newFI = CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, NewL, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
                 }
                 else
                 {
-                    newFI = CreateElementUtils.CreateFamilyInstanceUtils.NewFamilyInstance(
+                    newFI = CreateFamilyInstanceUtils.NewFamilyInstance(
                                               splittedWall.Document,
                                               NewL,
                                               instanceInfo.familySymbol, splittedWall, splittedWall.GetLevel(), StructuralType.NonStructural);

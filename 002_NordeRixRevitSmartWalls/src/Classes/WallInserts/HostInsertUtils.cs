@@ -16,7 +16,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInserts
     /// Builds insert locations for a wall by projecting each insert's outline onto the wall's
     /// location curve, so every insert can be compared with split points along that axis.
     /// </summary>
-    public class HostInsertUtils
+    public static class HostInsertUtils
     {
         /// <summary>
         /// The config argument is accepted but not read here.
@@ -36,7 +36,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInserts
             return hInserts;
         }
         
-        public static List<HostInsert> GetWallHostInserts(Wall wall, SplitByElementsSettings config)
+        public static List<HostInsert> GetWallHostInserts(this Wall wall, SplitByElementsSettings config)
         {
             List<HostInsert> hInserts = new List<HostInsert>();
             OriginalWallInformation wallInfo = new OriginalWallInformation(wall);
@@ -52,7 +52,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInserts
             return hInserts;
         }
         
-        public static List<HostInsert> GetWallHostInserts(OriginalWallInformation wallInfo, SplitByElementsSettings config)
+        public static List<HostInsert> GetWallHostInserts(this OriginalWallInformation wallInfo, SplitByElementsSettings config)
         {
             List<HostInsert> hInserts = new List<HostInsert>();
             Curve projectionLine = LocationUtils.GetLocationCurveCurveAsCopy(wallInfo.WallElement);

@@ -1,0 +1,60 @@
+using System;
+using Autodesk.Revit.DB;
+using NordeRix.ElementUtils.PersistanceUtils;
+using NordeRix.ElementUtils.WallUtils;
+
+namespace NordeRix.Revit.Extentions.BID.WallSplits
+{
+    /// <summary>
+    /// The split records of a wall piece, kept on the wall in extensible storage.
+    /// </summary>
+    public static class WallSplitPersistance
+    {
+        private static readonly GeneralElementSchema<WallSplitPersitInformation> Schema = new GeneralElementSchema<WallSplitPersitInformation>(
+            new Guid("6A3C2E8D-4B1F-4D7A-9E25-0C8B7F1D3A64"), "SmartWallsWallSplits", "Split records of a wall piece", "WallSplitsInformation");
+
+        public static void SetWallSplitsInformation(Wall wall, WallSplitPersitInformation info) => Schema.SaveInfo(wall, info);
+
+        /// <summary>
+        /// The wall's records, or null for a wall that was not split.
+        /// </summary>
+        public static WallSplitPersitInformation GetWallSplitsInformation(Wall wall) => Schema.GetInfo(wall);
+    }
+
+    /// <summary>
+    /// The record of each end of a wall piece.
+    /// </summary>
+    public class WallSplitPersitInformation
+    {
+        public WallSplitPersitInfo Start { get; set; }
+
+        public WallSplitPersitInfo End { get; set; }
+
+        public void AddSplit(WallEndType end, WallSplitPersitInfo info)
+        {
+            if (end == WallEndType.Start)
+            {
+                Start = info;
+            }
+            else if (end == WallEndType.End)
+            {
+                End = info;
+            }
+        }
+    }
+
+    /// <summary>
+    /// One end of a wall piece: the gap left there, the wall it was split from, the piece itself
+    /// and the piece beyond the gap.
+    /// </summary>
+    public class WallSplitPersitInfo
+    {
+        public double GapDistance { get; set; }
+
+        public string OriginalWallUID { get; set; }
+
+        public string WallUID { get; set; }
+
+        public string SplittedWallAfterGapUID { get; set; }
+    }
+}

@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using NordeRix.Revit.Extentions.ExplodeWall;
+
+namespace NordeRix.SplitExtentions.Models
+{
+    /// <summary>
+    /// The openings of a host: family openings, rectangular wall openings, openings of its profile
+    /// and other hosted instances.
+    /// </summary>
+    public class ElementOpeningsInfo
+    {
+        public List<OpeningInformation> Openings { get; set; } = new List<OpeningInformation>();
+        public List<SystemOpeningInformation> SystemOpenings { get; set; } = new List<SystemOpeningInformation>();
+        public List<ProfileOpeningInformation> ProfileOpenings { get; set; } = new List<ProfileOpeningInformation>();
+        public List<HostedElementInformation> HostedElements { get; set; } = new List<HostedElementInformation>();
+
+        /// <summary>
+        /// Doors, windows and generic models hosted by the wall are its family openings; its
+        /// profile openings are the holes of its side face that no insert explains.
+        /// </summary>
+        public static ElementOpeningsInfo CollectOpenings(Wall wall)
+        {
+            var info = new ElementOpeningsInfo();
+            var inserts = wall.FindInserts(true, false, false, false).Select(wall.Document.GetElement).ToList();
+            foreach (Element insert in inserts)
+            {
+                if (insert is FamilyInstance instance && IsOpeningCategory(instance.Category))
+                {
+                    info.Openings.Add(new OpeningInformation(instance));
+                }
+                else if (insert is Opening opening)
+                {
+                    info.SystemOpenings.Add(new SystemOpeningInformation(opening));
+                }
+            }
+            var insertBoxes = inserts.Select(e => e.get_BoundingBox(null)).Where(b => b != null).Select(b => new Outline(b.Min, b.Max)).ToList();
+            PlanarFace side = wall.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(f => f.FaceNormal.CrossProduct(wall.Orientation).IsZeroLength()).OrderByDescending(f => f.Area).FirstOrDefault();
+            foreach (EdgeArray loop in side?.EdgeLoops.Cast<EdgeArray>().Skip(1) ?? Enumerable.Empty<EdgeArray>())
+            {
+                var curves = new CurveArray();
+                foreach (Edge edge in loop)
+                {
+                    curves.Append(edge.AsCurve());
+                }
+                if (!insertBoxes.Any(b => curves.Cast<Curve>().All(c => b.Contains(c.GetEndPoint(0), 1e-6))))
+                {
+                    info.ProfileOpenings.Add(new ProfileOpeningInformation(curves));
+                }
+            }
+            return info;
+        }
+
+        private static bool IsOpeningCategory(Category category)
+        {
+            var id = category?.Id.Value;
+            return id == (long)BuiltInCategory.OST_Doors || id == (long)BuiltInCategory.OST_Windows || id == (long)BuiltInCategory.OST_GenericModel;
+        }
+    }
+}
