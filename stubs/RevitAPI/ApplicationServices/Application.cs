@@ -20,7 +20,7 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>
         /// A document from the plainest template: "Level 1" at 0 with its floor plan (the active
         /// view), a basic wall type of finish, core and finish layers, a door family symbol and a
-        /// generic-model family symbol.
+        /// generic-model family symbol and a linear dimension type.
         /// </summary>
         public Document NewProjectDocument(UnitSystem unitSystem)
         {
@@ -46,6 +46,7 @@ namespace Autodesk.Revit.ApplicationServices
             door.get_Parameter(BuiltInParameter.FAMILY_WIDTH_PARAM).Set(metric ? 915 / 304.8 : 3);
             door.get_Parameter(BuiltInParameter.FAMILY_HEIGHT_PARAM).Set(metric ? 2134 / 304.8 : 7);
             new FamilySymbol(new Family(document, "Generic Model", BuiltInCategory.OST_GenericModel), "Generic Model");
+            new DimensionType(document) { Name = "Linear" };
             document.Building = false;
             return document;
         }

@@ -146,6 +146,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
+    using System.Linq;
     using Autodesk.Revit.DB;
 
     /// <summary>Document.Create: the factory methods the project's code calls.</summary>
@@ -182,6 +183,18 @@ namespace Autodesk.Revit.Creation
         }
 
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd) => new Opening(wall, pntStart, pntEnd);
+
+        /// <summary>A dimension of at least two references, in the given type or else the document's first.</summary>
+        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+        {
+            if (references == null || references.Size < 2)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("A dimension needs at least two references.");
+            }
+            return new Dimension(_document, view, line, references, dimensionType ?? _document.Elements.OfType<DimensionType>().FirstOrDefault());
+        }
+
+        public Dimension NewDimension(View view, Line line, ReferenceArray references) => NewDimension(view, line, references, null);
 
         public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView) =>
             new ReferencePlane(_document, bubbleEnd, freeEnd, cutVec);

@@ -223,18 +223,28 @@ namespace Autodesk.Revit.DB
 
     public class DimensionType : ElementType
     {
-        private DimensionType(Document document) : base(document)
+        internal DimensionType(Document document) : base(document)
         {
         }
 
         protected override ElementType CreateCopy() => new DimensionType(Document);
     }
 
+    /// <summary>A dimension drawn in a view along a line between references.</summary>
     public class Dimension : Element
     {
-        private Dimension(Document document) : base(document)
+        internal Dimension(Document document, View view, Line line, ReferenceArray references, DimensionType dimensionType) : base(document)
         {
+            View = view;
+            Curve = line;
+            References = references;
+            DimensionType = dimensionType;
         }
+
+        public View View { get; }
+        public Curve Curve { get; }
+        public ReferenceArray References { get; }
+        public DimensionType DimensionType { get; set; }
     }
 
     public class IndependentTag : Element

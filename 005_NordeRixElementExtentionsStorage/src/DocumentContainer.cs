@@ -1,0 +1,114 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace NordeRix.ElementExtentions
+{
+    /// <summary>
+    /// The active document of a Revit session with its one open transaction, transaction group and
+    /// sub-transaction, so the code working on the document can start and end them by name.
+    /// </summary>
+    public partial class DocumentContainer
+    {
+        private Transaction _transaction;
+        private TransactionGroup _transactionGroup;
+        private SubTransaction _subTransaction;
+
+        public DocumentContainer(UIApplication uiApp)
+        {
+            UiApp = uiApp;
+            UiDoc = uiApp.ActiveUIDocument;
+            Doc = UiDoc.Document;
+        }
+
+        public UIApplication UiApp { get; }
+        public UIDocument UiDoc { get; }
+        public Document Doc { get; }
+        public View ActiveView => UiDoc.ActiveView;
+        public double ShortCurveTolerance => Doc.Application?.ShortCurveTolerance ?? UiApp.Application.ShortCurveTolerance;
+
+        public void StartTransactionGroup(string name)
+        {
+            _transactionGroup = new TransactionGroup(Doc, name);
+            _transactionGroup.Start();
+        }
+
+        /// <summary>Ends the group: rolled back when rollBack is set, otherwise merged into one undo step.</summary>
+        public void CommitTransactionGroup(bool rollBack = false)
+        {
+            if (_transactionGroup != null && _transactionGroup.GetStatus() == TransactionStatus.Started)
+            {
+                // A transaction still open inside the group ends with it.
+                CommitTransaction(rollBack);
+                if (rollBack)
+                {
+                    _transactionGroup.RollBack();
+                }
+                else
+                {
+                    _transactionGroup.Assimilate();
+                }
+            }
+            _transactionGroup = null;
+        }
+
+        /// <summary>Starts a transaction; a failures preprocessor, when given, handles its warnings.</summary>
+        public void StartTransaction(string name, IFailuresPreprocessor failuresPreprocessor = null)
+        {
+            _transaction = new Transaction(Doc, name);
+            if (failuresPreprocessor != null)
+            {
+                FailureHandlingOptions options = _transaction.GetFailureHandlingOptions();
+                options.SetFailuresPreprocessor(failuresPreprocessor);
+                _transaction.SetFailureHandlingOptions(options);
+            }
+            _transaction.Start();
+        }
+
+        /// <summary>
+        /// Ends the open transaction: rolled back when butDontMakePostbackOnCommit is set, otherwise
+        /// committed. With showTransactionMessagesDialog a transaction that did not commit is reported.
+        /// </summary>
+        public void CommitTransaction(bool butDontMakePostbackOnCommit = false, bool showTransactionMessagesDialog = false)
+        {
+            if (_transaction == null || _transaction.GetStatus() != TransactionStatus.Started)
+            {
+                return;
+            }
+            CommitSubTransaction(butDontMakePostbackOnCommit);
+            TransactionStatus status = butDontMakePostbackOnCommit ? _transaction.RollBack() : _transaction.Commit();
+            if (showTransactionMessagesDialog && status != TransactionStatus.Committed)
+            {
+                TaskDialog.Show(_transaction.GetName(), status.ToString());
+            }
+            _transaction = null;
+        }
+
+        public void StartSubTransaction()
+        {
+            _subTransaction = new SubTransaction(Doc);
+            _subTransaction.Start();
+        }
+
+        /// <summary>Ends the open sub-transaction, rolled back when rollBack is set.</summary>
+        public void CommitSubTransaction(bool rollBack = false, bool showTransactionMessagesDialog = false)
+        {
+            if (_subTransaction == null || _subTransaction.GetStatus() != TransactionStatus.Started)
+            {
+                return;
+            }
+            TransactionStatus status = rollBack ? _subTransaction.RollBack() : _subTransaction.Commit();
+            if (showTransactionMessagesDialog && status != TransactionStatus.Committed)
+            {
+                TaskDialog.Show(_transaction?.GetName() ?? "", status.ToString());
+            }
+            _subTransaction = null;
+        }
+
+        public void RegenerateDocument()
+        {
+            Doc.Regenerate();
+        }
+
+        public Element GetElement(string uniqueId) => Doc.GetElement(uniqueId);
+    }
+}

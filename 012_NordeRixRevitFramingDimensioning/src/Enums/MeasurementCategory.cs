@@ -1,0 +1,8 @@
+namespace NordeRix.Revit.FramingDimensioning.Enums
+{
+    public enum MeasurementCategory
+    {
+        Straight,
+        Sloped,
+    }
+}

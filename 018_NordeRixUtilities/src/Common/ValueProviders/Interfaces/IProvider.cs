@@ -1,0 +1,7 @@
+namespace NordeRix.Common.ValueProviders.Interfaces
+{
+    public interface IProvider<out T>
+    {
+        T Provide();
+    }
+}
