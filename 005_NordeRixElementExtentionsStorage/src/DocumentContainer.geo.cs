@@ -1,0 +1,6 @@
+namespace NordeRix.ElementExtentions
+{
+    public partial class DocumentContainer
+    {
+    }
+}

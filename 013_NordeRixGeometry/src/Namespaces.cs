@@ -1,0 +1,16 @@
+// Namespaces that the project's files import without using anything of theirs. A namespace only
+// reaches another assembly through a type, so each holds one internal marker.
+
+namespace NordeRix.Geometry.Extentions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.Geometry.Extentions.Profile
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
