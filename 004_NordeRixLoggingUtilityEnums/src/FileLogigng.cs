@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+
+namespace NordeRix.LoggingUtility
+{
+    /// <summary>
+    /// Appends timestamped lines to the log file named by InitLogger; before that they go to the
+    /// trace listeners.
+    /// </summary>
+    public static partial class FileLogigng
+    {
+        private static readonly object Lock = new object();
+
+        public enum LogLevel
+        {
+            Error,
+            Warning,
+            Info,
+        }
+
+        public static string LogFilePath { get; private set; }
+
+        public static void InitLogger(string logFilePath)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(logFilePath)));
+            LogFilePath = logFilePath;
+        }
+
+        public static void WriteLine(string message, Exception exception, LogLevel level = LogLevel.Error)
+        {
+            string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {level}: {message}" + (exception == null ? "" : Environment.NewLine + exception);
+            lock (Lock)
+            {
+                if (LogFilePath == null)
+                {
+                    Trace.WriteLine(line);
+                }
+                else
+                {
+                    File.AppendAllText(LogFilePath, line + Environment.NewLine);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace NordeRix.Utilities
+{
+    /// <summary>Comparisons of lengths and angles within a fixed tolerance.</summary>
+    public static partial class DoubleUtilities
+    {
+        /// <summary>Two values closer than this are equal.</summary>
+        public const double Tolerance = 1e-6;
+
+        /// <summary>Digits kept by RoundTruncateSplitWall: finer than the tolerance.</summary>
+        private const int SplitWallDigits = 6;
+
+        /// <summary>
+        /// The value rounded to a fixed number of digits, so points of split walls that should
+        /// coincide become equal.
+        /// </summary>
+        public static double RoundTruncateSplitWall(double value) => Math.Round(value, SplitWallDigits);
+
+        public static bool IsDoublesEqual(this double value1, double value2) => Math.Abs(value1 - value2) < Tolerance;
+
+        public static bool IsMoreOrEqual(this double value1, double value2) => value1 > value2 || value1.IsDoublesEqual(value2);
+
+        public static bool IsLessOrEqual(this double value1, double value2) => value1 < value2 || value1.IsDoublesEqual(value2);
+    }
+}

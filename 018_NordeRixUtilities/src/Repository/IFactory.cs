@@ -1,0 +1,7 @@
+namespace NordeRix.Repository.Data.Factory.Interfaces
+{
+    public interface IFactory<out TResult, in TArg>
+    {
+        TResult Construct(TArg arg);
+    }
+}
