@@ -1,0 +1,23 @@
+// Namespaces that the SmartWalls Classes files import without using anything of theirs. A
+// namespace only reaches another assembly through a type, so each holds one internal marker.
+
+namespace NordeRix.ElementUtils.ParameterUtils
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.ElementUtils.ExtensionMethods
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.CompoundStructureExtensions.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
