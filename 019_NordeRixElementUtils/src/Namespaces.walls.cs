@@ -21,3 +21,10 @@ namespace NordeRix.CompoundStructureExtensions.Extensions
     {
     }
 }
+
+namespace NordeRix.ElementUtils.VectorUtils
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -10,3 +10,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallJoins
 namespace NordeRix.Revit.SmartWalls.Classes.Settings
 {
 }
+
+namespace NordeRix.Revit.SmartWalls.Classes.Helpers
+{
+}
