@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>The planes that close an element in on each side, each facing outwards.</summary>
-    public class BoundingPlanes
+    public partial class BoundingPlanes
     {
         public Plane Left { get; set; }
         public Plane Right { get; set; }

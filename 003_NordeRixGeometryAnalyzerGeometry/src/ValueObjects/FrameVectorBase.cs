@@ -4,7 +4,7 @@ using NordeRix.Geometry;
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>Builds the profile directions of a wall.</summary>
-    public class FrameVectorBase
+    public partial class FrameVectorBase
     {
         private readonly Wall _wall;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>A profile in its plane P, read through the directions PV.</summary>
-    public class ProfileByVectors
+    public partial class ProfileByVectors
     {
         public Plane P { get; set; }
         public PV PV { get; set; }
