@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.ElementUtils
 {
-    public static class CollectorUtils
+    public static partial class CollectorUtils
     {
         /// <summary>The document's elements of the given class (subclasses included).</summary>
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type) =>
