@@ -32,8 +32,6 @@ namespace NordeRix.ElementUtils
 
         public static IEnumerable<Parameter> ParametersSet(this Element element) => element.Parameters;
 
-        public static LocationPoint GetLocationPoint(this Element element) => element.Location as LocationPoint;
-
         public static Element GetSuperComponentFromElement(this FamilyInstance instance) => instance.SuperComponent;
 
         /// <summary>The document's elements whose host, as getHost finds it, is this element.</summary>
