@@ -27,7 +27,7 @@ namespace NordeRix.LoggingUtility
             LogFilePath = logFilePath;
         }
 
-        public static void WriteLine(string message, Exception exception, LogLevel level = LogLevel.Error)
+        public static void WriteLine(string message, Exception exception = null, LogLevel level = LogLevel.Error)
         {
             string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} {level}: {message}" + (exception == null ? "" : Environment.NewLine + exception);
             lock (Lock)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using NordeRix.ElementUtils.WallUtils;
 using NordeRix.LoggingUtility;
@@ -25,11 +26,11 @@ namespace NordeRix.ElementUtils
         /// A wall of the profile, its exterior towards the orientation, flipped when flip is set;
         /// null when it can't be created.
         /// </summary>
-        public static Wall NewWall(Document doc, CurveArray profile, WallType type, Level level, bool flip = false, XYZ orientation = null)
+        public static Wall NewWall(Document doc, IEnumerable<Curve> profile, WallType type, Level level, bool flip = false, XYZ orientation = null)
         {
             try
             {
-                var curves = new System.Collections.Generic.List<Curve>(profile);
+                var curves = new List<Curve>(profile);
                 Wall wall = Wall.Create(doc, curves, type.Id, level.Id, false, orientation ?? XYZ.BasisY);
                 if (flip)
                 {

@@ -73,7 +73,7 @@ namespace NordeRix.Tests.ElementUtils
         }
 
         [Fact]
-        public void NewWallGivesNullWhenTheWallCannotBeMade()
+        public void NewWallMakesAWallByCurveOrProfileAndNullWhenItCannot()
         {
             InWall((doc, wall) =>
             {
@@ -81,6 +81,9 @@ namespace NordeRix.Tests.ElementUtils
 
                 Assert.Equal(10, made.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble(), 9);
                 Assert.Null(WallUtilities.NewWall(doc, Line.CreateBound(XYZ.Zero, XYZ.BasisX), wall.WallType, wall.GetLevel(), 0, 0, false));
+                XYZ[] corners = { new XYZ(0, 8, 0), new XYZ(4, 8, 0), new XYZ(4, 8, 3), new XYZ(0, 8, 3) };
+                Wall byProfile = WallUtilities.NewWall(doc, corners.Select((p, i) => (Curve)Line.CreateBound(p, corners[(i + 1) % 4])), wall.WallType, wall.GetLevel(), true, XYZ.BasisY);
+                Assert.True(byProfile.Flipped && byProfile.Orientation.IsAlmostEqualTo(-XYZ.BasisY));
             });
         }
 
