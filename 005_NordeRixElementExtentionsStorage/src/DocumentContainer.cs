@@ -23,8 +23,6 @@ namespace NordeRix.ElementExtentions
         public UIApplication UiApp { get; }
         public UIDocument UiDoc { get; }
         public Document Doc { get; }
-        public View ActiveView => UiDoc.ActiveView;
-        public double ShortCurveTolerance => Doc.Application?.ShortCurveTolerance ?? UiApp.Application.ShortCurveTolerance;
 
         public void StartTransactionGroup(string name)
         {
@@ -108,7 +106,5 @@ namespace NordeRix.ElementExtentions
         {
             Doc.Regenerate();
         }
-
-        public Element GetElement(string uniqueId) => Doc.GetElement(uniqueId);
     }
 }

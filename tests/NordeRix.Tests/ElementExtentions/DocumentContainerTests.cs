@@ -17,7 +17,7 @@ namespace NordeRix.Tests.ElementExtentions
 
             docH.CommitTransactionGroup();
 
-            Assert.Same(wall, docH.GetElement(wall.UniqueId));
+            Assert.Same(wall, docH.Doc.GetElement(wall.UniqueId));
             Assert.False(docH.Doc.IsModifiable);
             docH.StartTransaction("Again");
             docH.CommitTransaction(true);

@@ -45,7 +45,7 @@ namespace NordeRix.Tests.FramingDimensioning
             var docH = new DocumentContainer(uiApp);
             DimensionType dimensionType = new FilteredElementCollector(docH.Doc).OfClass(typeof(DimensionType)).Cast<DimensionType>().First();
             var measurer = new SingleElementMeasurerGeneric(docH, new ElementMeasureRule { DimensionType = dimensionType },
-                new DimensionTypesRepository(docH.Doc), docH.ActiveView);
+                new DimensionTypesRepository(docH.Doc), docH.UiDoc.ActiveView);
             docH.StartTransaction("Measure");
             Wall wall = RevitStandIn.NewWall(docH.Doc, XYZ.Zero, new XYZ(20, 0, 0));
 
