@@ -106,5 +106,7 @@ namespace NordeRix.ElementExtentions
         {
             Doc.Regenerate();
         }
+
+        public Element GetElement(string uniqueId) => Doc.GetElement(uniqueId);
     }
 }
