@@ -35,8 +35,6 @@ namespace NordeRix.ElementExtentions
         {
             if (_transactionGroup != null && _transactionGroup.GetStatus() == TransactionStatus.Started)
             {
-                // A transaction still open inside the group ends with it.
-                CommitTransaction(rollBack);
                 if (rollBack)
                 {
                     _transactionGroup.RollBack();
@@ -72,7 +70,6 @@ namespace NordeRix.ElementExtentions
             {
                 return;
             }
-            CommitSubTransaction(butDontMakePostbackOnCommit);
             TransactionStatus status = butDontMakePostbackOnCommit ? _transaction.RollBack() : _transaction.Commit();
             if (showTransactionMessagesDialog && status != TransactionStatus.Committed)
             {
