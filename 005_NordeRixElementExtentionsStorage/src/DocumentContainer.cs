@@ -23,8 +23,6 @@ namespace NordeRix.ElementExtentions
         public UIApplication UiApp { get; }
         public UIDocument UiDoc { get; }
         public Document Doc { get; }
-        public View ActiveView => UiDoc.ActiveView;
-        public double ShortCurveTolerance => Doc.Application?.ShortCurveTolerance ?? UiApp.Application.ShortCurveTolerance;
 
         public void StartTransactionGroup(string name)
         {
@@ -37,8 +35,6 @@ namespace NordeRix.ElementExtentions
         {
             if (_transactionGroup != null && _transactionGroup.GetStatus() == TransactionStatus.Started)
             {
-                // A transaction still open inside the group ends with it.
-                CommitTransaction(rollBack);
                 if (rollBack)
                 {
                     _transactionGroup.RollBack();
@@ -74,7 +70,6 @@ namespace NordeRix.ElementExtentions
             {
                 return;
             }
-            CommitSubTransaction(butDontMakePostbackOnCommit);
             TransactionStatus status = butDontMakePostbackOnCommit ? _transaction.RollBack() : _transaction.Commit();
             if (showTransactionMessagesDialog && status != TransactionStatus.Committed)
             {

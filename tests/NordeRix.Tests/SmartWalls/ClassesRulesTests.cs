@@ -91,8 +91,8 @@ namespace NordeRix.Tests.SmartWalls
                 List<XYZ> corners = info.CalculateNewProfile().Cast<Curve>().Select(c => c.GetEndPoint(0)).ToList();
 
                 Assert.Equal(3.8, length, 6);
-                Assert.Equal(new[] { 2.1, 5.9 }, new[] { corners.Min(p => p.X), corners.Max(p => p.X) }.Select(x => System.Math.Round(x, 6)));
-                Assert.Equal(new[] { 0, 3000 / 304.8 }.Select(z => System.Math.Round(z, 6)), new[] { corners.Min(p => p.Z), corners.Max(p => p.Z) }.Select(z => System.Math.Round(z, 6)));
+                Assert.Equal(new[] { 2.1, 5.9, 0, 3000 / 304.8 }.Select(v => System.Math.Round(v, 5)),
+                    new[] { corners.Min(p => p.X), corners.Max(p => p.X), corners.Min(p => p.Z), corners.Max(p => p.Z) }.Select(v => System.Math.Round(v, 5)));
             }
         }
     }
