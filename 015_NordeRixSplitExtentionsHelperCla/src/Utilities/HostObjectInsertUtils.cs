@@ -16,6 +16,11 @@ namespace NordeRix.SplitExtentions.Utilities
     {
         private const double Tolerance = 1e-6;
 
+        /// <summary>
+        /// Revit's shortest curve, in feet: an insert narrower than this has no proper width.
+        /// </summary>
+        private const double ShortCurveTolerance = 0.00256;
+
         public static List<HostInsert> GetHostInserts(List<OpeningInformation> openings, SplitByElementsSettings config, Curve projectionLine)
         {
             var inserts = new List<HostInsert>();
@@ -59,7 +64,8 @@ namespace NordeRix.SplitExtentions.Utilities
         }
 
         /// <summary>
-        /// The part of the projection curve that the outline's corners project onto.
+        /// The part of the projection curve that the outline's corners project onto; an outline
+        /// with no extent along the curve gives a piece too short to be a proper width.
         /// </summary>
         public static Curve GetLocationLineBasedOnOutline(Outline outline, Curve projectionLine)
         {
@@ -68,15 +74,7 @@ namespace NordeRix.SplitExtentions.Utilities
             var parameters = new[] { new XYZ(min.X, min.Y, z), new XYZ(min.X, max.Y, z), new XYZ(max.X, min.Y, z), new XYZ(max.X, max.Y, z) }
                 .Select(p => projectionLine.Project(p).Parameter).ToList();
             Curve line = projectionLine.Clone();
-            if (parameters.Max() - parameters.Min() > Tolerance)
-            {
-                line.MakeBound(parameters.Min(), parameters.Max());
-            }
-            else
-            {
-                XYZ point = projectionLine.Evaluate(parameters[0], false);
-                line = Line.CreateBound(point, point + (projectionLine.GetEndPoint(1) - projectionLine.GetEndPoint(0)).Normalize() * Tolerance);
-            }
+            line.MakeBound(parameters.Min(), System.Math.Max(parameters.Max(), parameters.Min() + Tolerance));
             return line;
         }
 
@@ -122,7 +120,7 @@ namespace NordeRix.SplitExtentions.Utilities
         private static HostInsert NewInsert(string guid, Outline outline, Curve projectionLine, InsertCategory category, bool enabled, ValidationType validation)
         {
             Curve line = GetLocationLineBasedOnOutline(outline, projectionLine);
-            return new HostInsert(guid, line, category, line.Length, line.Length > Tolerance * 2, enabled, validation == ValidationType.Distance, InsertSplittingType.Avoid);
+            return new HostInsert(guid, line, category, line.Length, line.Length > ShortCurveTolerance, enabled, validation == ValidationType.Distance, InsertSplittingType.Avoid);
         }
 
         private static bool IsGapInInsert(XYZ point, double gap, HostInsert insert)
