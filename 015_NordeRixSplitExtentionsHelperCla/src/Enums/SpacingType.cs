@@ -1,11 +1,19 @@
 namespace NordeRix.SplitExtentions.Enums
 {
     /// <summary>
-    /// Where split points are laid out along a wall: spacing from its start or from its end.
+    /// How split points are laid out along a wall; the spacing names from the start and from the
+    /// end are the start and end wall layouts.
     /// </summary>
     public enum SpacingType
     {
-        SpacingFromTheStart,
-        SpacingFromTheEnd
+        StartWall,
+        EndWall,
+        FromBoth,
+        FromMiddle,
+        InMiddle,
+        InHalf,
+        MaximalSpacing,
+        SpacingFromTheStart = StartWall,
+        SpacingFromTheEnd = EndWall
     }
 }

@@ -8,6 +8,7 @@ using System.Windows.Media.Imaging;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using NordeRix.Revit.Extentions.BID.WallSplits;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.CompoundStructureExtensions.Utilities;

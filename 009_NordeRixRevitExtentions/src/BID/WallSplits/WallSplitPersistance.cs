@@ -1,5 +1,6 @@
 using System;
 using Autodesk.Revit.DB;
+using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils.PersistanceUtils;
 using NordeRix.ElementUtils.WallUtils;
 
@@ -40,6 +41,54 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
             {
                 End = info;
             }
+        }
+
+        /// <summary>
+        /// Sets the gap at each end that borders a piece beyond a gap: the wall end and the
+        /// neighbour's facing end each move by half the change, so the gap between them becomes
+        /// the new distance; the neighbour's record follows. Needs an open transaction.
+        /// </summary>
+        public void ChangeGapDistanceBothEnds(double gapDistance, DocumentContainer docH)
+        {
+            ChangeGapDistance(Start, WallEndType.Start, gapDistance, docH);
+            ChangeGapDistance(End, WallEndType.End, gapDistance, docH);
+        }
+
+        private static void ChangeGapDistance(WallSplitPersitInfo info, WallEndType end, double gapDistance, DocumentContainer docH)
+        {
+            if (info == null || string.IsNullOrEmpty(info.SplittedWallAfterGapUID)
+                || !(docH.GetElement(info.WallUID) is Wall wall) || !(docH.GetElement(info.SplittedWallAfterGapUID) is Wall next))
+            {
+                return;
+            }
+            WallSplitPersitInformation nextInfo = WallSplitPersistance.GetWallSplitsInformation(next);
+            WallSplitPersitInfo nextEnd = nextInfo?.Start?.SplittedWallAfterGapUID == wall.UniqueId ? nextInfo.Start
+                : nextInfo?.End?.SplittedWallAfterGapUID == wall.UniqueId ? nextInfo.End : null;
+            double gap = System.Math.Max(info.GapDistance, nextEnd?.GapDistance ?? 0);
+            double shortening = (gapDistance - gap) / 2;
+            Shorten(wall, (int)end, shortening);
+            XYZ point = ((LocationCurve)wall.Location).Curve.GetEndPoint((int)end);
+            Curve nextCurve = ((LocationCurve)next.Location).Curve;
+            int nextEndIndex = nextCurve.GetEndPoint(0).DistanceTo(point) <= nextCurve.GetEndPoint(1).DistanceTo(point) ? 0 : 1;
+            Shorten(next, nextEndIndex, shortening);
+            info.GapDistance = gapDistance;
+            if (nextEnd != null)
+            {
+                nextEnd.GapDistance = 0;
+                WallSplitPersistance.SetWallSplitsInformation(next, nextInfo);
+            }
+            docH.RegenerateDocument();
+        }
+
+        /// <summary>The wall made shorter at the end by the length; a negative length makes it longer.</summary>
+        private static void Shorten(Wall wall, int end, double length)
+        {
+            var location = (LocationCurve)wall.Location;
+            Curve curve = location.Curve;
+            double scale = (curve.GetEndParameter(1) - curve.GetEndParameter(0)) / curve.Length;
+            Curve shortened = curve.Clone();
+            shortened.MakeBound(curve.GetEndParameter(0) + (end == 0 ? length * scale : 0), curve.GetEndParameter(1) - (end == 1 ? length * scale : 0));
+            location.Curve = shortened;
         }
     }
 

@@ -73,7 +73,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitInfoCalculation.Provi
                             endTempGap = 0;
                         }
 
-                        newWallInfo.SplitProfileCurve = newWallInfo.SplitProfileCurve.LenthenCurve(-startTempGap, -endTempGap);
+                        newWallInfo.SplitProfileCurve = newWallInfo.SplitProfileCurve.LengthenCurve(-startTempGap, -endTempGap);
                     }
 
                     newWallInfo.GapDistance = gapDistance;
