@@ -1,10 +1,15 @@
+using System;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using NordeRix.Revit.Extentions.BID.WallJoins;
+using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
+using NordeRix.Utilities.AppDomainUtils;
 
 namespace NordeRix.Tests.SmartWalls
 {
-    /// <summary>Inserts for the walls of the SmartWalls tests; need an open transaction.</summary>
+    /// <summary>Inserts for the walls of the SmartWalls tests (they need an open transaction) and the wall type gaps.</summary>
     internal static class SmartWallsModel
     {
         public static FamilyInstance NewDoor(Wall wall, XYZ location)
@@ -13,6 +18,30 @@ namespace NordeRix.Tests.SmartWalls
             FamilySymbol door = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                 .First(s => s.Category.Id.Value == (long)BuiltInCategory.OST_Doors);
             return doc.Create.NewFamilyInstance(location, door, wall, doc.GetElement(wall.LevelId) as Level, StructuralType.NonStructural);
+        }
+    
+
+        /// <summary>Runs the test with the gaps stored as the user's wall type gaps, then puts the user's file back.</summary>
+        public static void WithWallTypeGaps(WallTypesXmlInformation gaps, Action test)
+        {
+            string path = Path.Combine(ApplicationData.FolderPath, WallJoinsManager.wallTypesXmlFileName);
+            string kept = File.Exists(path) ? File.ReadAllText(path) : null;
+            try
+            {
+                ApplicationData.SerializeXml(gaps, WallJoinsManager.wallTypesXmlFileName);
+                test();
+            }
+            finally
+            {
+                if (kept == null)
+                {
+                    File.Delete(path);
+                }
+                else
+                {
+                    File.WriteAllText(path, kept);
+                }
+            }
         }
     }
 }
