@@ -9,10 +9,10 @@ namespace NordeRix.Utilities
         public const double Tolerance = 1e-5;
 
         /// <summary>
-        /// A coordinate cut to six decimals for the split polygons, after rounding to nine so that
-        /// float noise (2.9999999999) does not truncate one step down.
+        /// The value rounded to six decimals, so points of split walls that should coincide become
+        /// equal.
         /// </summary>
-        public static double RoundTruncateSplitWall(double value) => Math.Truncate(Math.Round(value, 9) * 1e6) / 1e6;
+        public static double RoundTruncateSplitWall(double value) => Math.Round(value, 6);
 
         public static bool IsDoublesEqual(this double value1, double value2) => Math.Abs(value1 - value2) < Tolerance;
 

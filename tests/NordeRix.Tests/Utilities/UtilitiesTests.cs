@@ -14,7 +14,7 @@ namespace NordeRix.Tests.Utilities
             Assert.False(0.9.IsMoreOrEqual(1.0));
             Assert.True((1.0 + 1e-6).IsLessOrEqual(1.0));
             Assert.Equal(3, DoubleUtilities.RoundTruncateSplitWall(2.9999999999));
-            Assert.Equal(1.234567, DoubleUtilities.RoundTruncateSplitWall(1.2345678));
+            Assert.Equal(1.234568, DoubleUtilities.RoundTruncateSplitWall(1.2345678));
             Assert.True(CollectionUtils.IsNullOrEmptyIList(null) && new int[0].IsNullOrEmptyIList() && !new[] { 1 }.IsNullOrEmptyIList());
         }
     }
