@@ -146,6 +146,7 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
+    using System.Linq;
     using Autodesk.Revit.DB;
 
     /// <summary>Document.Create: the factory methods the project's code calls.</summary>
@@ -177,11 +178,25 @@ namespace Autodesk.Revit.Creation
         public FamilyInstance NewFamilyInstance(Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
         {
             Element host = _document.GetElement(reference);
-            return new FamilyInstance(_document, symbol, location, host, null, referenceDirection, StructuralType.NonStructural,
+            var instance = new FamilyInstance(_document, symbol, location, host, null, referenceDirection, StructuralType.NonStructural,
                 (host.GetGeometryObjectFromReference(reference) as PlanarFace)?.FaceNormal);
+            instance.HostFace = reference;
+            return instance;
         }
 
         public Opening NewOpening(Wall wall, XYZ pntStart, XYZ pntEnd) => new Opening(wall, pntStart, pntEnd);
+
+        /// <summary>A dimension of at least two references, in the given type or else the document's first.</summary>
+        public Dimension NewDimension(View view, Line line, ReferenceArray references, DimensionType dimensionType)
+        {
+            if (references == null || references.Size < 2)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("A dimension needs at least two references.");
+            }
+            return new Dimension(_document, view, line, references, dimensionType ?? _document.Elements.OfType<DimensionType>().FirstOrDefault());
+        }
+
+        public Dimension NewDimension(View view, Line line, ReferenceArray references) => NewDimension(view, line, references, null);
 
         public ReferencePlane NewReferencePlane(XYZ bubbleEnd, XYZ freeEnd, XYZ cutVec, View pView) =>
             new ReferencePlane(_document, bubbleEnd, freeEnd, cutVec);
