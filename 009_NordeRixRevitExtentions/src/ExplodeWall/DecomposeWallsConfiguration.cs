@@ -13,9 +13,10 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
 
         public DecomposeWallsConfiguration(DecomposeWallsSettings settings)
         {
-            checkBoxDeleteOriginalWall = new CheckBox { Text = "Delete the decomposed wall", Checked = settings.DeleteOriginalWall, Dock = DockStyle.Top, AutoSize = true };
-            checkBoxUseLinkedWallTypes = new CheckBox { Text = "Use the wall types linked to the layers", Checked = settings.UseLinkedWallTypes, Dock = DockStyle.Top, AutoSize = true };
+            checkBoxDeleteOriginalWall = new CheckBox { Text = "Delete the decomposed wall", Name = "checkBoxDeleteOriginalWall", Checked = settings.DeleteOriginalWall, Dock = DockStyle.Top, AutoSize = true };
+            checkBoxUseLinkedWallTypes = new CheckBox { Text = "Use the wall types linked to the layers", Name = "checkBoxUseLinkedWallTypes", Checked = settings.UseLinkedWallTypes, Dock = DockStyle.Top, AutoSize = true };
             var buttonOk = new Button { Text = "OK", DialogResult = DialogResult.OK };
+            buttonOk.Click += (sender, e) => Settings.Save();
             var buttonCancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, AutoSize = true };
             buttons.Controls.AddRange(new Control[] { buttonCancel, buttonOk });
@@ -32,7 +33,7 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
         /// <summary>
         /// The settings as the dialog shows them.
         /// </summary>
-        public DecomposeWallsSettings Settings => new DecomposeWallsSettings
+        private DecomposeWallsSettings Settings => new DecomposeWallsSettings
         {
             DeleteOriginalWall = checkBoxDeleteOriginalWall.Checked,
             UseLinkedWallTypes = checkBoxUseLinkedWallTypes.Checked,
@@ -42,10 +43,7 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
         {
             using (var form = new DecomposeWallsConfiguration(DecomposeWallsSettings.Load()) { Text = title, Width = width })
             {
-                if (form.ShowDialog() == DialogResult.OK)
-                {
-                    form.Settings.Save();
-                }
+                form.ShowDialog();
             }
         }
     }

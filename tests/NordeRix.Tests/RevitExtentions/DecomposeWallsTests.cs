@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Revit.Extentions.ExplodeWall;
@@ -14,7 +15,7 @@ namespace NordeRix.Tests.RevitExtentions
     {
         private const double Mm = 1 / 304.8;
 
-        /// <summary>The walls of the document across the wall at x = 5: (type, offset towards the exterior in mm, base offset, top level).</summary>
+        /// <summary>The straight walls from the exterior (+Y): (type, Y of the location line in mm, base offset in mm, top level).</summary>
         private static List<(string, double, double, ElementId)> WallsAcross(Document doc) =>
             new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().Where(w => ((LocationCurve)w.Location).Curve is Line)
                 .Select(w => (w.WallType.Name, System.Math.Round(((LocationCurve)w.Location).Curve.GetEndPoint(0).Y / Mm, 2),
@@ -62,18 +63,25 @@ namespace NordeRix.Tests.RevitExtentions
         }
 
         [Fact]
-        public void SettingsKeepTheWallAndLeaveLinksOut()
+        public void SettingsFromTheDialogKeepTheWallAndLeaveLinksOut()
         {
-            (UIApplication uiApp, Document doc, Transaction transaction, Wall wall, _, Level top) = NewModel();
+            (UIApplication uiApp, Document doc, Transaction transaction, Wall wall, _, _) = NewModel();
             using (transaction)
             {
                 var config = new WallTypeToDecomoseWallsConfig(doc, typeof(WallType));
                 config.FindInConfig(wall.WallType).LinkedType = wall.WallType;
                 config.Save();
                 CommandRunner.GetLinkedWallType = WallTypeToDecomoseWallsConfig.GetLinkedWallType;
-                new DecomposeWallsSettings { DeleteOriginalWall = false, UseLinkedWallTypes = false }.Save();
                 try
                 {
+                    // The settings dialog as the user leaves it: both boxes cleared, then OK.
+                    using (var form = new DecomposeWallsConfiguration(DecomposeWallsSettings.Load()))
+                    {
+                        form.Show();
+                        ((CheckBox)form.Controls["checkBoxDeleteOriginalWall"]).Checked = false;
+                        ((CheckBox)form.Controls["checkBoxUseLinkedWallTypes"]).Checked = false;
+                        form.AcceptButton.PerformClick();
+                    }
                     new CommandRunner(uiApp).ExplodeTransaction(new List<Element> { wall });
                 }
                 finally
