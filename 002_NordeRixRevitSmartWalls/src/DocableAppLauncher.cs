@@ -161,6 +161,7 @@ namespace NordeRix.Revit.SmartWalls
 
             ccAbout.MenuItems.Add(cehelp);
             ccAbout.MenuItems.Add(ccAbout1);
+            root.MenuGroups.Add(ccAbout);
 
             return root;
         }

@@ -95,7 +95,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 		{
 		    // StartProtected runs only when the Smart Walls licence check passes. Otherwise no
 		    // transaction group is opened and nothing below executes.
-		    LicencingValidation.StartIfValid(StartProtected, Licenses.CheckForSmartWallsLicense);
+		    LicencingValidation.StartIfValid(StartProtected, NordeRix.Licensing.Licenses.CheckForSmartWallsLicense);
 		}
 		public void StartProtected()
 		{

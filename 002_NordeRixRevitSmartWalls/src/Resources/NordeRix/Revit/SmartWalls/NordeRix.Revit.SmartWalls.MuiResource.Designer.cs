@@ -1,4 +1,4 @@
-namespace NordeRix.Revit.SmartWalls.Resources.NordeRix.Revit.SmartWalls {
+namespace NordeRix.Revit.SmartWalls.MuiResources.NordeRix.Revit.SmartWalls {
     using System;
     
     
