@@ -18,7 +18,7 @@ namespace NordeRix.Revit.SmartWalls
         /// <summary>
         /// Builds the dockable menu from the same command types and resource keys as the ribbon, so
         /// both menus run the same commands with the same captions. The groups are added in this
-        /// order: decompose, wall gaps, split, then gravity points.
+        /// order: decompose, wall gaps, split, gravity points, then help.
         /// </summary>
         public DocableMenu CreateDocableAplicationMenus(Autodesk.Revit.UI.UIApplication uiApp)
         {
