@@ -5,24 +5,22 @@ using NordeRix.Utilities.WebUtils;
 namespace NordeRix.Survey.BusinessLogic
 {
     /// <summary>
-    /// Counts the commands run; after enough of them it offers, once a session, the survey whose
-    /// address the NORDERIX_SURVEY_URL setting names.
+    /// Offers, once a session, the survey whose address the NORDERIX_SURVEY_URL setting names;
+    /// with no address set there is no survey.
     /// </summary>
     public static class SurveyHelper
     {
-        public const int CommandsBeforeSurvey = 20;
-
         public static string SurveyUrl = Environment.GetEnvironmentVariable("NORDERIX_SURVEY_URL");
 
-        private static int _commandCount;
+        private static bool _offered;
 
         public static void InitializeSurvey()
         {
-            _commandCount++;
-            if (string.IsNullOrEmpty(SurveyUrl) || _commandCount != CommandsBeforeSurvey)
+            if (string.IsNullOrEmpty(SurveyUrl) || _offered)
             {
                 return;
             }
+            _offered = true;
             if (TaskDialog.Show("Survey", "Would you answer a few questions about this add-in?", TaskDialogCommonButtons.Yes | TaskDialogCommonButtons.No) == TaskDialogResult.Yes)
             {
                 HttpLinkLauncher.OpenLink(SurveyUrl);
