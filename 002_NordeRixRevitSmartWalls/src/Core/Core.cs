@@ -223,12 +223,14 @@ namespace NordeRix.Revit.SmartWalls.Core
 							Result = ShowConfiguration();
 							break;
 						}
+					case "commandDisAllowJoins":
 					case "commandCustomDisAllow":
 						{
 							tr.Start(CustomMLang.GetString(action));
 							Result = DisAllowCustomTypeConfig();
 							break;
 						}
+					case "commandAllowJoins":
 					case "commandCustomAllow":
 						{
 							Result = AllowCustom();
@@ -962,7 +964,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 					form.Width = form.Width + 120;
 				}
 
-				form.elementBrowser.BidBrowser.buttonImportFromExcel.Visible = false;
+				form.elementBrowser.bidBrowser.buttonImportFromExcel.Visible = false;
 				form.elementBrowser.BidLibraryLocation = LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation);
 
 				form.ShowDialog( uiApp, "" );
@@ -1097,7 +1099,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 			{
 				// Only elements that pass this category test, and for walls
 				// ElementGetter.CheckForValidType, contribute a category id and an entry.
-				if (item.Category != null || item.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Walls)
+				if (item.Category != null && item.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Walls)
 				{
 					var validType = true;
 					if (item.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Walls)

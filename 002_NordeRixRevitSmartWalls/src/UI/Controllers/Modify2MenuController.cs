@@ -122,7 +122,7 @@ namespace NordeRix.Revit.SmartWalls.UI.Controllers
                 var fm = _elementBrowser.FindForm() as MODIFY2_TEST;
                 // ExitCode and DialogResult are set before Close so they are in place for whoever
                 // reads them after the form closes.
-                fm.ExitCode = NordeRix.Global.FormExitCodes.DisAllowWallJoins;    // execute the command
+                fm.ExitCode = NordeRix.Global.FormExitCodes.DisAllowCustomization;    // execute the command
                 fm.DialogResult = DialogResult.OK;
                 _elementBrowser.StoreFormState();  // save the form state for the next run.
                 fm.Close();
@@ -135,7 +135,7 @@ namespace NordeRix.Revit.SmartWalls.UI.Controllers
             try
             {
                 var fm = _elementBrowser.FindForm() as MODIFY2_TEST;
-                fm.ExitCode = NordeRix.Global.FormExitCodes.AllowWallJoins;    // execute the command
+                fm.ExitCode = NordeRix.Global.FormExitCodes.AllowCustomization;    // execute the command
                 fm.DialogResult = DialogResult.OK;
                 _elementBrowser.StoreFormState();  // save the form state for the next run.
                 fm.Close();
@@ -148,7 +148,7 @@ namespace NordeRix.Revit.SmartWalls.UI.Controllers
             try
             {
                 var fm = _elementBrowser.FindForm() as MODIFY2_TEST;
-                fm.ExitCode = NordeRix.Global.FormExitCodes.ChangeHeight;    // execute the command
+                fm.ExitCode = NordeRix.Global.FormExitCodes.GapByTypeConfiguration;    // execute the command
                 fm.DialogResult = DialogResult.OK;
                 _elementBrowser.StoreFormState();  // save the form state for the next run.
                 fm.Close();

@@ -1,6 +1,7 @@
 using System;
 using Autodesk.Revit.DB;
 using NordeRix.ElementExtentions;
+using NordeRix.ElementUtils;
 using NordeRix.ElementUtils.PersistanceUtils;
 using NordeRix.ElementUtils.WallUtils;
 
@@ -66,11 +67,11 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
                 : nextInfo?.End?.SplittedWallAfterGapUID == wall.UniqueId ? nextInfo.End : null;
             double gap = System.Math.Max(info.GapDistance, nextEnd?.GapDistance ?? 0);
             double shortening = (gapDistance - gap) / 2;
-            Shorten(wall, (int)end, shortening);
+            wall.MakeWallShorter((int)end, shortening);
             XYZ point = ((LocationCurve)wall.Location).Curve.GetEndPoint((int)end);
             Curve nextCurve = ((LocationCurve)next.Location).Curve;
             int nextEndIndex = nextCurve.GetEndPoint(0).DistanceTo(point) <= nextCurve.GetEndPoint(1).DistanceTo(point) ? 0 : 1;
-            Shorten(next, nextEndIndex, shortening);
+            next.MakeWallShorter(nextEndIndex, shortening);
             info.GapDistance = gapDistance;
             if (nextEnd != null)
             {
@@ -78,17 +79,6 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
                 WallSplitPersistance.SetWallSplitsInformation(next, nextInfo);
             }
             docH.RegenerateDocument();
-        }
-
-        /// <summary>The wall made shorter at the end by the length; a negative length makes it longer.</summary>
-        private static void Shorten(Wall wall, int end, double length)
-        {
-            var location = (LocationCurve)wall.Location;
-            Curve curve = location.Curve;
-            double scale = (curve.GetEndParameter(1) - curve.GetEndParameter(0)) / curve.Length;
-            Curve shortened = curve.Clone();
-            shortened.MakeBound(curve.GetEndParameter(0) + (end == 0 ? length * scale : 0), curve.GetEndParameter(1) - (end == 1 ? length * scale : 0));
-            location.Curve = shortened;
         }
     }
 
