@@ -12,6 +12,8 @@ namespace Autodesk.Revit.ApplicationServices
         public double ShortCurveTolerance => Autodesk.Revit.DB.Application.ShortCurveToleranceValue;
         public double VertexTolerance => Autodesk.Revit.DB.Application.VertexToleranceValue;
         public double AngleTolerance => Math.PI / 1800;
+        /// <summary>The documents open in the session, linked ones included.</summary>
+        public DocumentSet Documents { get; } = new DocumentSet();
         public string VersionNumber { get; set; } = "2024";
         public string VersionBuild { get; set; } = "";
         public string LoginUserId { get; set; } = "";
@@ -48,6 +50,7 @@ namespace Autodesk.Revit.ApplicationServices
             new FamilySymbol(new Family(document, "Generic Model", BuiltInCategory.OST_GenericModel), "Generic Model");
             new DimensionType(document) { Name = "Linear" };
             document.Building = false;
+            Documents.Insert(document);
             return document;
         }
 

@@ -78,6 +78,10 @@ namespace Autodesk.Revit.DB
     {
     }
 
+    public class DocumentSet : ApiSet<Document>
+    {
+    }
+
     public class ElementSet : ApiSet<Element>
     {
     }
