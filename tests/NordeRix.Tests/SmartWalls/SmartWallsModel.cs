@@ -21,8 +21,18 @@ namespace NordeRix.Tests.SmartWalls
         }
     
 
-        /// <summary>Runs the test with the gaps stored as the user's wall type gaps, then puts the user's file back.</summary>
+        private static readonly object GapsFile = new object();
+
+        /// <summary>Runs the test with the gaps stored as the user's wall type gaps, then puts the user's file back; one test at a time.</summary>
         public static void WithWallTypeGaps(WallTypesXmlInformation gaps, Action test)
+        {
+            lock (GapsFile)
+            {
+                WithGaps(gaps, test);
+            }
+        }
+
+        private static void WithGaps(WallTypesXmlInformation gaps, Action test)
         {
             string path = Path.Combine(ApplicationData.FolderPath, WallJoinsManager.wallTypesXmlFileName);
             string kept = File.Exists(path) ? File.ReadAllText(path) : null;

@@ -81,6 +81,7 @@ namespace NordeRix.Revit.Extentions.Common.Controls
             {
                 table.ImportRow(row);
             }
+            table.AcceptChanges();
             _selected = selected ?? new List<ElementInfoCS>();
             dataGridView.DataSource = table;
             return table;
