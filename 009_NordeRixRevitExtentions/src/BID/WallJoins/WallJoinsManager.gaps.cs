@@ -132,7 +132,7 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
                 }));
                 return;
             }
-            UIDocument uiDoc = uiApp.ActiveUIDocument;
+            UIDocument uiDoc = (uiApp ?? _uiApp).ActiveUIDocument;
             while (true)
             {
                 Reference picked;
