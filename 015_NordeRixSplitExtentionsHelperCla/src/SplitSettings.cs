@@ -24,6 +24,9 @@ namespace NordeRix.SplitExtentions
 
         public double DistanceFromCoreFace { get; set; }
 
+        /// <summary>The number of pieces a split by number makes of each wall.</summary>
+        public int SplitByFixedNumber { get; set; } = 2;
+
         [XmlIgnore]
         public bool IsVisibleWallSettings { get; set; }
 

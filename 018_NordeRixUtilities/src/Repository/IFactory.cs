@@ -5,3 +5,11 @@ namespace NordeRix.Repository.Data.Factory.Interfaces
         TResult Construct(TArg arg);
     }
 }
+
+namespace NordeRix.Repository.Data.Factory.Interfaces
+{
+    public interface IFactory<out T>
+    {
+        T Construct();
+    }
+}

@@ -1,5 +1,6 @@
 using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 using NordeRix.Geometry;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -24,7 +25,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 		/// </summary>
 		public static Wall GetWallAndWallEnd(UIDocument uiDoc, out WallUtils.WallEndType endType, ISelectionFilter selectionFilter)
 		{
-            endType = WallUtils.WallEndType.UNKNOWN;
+            endType = WallUtils.WallEndType.Unknown;
 			bool isEscaped = false;
 
             Reference r =  SelectionUtils.PromptUserToSelectInModelReference(uiDoc, ObjectType.Element, selectionFilter, Ac.Mui.Localization.GetString("messageSelectSingleWallEnd"), ref isEscaped);
@@ -38,7 +39,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
         /// </summary>
         public static Wall GetWallAndWallEnd(UIDocument uiDoc, Reference r, out WallUtils.WallEndType endType)
         {
-            endType = WallUtils.WallEndType.UNKNOWN;
+            endType = WallUtils.WallEndType.Unknown;
             Wall selectedWall = null;
             try
             {

@@ -178,7 +178,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
             {
                 if (!CollectionUtils.IsNullOrEmptyIList(wallInfo.OriginalWallInfo.Inserts.HostedElements))
                 {
-                    foreach (FamilyInstanceInformation instanceInfo in wallInfo.OriginalWallInfo.Inserts.HostedElements)
+                    foreach (HostedElementInformation instanceInfo in wallInfo.OriginalWallInfo.Inserts.HostedElements)
                     {
                         // Instances already marked as restored are skipped, so running this again
                         // does not insert them twice.

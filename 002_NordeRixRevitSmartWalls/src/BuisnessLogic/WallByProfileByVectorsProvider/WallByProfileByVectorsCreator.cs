@@ -6,6 +6,7 @@ using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using NordeRix.Utilities;
 using NordeRix.Utilities.Extensions;
 using NordeRix.ElementUtils;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 using NordeRix.ElementUtils.ExtensionMethods;
 using NordeRix.Geometry;
 using NordeRix.Geometry.Extensions;
@@ -261,7 +262,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
             // with the same geometric end.
             if (wallDirectionIsExpected is false)
             {
-                GenericUtils.SwapUtills.Swap(ref firstFlag, ref secondFlag);
+                NordeRix.Utilities.GenericUtils.SwapUtills.Swap(ref firstFlag, ref secondFlag);
             }
 
             WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End0, firstFlag);

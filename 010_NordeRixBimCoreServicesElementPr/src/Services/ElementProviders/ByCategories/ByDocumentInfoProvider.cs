@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using NordeRix.BimCore.Models.BimElement;
+
+namespace NordeRix.BimCore.Services.ElementProviders.ByCategories
+{
+    /// <summary>
+    /// The elements of the given categories in the given documents, optionally only those
+    /// visible in a view.
+    /// </summary>
+    public class ByDocumentInfoProvider
+    {
+        private readonly List<Document> _documents;
+        private readonly List<BuiltInCategory> _categories = new List<BuiltInCategory>();
+        private View _view;
+
+        private ByDocumentInfoProvider(IEnumerable<Document> documents)
+        {
+            _documents = documents.Where(d => d != null).ToList();
+        }
+
+        public static ByDocumentInfoProvider Create(params Document[] documents) => new ByDocumentInfoProvider(documents);
+
+        public ByDocumentInfoProvider ForCategories(List<BuiltInCategory> categories)
+        {
+            _categories.AddRange(categories);
+            return this;
+        }
+
+        public ByDocumentInfoProvider ByView(View view)
+        {
+            _view = view;
+            return this;
+        }
+
+        public IEnumerable<IBimElement> Provide()
+        {
+            foreach (Document doc in _documents)
+            {
+                var collector = _view != null && _view.Document == doc ? new FilteredElementCollector(doc, _view.Id) : new FilteredElementCollector(doc);
+                foreach (Element element in collector.WhereElementIsNotElementType())
+                {
+                    if (element.Category != null && _categories.Any(c => element.Category.Id.Value == (long)c))
+                    {
+                        yield return ElementAndDocInstance.Create(element, doc);
+                    }
+                }
+            }
+        }
+    }
+}
