@@ -13,6 +13,12 @@ namespace NordeRix.Geometry.Comparers
             _direction = direction;
         }
 
+        /// <summary>Reversed, the points farthest along the direction come first.</summary>
+        public XYZ_ByDirectionComparer(XYZ direction, bool reversed)
+        {
+            _direction = reversed ? direction.Negate() : direction;
+        }
+
         public int Compare(XYZ x, XYZ y) => x.DotProduct(_direction).CompareTo(y.DotProduct(_direction));
     }
 }

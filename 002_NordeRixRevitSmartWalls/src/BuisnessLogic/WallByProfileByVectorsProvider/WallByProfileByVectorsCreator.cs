@@ -218,7 +218,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
             WallUtils.WallEndType interlockingEnd)
         {
             // Any value other than End0, including Unknown, maps the opposite end to End0.
-            var notInterlockingEnd = interlockingEnd == WallUtils.WallEndType.End0 ? WallUtils.WallEndType.End1 : WallUtils.WallEndType.End0;
+            var notInterlockingEnd = interlockingEnd == WallUtils.WallEndType.Start ? WallUtils.WallEndType.End : WallUtils.WallEndType.Start;
             // The flag is read before any direction swap, so it belongs to the original wall's
             // geometric end.
             var joinAllowedAtNotInterlockingEnd = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(notInterlockingEnd);
@@ -231,10 +231,10 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
             // places. The interlocking end is flipped to keep it on the same physical end.
             if (newWallDirNotMatchesExpectable)
             {
-                interlockingEnd = interlockingEnd == WallUtils.WallEndType.End0 ? WallUtils.WallEndType.End1 : WallUtils.WallEndType.End0;
+                interlockingEnd = interlockingEnd == WallUtils.WallEndType.Start ? WallUtils.WallEndType.End : WallUtils.WallEndType.Start;
             }
 
-            var finalNotInterlockingEnd = interlockingEnd == WallUtils.WallEndType.End0 ? WallUtils.WallEndType.End1 : WallUtils.WallEndType.End0;
+            var finalNotInterlockingEnd = interlockingEnd == WallUtils.WallEndType.Start ? WallUtils.WallEndType.End : WallUtils.WallEndType.Start;
 
             // Only the non-interlocking end gets the original's flag. The interlocking end is
             // always disallowed, so the tooth is not trimmed by automatic joins.
@@ -251,8 +251,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
         /// <param name="newWall">New wall</param>
         public void SetAllowDisallowWallEnds(WallInfo wallInfo, Wall newWall)
         {
-            var firstFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.End0);
-            var secondFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.End1);
+            var firstFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.Start);
+            var secondFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.End);
 
             // Need to test Wall Direction because not all Revit Operation changed it as expectable
 
@@ -265,9 +265,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
                 NordeRix.Utilities.GenericUtils.SwapUtills.Swap(ref firstFlag, ref secondFlag);
             }
 
-            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End0, firstFlag);
+            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, firstFlag);
 
-            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End1, secondFlag);
+            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, secondFlag);
         }
 
     }

@@ -12,7 +12,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
         /// <summary>
         /// NaN until a real end is chosen.
         /// </summary>
-        public ElementUtils.WallUtils.WallEndType End {get;set;} = ElementUtils.WallUtils.WallEndType.NaN;
+        public ElementUtils.WallUtils.WallEndType End {get;set;} = ElementUtils.WallUtils.WallEndType.Unknown;
         public double Gap { get; set; }
     }
 }

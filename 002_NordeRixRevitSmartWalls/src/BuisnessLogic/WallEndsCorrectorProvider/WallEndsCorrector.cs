@@ -41,20 +41,20 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
                     gap = wall.WallType.Width;
                 }
 
-                if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)ElementUtils.WallUtils.WallEndType.Beggining) == false)
+                if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)ElementUtils.WallUtils.WallEndType.Start) == false)
                 {
-                    SearchResult res = _nearByWallsByPointProvider.Provide(new SearchData() { W = wall, End = ElementUtils.WallUtils.WallEndType.Beggining, Gap = gap });
+                    SearchResult res = _nearByWallsByPointProvider.Provide(new SearchData() { W = wall, End = ElementUtils.WallUtils.WallEndType.Start, Gap = gap });
                     if (res != null)
                     {
-                        PullWallNearestEndsTogetherAndReverse(wall, ElementUtils.WallUtils.WallEndType.Beggining, res);
+                        PullWallNearestEndsTogetherAndReverse(wall, ElementUtils.WallUtils.WallEndType.Start, res);
                     }
                 }
-                if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)ElementUtils.WallUtils.WallEndType.Ending) == false)
+                if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)ElementUtils.WallUtils.WallEndType.End) == false)
                 {
-                    SearchResult res = _nearByWallsByPointProvider.Provide(new SearchData() { W = wall, End = ElementUtils.WallUtils.WallEndType.Ending, Gap = gap });
+                    SearchResult res = _nearByWallsByPointProvider.Provide(new SearchData() { W = wall, End = ElementUtils.WallUtils.WallEndType.End, Gap = gap });
                     if (res != null)
                     {
-                        PullWallNearestEndsTogetherAndReverse(wall, ElementUtils.WallUtils.WallEndType.Ending, res);
+                        PullWallNearestEndsTogetherAndReverse(wall, ElementUtils.WallUtils.WallEndType.End, res);
                     }
                 }
             }

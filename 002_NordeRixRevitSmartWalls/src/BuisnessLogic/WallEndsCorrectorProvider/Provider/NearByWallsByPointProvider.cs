@@ -61,7 +61,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider.Prov
                                     {
                                         W = item as Wall,
                                         EndPoint = d1 < d2 ? p1 : p2,
-                                        End = d1 < d2 ? WallEndType.Beggining : WallEndType.Ending
+                                        End = d1 < d2 ? WallEndType.Start : WallEndType.End
                                     };
                                 }
                             }
