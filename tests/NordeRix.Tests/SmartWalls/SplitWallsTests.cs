@@ -4,6 +4,9 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
+using NordeRix.SplitExtentions;
+using NordeRix.Utilities.AppDomainUtils;
+using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
@@ -46,18 +49,73 @@ namespace NordeRix.Tests.SmartWalls
             return result;
         }
 
-        [Fact]
-        public void AllGridsSplitAWallIntoThreeWallsMeetingAtTheGrids()
+        private static WallTypesXmlInformation Gap(Wall wall, double gap)
+        {
+            var gaps = new WallTypesXmlInformation();
+            WallTypeGapInformation info = gaps.AddUpdateType(wall);
+            info.GapDistance = gap * M;
+            info.GapDistanceNonStructural = gap * M;
+            return gaps;
+        }
+
+        private static double[] Ends(List<double[]> lines) => lines.SelectMany(l => l).Select(x => System.Math.Round(x, 3)).ToArray();
+
+        /// <summary>Runs the test with these split settings stored as the user's, then puts the user's file back.</summary>
+        private static void WithSplitSettings(double spacing, double maxSpacing, double minLength, System.Action test)
+        {
+            string path = System.IO.Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName);
+            string kept = System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
+            try
+            {
+                new SplitSettings { StudSpacing = spacing * M, MaxStudSpacing = maxSpacing * M, MinWallLength = minLength * M }.Save();
+                test();
+            }
+            finally
+            {
+                if (kept == null)
+                {
+                    System.IO.File.Delete(path);
+                }
+                else
+                {
+                    System.IO.File.WriteAllText(path, kept);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(SpacingType.FromStart, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
+        [InlineData(SpacingType.FromEnd, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        [InlineData(SpacingType.FromBoth, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData(SpacingType.Interval, new[] { 0, 2, 2, 5, 5, 8, 8, 10.0 })]
+        [InlineData(SpacingType.Interval2, new[] { 0, 3.5, 3.5, 6.5, 6.5, 10.0 })]
+        [InlineData(SpacingType.Center, new[] { 0, 5, 5, 10.0 })]
+        [InlineData(SpacingType.ByMaximalSpacing, new[] { 0, 3.333, 3.333, 6.667, 6.667, 10.0 })]
+        public void EachSpacingCommandLaysOutItsPiecesAndJoinsTooShortEndPieces(SpacingType command, double[] ends)
         {
             UIApplication uiApp = NewModel(out Wall wall);
-            var docH = new DocumentContainer(uiApp);
-            var provider = SplitPointsByGridsPlanesProvider.Construct(docH, SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.All);
+            WithSplitSettings(3, 4, 0.6, () =>
+            {
+                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
 
-            SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(ends, Ends(lines));
+            });
+        }
 
-            Assert.Equal(Result.Succeeded, result.Result);
-            Assert.Equal(3, lines.Count);
-            Assert.Equal(new double[] { 0, 3, 3, 7, 7, 10 }, lines.SelectMany(l => l).Select(x => System.Math.Round(x, 2)));
+        [Fact]
+        public void AllGridsSplitAWallIntoThreeWallsMeetingAtTheGridsWithTheGapBetween()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            SmartWallsModel.WithWallTypeGaps(Gap(wall, 0.1), () =>
+            {
+                var provider = SplitPointsByGridsPlanesProvider.Construct(new DocumentContainer(uiApp), SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.All);
+
+                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(new[] { 0, 2.95, 3.05, 6.95, 7.05, 10 }, Ends(lines));
+            });
         }
     }
 }
