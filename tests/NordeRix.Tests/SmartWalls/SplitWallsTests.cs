@@ -11,6 +11,7 @@ using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
 using NordeRix.Revit.SmartWalls.Classes;
+using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
 using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using NordeRix.SplitExtentions.Enums;
 using Xunit;
@@ -116,6 +117,86 @@ namespace NordeRix.Tests.SmartWalls
                 Assert.Equal(Result.Succeeded, result.Result);
                 Assert.Equal(new[] { 0, 2.95, 3.05, 6.95, 7.05, 10 }, Ends(lines));
             });
+        }
+
+        [Theory]
+        [InlineData(SpacingType.OnOpenings, new[] { 0, 2.542, 2.542, 3.458, 3.458, 6.542, 6.542, 7.458, 7.458, 10 })]
+        [InlineData(SpacingType.OnOpeningsCenter, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData(SpacingType.DistanceBetweenOpeningEdgesToEdges, new[] { 0, 5, 5, 10.0 })]
+        [InlineData(SpacingType.DistanceBetweenOpeningEdgesAndOpeningsMiddle, new[] { 0, 3, 3, 5, 5, 7, 7, 10.0 })]
+        public void EachOpeningsCommandSplitsAtItsPlaceOfTheOpenings(SpacingType command, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            using (var transaction = new Transaction(wall.Document, "Doors"))
+            {
+                transaction.Start();
+                SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
+                SmartWallsModel.NewDoor(wall, new XYZ(7 * M, 0, 0));
+                transaction.Commit();
+            }
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(ends, Ends(lines));
+            });
+        }
+
+        [Fact]
+        public void APickNearTheStartOfAnUnflippedWallLaysTheSpacingOutFromTheEnd()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                var docH = new DocumentContainer(uiApp);
+                SpacingType picked = SplitManager.GetSpacingTypeByPickedEnd(wall, new XYZ(1 * M, 0, 0));
+                var provider = new SplitPointsProviderByReferenseEnd(docH, new List<System.Tuple<string, SpacingType>> { System.Tuple.Create(wall.UniqueId, picked) });
+
+                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+                Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(lines));
+            });
+        }
+
+        [Fact]
+        public void TheCoreCentreOfACrossingWallSplitsTheWall()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Wall crossing;
+            using (var transaction = new Transaction(wall.Document, "Crossing"))
+            {
+                transaction.Start();
+                crossing = RevitStandIn.NewWall(wall.Document, new XYZ(4 * M, -2, 0), new XYZ(4 * M, 2, 0));
+                transaction.Commit();
+            }
+            var provider = SplitPointByCoreFacesProvider.Construct(new DocumentContainer(uiApp), wall, new List<Wall> { crossing });
+
+            SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+            // The crossing wall itself runs across at 4 m.
+            Assert.Equal(new[] { 0, 4, 4, 4, 4, 10.0 }, Ends(lines));
+        }
+
+        [Fact]
+        public void ATopBoundaryProfileSplitsWhereTheTopChangesDirection()
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Wall wall;
+            using (var transaction = new Transaction(doc, "Sloped"))
+            {
+                transaction.Start();
+                var points = new[] { XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(10 * M, 0, 4 * M), new XYZ(5 * M, 0, 4 * M), new XYZ(0, 0, 3 * M) };
+                var profile = points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Length])).ToList();
+                wall = Wall.Create(doc, profile, new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(),
+                    new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId(), false, XYZ.BasisY);
+                transaction.Commit();
+            }
+
+            SplitResult result = Split(uiApp, wall, new SplitPointsByTopBoundaryProvider(new DocumentContainer(uiApp), SpacingType.OnTopBoundary), SpacingType.OnTopBoundary, out List<double[]> lines);
+
+            Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(lines));
         }
     }
 }
