@@ -22,7 +22,7 @@ namespace NordeRix.Tests.SmartWalls
     {
         private const double M = 1000 / 304.8;
 
-        private static UIApplication NewModel(out Wall wall, double length = 10)
+        private static UIApplication NewModel(out Wall wall, double length = 10, bool referencePlanes = false)
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -30,8 +30,17 @@ namespace NordeRix.Tests.SmartWalls
             {
                 transaction.Start();
                 wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(length * M, 0, 0));
-                Grid.Create(doc, Line.CreateBound(new XYZ(3 * M, -5, 0), new XYZ(3 * M, 5, 0)));
-                Grid.Create(doc, Line.CreateBound(new XYZ(7 * M, -5, 0), new XYZ(7 * M, 5, 0)));
+                foreach (double x in new[] { 3 * M, 7 * M })
+                {
+                    if (referencePlanes)
+                    {
+                        doc.Create.NewReferencePlane(new XYZ(x, -5, 0), new XYZ(x, 5, 0), XYZ.BasisZ, doc.ActiveView);
+                    }
+                    else
+                    {
+                        Grid.Create(doc, Line.CreateBound(new XYZ(x, -5, 0), new XYZ(x, 5, 0)));
+                    }
+                }
                 transaction.Commit();
             }
             return uiApp;
@@ -104,13 +113,21 @@ namespace NordeRix.Tests.SmartWalls
             });
         }
 
-        [Fact]
-        public void AllGridsSplitAWallIntoThreeWallsMeetingAtTheGridsWithTheGapBetween()
+        [Theory]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.All)]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.Visible)]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.Selected)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.All)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.Visible)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.Selected)]
+        public void GridsOrReferencePlanesSplitAWallIntoThreeWallsMeetingAtThemWithTheGapBetween(SplitBy splitBy, ElementsSourceProvider source)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewModel(out Wall wall, referencePlanes: splitBy == SplitBy.ReferencePlaneElements);
+            Document doc = wall.Document;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfClass(splitBy == SplitBy.GridElements ? typeof(Grid) : typeof(ReferencePlane)).ToElementIds());
             SmartWallsModel.WithWallTypeGaps(Gap(wall, 0.1), () =>
             {
-                var provider = SplitPointsByGridsPlanesProvider.Construct(new DocumentContainer(uiApp), SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.All);
+                var provider = SplitPointsByGridsPlanesProvider.Construct(new DocumentContainer(uiApp), splitBy, SplitDirection.Vertical, source);
 
                 SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
 
