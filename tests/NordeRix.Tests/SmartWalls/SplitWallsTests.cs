@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Common.ValueProviders.Interfaces;
+using NordeRix.CompoundStructureExtensions.Utilities;
 using NordeRix.ElementExtentions;
 using NordeRix.SplitExtentions;
 using NordeRix.Utilities.AppDomainUtils;
@@ -176,8 +177,10 @@ namespace NordeRix.Tests.SmartWalls
             });
         }
 
-        [Fact]
-        public void TheCoreCentreOfACrossingWallSplitsTheWall()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheCoreCentreOrAPickedCoreFaceOfACrossingWallSplitsTheWall(bool byFace)
         {
             UIApplication uiApp = NewModel(out Wall wall);
             Wall crossing;
@@ -187,12 +190,20 @@ namespace NordeRix.Tests.SmartWalls
                 crossing = RevitStandIn.NewWall(wall.Document, new XYZ(4 * M, -2, 0), new XYZ(4 * M, 2, 0));
                 transaction.Commit();
             }
-            var provider = SplitPointByCoreFacesProvider.Construct(new DocumentContainer(uiApp), wall, new List<Wall> { crossing });
+            PlanarFace face = crossing.get_Geometry(new Options()).OfType<Solid>().SelectMany(f => f.Faces.Cast<Face>()).OfType<PlanarFace>()
+                .First(f => f.FaceNormal.IsAlmostEqualTo(crossing.Orientation));
+            var docH = new DocumentContainer(uiApp);
+            var provider = byFace
+                ? SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Reference> { face.Reference })
+                : SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Wall> { crossing });
 
-            SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+            Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
 
-            // The crossing wall itself runs across at 4 m.
-            Assert.Equal(new[] { 0, 4, 4, 4, 4, 10.0 }, Ends(lines));
+            // A face splits at the face of the core behind it; the crossing wall itself runs across at 4 m.
+            double x = byFace ? crossing.GetAllLayers().First(l => l.IsInCoreBoundary).GetExteriorCurve(crossing.Orientation).GetEndPoint(0).X / M : 4;
+            double[] expected = new[] { 0, x, x, 4, 4, 10.0 }.OrderBy(v => v).ToArray(), actual = Ends(lines).OrderBy(v => v).ToArray();
+            Assert.Equal(expected.Length, actual.Length);
+            Assert.All(expected.Zip(actual, (e, a) => e - a), d => Assert.Equal(0, d, 2));
         }
 
         [Fact]
