@@ -10,6 +10,7 @@ using Xunit;
 
 namespace NordeRix.Tests.SmartWalls
 {
+    [Collection("User files")]
     public class SplitWallsConfigTests
     {
         [Fact]
