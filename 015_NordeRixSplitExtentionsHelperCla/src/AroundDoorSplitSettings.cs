@@ -3,9 +3,7 @@ using NordeRix.Repository.Configuration;
 
 namespace NordeRix.SplitExtentions
 {
-    /// <summary>
-    /// A stored configuration for splitting walls around doors: one item per door width band.
-    /// </summary>
+    /// <summary>A named set of the heights at which walls are split around doors.</summary>
     public class AroundDoorSplitSettings : IXmlConfiguration
     {
         public string ConfigurationName { get; set; }
@@ -14,16 +12,10 @@ namespace NordeRix.SplitExtentions
 
         public bool IsPedefinedConfig { get; set; }
 
-        /// <summary>
-        /// Bands ordered by To; a door takes the first band whose To is not below its width.
-        /// </summary>
         public List<AroundDoorSplitSettingsItem> Items { get; set; } = new List<AroundDoorSplitSettingsItem>();
     }
 
-    /// <summary>
-    /// Doors up to To wide are split around; the wall above the door is cut off only when it is at
-    /// least MinHeightAbove high. Lengths in feet.
-    /// </summary>
+    /// <summary>For doors up to the height To, the least wall height kept above them; in feet.</summary>
     public class AroundDoorSplitSettingsItem
     {
         public double To { get; set; }

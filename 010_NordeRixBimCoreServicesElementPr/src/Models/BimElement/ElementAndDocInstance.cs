@@ -2,24 +2,19 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.BimCore.Models.BimElement
 {
+    /// <summary>An element and its document; with no document given, the element's own.</summary>
     public class ElementAndDocInstance : IBimElement
     {
         private ElementAndDocInstance(Element element, Document doc)
         {
             E = element;
-            Doc = doc;
+            Doc = doc ?? element?.Document;
         }
 
         public Element E { get; }
 
         public Document Doc { get; }
 
-        /// <summary>
-        /// Without a document the element's own document is taken.
-        /// </summary>
-        public static IBimElement Create(Element element, Document doc)
-        {
-            return new ElementAndDocInstance(element, doc ?? element.Document);
-        }
+        public static IBimElement Create(Element element, Document doc) => new ElementAndDocInstance(element, doc);
     }
 }

@@ -2,9 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.BimCore.Models.BimElement
 {
-    /// <summary>
-    /// An element together with the document it was found in.
-    /// </summary>
+    /// <summary>An element with the document it was found in.</summary>
     public interface IBimElement
     {
         Element E { get; }

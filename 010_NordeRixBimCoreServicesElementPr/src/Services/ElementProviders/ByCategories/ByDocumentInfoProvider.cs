@@ -2,61 +2,51 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using NordeRix.BimCore.Models.BimElement;
-using NordeRix.Common.Filtering.Interfaces;
-using NordeRix.ElementExtentions;
 
 namespace NordeRix.BimCore.Services.ElementProviders.ByCategories
 {
     /// <summary>
-    /// Collects the elements (not types) of the added categories from the given documents, keeping
-    /// those the additional filter lets through.
+    /// The elements of the given categories in the given documents, optionally only those
+    /// visible in a view.
     /// </summary>
-    public partial class ByDocumentInfoProvider
+    public class ByDocumentInfoProvider
     {
-        private readonly List<DocumentInfo> _documents;
+        private readonly List<Document> _documents;
         private readonly List<BuiltInCategory> _categories = new List<BuiltInCategory>();
-        private IFilter<Element> _filter;
+        private View _view;
 
-        private ByDocumentInfoProvider(IEnumerable<DocumentInfo> documents)
+        private ByDocumentInfoProvider(IEnumerable<Document> documents)
         {
-            _documents = documents.ToList();
+            _documents = documents.Where(d => d != null).ToList();
         }
 
-        public static ByDocumentInfoProvider Create(DocumentInfo document)
-        {
-            return new ByDocumentInfoProvider(new[] { document });
-        }
+        public static ByDocumentInfoProvider Create(params Document[] documents) => new ByDocumentInfoProvider(documents);
 
-        public ByDocumentInfoProvider AddCategory(BuiltInCategory category)
+        public ByDocumentInfoProvider ForCategories(List<BuiltInCategory> categories)
         {
-            _categories.Add(category);
+            _categories.AddRange(categories);
             return this;
         }
 
-        public ByDocumentInfoProvider WithAdditionalElementFilter(IFilter<Element> filter)
+        public ByDocumentInfoProvider ByView(View view)
         {
-            _filter = filter;
+            _view = view;
             return this;
         }
 
         public IEnumerable<IBimElement> Provide()
         {
-            List<IBimElement> result = new List<IBimElement>();
-            foreach (DocumentInfo document in _documents)
+            foreach (Document doc in _documents)
             {
-                foreach (BuiltInCategory category in _categories)
+                var collector = _view != null && _view.Document == doc ? new FilteredElementCollector(doc, _view.Id) : new FilteredElementCollector(doc);
+                foreach (Element element in collector.WhereElementIsNotElementType())
                 {
-                    foreach (Element element in new FilteredElementCollector(document.Doc).OfCategory(category).WhereElementIsNotElementType())
+                    if (element.Category != null && _categories.Any(c => element.Category.Id.Value == (long)c))
                     {
-                        if (_filter == null || _filter.IsValid(element))
-                        {
-                            result.Add(ElementAndDocInstance.Create(element, document.Doc));
-                        }
+                        yield return ElementAndDocInstance.Create(element, doc);
                     }
                 }
             }
-
-            return result;
         }
     }
 }
