@@ -9,7 +9,7 @@ namespace NordeRix.SplitExtentions.Utilities
     /// Splits a curve into pieces by a spacing; the pieces cover the curve from its start to its
     /// end. A spacing that is not positive leaves the curve whole.
     /// </summary>
-    public static class SplitUtilities
+    public static partial class SplitUtilities
     {
         private const double Tolerance = 1e-6;
 

@@ -34,7 +34,6 @@ using System.Text;
 using ElementId = Autodesk.Revit.DB.ElementId;
 using GridPlane = NordeRix.ElementUtils.GridUtils.GridPlane;
 using WallUtils = NordeRix.ElementUtils.WallUtils;
-using Model = NordeRix.Geometry.Models.Model;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 
@@ -158,7 +157,7 @@ public class WallsSpliterHorizontallyBySpacingType
 
             // A zero or negative spacing would give no usable cut heights, so the operation stops
             // with a message.
-            if(panelSpacing.IsLesOrEqual(0))
+            if(panelSpacing.IsLessOrEqual(0))
             {
                 result.Message = Localization.GetString("messageInvalidSpacing");
                 return result;

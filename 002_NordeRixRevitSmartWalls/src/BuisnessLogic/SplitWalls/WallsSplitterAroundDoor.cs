@@ -8,7 +8,6 @@ using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using NordeRix.Repository.Helpers;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider;
 using NordeRix.SplitExtentions;
-using Result = NordeRix.GlobalConstants.Result;
 using NordeRix.ElementUtils;
 using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Geometry;
