@@ -462,7 +462,7 @@ public class WallsSpliterHorizontallyBySpacingType
             };
 
             List<Element> elements = SelectionUtils.PromptUserToSelectInModelMultiEscape(_docH.UiDoc,
-                ObjectType.Element, selFilter, selectionMessage, false, highlightSelection: true);
+                ObjectType.Element, selFilter, selectionMessage, highlightSelection: true);
 
             if(!elements.IsNullOrEmptyIList())
             {
