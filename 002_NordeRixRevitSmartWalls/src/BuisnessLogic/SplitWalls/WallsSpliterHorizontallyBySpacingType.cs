@@ -557,7 +557,7 @@ public class WallsSpliterHorizontallyBySpacingType
     /// </summary>
     /// <param name="wallInfo"></param>
     /// <param name="horizontalPlanes"></param>
-    private List<WallSplitResult> CreateSplitsForWallInfo(WallInfo wallInfo, List<Providers.DatumPlanesByElements.HorizontalSplitDatumPlane> horizontalPlanes)
+    internal List<WallSplitResult> CreateSplitsForWallInfo(WallInfo wallInfo, List<Providers.DatumPlanesByElements.HorizontalSplitDatumPlane> horizontalPlanes)
     {
         List<WallSplitResult> result = new();
 

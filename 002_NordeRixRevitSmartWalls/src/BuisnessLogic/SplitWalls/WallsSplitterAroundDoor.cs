@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using NordeRix.ElementExtentions;
 using NordeRix.GlobalConstants;
@@ -16,12 +17,16 @@ using NordeRix.Revit.FramingExtensions4D.ExtensionMethods;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.Providers;
 using NordeRix.Common.Extensions;
 using NordeRix.SplitExtentions.Models;
+using NordeRix.SplitExtentions.Enums;
+using NordeRix.SplitExtentions.Persistance.Providers;
+using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
+using NordeRix.Utilities;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 {
     /// <summary>
-    /// Reads, for each door or opening, its host wall and the wall's record of that insert. The
-    /// result it returns is always the freshly created SplitResult.
+    /// Splits each door's host wall at the door's sides and, where enough wall is left above the
+    /// door, above it. The result succeeds when any wall was split.
     /// </summary>
     public class WallsSplitterAroundDoor
     {
@@ -68,6 +73,53 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                         // The insert is matched by the opening's UniqueId. The null-conditional
                         // yields null when the provider returns no WallInfo.
                         HostInsert insert = wallInfo?.HostOpeningInserts.Find(x => x.Guid == opening.UniqueId);
+
+                        if (insert == null)
+                            continue;
+
+                        // The narrowest band whose To takes the door's width gives the height
+                        // that must stay above the door; a door wider than every band is skipped.
+                        AroundDoorSplitSettingsItem item = _splitSettings.Items.OrderBy(x => x.To)
+                            .FirstOrDefault(x => insert.LocationLine.Length.IsLessOrEqual(x.To));
+
+                        if (item == null)
+                            continue;
+
+                        XYZ doorMiddle = insert.LocationLine.Evaluate(0.5, true);
+                        double doorTop = BoundingBoxUtils.GetBoundingBox(opening).Max.Z;
+                        double wallTop = BoundingBoxUtils.GetBoundingBox(wall).Max.Z;
+
+                        // The wall is cut at the door's sides as by planes standing across it
+                        // there, the way a split by grids cuts it.
+                        List<GridPlane> sides = new List<GridPlane>();
+                        for (int end = 0; end < 2; end++)
+                        {
+                            XYZ side = insert.LocationLine.GetEndPoint(end);
+                            sides.Add(new GridPlane(Line.CreateBound(side - wall.Orientation, side + wall.Orientation)));
+                        }
+
+                        SplitResult sidesResult = new WallsSpliterBySpacingType(_docH,
+                            new SplitPointsByGridsPlanesProvider(_docH, new SplitPointsByGridsProvider(sides))).SplitWalls(new List<Wall> { wall }, SpacingType.GridElements);
+
+                        if (sidesResult.Result != Autodesk.Revit.UI.Result.Succeeded)
+                            continue;
+
+                        result.Result = Autodesk.Revit.UI.Result.Succeeded;
+
+                        // The piece the door stands in is cut above the door only when the wall
+                        // left above it is at least MinHeightAbove high.
+                        if (!(wallTop - doorTop).IsMoreOrEqual(item.MinHeightAbove))
+                            continue;
+
+                        Wall doorWall = new FilteredElementCollector(_docH.Doc).OfClass(typeof(Wall)).Cast<Wall>()
+                            .FirstOrDefault(w => w.GetLocationCurveCurve().Distance(new XYZ(doorMiddle.X, doorMiddle.Y, w.GetLocationCurveCurve().GetEndPoint(0).Z)).IsDoublesEqual(0));
+                        WallInfo doorWallInfo = doorWall == null ? null : _wallInfoProvider.Provide(doorWall);
+
+                        if (doorWallInfo != null)
+                        {
+                            new WallsSpliterHorizontallyBySpacingType(_docH).CreateSplitsForWallInfo(doorWallInfo,
+                                new List<Providers.DatumPlanesByElements.HorizontalSplitDatumPlane> { new Providers.DatumPlanesByElements.HorizontalSplitDatumPlane(new XYZ(doorMiddle.X, doorMiddle.Y, doorTop)) });
+                        }
                     }
                     catch (Exception exception)
                     {
