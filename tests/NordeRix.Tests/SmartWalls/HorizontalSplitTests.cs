@@ -13,6 +13,7 @@ using Xunit;
 
 namespace NordeRix.Tests.SmartWalls
 {
+    [Collection("ApplicationData")]
     public class HorizontalSplitTests
     {
         private const double Mm = 1 / 304.8;
@@ -177,6 +178,32 @@ namespace NordeRix.Tests.SmartWalls
 
             Assert.Equal(Result.Cancelled, result.Result);
             Assert.Equal(new[] { (0.0, 3000.0) }, Walls(doc).Select(w => (w.Base, w.Top)));
+        }
+        [Fact]
+        public void DoorSplitSettingsSavedFromTheirViewModelAreTheOnesTheDoorSplitReads()
+        {
+            string store = System.IO.Path.Combine(NordeRix.Utilities.AppDomainUtils.ApplicationData.FolderPath, "Configurations", "DoorsSplitConfigurations");
+            bool existed = System.IO.Directory.Exists(store);
+            try
+            {
+                var manager = new NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider().Provide(null);
+                var vm = new AroundDoorSplitSettingsViewModel(null, null, manager);
+                bool? closed = null;
+                vm.Close += r => closed = r;
+                vm.Items[0].MinHeightAbove = 500 * Mm;
+
+                vm.Save();
+
+                var current = NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider.GetCurrentConfig();
+                Assert.Equal((false, 3000.0, 500.0, true), (current.IsPedefinedConfig, System.Math.Round(current.Items.Single().To / Mm), System.Math.Round(current.Items.Single().MinHeightAbove / Mm), closed));
+            }
+            finally
+            {
+                if (!existed && System.IO.Directory.Exists(store))
+                {
+                    System.IO.Directory.Delete(store, true);
+                }
+            }
         }
     }
 }

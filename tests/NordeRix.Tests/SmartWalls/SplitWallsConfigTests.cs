@@ -10,6 +10,7 @@ using Xunit;
 
 namespace NordeRix.Tests.SmartWalls
 {
+    [Collection("ApplicationData")]
     public class SplitWallsConfigTests
     {
         [Fact]
