@@ -205,5 +205,28 @@ namespace NordeRix.Tests.SmartWalls
                 }
             }
         }
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ChoosingSelectPicksThePlanesInTheModelAndEscCancels(bool pick)
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            var docH = new DocumentContainer(uiApp);
+            docH.StartTransaction("Split");
+            Level level2 = Level.Create(doc, 2500 * Mm);
+            Wall wall = NewWall(doc, 6000 * Mm);
+            var available = new HorizontalDatumPlanesByCategoryProvider(docH).Provide(BuiltInCategory.OST_Levels);
+            if (pick)
+            {
+                uiApp.ActiveUIDocument.Selection.AddPicks(new Element[] { level2, wall });
+            }
+
+            // The dialog's Select choice hands on to this pick in the model.
+            var planes = (List<HorizontalSplitDatumPlane>)typeof(WallsSpliterHorizontallyBySpacingType).GetMethod("PromptToSelect", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(new WallsSpliterHorizontallyBySpacingType(docH), new object[] { available, new List<BuiltInCategory> { BuiltInCategory.OST_Levels }, "Pick" });
+
+            Assert.Equal(pick ? new[] { 2500.0 } : new double[0], planes.Select(p => System.Math.Round(p.P.Origin.Z / Mm)));
+        }
     }
 }
