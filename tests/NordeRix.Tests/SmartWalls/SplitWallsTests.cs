@@ -19,6 +19,7 @@ using Xunit;
 
 namespace NordeRix.Tests.SmartWalls
 {
+    [Collection("ApplicationData")]
     public class SplitWallsTests
     {
         private const double M = 1000 / 304.8;
