@@ -43,6 +43,8 @@ namespace NordeRix.Tests.SmartWalls
             var docH = new DocumentContainer(uiApp);
             docH.StartTransaction("Split");
             Wall wall = NewWall(doc, 6000 * Mm);
+            SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
+            doc.Regenerate();
 
             SplitResult result = new WallsSpliterHorizontallyBySpacingType(docH).SplitWalls(new List<Wall> { wall }, SpacingType.SpacingHorizontalSplit);
             docH.CommitTransaction();
@@ -51,6 +53,8 @@ namespace NordeRix.Tests.SmartWalls
             var walls = Walls(doc);
             Assert.Equal(new[] { (0.0, 2500.0), (2500.0, 5000.0), (5000.0, 6000.0) }, walls.Select(w => (w.Base, w.Top)));
             Assert.All(walls, w => Assert.True(w.Start.IsAlmostEqualTo(new XYZ(0, 0, w.Start.Z)) && w.End.IsAlmostEqualTo(new XYZ(10, 0, w.End.Z))));
+            Wall host = (Wall)new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Cast<FamilyInstance>().Single().Host;
+            Assert.Equal(0.0, System.Math.Round(host.get_BoundingBox(null).Min.Z / Mm));
         }
         /// <summary>
         /// The datum path after its dialog: the planes of the category listed as the dialog's view
