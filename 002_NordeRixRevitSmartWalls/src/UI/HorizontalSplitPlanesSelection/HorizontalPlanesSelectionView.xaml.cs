@@ -5,6 +5,7 @@ using NordeRix.Revit.SmartWalls.UI.ViewModels;
 using NordeRix.Common.UI;
 using NordeRix.Wpf.Preload;
 using NordeRix.Utilities;
+using NordeRix.Wpf.Extensions.Base;
 
 
 namespace NordeRix.Revit.SmartWalls.UI.HorizontalSplitPlanesSelection
@@ -53,6 +54,20 @@ namespace NordeRix.Revit.SmartWalls.UI.HorizontalSplitPlanesSelection
             // Detach first so the view model's Close event cannot call back into this window while
             // it is already closing.
             vm.Close -= CloseView;
+            vm.CloseView(true);
+        }
+
+        void OkClick(object sender, RoutedEventArgs e)
+        {
+            var vm = (HorizontalPlanesSelectionViewModel)DataContext;
+            vm.VmResult = ViewModelResult.Ok;
+            vm.CloseView(true);
+        }
+
+        void SelectClick(object sender, RoutedEventArgs e)
+        {
+            var vm = (HorizontalPlanesSelectionViewModel)DataContext;
+            vm.VmResult = ViewModelResult.Select;
             vm.CloseView(true);
         }
 
