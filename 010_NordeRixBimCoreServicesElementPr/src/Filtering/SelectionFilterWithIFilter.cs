@@ -6,8 +6,8 @@ using NordeRix.Common.Filtering.Interfaces;
 namespace NordeRix.BimCore.Filtering.SelectionFilters
 {
     /// <summary>
-    /// Lets the user pick elements of the available categories and, when given, only the available
-    /// elements (by UniqueId) that the filter passes.
+    /// Lets the user pick the elements the filter passes, limited to the available categories and
+    /// elements when those are given.
     /// </summary>
     public class SelectionFilterWithIFilter : ISelectionFilter
     {
@@ -22,25 +22,12 @@ namespace NordeRix.BimCore.Filtering.SelectionFilters
 
         public List<string> AvailableElementUID { get; set; }
 
-        public bool AllowElement(Element elem)
-        {
-            if (AvailableCategories != null && AvailableCategories.Count > 0 &&
-                (elem.Category == null || !AvailableCategories.Contains((BuiltInCategory)elem.Category.Id.IntegerValue)))
-            {
-                return false;
-            }
+        public bool AllowElement(Element elem) =>
+            elem != null
+            && (AvailableCategories == null || (elem.Category != null && AvailableCategories.Exists(c => (long)c == elem.Category.Id.Value)))
+            && (AvailableElementUID == null || AvailableElementUID.Contains(elem.UniqueId))
+            && (_filter == null || _filter.Passes(elem));
 
-            if (AvailableElementUID != null && AvailableElementUID.Count > 0 && !AvailableElementUID.Contains(elem.UniqueId))
-            {
-                return false;
-            }
-
-            return _filter == null || _filter.IsValid(elem);
-        }
-
-        public bool AllowReference(Reference reference, XYZ position)
-        {
-            return false;
-        }
+        public bool AllowReference(Reference reference, XYZ position) => false;
     }
 }
