@@ -11,6 +11,7 @@ using Xunit;
 
 namespace NordeRix.Tests.RevitExtentions
 {
+    [Collection("User files")]
     public class DecomposeWallsTests
     {
         private const double Mm = 1 / 304.8;

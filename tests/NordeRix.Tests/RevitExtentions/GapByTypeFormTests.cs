@@ -18,6 +18,7 @@ using Xunit;
 namespace NordeRix.Tests.RevitExtentions
 {
     /// <summary>The gap-by-type browser as Core.GapConfig drives it, with its fill and read callbacks.</summary>
+    [Collection("User files")]
     public class GapByTypeFormTests
     {
         private const string Allow = "Allow Joins", Gap = "Gap Distance";

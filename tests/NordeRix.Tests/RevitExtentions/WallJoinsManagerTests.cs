@@ -8,6 +8,7 @@ using Xunit;
 
 namespace NordeRix.Tests.RevitExtentions
 {
+    [Collection("User files")]
     public class WallJoinsManagerTests
     {
         private static XYZ End(Wall wall, int end) => ((LocationCurve)wall.Location).Curve.GetEndPoint(end);
