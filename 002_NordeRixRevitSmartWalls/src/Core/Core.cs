@@ -449,6 +449,11 @@ namespace NordeRix.Revit.SmartWalls.Core
 
 							break;
 						}
+					case "cSplitByDoor":
+						{
+							Result = SplitWallAroundDoorOpening();
+							break;
+						}
 					case "cDoorSplitSettings":
 						{
 							Result = OpenDoorSplitSettings();
@@ -1820,15 +1825,12 @@ namespace NordeRix.Revit.SmartWalls.Core
 		{
 			DocumentContainer docHelper = new DocumentContainer(uiApp);
 			IEventAggregator eventAggregator = new EventAggregator();
-			RepositoryManager<SplitBySpacingSettings> contextManager = new HorizontalSplitSettingsBySpacingRepositoryProvider().Provide(eventAggregator);
-			SplitBySpacingSettingViewModel viewModel = new SplitBySpacingSettingViewModel(eventAggregator, docHelper, contextManager);
-			SplitBySpacingSettingsWindow view = new SplitBySpacingSettingsWindow(true)
-			{
-				PanelSplitSpacingSizeLabel = CustomMLang.GetString("labelPanelHeightSplitSpacing", "Panel Height/Split Spacing")
-			};
+			RepositoryManager<AroundDoorSplitSettings> contextManager = new BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider().Provide(eventAggregator);
+			UI.ViewModels.AroundDoorSplitSettingsViewModel viewModel = new UI.ViewModels.AroundDoorSplitSettingsViewModel(eventAggregator, docHelper, contextManager);
+			UI.DoorSplitSettings.AroundDoorSplitSettingsWindow view = new UI.DoorSplitSettings.AroundDoorSplitSettingsWindow();
 			viewModel.Close += view.CloseView;
 			view.DataContext = viewModel;
-			view.Title = CustomMLang.GetString("cHorizontalSplitSettings");
+			view.Title = CustomMLang.GetString("cDoorSplitSettings");
 			view.ShowDialog();
 			return Result.Cancelled;
 		}
