@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Tallenex.Mui;
+using Ac.Mui;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping;
@@ -42,6 +42,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls
                     _docH.CommitTransaction();
                     return Result.Succeeded;
                 }
+                _docH.CommitTransaction(true);
             }
             return Result.Failed;
         }

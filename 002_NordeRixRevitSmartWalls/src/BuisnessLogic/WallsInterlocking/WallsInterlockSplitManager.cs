@@ -22,6 +22,7 @@ using Ac.Mui;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking;
 
@@ -68,10 +69,8 @@ internal class WallsInterlockSplitManager
                 {
                     for (int j = 0; j < selectedWalls.Count; j++)
                     {
-                        // The key encodes both orderings of the pair, and each pair is checked
-                        // only under its own (i, j), so a solved (i, j) does not stop (j, i) from
-                        // running.
-                        string visiting = $"{i}:{j}-{j}:{i}";
+                        // The key encodes the pair in either order, so a checked (i, j) stops (j, i).
+                        string visiting = i < j ? $"{i}:{j}-{j}:{i}" : $"{j}:{i}-{i}:{j}";
                         if (i == j || solvedConnections.Any(x => x == visiting))
                             continue;
 

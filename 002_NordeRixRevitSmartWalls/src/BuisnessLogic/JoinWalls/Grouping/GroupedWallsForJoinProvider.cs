@@ -98,7 +98,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping
                     {
                         if ( list.All( x => x.UniqueId != wall2.UniqueId ) )
                         {
-                            if ( !wallsCollection.Any( x => x.Any( w => w.UniqueId == wall.UniqueId ) ) )
+                            if ( !wallsCollection.Any( x => x.Any( w => w.UniqueId == wall2.UniqueId ) ) )
                             {
                                 var csL1 = wall2.GetLocationCurveCurve().Clone(); 
                                 var projectedcsL1 = zeroPlane.Project( csL1 ); 

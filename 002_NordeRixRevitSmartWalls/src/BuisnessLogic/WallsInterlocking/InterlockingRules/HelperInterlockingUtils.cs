@@ -17,6 +17,7 @@ using NordeRix.Utilities.GenericUtils;
 using NordeRix.Geometry;
 using NordeRix.Utilities.SerializationUtils;
 using Ac.Mui;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingRules;
 

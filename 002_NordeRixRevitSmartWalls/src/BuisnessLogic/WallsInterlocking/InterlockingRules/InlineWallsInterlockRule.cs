@@ -5,7 +5,6 @@ using NordeRix.Geometry.Extensions;
 using NordeRix.Revit.Extentions.BID.WallJoins.Enums;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingPersistance;
-using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.MultiCoeficiantsConfig;
 using NordeRix.Revit.SmartWalls.Classes.DTO;
 using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using Autodesk.Revit.DB;
@@ -52,7 +51,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
             {
                 // When not creating, eligibility comes only from the connection already stored on
                 // the first wall's end; an undefined or inline connection qualifies.
-                if (args.WorkMode != InterlockingModifyWorkMode.Create)
+                if (args.WorkMode != InterlockUpdateType.New)
                 {
                     var connectionType = args.Walls[0].AppliedInterlockingSettings.GetEndSettings(args.Walls[0].InterlockingWallEndType).ConnectionType;
                     return (connectionType == WallConnectionType.Undefined || connectionType == WallConnectionType.InlineConnection);
@@ -98,7 +97,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 var walls = HelperInterlockingUtils.ReorderWallsByEndPointFirst(args, 1);
 
                 var p = walls.MainWall.EndPoint.GetMiddlePoint(walls.ConnectedWall.EndPoint);
-                var v1 = CurveUtils.GetEndPoint(walls.MainWall.Wi.WallProfile.ProfileCurve, walls.MainWall.End == WallEndType.Bottom ? 1 : 0);
+                var v1 = CurveUtils.GetEndPoint(walls.MainWall.Wi.WallProfile.ProfileCurve, walls.MainWall.End == WallEndType.Start ? 1 : 0);
                 var v2 = CurveUtils.GetEndPoint(walls.MainWall.Wi.WallProfile.ProfileCurve, (int)walls.MainWall.End);
                 // v points along the main wall from its other end toward the joint end, so the cut
                 // slab is oriented across the wall axis.
@@ -150,7 +149,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 }
 
                 var p = wallsInformation.MainWall.EndPoint.GetMiddlePoint(wallsInformation.ConnectedWall.EndPoint);
-                var v1 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, wallsInformation.MainWall.End == WallEndType.Bottom ? 1 : 0);
+                var v1 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, wallsInformation.MainWall.End == WallEndType.Start ? 1 : 0);
                 var v2 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, (int)wallsInformation.MainWall.End);
                 var v = v1.GetVector(v2);
                 // The slab is first built from the stored configuration so it matches the earlier
@@ -302,7 +301,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
             InterlockingRuleResult iResult = null;
             try
             {
-                var v1 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, wallsInformation.MainWall.End == WallEndType.Bottom ? 1 : 0);
+                var v1 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, wallsInformation.MainWall.End == WallEndType.Start ? 1 : 0);
                 var v2 = CurveUtils.GetEndPoint(wallsInformation.MainWall.Wi.WallProfile.ProfileCurve, (int)wallsInformation.MainWall.End);
                 var v = v1.GetVector(v2);
                 var f1 = wallsInformation.MainWall.Wi.Bp.FindPlaneByNormal(v, false);
@@ -484,7 +483,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 // Translation and draw part to attach cuted element
                 var size = (config.InterlockSettings.TopToothLength + config.InterlockSettings.VerticalGap) / 2d;
                 var v2 = CurveUtils.GetEndPoint(wi.WallProfile.ProfileCurve, (int)end);
-                var v1 = CurveUtils.GetEndPoint(wi.WallProfile.ProfileCurve, end == WallEndType.Bottom ? 1 : 0);
+                var v1 = CurveUtils.GetEndPoint(wi.WallProfile.ProfileCurve, end == WallEndType.Start ? 1 : 0);
                 var v = v2.GetVector(v1);
                 // The middle curve is trimmed to the tooth height and position, so the strip
                 // covers only the top or bottom part of the end.

@@ -190,7 +190,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
             var distance = offset.DistanceTo(offsetNeg);
 
             //Create lines
-            var xLine = mainWall.IntersectionPoint.NewLine(XYZ.BasisZ);
+            var xLine = mainWall.IntersectionPoint.NewLine(XYZ.BasisZ, false);
 
             var xTop = mainWall.Wi.TopP.Intersect(xLine, true);
             var xBot = mainWall.Wi.BaseP.Intersect(xLine, true);
@@ -493,7 +493,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
         {
             // In modify modes only the first wall's stored end settings are checked; the joint
             // must already be interlocked.
-            if (args.WorkMode != InterlockingRuleArgs.InterlockingWorkMode.Create)
+            if (args.WorkMode != InterlockUpdateType.New)
             {
                 return args.Walls[0].AppliedInterlockingSettings.GetEndSettings(args.Walls[0].InterlockingWallEndType)
                     .ConnectionType == WallConnectionType.Interlocked;

@@ -18,6 +18,7 @@ using NordeRix.Revit.Extentions.BID.WallJoins.Enums;
 using NordeRix.Revit.FramingExtensions.OperabilityTask;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingPersistance;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingRules
@@ -198,7 +199,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 // The planes here are built the same way as in RemoveToothFromCuttingWall, so the
                 // filled box covers exactly the slab that the earlier cut removed.
                 Plane startP = connectedWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd);
-                startP = startP.Origin.NewPlane(startP.Origin + mainWall.VectorFromEnd * appliedInterlockSettings.VerticalGap, startP.Normal);
+                startP = PointExtensions.NewPlane(startP.Origin + mainWall.VectorFromEnd * appliedInterlockSettings.VerticalGap, startP.Normal);
                 Plane endP = connectedWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd.Negate());
                 double dist = startP.DistanceTo(endP);
 
@@ -263,7 +264,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                     var createdWall = _wallByProfileByVectorsCreator.RecreateWallWithTooth(connectedWallsEndsInfo.MainWall.Wi, cuttingNewProfile, ref creatingEnd);
                     if (createdWall != null)
                     {
-                        WallUtils.WallEndType modifyingEnd = WallUtils.WallEndType.NotDefined;
+                        WallUtils.WallEndType modifyingEnd = WallUtils.WallEndType.Unknown;
                         createdWallProfileByVectors = _wallByProfileByVectorsCreator.RecreateWallWithTooth(connectedWallsEndsInfo.ConnectedWall.Wi, cuttedNewProfile, ref modifyingEnd);
                     }
 
@@ -287,9 +288,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                         InterlockingSchemaProvider.FixIds(mainWallData, cuttingCurrentDto, mainNewDto, connectedWallData, cuttedCurrentDto, connectedNewDto);
                         // On the connected wall the joint sits in the middle of its length, so it
                         // goes into MiddleAppliedConfigs and points back to the new main wall.
-                        connectedWallData.MiddleAppliedConfigs.Add(new AppliedInterlockSetting(config, cuttedToothPosition, WallConnectionType.TConnection, WallUtils.WallEndType.End, mainNewDto));
+                        connectedWallData.MiddleAppliedConfigs.Add(new AppliedInterlockSetting(config, cuttedToothPosition, WallConnectionType.TConnection, WallUtils.WallEndType.End, mainNewDto, 0));
 
-                        AppliedInterlockSetting appliedInterlockSetting = new AppliedInterlockSetting(config, cuttingToothPosition, WallConnectionType.TConnection, creatingEnd, connectedNewDto);
+                        AppliedInterlockSetting appliedInterlockSetting = new AppliedInterlockSetting(config, cuttingToothPosition, WallConnectionType.TConnection, creatingEnd, connectedNewDto, 0);
 
                         WallAppliedInterlockSetting newAppliedSetting = WallAppliedInterlockSetting.CombineExistingWithNew(connectedWallsEndsInfo.MainWall.Wi, mainWallData, createdWall, appliedInterlockSetting);
                         WallAndAppliedInterlockingConfig wallForSave = new WallAndAppliedInterlockingConfig(connectedWallsEndsInfo.MainWall.Wi, createdWall, newAppliedSetting);
@@ -339,7 +340,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 // The face that starts the cut is pushed VerticalGap along the main wall's end
                 // direction. With a gap of 0.01, the cut begins 0.01 away from the connected
                 // wall's face, leaving that clearance between the two walls.
-                startP = startP.Origin.NewPlane(startP.Origin + mainWall.VectorFromEnd * interlockSettings.VerticalGap, startP.Normal);
+                startP = PointExtensions.NewPlane(startP.Origin + mainWall.VectorFromEnd * interlockSettings.VerticalGap, startP.Normal);
                 Plane endP = connectedWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd.Negate());
                 double dist = startP.DistanceTo(endP);
                 // A 10000 by 10000 face is used so the extruded cutter is sure to cover the whole
@@ -422,7 +423,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 var planeMiddleCurve = mainWall.Wi.WallProfile.ProfileByVectors.P.Project(middleCurve);
 
                 Plane startP = topWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd);
-                startP = startP.Origin.NewPlane(startP.Origin + mainWall.VectorFromEnd * config.InterlockSettings.VerticalGap, startP.Normal);
+                startP = PointExtensions.NewPlane(startP.Origin + mainWall.VectorFromEnd * config.InterlockSettings.VerticalGap, startP.Normal);
                 Plane endP = topWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd.Negate());
                 double dist = startP.DistanceTo(endP);
                 planeMiddleCurve = startP.Project(planeMiddleCurve);
@@ -567,7 +568,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
         {
             try
             {
-                Plane offsetedPlane = plane.Origin.NewPlane(plane.Origin + plane.Normal * config.InterlockSettings.VerticalGap, plane.Normal);
+                Plane offsetedPlane = PointExtensions.NewPlane(plane.Origin + plane.Normal * config.InterlockSettings.VerticalGap, plane.Normal);
                 if (offsetedPlane.Intersect(connectedWallsEndsInfo.ConnectedWall.Wi.WallProfile.ProfileCurve, false) != null)
                 {
                     return offsetedPlane;
@@ -584,10 +585,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
         {
             try
             {
-                // Outside tooltip checks, whether this rule applies is read from the setting
-                // already stored on the first wall's end; the geometric test below runs only for
-                // tooltips.
-                if (args.WorkMode != EWorkMode.TooltipCheck)
+                // Outside creation, whether this rule applies is read from the setting already
+                // stored on the first wall's end; the geometric test below runs only when creating.
+                if (args.WorkMode != InterlockUpdateType.New)
                 {
                     var appliedSettingToA = args.Walls[0].AppliedInterlockingSettings.GetEndSettings(args.Walls[0].InterlockingWallEndType);
                     return appliedSettingToA.ConnectionType == WallConnectionType.TConnection;

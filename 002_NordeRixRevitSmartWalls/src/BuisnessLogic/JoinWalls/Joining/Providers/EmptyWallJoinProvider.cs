@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 using NordeRix.Common.ValueProviders.Interfaces;

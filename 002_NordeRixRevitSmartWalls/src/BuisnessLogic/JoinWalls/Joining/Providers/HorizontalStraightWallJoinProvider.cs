@@ -18,6 +18,7 @@ using NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider;
 using NordeRix.Revit.SmartWalls.Classes.BuiltInParameterOrGuid;
 using NordeRix.Revit.SmartWalls.Classes.Profile.Implementations;
 using Element = Autodesk.Revit.DB.Element;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
 {
@@ -178,13 +179,13 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                             WallInfo sp = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(startSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(startSp));
                             if (sp != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.START, sp.OriginalWallInfo.IsJoinAllowedAtPoint(startSp));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, sp.OriginalWallInfo.IsJoinAllowedAtPoint(startSp));
                             }
                             XYZ endSp = newWallCurve.GetEndPoint(1);
                             WallInfo ep = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(endSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(endSp));
                             if (ep != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.END, ep.OriginalWallInfo.IsJoinAllowedAtPoint(endSp));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, ep.OriginalWallInfo.IsJoinAllowedAtPoint(endSp));
                             }
 
                             //весь этот процесс нужен, чтобы корректно скорректировались концы

@@ -154,7 +154,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                                                                   .FirstOrDefault();
                             if (originalSPJoin != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, NordeRix.ElementUtils.WallUtils.WallEndType.EndA, originalSPJoin.IsJoinAllowedAtPoint(sp));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, NordeRix.ElementUtils.WallUtils.WallEndType.Start, originalSPJoin.IsJoinAllowedAtPoint(sp));
                             }
                             var ep = CurveUtils.GetEndPoint(locCurve, 1);
                             var originalEPJoin = wallInfos.Where(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(ep)
@@ -163,7 +163,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                                                                   .FirstOrDefault();
                             if (originalEPJoin != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, NordeRix.ElementUtils.WallUtils.WallEndType.EndB, originalEPJoin.IsJoinAllowedAtPoint(ep));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, NordeRix.ElementUtils.WallUtils.WallEndType.End, originalEPJoin.IsJoinAllowedAtPoint(ep));
                             }
 
                             // REGENERATE since allow join can call a regeneration

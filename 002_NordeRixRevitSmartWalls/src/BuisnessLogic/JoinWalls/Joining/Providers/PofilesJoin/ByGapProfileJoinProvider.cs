@@ -21,6 +21,7 @@ using NordeRix.SplitExtentions.Models;
 using NordeRix.Utilities.Extensions;
 using Plane = Autodesk.Revit.DB.Plane;
 using NordeRix.ElementUtils;
+using WallUtils = NordeRix.ElementUtils.WallUtils;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers.PofilesJoin
 {
