@@ -1,0 +1,11 @@
+using Autodesk.Revit.DB;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace NordeRix.ElementUtils.ExtensionMethods
+{
+    public static partial class ElementArrayExtensions
+    {
+        public static List<Element> ConvertToList(this ElementArray elements) => elements.Cast<Element>().ToList();
+    }
+}
