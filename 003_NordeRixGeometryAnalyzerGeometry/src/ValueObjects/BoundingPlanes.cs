@@ -1,15 +1,9 @@
-using Autodesk.Revit.DB;
+using NordeRix.Geometry.Models;
 
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>The planes that close an element in on each side, each facing outwards.</summary>
-    public partial class BoundingPlanes
+    public partial class BoundingPlanes : BoundingPlanesBase
     {
-        public Plane Left { get; set; }
-        public Plane Right { get; set; }
-        public Plane Top { get; set; }
-        public Plane Bottom { get; set; }
-        public Plane Front { get; set; }
-        public Plane Back { get; set; }
     }
 }

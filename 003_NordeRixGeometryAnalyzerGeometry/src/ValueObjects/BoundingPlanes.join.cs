@@ -1,5 +1,8 @@
 using Autodesk.Revit.DB;
 using NordeRix.Geometry.Extensions;
+using NordeRix.GeometryAnalyzer.Enums;
+using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace NordeRix.GeometryAnalyzer.ValueObjects
@@ -13,8 +16,28 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
         public Plane FindPlaneByNormal(XYZ normal, bool exact = true)
         {
             XYZ n = normal.Normalize();
-            var planes = new[] { Left, Right, Top, Bottom, Front, Back }.Where(p => p != null);
+            var planes = Positioned().Select(p => p.Item2);
             return exact ? planes.FirstOrDefault(p => p.Normal.AreEqual(n)) : planes.OrderByDescending(p => p.Normal.DotProduct(n)).FirstOrDefault();
         }
+
+        /// <summary>
+        /// Of the planes parallel to the given one, the nearest to its origin, with its position;
+        /// null and Undefined when none is parallel.
+        /// </summary>
+        public Plane FindNearestParallelPlaneToPlane(Plane plane, ref BoundingPlanePosition position)
+        {
+            var nearest = Positioned().Where(p => Math.Abs(Math.Abs(p.Item2.Normal.DotProduct(plane.Normal)) - 1) < 1e-9)
+                .OrderBy(p => Math.Abs((plane.Origin - p.Item2.Origin).DotProduct(p.Item2.Normal))).FirstOrDefault();
+            position = nearest?.Item1 ?? BoundingPlanePosition.Undefined;
+            return nearest?.Item2;
+        }
+
+        private IEnumerable<Tuple<BoundingPlanePosition, Plane>> Positioned() =>
+            new[]
+            {
+                Tuple.Create(BoundingPlanePosition.Left, Left), Tuple.Create(BoundingPlanePosition.Right, Right),
+                Tuple.Create(BoundingPlanePosition.Top, Top), Tuple.Create(BoundingPlanePosition.Bottom, Bottom),
+                Tuple.Create(BoundingPlanePosition.Front, Front), Tuple.Create(BoundingPlanePosition.Back, Back),
+            }.Where(p => p.Item2 != null);
     }
 }

@@ -28,5 +28,7 @@ namespace NordeRix.Geometry.Extensions
         public static XYZ FindFurthestPoint(this XYZ point, List<XYZ> points) => points.OrderByDescending(point.DistanceTo).First();
 
         public static XYZ GetNearestPoint(this XYZ point, List<XYZ> points) => points.OrderBy(point.DistanceTo).First();
+
+        public static XYZ GetMiddlePoint(this XYZ point, XYZ other) => (point + other) / 2;
     }
 }
