@@ -47,5 +47,34 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
             }
             return loops;
         }
+
+        /// <summary>
+        /// The curves chained into one loop that goes clockwise, seen with right along the given
+        /// direction and up along the second, from its lowest-left point (the point nearest the
+        /// origin with useOriginForLowestAndLeftCheck); curves shorter than the document's
+        /// short-curve tolerance are left out. Null when they don't close.
+        /// </summary>
+        public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(this List<Curve> curves, XYZ right, XYZ up, double tolerance,
+            bool useOriginForLowestAndLeftCheck, Document doc)
+        {
+            var kept = curves.Where(c => c.Length >= doc.Application.ShortCurveTolerance).ToList();
+            var loop = kept.Count == 0 ? null : kept[0].FindContourLoop(kept, tolerance);
+            if (loop == null)
+            {
+                return null;
+            }
+            var points = loop.Select(c => c.GetEndPoint(0)).ToList();
+            double area = points.Select((p, i) => p.DotProduct(right) * points[(i + 1) % points.Count].DotProduct(up)
+                - points[(i + 1) % points.Count].DotProduct(right) * p.DotProduct(up)).Sum();
+            if (area > 0)
+            {
+                loop = loop.Select(c => c.CreateReversed()).Reverse().ToList();
+            }
+            var starts = loop.Select(c => c.GetEndPoint(0)).ToList();
+            XYZ first = useOriginForLowestAndLeftCheck ? starts.OrderBy(p => p.GetLength()).First()
+                : starts.OrderBy(p => System.Math.Round(p.DotProduct(up) / tolerance)).ThenBy(p => p.DotProduct(right)).First();
+            int index = starts.IndexOf(first);
+            return loop.Skip(index).Concat(loop.Take(index)).ToList();
+        }
     }
 }

@@ -30,5 +30,122 @@ namespace NordeRix.Geometry.Extensions
         public static XYZ GetNearestPoint(this XYZ point, List<XYZ> points) => points.OrderBy(point.DistanceTo).First();
 
         public static XYZ GetMiddlePoint(this XYZ point, XYZ other) => (point + other) / 2;
+
+        public static List<XYZ> EndPoints(this Curve curve) => curve.GetEndPoints();
+
+        /// <summary>The curves share an end point.</summary>
+        public static bool AreConnected(this Curve curve, Curve other) =>
+            curve.GetEndPoints().Any(p => other.GetEndPoints().Any(q => p.AreEqual(q)));
+
+        /// <summary>The curves moved onto the plane have the same ends, in either direction.</summary>
+        public static bool AreEqualOnPlane(this Curve curve, Curve other, Plane plane)
+        {
+            var a = curve.CurveProjectionOnPlane(plane).GetEndPoints();
+            var b = other.CurveProjectionOnPlane(plane).GetEndPoints();
+            return a[0].AreEqual(b[0]) && a[1].AreEqual(b[1]) || a[0].AreEqual(b[1]) && a[1].AreEqual(b[0]);
+        }
+
+        /// <summary>The line with its end nearer the plane moved onto the plane.</summary>
+        public static Curve ExtendCurveToPlane(this Curve curve, Plane plane)
+        {
+            XYZ point = plane.Intersect(curve, true);
+            if (point == null)
+            {
+                return curve;
+            }
+            XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
+            return start.DistanceTo(point) < end.DistanceTo(point) ? Line.CreateBound(point, end) : Line.CreateBound(start, point);
+        }
+
+        public static CurveArray ConvertToArray(this List<Curve> curves) => curves.GetCurveArray();
+
+        public static CurveArray ToCurveArray(this List<Curve> curves) => curves.GetCurveArray();
+
+        public static List<Curve> ToList(this CurveArray curves) => curves.Cast<Curve>().ToList();
+
+        /// <summary>Each curve ends where the next starts, and the last where the first starts.</summary>
+        public static bool IsClosedLoop(this List<Curve> curves, double tolerance) =>
+            curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0), tolerance)).All(b => b);
+
+        /// <summary>
+        /// Every end point meets an end of another curve, in any order; the ends that don't are added
+        /// to notConnected when it is given.
+        /// </summary>
+        public static bool CheckIfLoopIsClosed(this List<Curve> curves, List<XYZ> notConnected = null, double tolerance = PointUtils.Tolerance)
+        {
+            var open = curves.SelectMany(c => c.GetEndPoints().Select(p => new { c, p }))
+                .Where(e => !curves.Any(o => !ReferenceEquals(o, e.c) && o.GetEndPoints().Any(q => q.IsAlmostEqualTo(e.p, tolerance))))
+                .Select(e => e.p).ToList();
+            notConnected?.AddRange(open);
+            return curves.Count > 0 && open.Count == 0;
+        }
+
+        /// <summary>The curves as a curve loop, or null when they don't make one.</summary>
+        public static CurveLoop CreateCurveLoop(this List<Curve> curves)
+        {
+            try
+            {
+                return CurveLoop.Create(curves);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Arcs of one circle following one another as one arc from the first free end to the
+        /// other, through a point they share.
+        /// </summary>
+        public static Curve ConnetToBiggestArc(this List<Curve> curves)
+        {
+            var ends = curves.SelectMany(c => c.GetEndPoints()).ToList();
+            var free = ends.Where(p => ends.Count(q => q.AreEqual(p)) == 1).ToList();
+            XYZ through = ends.FirstOrDefault(p => ends.Count(q => q.AreEqual(p)) > 1) ?? curves.OrderByDescending(c => c.Length).First().Evaluate(0.5, true);
+            return free.Count == 2 ? Arc.Create(free[0], free[1], through) : curves.OrderByDescending(c => c.Length).First();
+        }
+
+        /// <summary>
+        /// The points of the curves: their starts (onlyStart) or both ends, with their middles
+        /// (withMiddle), without repeats (distinct); tessellated gives every tessellation point.
+        /// </summary>
+        public static List<XYZ> GetPointsOfCurves(this List<Curve> curves, bool onlyStart, bool distinct, bool withMiddle, bool tessellated)
+        {
+            var points = curves.SelectMany(c => tessellated ? c.Tessellate().ToList()
+                : (onlyStart ? new List<XYZ> { c.GetEndPoint(0) } : c.GetEndPoints()).Concat(withMiddle ? new[] { c.Evaluate(0.5, true) } : new XYZ[0])).ToList();
+            return distinct ? points.GetDistinctPoints() : points;
+        }
+
+        /// <summary>Lines of the loop that follow one another in one direction joined into one line.</summary>
+        public static List<Curve> ConnectConnectedParallelCurves(this List<Curve> curves)
+        {
+            var joined = new List<Curve>();
+            foreach (Curve curve in curves)
+            {
+                if (joined.Count > 0 && Continues(joined.Last(), curve))
+                {
+                    joined[joined.Count - 1] = Line.CreateBound(joined.Last().GetEndPoint(0), curve.GetEndPoint(1));
+                }
+                else
+                {
+                    joined.Add(curve);
+                }
+            }
+            if (joined.Count > 1 && Continues(joined.Last(), joined[0]))
+            {
+                joined[0] = Line.CreateBound(joined.Last().GetEndPoint(0), joined[0].GetEndPoint(1));
+                joined.RemoveAt(joined.Count - 1);
+            }
+            return joined;
+        }
+
+        private static bool Continues(Curve curve, Curve next) =>
+            curve is Line && next is Line && curve.GetEndPoint(1).AreEqual(next.GetEndPoint(0)) && curve.Direction().AreEqual(next.Direction());
+
+        public static List<XYZ> SortPointsInDirection(this List<XYZ> points, XYZ direction) => points.OrderBy(p => p.DotProduct(direction)).ToList();
+
+        public static Line NewLineBound(this XYZ point, XYZ other) => Line.CreateBound(point, other);
+
+        public static Line NewLineUnbound(this XYZ point, XYZ direction) => Line.CreateUnbound(point, direction);
     }
 }
