@@ -5,7 +5,7 @@ namespace NordeRix.Geometry
     public static partial class VectorUtils
     {
         /// <summary>Unit vector from the first point to the second.</summary>
-        public static XYZ GetVector(this XYZ from, XYZ to) => (to - from).Normalize();
+        public static XYZ GetVector(XYZ from, XYZ to) => (to - from).Normalize();
 
         /// <summary>Unit vector from the start to the end of the curve; an unbound line gives its direction.</summary>
         public static XYZ GetVectorOfCurve(this Curve curve) =>

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.ElementUtils
 {
-    public static class SolidUtilities
+    public static partial class SolidUtilities
     {
         /// <summary>The element's solids with volume; the flag also takes those inside instances.</summary>
         public static List<Solid> GetSolids(Element element, bool includeInstances)

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using NordeRix.ElementExtentions;
+using NordeRix.ElementUtils;
 using NordeRix.Geometry;
 using NordeRix.Geometry.Extensions;
 using NordeRix.GeometryAnalyzer.Enums;

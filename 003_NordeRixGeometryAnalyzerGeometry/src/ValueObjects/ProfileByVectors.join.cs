@@ -9,12 +9,6 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     public partial class ProfileByVectors
     {
-        /// <summary>The bounding planes of the outline.</summary>
-        public BoundingPlanes BP => BoundingPlanesUtils.CreateBoundingPlanes(ContourLoop, PV);
-
-        /// <summary>The outline's curves, then those of the inner loops.</summary>
-        public List<Curve> AllProfileCurves => ContourLoop.Concat(InnerLoops.SelectMany(l => l)).ToList();
-
         public List<List<Curve>> InnerClosedLoops => InnerLoops.Where(l => l.IsClosedLoop(Geometry.PointUtils.Tolerance)).ToList();
 
         /// <summary>The outline's width along PV.Right, at the height of its lowest point.</summary>

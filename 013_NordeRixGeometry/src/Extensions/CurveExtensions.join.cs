@@ -61,8 +61,6 @@ namespace NordeRix.Geometry.Extensions
 
         public static CurveArray ToCurveArray(this List<Curve> curves) => curves.GetCurveArray();
 
-        public static List<Curve> ToList(this CurveArray curves) => curves.Cast<Curve>().ToList();
-
         /// <summary>Each curve ends where the next starts, and the last where the first starts.</summary>
         public static bool IsClosedLoop(this List<Curve> curves, double tolerance) =>
             curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0), tolerance)).All(b => b);
@@ -115,34 +113,6 @@ namespace NordeRix.Geometry.Extensions
                 : (onlyStart ? new List<XYZ> { c.GetEndPoint(0) } : c.GetEndPoints()).Concat(withMiddle ? new[] { c.Evaluate(0.5, true) } : new XYZ[0])).ToList();
             return distinct ? points.GetDistinctPoints() : points;
         }
-
-        /// <summary>Lines of the loop that follow one another in one direction joined into one line.</summary>
-        public static List<Curve> ConnectConnectedParallelCurves(this List<Curve> curves)
-        {
-            var joined = new List<Curve>();
-            foreach (Curve curve in curves)
-            {
-                if (joined.Count > 0 && Continues(joined.Last(), curve))
-                {
-                    joined[joined.Count - 1] = Line.CreateBound(joined.Last().GetEndPoint(0), curve.GetEndPoint(1));
-                }
-                else
-                {
-                    joined.Add(curve);
-                }
-            }
-            if (joined.Count > 1 && Continues(joined.Last(), joined[0]))
-            {
-                joined[0] = Line.CreateBound(joined.Last().GetEndPoint(0), joined[0].GetEndPoint(1));
-                joined.RemoveAt(joined.Count - 1);
-            }
-            return joined;
-        }
-
-        private static bool Continues(Curve curve, Curve next) =>
-            curve is Line && next is Line && curve.GetEndPoint(1).AreEqual(next.GetEndPoint(0)) && curve.Direction().AreEqual(next.Direction());
-
-        public static List<XYZ> SortPointsInDirection(this List<XYZ> points, XYZ direction) => points.OrderBy(p => p.DotProduct(direction)).ToList();
 
         public static Line NewLineBound(this XYZ point, XYZ other) => Line.CreateBound(point, other);
 

@@ -11,14 +11,6 @@ namespace NordeRix.Geometry.Extensions
         public static bool ArePlanesEqual(this Plane plane, Plane other) =>
             plane.Normal.AreEqual(other.Normal) && plane.IsOnPlane(other.Origin);
 
-        /// <summary>Signed distance from the plane to the other's origin, along the plane's normal.</summary>
-        public static double DistanceTo(this Plane plane, Plane other) => (other.Origin - plane.Origin).DotProduct(plane.Normal);
-
-        /// <summary>Distance from the point to the plane.</summary>
-        public static double DistanceTo(this XYZ point, Plane plane) => Math.Abs((point - plane.Origin).DotProduct(plane.Normal));
-
-        public static Curve Project(this Plane plane, Curve curve) => curve.CurveProjectionOnPlane(plane);
-
         public static List<Curve> Project(this Plane plane, List<Curve> curves) => curves.Select(plane.Project).ToList();
 
         /// <summary>

@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace NordeRix.Geometry
+namespace NordeRix.ElementUtils
 {
     public static partial class SolidUtilities
     {
