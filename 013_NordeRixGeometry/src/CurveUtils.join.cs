@@ -7,6 +7,25 @@ namespace NordeRix.Geometry
 {
     public static partial class CurveUtils
     {
+        /// <summary>The curves share an end point.</summary>
+        public static bool AreConnected(this Curve curve, Curve other) =>
+            curve.GetEndPoints().Any(p => other.GetEndPoints().Any(q => p.AreEqual(q)));
+
+        /// <summary>
+        /// The points of the curves: their starts (onlyStart) or both ends, with their middles
+        /// (withMiddle), without repeats (distinct); tessellated gives every tessellation point.
+        /// </summary>
+        public static List<XYZ> GetPointsOfCurves(this List<Curve> curves, bool onlyStart, bool distinct, bool withMiddle, bool tessellated)
+        {
+            var points = curves.SelectMany(c => tessellated ? c.Tessellate().ToList()
+                : (onlyStart ? new List<XYZ> { c.GetEndPoint(0) } : c.GetEndPoints()).Concat(withMiddle ? new[] { c.Evaluate(0.5, true) } : new XYZ[0])).ToList();
+            return distinct ? points.GetDistinctPoints() : points;
+        }
+
+        public static Line NewLineBound(this XYZ point, XYZ other) => Line.CreateBound(point, other);
+
+        public static Line NewLineUnbound(this XYZ point, XYZ direction) => Line.CreateUnbound(point, direction);
+
         /// <summary>The point lies on the curve away from both its ends.</summary>
         public static bool IsPointOnMiddleOfCurveNotOnEnds(Curve curve, XYZ point) =>
             curve.Distance(point) < PointUtils.Tolerance && !curve.GetEndPoint(0).IsAlmostEqualTo(point, PointUtils.Tolerance)

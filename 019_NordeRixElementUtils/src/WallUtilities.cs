@@ -9,7 +9,7 @@ namespace NordeRix.ElementUtils
     public static partial class WallUtilities
     {
         /// <summary>A wall along the curve; null when it can't be created.</summary>
-        public static Wall NewWall(Document doc, Curve curve, WallType type, Level level, double height, double offset, bool flip, bool structural = false)
+        public static Wall NewWall(this Document doc, Curve curve, WallType type, Level level, double height, double offset, bool flip, bool structural = false)
         {
             try
             {

@@ -13,11 +13,24 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
 {
     public static partial class ProfileByVectorsAnalyzer
     {
+        /// <summary>As GetProfileByVectors, each loop's lines that follow one another in one direction joined when asked.</summary>
+        public static ProfileByVectors GetProfileByVectors(List<Curve> curves, Plane plane, PV pv, bool joinParallelCurves)
+        {
+            ProfileByVectors profile = GetProfileByVectors(curves, plane, pv);
+            if (joinParallelCurves)
+            {
+                profile.ContourLoop = profile.ContourLoop.ConnectConnectedParallelCurves();
+                profile.InnerLoops = profile.InnerLoops.Select(l => l.ConnectConnectedParallelCurves()).ToList();
+            }
+            return profile;
+        }
+
         /// <summary>
         /// One profile for each separate region of the solid's section nearest the plane: the faces
-        /// parallel to the plane there, moved onto it, without curves shorter than the tolerance.
+        /// parallel to the plane there, moved onto it, without curves shorter than the tolerance,
+        /// lines that follow one another in one direction joined unless joinParallelCurves is off.
         /// </summary>
-        public static List<ProfileByVectors> GetPosibleProfilesFromSolid(Solid solid, Plane plane, PV pv, double tolerance)
+        public static List<ProfileByVectors> GetPosibleProfilesFromSolid(Solid solid, Plane plane, PV pv, double tolerance, bool joinParallelCurves = true)
         {
             var faces = solid.Faces.OfType<PlanarFace>().Where(f => Math.Abs(Math.Abs(f.FaceNormal.DotProduct(plane.Normal)) - 1) < 1e-9).ToList();
             if (faces.Count == 0)
@@ -27,7 +40,7 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
             double Offset(PlanarFace f) => Math.Abs((f.Origin - plane.Origin).DotProduct(plane.Normal));
             double nearest = faces.Min(Offset);
             return faces.Where(f => Offset(f) - nearest < 1e-6)
-                .Select(f => GetProfileByVectors(f.GetEdgesAsCurveLoops().SelectMany(l => l).Where(c => c.Length >= tolerance).ToList(), plane, pv))
+                .Select(f => GetProfileByVectors(f.GetEdgesAsCurveLoops().SelectMany(l => l).Where(c => c.Length >= tolerance).ToList(), plane, pv, joinParallelCurves))
                 .ToList();
         }
 

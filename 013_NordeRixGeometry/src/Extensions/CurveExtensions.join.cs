@@ -33,9 +33,17 @@ namespace NordeRix.Geometry.Extensions
 
         public static List<XYZ> EndPoints(this Curve curve) => curve.GetEndPoints();
 
-        /// <summary>The curves share an end point.</summary>
-        public static bool AreConnected(this Curve curve, Curve other) =>
-            curve.GetEndPoints().Any(p => other.GetEndPoints().Any(q => p.AreEqual(q)));
+        /// <summary>The same ends, in either direction.</summary>
+        public static bool AreEqualInAnyDirection(this Curve curve, Curve other) =>
+            curve.GetEndPoint(0).AreEqual(other.GetEndPoint(0)) && curve.GetEndPoint(1).AreEqual(other.GetEndPoint(1))
+            || curve.GetEndPoint(0).AreEqual(other.GetEndPoint(1)) && curve.GetEndPoint(1).AreEqual(other.GetEndPoint(0));
+
+        /// <summary>The unit vector from the given end of the curve to its other end.</summary>
+        public static XYZ GetVectorFromPoint(this Curve curve, XYZ point) => curve.GetVectorFromPoint(point, true);
+
+        /// <summary>The end the two curves share within the tolerance, or null.</summary>
+        public static XYZ GetConnectionPoint(this Curve curve, Curve other, double tolerance) =>
+            curve.GetEndPoints().FirstOrDefault(p => other.GetEndPoints().Any(q => q.IsAlmostEqualTo(p, tolerance)));
 
         /// <summary>The curves moved onto the plane have the same ends, in either direction.</summary>
         public static bool AreEqualOnPlane(this Curve curve, Curve other, Plane plane)
@@ -102,20 +110,5 @@ namespace NordeRix.Geometry.Extensions
             XYZ through = ends.FirstOrDefault(p => ends.Count(q => q.AreEqual(p)) > 1) ?? curves.OrderByDescending(c => c.Length).First().Evaluate(0.5, true);
             return free.Count == 2 ? Arc.Create(free[0], free[1], through) : curves.OrderByDescending(c => c.Length).First();
         }
-
-        /// <summary>
-        /// The points of the curves: their starts (onlyStart) or both ends, with their middles
-        /// (withMiddle), without repeats (distinct); tessellated gives every tessellation point.
-        /// </summary>
-        public static List<XYZ> GetPointsOfCurves(this List<Curve> curves, bool onlyStart, bool distinct, bool withMiddle, bool tessellated)
-        {
-            var points = curves.SelectMany(c => tessellated ? c.Tessellate().ToList()
-                : (onlyStart ? new List<XYZ> { c.GetEndPoint(0) } : c.GetEndPoints()).Concat(withMiddle ? new[] { c.Evaluate(0.5, true) } : new XYZ[0])).ToList();
-            return distinct ? points.GetDistinctPoints() : points;
-        }
-
-        public static Line NewLineBound(this XYZ point, XYZ other) => Line.CreateBound(point, other);
-
-        public static Line NewLineUnbound(this XYZ point, XYZ direction) => Line.CreateUnbound(point, direction);
     }
 }

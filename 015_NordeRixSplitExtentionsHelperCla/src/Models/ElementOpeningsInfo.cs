@@ -9,7 +9,7 @@ namespace NordeRix.SplitExtentions.Models
     /// The openings of a host: family openings, rectangular wall openings, openings of its profile
     /// and other hosted instances.
     /// </summary>
-    public class ElementOpeningsInfo
+    public partial class ElementOpeningsInfo
     {
         public List<OpeningInformation> Openings { get; set; } = new List<OpeningInformation>();
         public List<SystemOpeningInformation> SystemOpenings { get; set; } = new List<SystemOpeningInformation>();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using NordeRix.Geometry;
+using NordeRix.Geometry.Extensions;
 using Autodesk.Revit.DB;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers.PofilesJoin
