@@ -91,7 +91,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping
                     var projectedcsL = zeroPlane.Project( csL ); 
                     var extCsL = csL.Clone();
                     // With the curve unbound, collinear lines, or arcs on the same circle, compare
-                    // as a subset even when the segments do not overlap.
+                    // as equal (or a subset) even when the segments do not overlap.
                     extCsL.MakeUnbound(); 
 
                     foreach ( var wall2 in sameLocationCurveTypeWalls )
@@ -105,7 +105,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping
                                 var extCsL2 = csL1.Clone();
                                 extCsL2.MakeUnbound();
 
-                                if ( extCsL.Intersect( extCsL2 ) == SetComparisonResult.Subset )
+                                if ( extCsL.Intersect( extCsL2 ) is SetComparisonResult.Subset or SetComparisonResult.Equal )
                                 {
                                     list.Add( wall2 );
                                 } 

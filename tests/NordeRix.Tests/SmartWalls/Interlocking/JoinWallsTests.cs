@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using NordeRix.ElementExtentions;
+using NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls;
+using Xunit;
+
+namespace NordeRix.Tests.SmartWalls.Interlocking
+{
+    public class JoinWallsTests
+    {
+        private const double M = 1000 / 304.8;
+
+        private static UIApplication NewModel(out List<Wall> walls, params double[][] lines)
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            using (var transaction = new Transaction(doc, "Model"))
+            {
+                transaction.Start();
+                walls = lines.Select(l => RevitStandIn.NewWall(doc, new XYZ(l[0] * M, l[1] * M, 0), new XYZ(l[2] * M, l[3] * M, 0))).ToList();
+                transaction.Commit();
+            }
+            return uiApp;
+        }
+
+        private static List<Wall> Walls(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().ToList();
+
+        [Fact]
+        public void TwoCollinearWallsBecomeOneWallAlongBoth()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 });
+
+            Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
+
+            Assert.Equal(Result.Succeeded, result);
+            Wall joined = Assert.Single(Walls(uiApp.ActiveUIDocument.Document));
+            Curve line = ((LocationCurve)joined.Location).Curve;
+            Assert.Equal(new[] { 0.0, 10.0 }, new[] { line.GetEndPoint(0).X / M, line.GetEndPoint(1).X / M }.Select(x => System.Math.Round(x, 3)).OrderBy(x => x));
+        }
+    
+        [Fact]
+        public void TwoStackedWallsBecomeOneWallOfBothHeights()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 });
+            Document doc = uiApp.ActiveUIDocument.Document;
+            using (var transaction = new Transaction(doc, "Upper"))
+            {
+                transaction.Start();
+                walls.Add(Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(5 * M, 0, 0)), walls[0].WallType.Id, walls[0].LevelId, 2 * M, 3 * M, false, false));
+                transaction.Commit();
+            }
+
+            Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
+
+            Assert.Equal(Result.Succeeded, result);
+            BoundingBoxXYZ box = Assert.Single(Walls(doc)).get_BoundingBox(null);
+            Assert.Equal(new[] { 0.0, 5.0 }, new[] { box.Min.Z / M, box.Max.Z / M }.Select(z => System.Math.Round(z, 3)));
+        }
+    }
+}
