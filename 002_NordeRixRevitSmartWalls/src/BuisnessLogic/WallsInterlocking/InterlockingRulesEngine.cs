@@ -31,7 +31,17 @@ public class WallsInterlockingChainFactory
     {
         var wbpbvCreator = new WallByProfileByVectorsCreator(_docH);
         var ruleType = typeof(IInterlockingRule);
-        var types = GetType().Assembly.GetTypes()
+        Type[] assemblyTypes;
+        try
+        {
+            assemblyTypes = GetType().Assembly.GetTypes();
+        }
+        catch (System.Reflection.ReflectionTypeLoadException e)
+        {
+            // Types that cannot load (the WPF views where WPF is missing) are skipped.
+            assemblyTypes = e.Types.Where(t => t != null).ToArray();
+        }
+        var types = assemblyTypes
             .Where(p => ruleType.IsAssignableFrom(p) && !p.IsInterface);
         var rules = types
             .Select(r => Activator.CreateInstance(r) as IInterlockingRule).ToList();

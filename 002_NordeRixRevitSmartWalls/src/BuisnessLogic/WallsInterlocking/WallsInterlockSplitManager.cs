@@ -69,7 +69,7 @@ internal class WallsInterlockSplitManager
                 {
                     for (int j = 0; j < selectedWalls.Count; j++)
                     {
-                        // The key encodes the pair in either order, so a checked (i, j) stops (j, i).
+                        // The key encodes the pair in either order, so a solved (i, j) stops (j, i).
                         string visiting = i < j ? $"{i}:{j}-{j}:{i}" : $"{j}:{i}-{i}:{j}";
                         if (i == j || solvedConnections.Any(x => x == visiting))
                             continue;
@@ -83,8 +83,6 @@ internal class WallsInterlockSplitManager
                             continue;
                         }
 
-                        solvedConnections.Add(visiting);
-
                         string w1Id = selectedWalls[i].UniqueId;
                         string w2Id = selectedWalls[j].UniqueId;
 
@@ -92,6 +90,7 @@ internal class WallsInterlockSplitManager
 
                         if (iterlockStatus == null)
                             continue;
+                        solvedConnections.Add(visiting);
 
                         // Settings are stored on the walls returned by the engine, which may be
                         // new elements replacing the selected ones.

@@ -58,5 +58,28 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
             BoundingBoxXYZ box = Assert.Single(Walls(doc)).get_BoundingBox(null);
             Assert.Equal(new[] { 0.0, 5.0 }, new[] { box.Min.Z / M, box.Max.Z / M }.Select(z => System.Math.Round(z, 3)));
         }
+    
+        [Fact]
+        public void CollinearWallsWithAGapBetweenBecomeOneWallOverTheGap()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 6, 0, 10, 0 });
+
+            Assert.Equal(Result.Succeeded, new JoinManager(new DocumentContainer(uiApp)).Join(walls));
+
+            Curve line = ((LocationCurve)Assert.Single(Walls(uiApp.ActiveUIDocument.Document)).Location).Curve;
+            Assert.Equal(new[] { 0.0, 10.0 }, new[] { line.GetEndPoint(0).X / M, line.GetEndPoint(1).X / M }.Select(x => System.Math.Round(x, 3)).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ParallelWallsNotInLineStayAsTheyWereAndNoTransactionIsLeftOpen()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 0, 3, 5, 3 });
+            Document doc = uiApp.ActiveUIDocument.Document;
+
+            Assert.Equal(Result.Failed, new JoinManager(new DocumentContainer(uiApp)).Join(walls));
+
+            Assert.Equal(walls.Select(w => w.Id), Walls(doc).Select(w => w.Id));
+            Assert.False(doc.IsModifiable);
+        }
     }
 }
