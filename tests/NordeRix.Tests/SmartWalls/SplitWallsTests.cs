@@ -3,22 +3,28 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Common.ValueProviders.Interfaces;
+using NordeRix.CompoundStructureExtensions.Utilities;
 using NordeRix.ElementExtentions;
+using NordeRix.SplitExtentions;
+using NordeRix.Utilities.AppDomainUtils;
+using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
 using NordeRix.Revit.SmartWalls.Classes;
+using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
 using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using NordeRix.SplitExtentions.Enums;
 using Xunit;
 
 namespace NordeRix.Tests.SmartWalls
 {
+    [Collection("User files")]
     public class SplitWallsTests
     {
         private const double M = 1000 / 304.8;
 
-        private static UIApplication NewModel(out Wall wall, double length = 10)
+        private static UIApplication NewModel(out Wall wall, double length = 10, bool referencePlanes = false)
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -26,19 +32,28 @@ namespace NordeRix.Tests.SmartWalls
             {
                 transaction.Start();
                 wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(length * M, 0, 0));
-                Grid.Create(doc, Line.CreateBound(new XYZ(3 * M, -5, 0), new XYZ(3 * M, 5, 0)));
-                Grid.Create(doc, Line.CreateBound(new XYZ(7 * M, -5, 0), new XYZ(7 * M, 5, 0)));
+                foreach (double x in new[] { 3 * M, 7 * M })
+                {
+                    if (referencePlanes)
+                    {
+                        doc.Create.NewReferencePlane(new XYZ(x, -5, 0), new XYZ(x, 5, 0), XYZ.BasisZ, doc.ActiveView);
+                    }
+                    else
+                    {
+                        Grid.Create(doc, Line.CreateBound(new XYZ(x, -5, 0), new XYZ(x, 5, 0)));
+                    }
+                }
                 transaction.Commit();
             }
             return uiApp;
         }
 
         /// <summary>Runs a split as Core does and gives the walls' location lines as start and end x, in metres, along the x axis.</summary>
-        private static SplitResult Split(UIApplication uiApp, Wall wall, IValueProvider<WallInfo, List<XYZ>> provider, SpacingType spacingType, out List<double[]> lines)
+        private static SplitResult Split(UIApplication uiApp, Wall wall, IValueProvider<WallInfo, List<XYZ>> provider, SpacingType spacingType, out List<double[]> lines, List<Wall> walls = null)
         {
             var docH = new DocumentContainer(uiApp);
             docH.StartTransaction("Split", new SplitWallsFailuresPreprocessor());
-            SplitResult result = new WallsSpliterBySpacingType(docH, provider).SplitWalls(new List<Wall> { wall }, spacingType);
+            SplitResult result = new WallsSpliterBySpacingType(docH, provider).SplitWalls(walls ?? new List<Wall> { wall }, spacingType);
             docH.CommitTransaction(result.Result != Result.Succeeded);
             lines = new FilteredElementCollector(docH.Doc).OfClass(typeof(Wall)).Cast<Wall>()
                 .Select(w => ((LocationCurve)w.Location).Curve).Select(c => new[] { c.GetEndPoint(0).X / M, c.GetEndPoint(1).X / M }.OrderBy(x => x).ToArray())
@@ -46,18 +61,231 @@ namespace NordeRix.Tests.SmartWalls
             return result;
         }
 
+        private static WallTypesXmlInformation Gap(Wall wall, double gap)
+        {
+            var gaps = new WallTypesXmlInformation();
+            WallTypeGapInformation info = gaps.AddUpdateType(wall);
+            info.GapDistance = gap * M;
+            info.GapDistanceNonStructural = gap * M;
+            return gaps;
+        }
+
+        private static double[] Ends(List<double[]> lines) => lines.SelectMany(l => l).Select(x => System.Math.Round(x, 3)).ToArray();
+
+        /// <summary>Runs the test with these split settings stored as the user's, then puts the user's file back.</summary>
+        private static void WithSplitSettings(double spacing, double maxSpacing, double minLength, System.Action test)
+        {
+            string path = System.IO.Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName);
+            string kept = System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
+            try
+            {
+                new SplitSettings { StudSpacing = spacing * M, MaxStudSpacing = maxSpacing * M, MinWallLength = minLength * M }.Save();
+                test();
+            }
+            finally
+            {
+                if (kept == null)
+                {
+                    System.IO.File.Delete(path);
+                }
+                else
+                {
+                    System.IO.File.WriteAllText(path, kept);
+                }
+            }
+        }
+
+        [Theory]
+        [InlineData(SpacingType.FromStart, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
+        [InlineData(SpacingType.FromEnd, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        [InlineData(SpacingType.FromBoth, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData(SpacingType.Interval, new[] { 0, 2, 2, 5, 5, 8, 8, 10.0 })]
+        [InlineData(SpacingType.Interval2, new[] { 0, 3.5, 3.5, 6.5, 6.5, 10.0 })]
+        [InlineData(SpacingType.Center, new[] { 0, 5, 5, 10.0 })]
+        [InlineData(SpacingType.ByMaximalSpacing, new[] { 0, 3.333, 3.333, 6.667, 6.667, 10.0 })]
+        public void EachSpacingCommandLaysOutItsPiecesAndJoinsTooShortEndPieces(SpacingType command, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            WithSplitSettings(3, 4, 0.6, () =>
+            {
+                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(ends, Ends(lines));
+            });
+        }
+
+        [Theory]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.All)]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.Visible)]
+        [InlineData(SplitBy.GridElements, ElementsSourceProvider.Selected)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.All)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.Visible)]
+        [InlineData(SplitBy.ReferencePlaneElements, ElementsSourceProvider.Selected)]
+        public void GridsOrReferencePlanesSplitAWallIntoThreeWallsMeetingAtThemWithTheGapBetween(SplitBy splitBy, ElementsSourceProvider source)
+        {
+            UIApplication uiApp = NewModel(out Wall wall, referencePlanes: splitBy == SplitBy.ReferencePlaneElements);
+            Document doc = wall.Document;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfClass(splitBy == SplitBy.GridElements ? typeof(Grid) : typeof(ReferencePlane)).ToElementIds());
+            SmartWallsModel.WithWallTypeGaps(Gap(wall, 0.1), () =>
+            {
+                var provider = SplitPointsByGridsPlanesProvider.Construct(new DocumentContainer(uiApp), splitBy, SplitDirection.Vertical, source);
+
+                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(new[] { 0, 2.95, 3.05, 6.95, 7.05, 10 }, Ends(lines));
+            });
+        }
+
+        [Theory]
+        [InlineData(SpacingType.OnOpenings, new[] { 0, 2.542, 2.542, 3.458, 3.458, 6.542, 6.542, 7.458, 7.458, 10 })]
+        [InlineData(SpacingType.OnOpeningsCenter, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData(SpacingType.DistanceBetweenOpeningEdgesToEdges, new[] { 0, 5, 5, 10.0 })]
+        [InlineData(SpacingType.DistanceBetweenOpeningEdgesAndOpeningsMiddle, new[] { 0, 3, 3, 5, 5, 7, 7, 10.0 })]
+        public void EachOpeningsCommandSplitsAtItsPlaceOfTheOpenings(SpacingType command, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            using (var transaction = new Transaction(wall.Document, "Doors"))
+            {
+                transaction.Start();
+                SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
+                SmartWallsModel.NewDoor(wall, new XYZ(7 * M, 0, 0));
+                transaction.Commit();
+            }
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(ends, Ends(lines));
+            });
+        }
+
         [Fact]
-        public void AllGridsSplitAWallIntoThreeWallsMeetingAtTheGrids()
+        public void APickNearTheStartOfAnUnflippedWallLaysTheSpacingOutFromTheEnd()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                var docH = new DocumentContainer(uiApp);
+                SpacingType picked = SplitManager.GetSpacingTypeByPickedEnd(wall, new XYZ(1 * M, 0, 0));
+                var provider = new SplitPointsProviderByReferenseEnd(docH, new List<System.Tuple<string, SpacingType>> { System.Tuple.Create(wall.UniqueId, picked) });
+
+                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+                Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(lines));
+            });
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheCoreCentreOrAPickedCoreFaceOfACrossingWallSplitsTheWall(bool byFace)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Wall crossing;
+            using (var transaction = new Transaction(wall.Document, "Crossing"))
+            {
+                transaction.Start();
+                crossing = RevitStandIn.NewWall(wall.Document, new XYZ(4 * M, -2, 0), new XYZ(4 * M, 2, 0));
+                transaction.Commit();
+            }
+            PlanarFace face = crossing.get_Geometry(new Options()).OfType<Solid>().SelectMany(f => f.Faces.Cast<Face>()).OfType<PlanarFace>()
+                .First(f => f.FaceNormal.IsAlmostEqualTo(crossing.Orientation));
+            var docH = new DocumentContainer(uiApp);
+            var provider = byFace
+                ? SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Reference> { face.Reference })
+                : SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Wall> { crossing });
+
+            Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+            // A face splits at the face of the core behind it; the crossing wall itself runs across at 4 m.
+            double x = byFace ? crossing.GetAllLayers().First(l => l.IsInCoreBoundary).GetExteriorCurve(crossing.Orientation).GetEndPoint(0).X / M : 4;
+            double[] expected = new[] { 0, x, x, 4, 4, 10.0 }.OrderBy(v => v).ToArray(), actual = Ends(lines).OrderBy(v => v).ToArray();
+            Assert.Equal(expected.Length, actual.Length);
+            Assert.All(expected.Zip(actual, (e, a) => e - a), d => Assert.Equal(0, d, 2));
+        }
+
+        [Fact]
+        public void ATopBoundaryProfileSplitsWhereTheTopChangesDirection()
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Wall wall;
+            using (var transaction = new Transaction(doc, "Sloped"))
+            {
+                transaction.Start();
+                var points = new[] { XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(10 * M, 0, 4 * M), new XYZ(5 * M, 0, 4 * M), new XYZ(0, 0, 3 * M) };
+                var profile = points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Length])).ToList();
+                wall = Wall.Create(doc, profile, new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(),
+                    new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId(), false, XYZ.BasisY);
+                transaction.Commit();
+            }
+
+            SplitResult result = Split(uiApp, wall, new SplitPointsByTopBoundaryProvider(new DocumentContainer(uiApp), SpacingType.OnTopBoundary), SpacingType.OnTopBoundary, out List<double[]> lines);
+
+            Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(lines));
+        }
+
+        [Fact]
+        public void SplitByNumberCutsEachWallIntoThatManyEqualPieces()
         {
             UIApplication uiApp = NewModel(out Wall wall);
             var docH = new DocumentContainer(uiApp);
-            var provider = SplitPointsByGridsPlanesProvider.Construct(docH, SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.All);
+            WallInfo info = new WallInfoProvider(docH, true).Provide(wall);
+            info.SplitByFixedNumber = 4;
 
-            SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+            List<XYZ> points = new SplitPointsProvider(docH, SpacingType.ByTotalNumberPerSelectionWalls).Provide(info);
 
-            Assert.Equal(Result.Succeeded, result.Result);
-            Assert.Equal(3, lines.Count);
-            Assert.Equal(new double[] { 0, 3, 3, 7, 7, 10 }, lines.SelectMany(l => l).Select(x => System.Math.Round(x, 2)));
+            Assert.Equal(new[] { 2.5, 5, 7.5 }, points.Select(p => System.Math.Round(p.X / M, 3)));
+        }
+
+        [Fact]
+        public void NoWallsOrACancelledPickChangeNothing()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            var docH = new DocumentContainer(uiApp);
+
+            Assert.Null(SplitPointsByGridsPlanesProvider.Construct(docH, SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.Selected));
+            SplitResult result = Split(uiApp, wall, new SplitPointsProvider(docH, SpacingType.FromStart), SpacingType.FromStart, out _, new List<Wall>());
+            Assert.Equal(Result.Cancelled, result.Result);
+            Assert.Empty(result.InvalidWalls);
+        }
+
+        [Fact]
+        public void AWallThatWouldLeaveAPieceShorterThanTheMinimumIsReportedAndNotSplit()
+        {
+            UIApplication uiApp = NewModel(out Wall wall, 3.2);
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                var provider = SplitPointsByGridsPlanesProvider.Construct(new DocumentContainer(uiApp), SplitBy.GridElements, SplitDirection.Vertical, ElementsSourceProvider.All);
+
+                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
+
+                Assert.Equal(Result.Cancelled, result.Result);
+                Assert.Equal(SplitResultEnum.IncorrectMinZone, Assert.Single(result.InvalidWalls).Item2);
+                Assert.Equal(new[] { 0, 3.2 }, Ends(lines));
+            });
+        }
+
+        [Fact]
+        public void AnArcWallIsSplitBySpacingAlongItsArc()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            using (var transaction = new Transaction(wall.Document, "Arc"))
+            {
+                transaction.Start();
+                ((LocationCurve)wall.Location).Curve = Arc.Create(XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(5 * M, 5 * M, 0));
+                transaction.Commit();
+            }
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), SpacingType.Center), SpacingType.Center, out List<double[]> lines);
+
+                Assert.Equal(Result.Succeeded, result.Result);
+                Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(lines));
+            });
         }
     }
 }
