@@ -91,6 +91,20 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
         }
     
         [Fact]
+        public void AnInlineConnectionGetsOppositeTeethOnTheTwoWalls()
+        {
+            UIApplication uiApp = NewModel(new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 });
+
+            Assert.Equal(Result.Succeeded, Run(uiApp, m => m.AddInterlockForWallEnds()));
+
+            var walls = Walls(uiApp).OrderBy(w => w.get_BoundingBox(null).Min.X).ToList();
+            // A 240 mm tooth on top of the first wall, under it one on the second, 20 mm apart.
+            Assert.Equal(new[] { 5.11, 4.87 }, new[] { Reach(walls[0], XYZ.BasisX, 3), Reach(walls[0], XYZ.BasisX, 0) });
+            Assert.Equal(new[] { 5.13, 4.89 }, new[] { -Reach(walls[1], -XYZ.BasisX, 3), -Reach(walls[1], -XYZ.BasisX, 0) });
+            Assert.Equal(new[] { InterlockToothPosition.Top, InterlockToothPosition.Bottom }, walls.Select(w => Stored(uiApp, w).ToothPosition).ToArray());
+        }
+
+        [Fact]
         public void ATConnectionGetsATopToothIntoANotchOfTheThroughWall()
         {
             UIApplication uiApp = NewModel(new double[] { 0, 0, 10, 0 }, new double[] { 5, 0, 5, 5 });
