@@ -60,6 +60,27 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
         }
     
         [Fact]
+        public void TwoArcWallsOfOneCircleBecomeOneArcWall()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 5, 0, 0, 5 }, new double[] { 0, 5, -5, 0 });
+            Document doc = uiApp.ActiveUIDocument.Document;
+            using (var transaction = new Transaction(doc, "Arcs"))
+            {
+                transaction.Start();
+                double r = 5 * M, s = r / System.Math.Sqrt(2);
+                ((LocationCurve)walls[0].Location).Curve = Arc.Create(new XYZ(r, 0, 0), new XYZ(0, r, 0), new XYZ(s, s, 0));
+                ((LocationCurve)walls[1].Location).Curve = Arc.Create(new XYZ(0, r, 0), new XYZ(-r, 0, 0), new XYZ(-s, s, 0));
+                transaction.Commit();
+            }
+
+            Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
+
+            Assert.Equal(Result.Succeeded, result);
+            Arc arc = Assert.IsType<Arc>(((LocationCurve)Assert.Single(Walls(doc)).Location).Curve);
+            Assert.Equal(5 * System.Math.PI, arc.Length / M, 6);
+        }
+
+        [Fact]
         public void CollinearWallsWithAGapBetweenBecomeOneWallOverTheGap()
         {
             UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 6, 0, 10, 0 });
