@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.ElementExtentions;
 using NordeRix.GeometryAnalyzer.Analyzers;
+using NordeRix.Revit.Extentions.BID.WallJoins.Enums;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingPersistance;
@@ -117,10 +118,8 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
             var notch = BaseProfileManager.CalculateProfile(x).Cast<Curve>().Select(c => c.GetEndPoint(0))
                 .Where(p => p.Z < 2.99 * M).Select(p => new[] { Math.Round(p.X / M, 3), Math.Round(p.Z / M, 3) }).Where(p => p[1] > 0).ToList();
             Assert.Equal(new[] { new[] { 4.88, 1.98 }, new[] { 5.12, 1.98 } }, notch.OrderBy(p => p[0]));
-            Assert.Equal(WallConnection(uiApp, y), NordeRix.Revit.Extentions.BID.WallJoins.Enums.WallConnectionType.TConnection);
+            Assert.Equal(WallConnectionType.TConnection, Stored(uiApp, y).ConnectionType);
         }
-
-        private static NordeRix.Revit.Extentions.BID.WallJoins.Enums.WallConnectionType WallConnection(UIApplication uiApp, Wall wall) => Stored(uiApp, wall).ConnectionType;
 
         [Fact]
         public void ChangingTheOrderSwapsWhichWallCarriesTheTopTooth()
