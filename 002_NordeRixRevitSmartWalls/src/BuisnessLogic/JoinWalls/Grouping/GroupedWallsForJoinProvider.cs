@@ -91,21 +91,21 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping
                     var projectedcsL = zeroPlane.Project( csL ); 
                     var extCsL = csL.Clone();
                     // With the curve unbound, collinear lines, or arcs on the same circle, compare
-                    // as a subset even when the segments do not overlap.
+                    // as equal (or a subset) even when the segments do not overlap.
                     extCsL.MakeUnbound(); 
 
                     foreach ( var wall2 in sameLocationCurveTypeWalls )
                     {
                         if ( list.All( x => x.UniqueId != wall2.UniqueId ) )
                         {
-                            if ( !wallsCollection.Any( x => x.Any( w => w.UniqueId == wall.UniqueId ) ) )
+                            if ( !wallsCollection.Any( x => x.Any( w => w.UniqueId == wall2.UniqueId ) ) )
                             {
                                 var csL1 = wall2.GetLocationCurveCurve().Clone(); 
                                 var projectedcsL1 = zeroPlane.Project( csL1 ); 
                                 var extCsL2 = csL1.Clone();
                                 extCsL2.MakeUnbound();
 
-                                if ( extCsL.Intersect( extCsL2 ) == SetComparisonResult.Subset )
+                                if ( extCsL.Intersect( extCsL2 ) is SetComparisonResult.Subset or SetComparisonResult.Equal )
                                 {
                                     list.Add( wall2 );
                                 } 
