@@ -28,6 +28,9 @@ namespace Autodesk.Revit.UI
 
         /// <summary>The document shown to the user; the host sets it (Revit opens and activates documents itself).</summary>
         public UIDocument ActiveUIDocument { get; set; }
+
+        /// <summary>The handle of Revit's main window, the owner of modeless windows; none here.</summary>
+        public IntPtr MainWindowHandle => IntPtr.Zero;
     }
 
     public class UIDocument

@@ -108,7 +108,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
 
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle.Execute,
-                "cSplitWallsInMiddleBetweenOpeningEdges", Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle"), Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddleTooltip"));
+                "cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle", Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle"), Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddleTooltip"));
 
 
             commandTreeProvider.AddSeparator();
