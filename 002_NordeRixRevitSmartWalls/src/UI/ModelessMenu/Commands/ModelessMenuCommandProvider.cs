@@ -108,7 +108,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
 
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle.Execute,
-                "cSplitWallsInMiddleBetweenOpeningEdges", Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle"), Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddleTooltip"));
+                "cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle", Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle"), Localization.GetString("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddleTooltip"));
 
 
             commandTreeProvider.AddSeparator();
@@ -208,7 +208,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
                 "cModifyInterlockSplit", Localization.GetString("cModifyInterlockSplit"), Localization.GetString("cModifyInterlockSplitTooltip"));
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cChangeOrderOfInterlockSplit.Execute,
-                "cChangeOrderOfInterlockSplit", Localization.GetString("cChangeOrderOfInterlockSplit"), Localization.GetString("cChangeOrderOfInterlockSplitToolTop"));
+                "cChangeOrderOfInterlockSplit", Localization.GetString("cChangeOrderOfInterlockSplit"), Localization.GetString("cChangeOrderOfInterlockSplitToolTip"));
 
             return commandTreeProvider!;
 
