@@ -5,6 +5,9 @@ namespace NordeRix.Geometry
 {
     public static partial class LineUtils
     {
+        /// <summary>The host's shortest curve length (feet), set at start-up.</summary>
+        public static double ShortCurveTolerance { get; set; } = 0.00256;
+
         /// <summary>
         /// Two bound lines are equal when their start points and their end points coincide, in that
         /// order: a reversed line is another line.

@@ -12,6 +12,8 @@ namespace NordeRix.ElementUtils
     /// </summary>
     public static partial class SelectionUtils
     {
+        public static List<Element> GetElementsFromSelection(UIDocument uiDoc) => GetElementsFromSelection(uiDoc, null);
+
         public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter) =>
             Selected(uiDoc).Where(e => filter == null || filter.AllowElement(e)).ToList();
 
