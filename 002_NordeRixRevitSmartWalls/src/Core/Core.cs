@@ -156,34 +156,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 							// This case commits or rolls back tr itself. By the end-of-method
 							// check its status is no longer Started, so that check leaves it
 							// alone.
-							tr.Start();
-							WallTypeToDecomoseWallsConfig wallTypeMegaconfigSelected = new WallTypeToDecomoseWallsConfig(uiApp.ActiveUIDocument.Document, typeof(WallType));
-							List<Element> elements = SelectionUtils.GetElementsFromSelection(uiApp.ActiveUIDocument);
-							if (elements.Count == 1)
-							{
-								Wall wall = elements[0] as Wall;
-								if (wall != null)
-								{
-									// The configuration is preselected only when exactly one
-									// element is selected and it is a wall.
-									wallTypeMegaconfigSelected.SelectedFrameHostType = wallTypeMegaconfigSelected.FindInConfig(wall.WallType);
-								}
-							}
-
-							HostLinkWindow hlw = new HostLinkWindow(uiApp.ActiveUIDocument.Document, wallTypeMegaconfigSelected);
-							hlw.SetTitle(CustomMLang.GetString("cDecomposeWallsLinkConfig"));
-							hlw.Width = 1110.0;
-							bool? dialogResult = hlw.ShowDialog();
-							if (dialogResult.HasValue && dialogResult.Value)
-							{
-								tr.Commit();
-								Result = Result.Succeeded;
-							}
-							else
-							{
-								tr.RollBack();
-							}
-
+							Result = DecomposeWallsLinkConfig(tr);
 							break;
 						}
 					case "commandModifyElements":
@@ -1080,6 +1053,39 @@ namespace NordeRix.Revit.SmartWalls.Core
 			}
 
 			return Result.Cancelled;
+		}
+
+		// Kept out of StartProtected: the window it opens is WPF, which only this job loads.
+		private Result DecomposeWallsLinkConfig(Transaction tr)
+		{
+			tr.Start();
+			WallTypeToDecomoseWallsConfig wallTypeMegaconfigSelected = new WallTypeToDecomoseWallsConfig(uiApp.ActiveUIDocument.Document, typeof(WallType));
+			List<Element> elements = SelectionUtils.GetElementsFromSelection(uiApp.ActiveUIDocument);
+			if (elements.Count == 1)
+			{
+				Wall wall = elements[0] as Wall;
+				if (wall != null)
+				{
+					// The configuration is preselected only when exactly one
+					// element is selected and it is a wall.
+					wallTypeMegaconfigSelected.SelectedFrameHostType = wallTypeMegaconfigSelected.FindInConfig(wall.WallType);
+				}
+			}
+
+			HostLinkWindow hlw = new HostLinkWindow(uiApp.ActiveUIDocument.Document, wallTypeMegaconfigSelected);
+			hlw.SetTitle(CustomMLang.GetString("cDecomposeWallsLinkConfig"));
+			hlw.Width = 1110.0;
+			bool? dialogResult = hlw.ShowDialog();
+			if (dialogResult.HasValue && dialogResult.Value)
+			{
+				tr.Commit();
+				Result = Result.Succeeded;
+			}
+			else
+			{
+				tr.RollBack();
+			}
+			return Result;
 		}
 
 		private Result ShowDecomposeWallsConfiguration()

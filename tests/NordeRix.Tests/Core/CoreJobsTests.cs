@@ -1,0 +1,73 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using SwCore = NordeRix.Revit.SmartWalls.Core.Core;
+
+namespace NordeRix.Tests.Core
+{
+    [Collection("User files")]
+    public class CoreJobsTests
+    {
+        private const double M = 1000 / 304.8;
+
+        /// <summary>A 10 m wall along x with grids at 3 m and 7 m.</summary>
+        private static UIApplication NewModel(out Wall wall)
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            using (var transaction = new Transaction(doc, "Model"))
+            {
+                transaction.Start();
+                wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10 * M, 0, 0));
+                foreach (double x in new[] { 3 * M, 7 * M })
+                {
+                    Grid.Create(doc, Line.CreateBound(new XYZ(x, -5, 0), new XYZ(x, 5, 0)));
+                }
+                transaction.Commit();
+            }
+            return uiApp;
+        }
+
+        private static Result Run(UIApplication uiApp, string action)
+        {
+            SwCore.uiApp = uiApp;
+            var core = new SwCore { action = action };
+            core.StartProtected();
+            return core.Result;
+        }
+
+        /// <summary>The walls' location lines as start and end x, in metres, rounded.</summary>
+        private static double[] Ends(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>()
+            .Select(w => ((LocationCurve)w.Location).Curve).SelectMany(c => new[] { c.GetEndPoint(0).X, c.GetEndPoint(1).X })
+            .Select(x => System.Math.Round(x / M, 3)).OrderBy(x => x).ToArray();
+
+        [Theory]
+        [InlineData("cSplitWallsByAllGrids", new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsByVisibleGrids", new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsInHalf", new[] { 0, 5, 5, 10.0 })]
+        public void SplitJobsSplitThePickedWall(string action, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
+
+            Result result = Run(uiApp, action);
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(ends, Ends(uiApp.ActiveUIDocument.Document));
+        }
+
+        [Fact]
+        public void StartRunsNothingWhileTheLicenceServerRefuses()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
+            SwCore.uiApp = uiApp;
+            var core = new SwCore { action = "cSplitWallsByAllGrids", Result = Result.Cancelled };
+
+            core.Start();
+
+            Assert.Equal(Result.Cancelled, core.Result);
+            Assert.Equal(new[] { 0, 10.0 }, Ends(uiApp.ActiveUIDocument.Document));
+        }
+    }
+}
