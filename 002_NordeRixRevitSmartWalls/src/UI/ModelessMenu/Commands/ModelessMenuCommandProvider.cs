@@ -29,7 +29,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
         /// The menu action receives an object that carries the Revit application, and only that
         /// application is passed on to the tool.
         /// </summary>
-        public void AddToolCommandAction(Func<UIApplication, Result> toolCommandItem, string name, string displayName, string tooltip, Image icon)
+        public void AddToolCommandAction(Func<UIApplication, Result> toolCommandItem, string name, string displayName, string tooltip, object icon)
         {
             AddCommand(name, displayName, tooltip, icon,
                 x =>
