@@ -1,0 +1,49 @@
+using System;
+using System.Linq;
+using Ac.AppApi.Components;
+using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.UI;
+using NordeRix.Revit.SmartWalls;
+using NordeRix.Revit.SmartWalls.Applications;
+using NordeRix.Revit.SmartWalls.Commands;
+using Xunit;
+
+namespace NordeRix.Tests.Start
+{
+    [Collection("User files")]
+    public class SmartWallsStartTests
+    {
+        [Fact]
+        public void OnStartupBuildsTheTabPanelAndPulldownWithTheMenusItemsInOrder()
+        {
+            var application = new UIControlledApplication(new Application());
+
+            Assert.Equal(Result.Succeeded, new StartUp().OnStartup(application));
+
+            string tab = CurrentPackage.Package.Parameters.GetValue("RibbonTabName");
+            var pulldown = (PulldownButton)application.GetRibbonPanels(tab).Single().GetItems().Single();
+            Assert.Contains(tab, application.GetRibbonTabNames());
+            Assert.Equal(new[] { "cModifyElements", "cDecomposeWallsConfiguration", "cDecomposeWallsLinkConfig", "cDecomposeWalls", "cGapByType",
+                "cConfiguration", "cCustomDisAllow", "cCustomAllow", "cChangeGap", "cOnClick", "cShowModelessMenu", "cInterlockSplitMenu",
+                "cInsertGravityPoints", "cInsertOneGravityPoint", "cEHelp" }, pulldown.GetItems().Select(i => i.ClassName.Split('.').Last()));
+        }
+
+        [Fact]
+        public void TheDockableMenuListsItsGroupsWithHelpLast()
+        {
+            var menu = new DocableAppLauncher().CreateDocableAplicationMenus(RevitStandIn.NewUiApplication());
+
+            Assert.Equal("Decompose Walls: cModifyElements cDecomposeWallsConfiguration cDecomposeWallsLinkConfig cDecomposeWalls"
+                + " | Wall Gaps: cGapByType cConfiguration cCustomDisAllow cCustomAllow cChangeGap cOnClick | Split Walls: cShowModelessMenu cInterlockSplitMenu"
+                + " | Gravity Points: cInsertGravityPoints cInsertOneGravityPoint | Help: cEHelp cAbout",
+                string.Join(" | ", menu.MenuGroups.Select(g => g.Definition.Text + ": " + string.Join(" ", g.MenuItems.Select(i => i.ClassName.Split('.').Last())))));
+        }
+
+        [Fact]
+        public void HelpAndUpdateOpenTheAddressesTheComponentGives()
+        {
+            Assert.Equal(CurrentComponent.Component.Parameters.GetValue("EHelpUrl"), cEHelp.GetHelpURL());
+            Assert.Equal(CurrentComponent.Component.Parameters.GetValue("UpdateUrl"), commandUpdate.GetUpdateURL());
+        }
+    }
+}
