@@ -69,5 +69,52 @@ namespace NordeRix.Tests.Core
             Assert.Equal(Result.Cancelled, core.Result);
             Assert.Equal(new[] { 0, 10.0 }, Ends(uiApp.ActiveUIDocument.Document));
         }
+
+        [Fact]
+        public void JoinWallsJoinsThePickedCollinearPairIntoOneWall()
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Wall first, second;
+            using (var transaction = new Transaction(doc, "Model"))
+            {
+                transaction.Start();
+                first = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(5 * M, 0, 0));
+                second = RevitStandIn.NewWall(doc, new XYZ(5 * M, 0, 0), new XYZ(10 * M, 0, 0));
+                transaction.Commit();
+            }
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { first, second });
+
+            Run(uiApp, "cJoinWalls");
+
+            Assert.Equal(new[] { 0, 10.0 }, Ends(doc));
+        }
+        [Fact]
+        public void InsertGravityPointsPlacesAGenericModelAtTheSelectedWallsCentroid()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
+
+            Result result = Run(uiApp, "cInsertGravityPoints");
+
+            FamilyInstance point = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(5.0, System.Math.Round(((LocationPoint)point.Location).Point.X / M, 3));
+        }
+
+        [Fact]
+        public void DecomposeWallsTurnsTheSelectedWallIntoOneWallPerLayer()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Document doc = uiApp.ActiveUIDocument.Document;
+            int layers = wall.WallType.GetCompoundStructure().GetLayers().Count;
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
+
+            Result result = Run(uiApp, "commandDecomoseWalls");
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(wall.Id));
+            Assert.Equal(layers, new FilteredElementCollector(doc).OfClass(typeof(Wall)).GetElementCount());
+        }
     }
 }
