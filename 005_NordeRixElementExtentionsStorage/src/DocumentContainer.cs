@@ -105,5 +105,13 @@ namespace NordeRix.ElementExtentions
         }
 
         public Element GetElement(string uniqueId) => Doc.GetElement(uniqueId);
+
+        /// <summary>A length in feet in the document's display length unit.</summary>
+        public double ToDisplayLength(double value) => UnitUtils.ConvertFromInternalUnits(value, LengthUnit);
+
+        /// <summary>A length in the document's display length unit in feet.</summary>
+        public double ToInternalLength(double value) => UnitUtils.ConvertToInternalUnits(value, LengthUnit);
+
+        private ForgeTypeId LengthUnit => Doc.GetUnits().GetFormatOptions(SpecTypeId.Length).GetUnitTypeId();
     }
 }

@@ -67,20 +67,20 @@ namespace NordeRix.SplitExtentions.View.ViewModels
 
         public double Spacing
         {
-            get { return ToDisplay(_currentConfig?.Spacing ?? 0); }
-            set { _currentConfig.Spacing = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(_currentConfig?.Spacing ?? 0); }
+            set { _currentConfig.Spacing = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         public double MaxSpacing
         {
-            get { return ToDisplay(_currentConfig?.MaxSpacing ?? 0); }
-            set { _currentConfig.MaxSpacing = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(_currentConfig?.MaxSpacing ?? 0); }
+            set { _currentConfig.MaxSpacing = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         public double Offset
         {
-            get { return ToDisplay(_currentConfig?.Offset ?? 0); }
-            set { _currentConfig.Offset = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(_currentConfig?.Offset ?? 0); }
+            set { _currentConfig.Offset = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         /// <summary>Adds a copy of the chosen configuration under the name and chooses it.</summary>
@@ -131,18 +131,6 @@ namespace NordeRix.SplitExtentions.View.ViewModels
             _repositoryManager.SetCurrent(_currentConfig);
             VmResult = ViewModelResult.Ok;
             CloseView(true);
-        }
-
-        private ForgeTypeId LengthUnit => DocH.Doc.GetUnits().GetFormatOptions(SpecTypeId.Length).GetUnitTypeId();
-
-        private double ToDisplay(double value)
-        {
-            return UnitUtils.ConvertFromInternalUnits(value, LengthUnit);
-        }
-
-        private double ToInternal(double value)
-        {
-            return UnitUtils.ConvertToInternalUnits(value, LengthUnit);
         }
     }
 }

@@ -47,26 +47,26 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels
 
         public double TopToothHeight
         {
-            get { return ToDisplay(Settings?.TopToothHeight ?? 0); }
-            set { Settings.TopToothHeight = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(Settings?.TopToothHeight ?? 0); }
+            set { Settings.TopToothHeight = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         public double TopToothLength
         {
-            get { return ToDisplay(Settings?.TopToothLength ?? 0); }
-            set { Settings.TopToothLength = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(Settings?.TopToothLength ?? 0); }
+            set { Settings.TopToothLength = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         public double HorizontalGap
         {
-            get { return ToDisplay(Settings?.HorizontalGap ?? 0); }
-            set { Settings.HorizontalGap = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(Settings?.HorizontalGap ?? 0); }
+            set { Settings.HorizontalGap = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         public double VerticalGap
         {
-            get { return ToDisplay(Settings?.VerticalGap ?? 0); }
-            set { Settings.VerticalGap = ToInternal(value); OnPropertyChanged(); }
+            get { return DocH.ToDisplayLength(Settings?.VerticalGap ?? 0); }
+            set { Settings.VerticalGap = DocH.ToInternalLength(value); OnPropertyChanged(); }
         }
 
         /// <summary>
@@ -83,18 +83,6 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels
         protected virtual void Ok()
         {
             CloseView(true);
-        }
-
-        private ForgeTypeId LengthUnit => DocH.Doc.GetUnits().GetFormatOptions(SpecTypeId.Length).GetUnitTypeId();
-
-        private double ToDisplay(double value)
-        {
-            return UnitUtils.ConvertFromInternalUnits(value, LengthUnit);
-        }
-
-        private double ToInternal(double value)
-        {
-            return UnitUtils.ConvertToInternalUnits(value, LengthUnit);
         }
     }
 }

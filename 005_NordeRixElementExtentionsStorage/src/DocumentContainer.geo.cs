@@ -1,6 +1,0 @@
-namespace NordeRix.ElementExtentions
-{
-    public partial class DocumentContainer
-    {
-    }
-}
