@@ -9,10 +9,10 @@ namespace NordeRix.Tests.Core
     [Collection("User files")]
     public class CoreJobsTests
     {
-        private const double M = 1000 / 304.8;
+        internal const double M = 1000 / 304.8;
 
         /// <summary>A 10 m wall along x with grids at 3 m and 7 m.</summary>
-        private static UIApplication NewModel(out Wall wall)
+        internal static UIApplication NewModel(out Wall wall)
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -29,7 +29,7 @@ namespace NordeRix.Tests.Core
             return uiApp;
         }
 
-        private static Result Run(UIApplication uiApp, string action)
+        internal static Result Run(UIApplication uiApp, string action)
         {
             SwCore.uiApp = uiApp;
             var core = new SwCore { action = action };
@@ -38,7 +38,7 @@ namespace NordeRix.Tests.Core
         }
 
         /// <summary>The walls' location lines as start and end x, in metres, rounded.</summary>
-        private static double[] Ends(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>()
+        internal static double[] Ends(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>()
             .Select(w => ((LocationCurve)w.Location).Curve).SelectMany(c => new[] { c.GetEndPoint(0).X, c.GetEndPoint(1).X })
             .Select(x => System.Math.Round(x / M, 3)).OrderBy(x => x).ToArray();
 
