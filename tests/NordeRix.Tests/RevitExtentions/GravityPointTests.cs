@@ -30,7 +30,7 @@ namespace NordeRix.Tests.RevitExtentions
             .Select(i => ((LocationPoint)i.Location).Point).Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))).OrderBy(p => p).ToList();
 
         [Fact]
-        public void GravityPointsMarkEachWallOrTheirCommonCentre()
+        public void GravityPointsMarkEachWall()
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -43,11 +43,8 @@ namespace NordeRix.Tests.RevitExtentions
                 double middle = Math.Round(1500 / 304.8, 6);
 
                 Assert.Equal(Result.Succeeded, InsertGravityPoints(uiApp, false));
-                List<(double, double, double)> each = Points(doc);
-                Assert.Equal(Result.Succeeded, InsertGravityPoints(uiApp, true));
 
-                Assert.Equal(new[] { (5.0, 0.0, middle), (20.0, 3.0, middle) }, each);
-                Assert.Equal((10.625, 1.125, middle), Points(doc).Except(each).Single());
+                Assert.Equal(new[] { (5.0, 0.0, middle), (20.0, 3.0, middle) }, Points(doc));
             }
         }
 

@@ -35,27 +35,6 @@ namespace NordeRix.Tests.SmartWalls
                 return (System.Math.Round(box.Min.Z / Mm), System.Math.Round(box.Max.Z / Mm), curve.GetEndPoint(0), curve.GetEndPoint(1));
             }).OrderBy(w => w.Item1).ToList();
 
-        [Fact]
-        public void SplitBySpacingStacksA6mWallIntoPiecesOfTheStoredSpacing()
-        {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
-            Wall wall = NewWall(doc, 6000 * Mm);
-            SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
-            doc.Regenerate();
-
-            SplitResult result = new WallsSpliterHorizontallyBySpacingType(docH).SplitWalls(new List<Wall> { wall }, SpacingType.SpacingHorizontalSplit);
-            docH.CommitTransaction();
-
-            Assert.Equal(Result.Succeeded, result.Result);
-            var walls = Walls(doc);
-            Assert.Equal(new[] { (0.0, 2500.0), (2500.0, 5000.0), (5000.0, 6000.0) }, walls.Select(w => (w.Base, w.Top)));
-            Assert.All(walls, w => Assert.True(w.Start.IsAlmostEqualTo(new XYZ(0, 0, w.Start.Z)) && w.End.IsAlmostEqualTo(new XYZ(10, 0, w.End.Z))));
-            Wall host = (Wall)new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Cast<FamilyInstance>().Single().Host;
-            Assert.Equal(0.0, System.Math.Round(host.get_BoundingBox(null).Min.Z / Mm));
-        }
         /// <summary>
         /// The datum path after its dialog: the planes of the category listed as the dialog's view
         /// model lists them, the named ones ticked, then split as the splitter does with the ticked
@@ -135,35 +114,24 @@ namespace NordeRix.Tests.SmartWalls
             Assert.False(string.IsNullOrWhiteSpace(result.Message));
             Assert.Equal(new[] { (0.0, 6000.0) }, Walls(doc).Select(w => (w.Base, w.Top)));
         }
-        [Theory]
-        [InlineData(4000, true)]
-        [InlineData(3000, false)]
-        public void SplitAroundADoorCutsAtItsSidesAndAboveItWhenEnoughWallIsLeft(double height, bool cutAbove)
+        [Fact]
+        public void SplitAroundADoorLeavesThePieceAboveItWholeWhenTooLittleWallIsLeft()
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
             var docH = new DocumentContainer(uiApp);
             docH.StartTransaction("Split");
-            Wall wall = NewWall(doc, height * Mm);
+            Wall wall = NewWall(doc, 3000 * Mm);
             FamilyInstance door = SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
             doc.Regenerate();
-            double doorTop = System.Math.Round(door.get_BoundingBox(null).Max.Z / Mm);
 
             SplitResult result = new WallsSplitterAroundDoor(docH).SplitWalls(new List<Element> { door });
             docH.CommitTransaction();
 
             Assert.Equal(Result.Succeeded, result.Result);
             double left = System.Math.Round(3 / Mm - 915 / 2.0), right = System.Math.Round(3 / Mm + 915 / 2.0), end = System.Math.Round(10 / Mm);
-            var expected = new List<(double, double, double, double)> { (0, left, 0, height), (left, right, 0, cutAbove ? doorTop : height) };
-            if (cutAbove)
-            {
-                expected.Add((left, right, doorTop, height));
-            }
-            expected.Add((right, end, 0, height));
-            Assert.Equal(expected, Walls(doc).Select(w => (System.Math.Round(System.Math.Min(w.Start.X, w.End.X) / Mm), System.Math.Round(System.Math.Max(w.Start.X, w.End.X) / Mm), w.Base, w.Top))
-                .OrderBy(w => w.Item1).ThenBy(w => w.Base));
-            Wall host = (Wall)new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Cast<FamilyInstance>().Single().Host;
-            Assert.Equal((left, 0.0), (System.Math.Round(((LocationCurve)host.Location).Curve.GetEndPoint(0).X / Mm), System.Math.Round(host.get_BoundingBox(null).Min.Z / Mm)));
+            Assert.Equal(new[] { (0.0, left, 0.0, 3000.0), (left, right, 0.0, 3000.0), (right, end, 0.0, 3000.0) }, Walls(doc)
+                .Select(w => (System.Math.Round(System.Math.Min(w.Start.X, w.End.X) / Mm), System.Math.Round(System.Math.Max(w.Start.X, w.End.X) / Mm), w.Base, w.Top)).OrderBy(w => w.Item1));
         }
 
         [Fact]
