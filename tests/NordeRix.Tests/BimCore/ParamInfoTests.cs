@@ -24,12 +24,12 @@ namespace NordeRix.Tests.BimCore
                     .Select(p => provider.Provide(new ParamInfoProviderArgs(p))).ToDictionary(p => p.BiP);
                 ParamInfo baseLevel = infos[BuiltInParameter.WALL_BASE_CONSTRAINT], topLevel = infos[BuiltInParameter.WALL_HEIGHT_TYPE];
 
-                Assert.IsType<Level>((object)baseLevel[wall, true]);
-                Assert.Equal(wall.LevelId, (ElementId)baseLevel[wall]);
+                Assert.IsType<Level>((object)baseLevel[wall]);
+                Assert.Equal(wall.LevelId, (ElementId)baseLevel[wall, false]);
                 topLevel[wall, true] = top;
-                Assert.Equal(top.Id, (ElementId)topLevel[wall]);
+                Assert.Equal(top.Id, (ElementId)topLevel[wall, false]);
                 topLevel[wall] = null;
-                Assert.Equal(ElementId.InvalidElementId, (ElementId)topLevel[wall]);
+                Assert.Equal(ElementId.InvalidElementId, (ElementId)topLevel[wall, false]);
                 infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = wall.Width + 1e-9;
                 Assert.Throws<Autodesk.Revit.Exceptions.InvalidOperationException>(() => infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = 1.0);
                 transaction.Commit();

@@ -342,8 +342,8 @@ public class WallsSpliterBySpacingType
             // Two local names are swapped against what they read. oldTopLevel holds the base
             // constraint level and oldBottomLevel holds the top constraint. The code below uses
             // them by what they hold, not by their names.
-            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement, true] as Level;
-            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement, true] as Level;
+            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
+            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
 
             // The original is deleted before any piece is created. A piece that then fails to
@@ -489,8 +489,8 @@ public class WallsSpliterBySpacingType
             var d = new List<Tuple<Wall, WallEndType, double>>();
 
             int counter = 0;
-            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement, true] as Level;
-            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement, true] as Level;
+            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
+            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
             foreach (var wallSplitInfo in wallSplits)
             {

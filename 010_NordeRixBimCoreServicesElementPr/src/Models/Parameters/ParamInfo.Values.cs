@@ -13,9 +13,10 @@ namespace NordeRix.BimCore.Models.Parameters
         public IValueProvider<Parameter, object> ValueProvider { get; set; }
         public IEqualityComparer<object> ValueComparer { get; set; }
 
+        /// <summary>The element's value of the parameter, an id given as its element.</summary>
         public dynamic this[Element element]
         {
-            get => this[element, false];
+            get => this[element, true];
             set => this[element, false] = (object)value;
         }
 
