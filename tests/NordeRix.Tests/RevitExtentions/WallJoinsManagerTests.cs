@@ -11,12 +11,12 @@ namespace NordeRix.Tests.RevitExtentions
     [Collection("User files")]
     public class WallJoinsManagerTests
     {
-        private static XYZ End(Wall wall, int end) => ((LocationCurve)wall.Location).Curve.GetEndPoint(end);
+        internal static XYZ End(Wall wall, int end) => ((LocationCurve)wall.Location).Curve.GetEndPoint(end);
 
-        private static bool Joins(Wall wall, int end) => Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, end);
+        internal static bool Joins(Wall wall, int end) => Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, end);
 
-        /// <summary>Two walls meeting at an L at (10, 0), with the type's gap 0.1 ft (0.3 ft when changed).</summary>
-        private static void WithLWalls(System.Action<UIApplication, Wall, Wall, WallTypesXmlInformation> test)
+        /// <summary>Two walls meeting at an L at (10, 0), with the type's gap 0.1 ft stored as the user's.</summary>
+        internal static void WithLWalls(System.Action<UIApplication, Wall, Wall, WallTypesXmlInformation> test)
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -32,49 +32,6 @@ namespace NordeRix.Tests.RevitExtentions
             WallTypeGapInformation gap = gaps.AddUpdateType(a);
             gap.GapDistanceNonStructural = 0.1;
             SmartWallsModel.WithWallTypeGaps(gaps, () => test(uiApp, a, b, gaps));
-        }
-
-        [Fact]
-        public void DisallowOpensTheTypeGapAtTheLAndAllowClosesIt()
-        {
-            WithLWalls((uiApp, a, b, gaps) =>
-            {
-                var manager = new WallJoinsManager(uiApp);
-                using (var transaction = new Transaction(a.Document, "Core"))
-                {
-                    transaction.Start();
-                    manager.DisallowWallJoinsToSelectedFormTypesConfig(new List<Wall> { a, b }, uiApp);
-                    transaction.Commit();
-                }
-                Assert.True(End(a, 1).IsAlmostEqualTo(new XYZ(9.9, 0, 0)) && End(b, 0).IsAlmostEqualTo(new XYZ(10, 0.1, 0)));
-                Assert.True(End(a, 0).IsAlmostEqualTo(XYZ.Zero));
-                Assert.False(Joins(a, 1) || Joins(b, 0));
-
-                manager.AllowWallJoinsToSelectedFormConfig(new List<Wall> { a, b }, uiApp);
-
-                Assert.True(End(a, 1).IsAlmostEqualTo(new XYZ(10, 0, 0)) && End(b, 0).IsAlmostEqualTo(new XYZ(10, 0, 0)));
-                Assert.True(Joins(a, 1) && Joins(b, 0) && End(a, 0).IsAlmostEqualTo(XYZ.Zero));
-            });
-        }
-
-        [Fact]
-        public void ChangeGapReappliesAChangedTypeGap()
-        {
-            WithLWalls((uiApp, a, b, gaps) =>
-            {
-                var manager = new WallJoinsManager(uiApp);
-                using (var transaction = new Transaction(a.Document, "Core"))
-                {
-                    transaction.Start();
-                    manager.DisallowWallJoinsToSelectedFormTypesConfig(new List<Wall> { a }, uiApp);
-                    transaction.Commit();
-                }
-                gaps.AddUpdateType(a).GapDistanceNonStructural = 0.3;
-                SmartWallsModel.WithWallTypeGaps(gaps, () => manager.ChangeGapDistanceFromTYPEConfig(new List<Wall> { a }));
-
-                Assert.True(End(a, 1).IsAlmostEqualTo(new XYZ(9.7, 0, 0)));
-                Assert.True(End(b, 0).IsAlmostEqualTo(new XYZ(10, 0, 0)));
-            });
         }
 
         [Fact]

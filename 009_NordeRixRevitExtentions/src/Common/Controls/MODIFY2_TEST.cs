@@ -84,6 +84,8 @@ namespace NordeRix.Revit.Extentions.Common.Controls
                 .GroupBy(p => p.Definition.Name).Select(g => new ParameterInfo(g.Key, g.First().StorageType)).ToList();
             elementBrowser.bidBrowser.Bind(elementBrowser.bidBrowser.NewTable(elements, parameters),
                 RestoreState ? elementBrowser.StoredSelection : new List<ElementInfoCS>());
+            // Shown again, the form starts with no result, as WinForms' ShowDialog does (Mono keeps the last one).
+            DialogResult = DialogResult.None;
             return base.ShowDialog();
         }
 
