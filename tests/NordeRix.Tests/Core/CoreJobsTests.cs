@@ -85,21 +85,8 @@ namespace NordeRix.Tests.Core
             }
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { first, second });
 
-            Run(uiApp, "cJoinWalls");
-
+            Assert.Equal(Result.Succeeded, Run(uiApp, "cJoinWalls"));
             Assert.Equal(new[] { 0, 10.0 }, Ends(doc));
-        }
-        [Fact]
-        public void InsertGravityPointsPlacesAGenericModelAtTheSelectedWallsCentroid()
-        {
-            UIApplication uiApp = NewModel(out Wall wall);
-            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
-
-            Result result = Run(uiApp, "cInsertGravityPoints");
-
-            FamilyInstance point = new FilteredElementCollector(uiApp.ActiveUIDocument.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>().Single();
-            Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(5.0, System.Math.Round(((LocationPoint)point.Location).Point.X / M, 3));
         }
 
         [Fact]

@@ -3,69 +3,60 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using NordeRix.Revit.Extentions.GravityPoint;
-using NordeRix.Revit.Extentions.Utilities;
+using NordeRix.Tests.Core;
 using Xunit;
 
 namespace NordeRix.Tests.RevitExtentions
 {
+    [Collection("User files")]
     public class GravityPointTests
     {
-        /// <summary>The gravity-point job as Core runs it, inside its transaction.</summary>
-        private static Result InsertGravityPoints(UIApplication uiApp, bool isInsertingOnlyOneGP)
+        private static UIApplication NewModel(out Document doc, out Wall first, out Wall second)
         {
-            var gravityPointManager = new GravityPointManager(uiApp, "Gravity points", isInsertingOnlyOneGP,
-                LibraryUtilities.GetLibraryLocation(uiApp.ActiveUIDocument.Document.DisplayUnitSystem, installedLibraryLocation: LibraryUtilities.GetInstalledLibraryLocation(null)));
-            gravityPointManager.AllowedCategories = new List<long> { (long)BuiltInCategory.OST_Walls };
-            gravityPointManager.AllowedSelectionCategories = new[] { BuiltInCategory.OST_Walls };
-            if (gravityPointManager.CheckIfAnyGenericFamilyIsAvailableForInsertionAsGravityPoint() && gravityPointManager.RetrieveOrPromptToGetSelectedElements())
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            doc = uiApp.ActiveUIDocument.Document;
+            using (var transaction = new Transaction(doc, "Model"))
             {
-                gravityPointManager.FillAllDocumentsInformation();
-                return gravityPointManager.InsertGravityPointsByMass();
+                transaction.Start();
+                first = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
+                second = RevitStandIn.NewWall(doc, new XYZ(20, 0, 0), new XYZ(20, 6, 0));
+                transaction.Commit();
             }
-            return Result.Cancelled;
+            return uiApp;
         }
 
         private static List<(double, double, double)> Points(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(FamilyInstance))
             .Select(i => ((LocationPoint)i.Location).Point).Select(p => (Math.Round(p.X, 6), Math.Round(p.Y, 6), Math.Round(p.Z, 6))).OrderBy(p => p).ToList();
 
         [Fact]
-        public void GravityPointsMarkEachWall()
+        public void GravityPointsMarkEachSelectedWall()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Gravity points"))
-            {
-                transaction.Start();
-                Wall first = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Wall second = RevitStandIn.NewWall(doc, new XYZ(20, 0, 0), new XYZ(20, 6, 0));
-                uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { first.Id, second.Id });
-                double middle = Math.Round(1500 / 304.8, 6);
+            UIApplication uiApp = NewModel(out Document doc, out Wall first, out Wall second);
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { first.Id, second.Id });
+            double middle = Math.Round(1500 / 304.8, 6);
 
-                Assert.Equal(Result.Succeeded, InsertGravityPoints(uiApp, false));
+            Assert.Equal(Result.Succeeded, CoreJobsTests.Run(uiApp, "cInsertGravityPoints"));
 
-                Assert.Equal(new[] { (5.0, 0.0, middle), (20.0, 3.0, middle) }, Points(doc));
-            }
+            Assert.Equal(new[] { (5.0, 0.0, middle), (20.0, 3.0, middle) }, Points(doc));
         }
 
         [Fact]
-        public void GravityPointsAreCancelledWithoutAGenericFamilyOrAWall()
+        public void GravityPointsAreCancelledWithoutAWallOrAGenericFamily()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Gravity points"))
+            UIApplication uiApp = NewModel(out Document doc, out Wall first, out Wall second);
+
+            // Nothing selected and the pick cancelled.
+            Assert.Equal(Result.Cancelled, CoreJobsTests.Run(uiApp, "cInsertGravityPoints"));
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { first.Id });
+            using (var transaction = new Transaction(doc, "No generic family"))
             {
                 transaction.Start();
-                RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-
-                // Nothing selected and the pick cancelled.
-                Assert.Equal(Result.Cancelled, InsertGravityPoints(uiApp, false));
-                uiApp.ActiveUIDocument.Selection.SetElementIds(new FilteredElementCollector(doc).OfClass(typeof(Wall)).ToElementIds());
                 doc.Delete(new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_GenericModel).ToElementIds());
-
-                Assert.Equal(Result.Cancelled, InsertGravityPoints(uiApp, false));
-                Assert.Empty(Points(doc));
+                transaction.Commit();
             }
+
+            Assert.Equal(Result.Cancelled, CoreJobsTests.Run(uiApp, "cInsertGravityPoints"));
+            Assert.Empty(Points(doc));
         }
     }
 }

@@ -28,19 +28,6 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
         private static List<Wall> Walls(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().ToList();
 
         [Fact]
-        public void TwoCollinearWallsBecomeOneWallAlongBoth()
-        {
-            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 });
-
-            Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
-
-            Assert.Equal(Result.Succeeded, result);
-            Wall joined = Assert.Single(Walls(uiApp.ActiveUIDocument.Document));
-            Curve line = ((LocationCurve)joined.Location).Curve;
-            Assert.Equal(new[] { 0.0, 10.0 }, new[] { line.GetEndPoint(0).X / M, line.GetEndPoint(1).X / M }.Select(x => System.Math.Round(x, 3)).OrderBy(x => x));
-        }
-    
-        [Fact]
         public void TwoStackedWallsBecomeOneWallOfBothHeights()
         {
             UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 });
