@@ -48,10 +48,10 @@ namespace Autodesk.Revit.UI.Selection
 
         public void AddPick(Element element, XYZ globalPoint = null) => AddPick(new Reference(element), globalPoint);
 
-        /// <summary>Queues the answer to one PickObjects: the references picked before Finish.</summary>
-        public void AddPicks(IEnumerable<Reference> references) => _answers.Enqueue(references.Select(r => Clicked(r, null)).ToList());
+        /// <summary>Queues the answer to one PickObjects: the references picked before Finish, each clicked at the point.</summary>
+        public void AddPicks(IEnumerable<Reference> references, XYZ globalPoint = null) => _answers.Enqueue(references.Select(r => Clicked(r, globalPoint)).ToList());
 
-        public void AddPicks(IEnumerable<Element> elements) => AddPicks(elements.Select(e => new Reference(e)));
+        public void AddPicks(IEnumerable<Element> elements, XYZ globalPoint = null) => AddPicks(elements.Select(e => new Reference(e)), globalPoint);
 
         /// <summary>Queues the answer to one PickPoint.</summary>
         public void AddPoint(XYZ point) => _answers.Enqueue(point);

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Common.ValueProviders.Interfaces;
-using NordeRix.CompoundStructureExtensions.Utilities;
 using NordeRix.ElementExtentions;
 using NordeRix.SplitExtentions;
 using NordeRix.Utilities.AppDomainUtils;
@@ -73,7 +72,7 @@ namespace NordeRix.Tests.SmartWalls
         private static double[] Ends(List<double[]> lines) => lines.SelectMany(l => l).Select(x => System.Math.Round(x, 3)).ToArray();
 
         /// <summary>Runs the test with these split settings stored as the user's, then puts the user's file back.</summary>
-        private static void WithSplitSettings(double spacing, double maxSpacing, double minLength, System.Action test)
+        internal static void WithSplitSettings(double spacing, double maxSpacing, double minLength, System.Action test)
         {
             string path = System.IO.Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName);
             string kept = System.IO.File.Exists(path) ? System.IO.File.ReadAllText(path) : null;
@@ -93,26 +92,6 @@ namespace NordeRix.Tests.SmartWalls
                     System.IO.File.WriteAllText(path, kept);
                 }
             }
-        }
-
-        [Theory]
-        [InlineData(SpacingType.FromStart, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
-        [InlineData(SpacingType.FromEnd, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
-        [InlineData(SpacingType.FromBoth, new[] { 0, 3, 3, 7, 7, 10.0 })]
-        [InlineData(SpacingType.Interval, new[] { 0, 2, 2, 5, 5, 8, 8, 10.0 })]
-        [InlineData(SpacingType.Interval2, new[] { 0, 3.5, 3.5, 6.5, 6.5, 10.0 })]
-        [InlineData(SpacingType.Center, new[] { 0, 5, 5, 10.0 })]
-        [InlineData(SpacingType.ByMaximalSpacing, new[] { 0, 3.333, 3.333, 6.667, 6.667, 10.0 })]
-        public void EachSpacingCommandLaysOutItsPiecesAndJoinsTooShortEndPieces(SpacingType command, double[] ends)
-        {
-            UIApplication uiApp = NewModel(out Wall wall);
-            WithSplitSettings(3, 4, 0.6, () =>
-            {
-                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
-
-                Assert.Equal(Result.Succeeded, result.Result);
-                Assert.Equal(ends, Ends(lines));
-            });
         }
 
         [Theory]
@@ -136,96 +115,6 @@ namespace NordeRix.Tests.SmartWalls
                 Assert.Equal(Result.Succeeded, result.Result);
                 Assert.Equal(new[] { 0, 2.95, 3.05, 6.95, 7.05, 10 }, Ends(lines));
             });
-        }
-
-        [Theory]
-        [InlineData(SpacingType.OnOpenings, new[] { 0, 2.542, 2.542, 3.458, 3.458, 6.542, 6.542, 7.458, 7.458, 10 })]
-        [InlineData(SpacingType.OnOpeningsCenter, new[] { 0, 3, 3, 7, 7, 10.0 })]
-        [InlineData(SpacingType.DistanceBetweenOpeningEdgesToEdges, new[] { 0, 5, 5, 10.0 })]
-        [InlineData(SpacingType.DistanceBetweenOpeningEdgesAndOpeningsMiddle, new[] { 0, 3, 3, 5, 5, 7, 7, 10.0 })]
-        public void EachOpeningsCommandSplitsAtItsPlaceOfTheOpenings(SpacingType command, double[] ends)
-        {
-            UIApplication uiApp = NewModel(out Wall wall);
-            using (var transaction = new Transaction(wall.Document, "Doors"))
-            {
-                transaction.Start();
-                SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
-                SmartWallsModel.NewDoor(wall, new XYZ(7 * M, 0, 0));
-                transaction.Commit();
-            }
-            WithSplitSettings(3, 4, 0.3, () =>
-            {
-                SplitResult result = Split(uiApp, wall, new SplitPointsProvider(new DocumentContainer(uiApp), command), command, out List<double[]> lines);
-
-                Assert.Equal(Result.Succeeded, result.Result);
-                Assert.Equal(ends, Ends(lines));
-            });
-        }
-
-        [Fact]
-        public void APickNearTheStartOfAnUnflippedWallLaysTheSpacingOutFromTheEnd()
-        {
-            UIApplication uiApp = NewModel(out Wall wall);
-            WithSplitSettings(3, 4, 0.3, () =>
-            {
-                var docH = new DocumentContainer(uiApp);
-                SpacingType picked = SplitManager.GetSpacingTypeByPickedEnd(wall, new XYZ(1 * M, 0, 0));
-                var provider = new SplitPointsProviderByReferenseEnd(docH, new List<System.Tuple<string, SpacingType>> { System.Tuple.Create(wall.UniqueId, picked) });
-
-                SplitResult result = Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
-
-                Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(lines));
-            });
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void TheCoreCentreOrAPickedCoreFaceOfACrossingWallSplitsTheWall(bool byFace)
-        {
-            UIApplication uiApp = NewModel(out Wall wall);
-            Wall crossing;
-            using (var transaction = new Transaction(wall.Document, "Crossing"))
-            {
-                transaction.Start();
-                crossing = RevitStandIn.NewWall(wall.Document, new XYZ(4 * M, -2, 0), new XYZ(4 * M, 2, 0));
-                transaction.Commit();
-            }
-            PlanarFace face = crossing.get_Geometry(new Options()).OfType<Solid>().SelectMany(f => f.Faces.Cast<Face>()).OfType<PlanarFace>()
-                .First(f => f.FaceNormal.IsAlmostEqualTo(crossing.Orientation));
-            var docH = new DocumentContainer(uiApp);
-            var provider = byFace
-                ? SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Reference> { face.Reference })
-                : SplitPointByCoreFacesProvider.Construct(docH, wall, new List<Wall> { crossing });
-
-            Split(uiApp, wall, provider, SpacingType.GridElements, out List<double[]> lines);
-
-            // A face splits at the face of the core behind it; the crossing wall itself runs across at 4 m.
-            double x = byFace ? crossing.GetAllLayers().First(l => l.IsInCoreBoundary).GetExteriorCurve(crossing.Orientation).GetEndPoint(0).X / M : 4;
-            double[] expected = new[] { 0, x, x, 4, 4, 10.0 }.OrderBy(v => v).ToArray(), actual = Ends(lines).OrderBy(v => v).ToArray();
-            Assert.Equal(expected.Length, actual.Length);
-            Assert.All(expected.Zip(actual, (e, a) => e - a), d => Assert.Equal(0, d, 2));
-        }
-
-        [Fact]
-        public void ATopBoundaryProfileSplitsWhereTheTopChangesDirection()
-        {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            Wall wall;
-            using (var transaction = new Transaction(doc, "Sloped"))
-            {
-                transaction.Start();
-                var points = new[] { XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(10 * M, 0, 4 * M), new XYZ(5 * M, 0, 4 * M), new XYZ(0, 0, 3 * M) };
-                var profile = points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Length])).ToList();
-                wall = Wall.Create(doc, profile, new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(),
-                    new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId(), false, XYZ.BasisY);
-                transaction.Commit();
-            }
-
-            SplitResult result = Split(uiApp, wall, new SplitPointsByTopBoundaryProvider(new DocumentContainer(uiApp), SpacingType.OnTopBoundary), SpacingType.OnTopBoundary, out List<double[]> lines);
-
-            Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(lines));
         }
 
         [Fact]

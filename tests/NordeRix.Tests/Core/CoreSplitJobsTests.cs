@@ -1,0 +1,147 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using NordeRix.Tests.SmartWalls;
+using Xunit;
+using static NordeRix.Tests.Core.CoreJobsTests;
+
+namespace NordeRix.Tests.Core
+{
+    [Collection("User files")]
+    public class CoreSplitJobsTests
+    {
+        private static void Build(Document doc, System.Action build)
+        {
+            using (var transaction = new Transaction(doc, "Model"))
+            {
+                transaction.Start();
+                build();
+                transaction.Commit();
+            }
+        }
+
+        /// <summary>The 10 m wall with grids at 3 m and 7 m, and reference planes at 2 m and 8 m; the first grid and plane are selected.</summary>
+        [Theory]
+        [InlineData("cSplitWallsBySelectedGrids", new[] { 0, 3, 3, 10.0 })]
+        [InlineData("cSplitWallsBySelectedReferencePlanes", new[] { 0, 2, 2, 10.0 })]
+        [InlineData("cSplitWallsByAllReferencePlanes", new[] { 0, 2, 2, 8, 8, 10.0 })]
+        [InlineData("cSplitWallsByVisibleReferencePlanes", new[] { 0, 2, 2, 8, 8, 10.0 })]
+        public void GridAndReferencePlaneJobsSplitThePickedWallAtTheirSource(string action, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Build(doc, () =>
+            {
+                foreach (double x in new[] { 2 * M, 8 * M })
+                {
+                    doc.Create.NewReferencePlane(new XYZ(x, -5, 0), new XYZ(x, 5, 0), XYZ.BasisZ, doc.ActiveView);
+                }
+            });
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { typeof(Grid), typeof(ReferencePlane) }
+                .Select(t => new FilteredElementCollector(doc).OfClass(t).FirstElementId()).ToList());
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
+
+            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            Assert.Equal(ends, Ends(doc));
+        }
+
+        [Theory]
+        [InlineData("cSplitWallsFromStart", false, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
+        [InlineData("cSplitWallsFromEnd", false, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsFromBoth", false, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsByMiddle", false, new[] { 0, 2, 2, 5, 5, 8, 8, 10.0 })]
+        [InlineData("cSplitWallsInMiddle", false, new[] { 0, 3.5, 3.5, 6.5, 6.5, 10.0 })]
+        [InlineData("cSplitWallsByMaximalSpacing", false, new[] { 0, 3.333, 3.333, 6.667, 6.667, 10.0 })]
+        [InlineData("cSplitWallsByOpenings", true, new[] { 0, 2.542, 2.542, 3.458, 3.458, 6.542, 6.542, 7.458, 7.458, 10 })]
+        [InlineData("cSplitWallsByOpeningsMiddle", true, new[] { 0, 3, 3, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsInMiddleBetweenOpeningEdges", true, new[] { 0, 5, 5, 10.0 })]
+        [InlineData("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle", true, new[] { 0, 3, 3, 5, 5, 7, 7, 10.0 })]
+        public void SpacingJobsSplitTheSelectedWallByTheUsersSettings(string action, bool doors, double[] ends)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            if (doors)
+            {
+                Build(wall.Document, () =>
+                {
+                    SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
+                    SmartWallsModel.NewDoor(wall, new XYZ(7 * M, 0, 0));
+                });
+            }
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
+
+            SplitWallsTests.WithSplitSettings(3, 4, 0.6, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            Assert.Equal(ends, Ends(wall.Document));
+        }
+
+        [Fact]
+        public void SplitByBoundarySplitsWhereTheTopChangesDirection()
+        {
+            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Wall wall = null;
+            Build(doc, () =>
+            {
+                var points = new[] { XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(10 * M, 0, 4 * M), new XYZ(5 * M, 0, 4 * M), new XYZ(0, 0, 3 * M) };
+                wall = Wall.Create(doc, points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Length])).ToList(),
+                    new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId(), false, XYZ.BasisY);
+            });
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
+
+            Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsByBoundary"));
+            Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(doc));
+        }
+
+        [Fact]
+        public void APickNearTheStartOfTheWallLaysTheSpacingOutFromItsEnd()
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall }, new XYZ(1 * M, 0, 0));
+
+            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsFromPickedEnd")));
+            Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(wall.Document));
+        }
+
+        /// <summary>A wall ends on the picked wall (a T): its core centre, or the core face behind its picked exterior face, splits the picked wall.</summary>
+        [Theory]
+        [InlineData("cSplitWallsByCoreCenter", 4, 4)]
+        [InlineData("cSplitWallsByCoreFace", 4.0875, 4)]
+        public void TheCoreCentreOrAPickedCoreFaceOfAWallEndingOnThePickedWallSplitsIt(string action, double crossingX, double splitX)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Document doc = wall.Document;
+            Wall crossing = null;
+            Build(doc, () => crossing = RevitStandIn.NewWall(doc, new XYZ(crossingX * M, -2, 0), new XYZ(crossingX * M, 0, 0)));
+            uiApp.ActiveUIDocument.Selection.AddPick(wall);
+            if (action == "cSplitWallsByCoreCenter")
+            {
+                uiApp.ActiveUIDocument.Selection.AddPicks(new[] { crossing });
+            }
+            else
+            {
+                uiApp.ActiveUIDocument.Selection.AddPick(crossing.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.Faces.Cast<Face>())
+                    .OfType<PlanarFace>().First(f => f.FaceNormal.IsAlmostEqualTo(-XYZ.BasisX)).Reference);
+            }
+
+            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            Assert.Equal(new[] { 0, splitX, splitX, crossingX, crossingX, 10 }.OrderBy(x => x).Select(x => System.Math.Round(x, 2)), Ends(doc).Select(x => System.Math.Round(x, 2)));
+        }
+
+        /// <summary>No wall the job's filter takes is selected or picked: Core cancels (the core face job ends Succeeded, as Core says) and nothing changes.</summary>
+        [Theory]
+        [InlineData("cSplitWallsBySelectedGrids", Result.Cancelled)]
+        [InlineData("cSplitWallsFromStart", Result.Cancelled)]
+        [InlineData("cSplitWallsFromPickedEnd", Result.Cancelled)]
+        [InlineData("cSplitWallsByCoreCenter", Result.Cancelled)]
+        [InlineData("cSplitWallsByCoreFace", Result.Succeeded)]
+        public void ASplitJobWithNoWallPickedChangesNothing(string action, Result expected)
+        {
+            UIApplication uiApp = NewModel(out Wall wall);
+            Grid grid = new FilteredElementCollector(wall.Document).OfClass(typeof(Grid)).Cast<Grid>().First();
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { grid.Id });
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { grid });
+
+            Assert.Equal(expected, Run(uiApp, action));
+            Assert.Equal(new[] { 0, 10.0 }, Ends(wall.Document));
+        }
+    }
+}
