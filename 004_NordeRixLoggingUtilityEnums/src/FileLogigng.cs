@@ -4,11 +4,19 @@ using System.IO;
 
 namespace NordeRix.LoggingUtility
 {
+    /// <summary>How urgent a logged line is; an exception is logged as an error.</summary>
+    public enum Priority
+    {
+        Exception,
+        Warning,
+        Info
+    }
+
     /// <summary>
     /// Appends timestamped lines to the log file named by InitLogger; before that they go to the
     /// trace listeners.
     /// </summary>
-    public static partial class FileLogigng
+    public static class FileLogigng
     {
         private static readonly object Lock = new object();
 
@@ -41,6 +49,17 @@ namespace NordeRix.LoggingUtility
                     File.AppendAllText(LogFilePath, line + Environment.NewLine);
                 }
             }
+        }
+
+        public static void WriteLine(string message, Exception exception, Priority priority)
+        {
+            WriteLine(message, exception, priority == Priority.Exception ? LogLevel.Error : priority == Priority.Warning ? LogLevel.Warning : LogLevel.Info);
+        }
+
+        /// <summary>Writes with the level given by its number in LogLevel.</summary>
+        public static void WriteLine(string message, Exception exception, int level)
+        {
+            WriteLine(message, exception, (LogLevel)level);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace NordeRix.ElementExtentions
     /// The active document of a Revit session with its one open transaction, transaction group and
     /// sub-transaction, so the code working on the document can start and end them by name.
     /// </summary>
-    public partial class DocumentContainer
+    public class DocumentContainer
     {
         private Transaction _transaction;
         private TransactionGroup _transactionGroup;
@@ -23,6 +23,13 @@ namespace NordeRix.ElementExtentions
         public UIApplication UiApp { get; }
         public UIDocument UiDoc { get; }
         public Document Doc { get; }
+
+        /// <summary>The project document, as the element providers take it.</summary>
+        public Document CurrentProjectDocumentInfo => Doc;
+
+        public View ActiveView => UiDoc.ActiveView;
+
+        public double ShortCurveTolerance => Doc.Application.ShortCurveTolerance;
 
         public void StartTransactionGroup(string name)
         {
@@ -60,6 +67,19 @@ namespace NordeRix.ElementExtentions
             _transaction.Start();
         }
 
+        /// <summary>Starts a transaction with the given failure handling options, the preprocessor set on them.</summary>
+        public void StartTransaction(string name, IFailuresPreprocessor failuresPreprocessor, FailureHandlingOptions failureHandlingOptions)
+        {
+            if (failureHandlingOptions == null)
+            {
+                StartTransaction(name, failuresPreprocessor);
+                return;
+            }
+            _transaction = new Transaction(Doc, name);
+            _transaction.SetFailureHandlingOptions(failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor));
+            _transaction.Start();
+        }
+
         /// <summary>
         /// Ends the open transaction: rolled back when butDontMakePostbackOnCommit is set, otherwise
         /// committed. With showTransactionMessagesDialog a transaction that did not commit is reported.
@@ -82,6 +102,11 @@ namespace NordeRix.ElementExtentions
         {
             _subTransaction = new SubTransaction(Doc);
             _subTransaction.Start();
+        }
+
+        public void StartSubTransaction(string name)
+        {
+            StartSubTransaction();
         }
 
         /// <summary>Ends the open sub-transaction, rolled back when rollBack is set.</summary>

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace NordeRix.ElementExtentions
 {
     /// <summary>A parameter chosen by name for a list or an export; XML-serializable.</summary>
-    public partial class ParameterInfo
+    public class ParameterInfo
     {
         public ParameterInfo()
         {
@@ -13,6 +13,13 @@ namespace NordeRix.ElementExtentions
         {
             Name = name;
             StorageType = storageType;
+        }
+
+        /// <summary>An entry that is no parameter of the elements, known by its key; its values come from the caller.</summary>
+        public ParameterInfo(string name, StorageType storageType, string key) : this(name, storageType)
+        {
+            Uid = key;
+            Virtual = true;
         }
 
         public string Name { get; set; }

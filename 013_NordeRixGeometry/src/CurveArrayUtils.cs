@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.Geometry
 {
-    public static partial class CurveArrayUtils
+    public static class CurveArrayUtils
     {
         public static CurveArray GetCurveArray(List<Curve> curves)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace NordeRix.Geometry
 {
-    public static partial class IntersectionUtils
+    public static class IntersectionUtils
     {
         /// <summary>
         /// The first point the two curves share, or null when they don't meet (or lie on one
@@ -69,5 +69,8 @@ namespace NordeRix.Geometry
             }
             return null;
         }
+
+        /// <summary>The point where the curve meets the plane, or null; extendCurve takes a line as unbound.</summary>
+        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, bool extendCurve = false) => plane.Intersect(curve, extendCurve);
     }
 }

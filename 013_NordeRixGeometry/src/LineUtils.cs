@@ -3,7 +3,7 @@ using System;
 
 namespace NordeRix.Geometry
 {
-    public static partial class LineUtils
+    public static class LineUtils
     {
         /// <summary>The host's shortest curve length (feet), set at start-up.</summary>
         public static double ShortCurveTolerance { get; set; } = 0.00256;

@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.Geometry
 {
-    public static partial class LocationUtils
+    public static class LocationUtils
     {
         /// <summary>The element's location curve itself, or null when it has none.</summary>
         public static Curve GetLocationCurveCurve(this Element element) => (element?.Location as LocationCurve)?.Curve;
@@ -18,5 +18,7 @@ namespace NordeRix.Geometry
 
         /// <summary>Unit vector from the start to the end of the element's location curve.</summary>
         public static XYZ GetVectorOfElementLocationLine(Element element) => element.GetLocationCurveCurve().GetVectorOfCurve();
+
+        public static LocationCurve GetLocationCurve(this Element element) => element?.Location as LocationCurve;
     }
 }

@@ -14,3 +14,38 @@ namespace NordeRix.Geometry.Extentions.Profile
     {
     }
 }
+
+namespace NordeRix.Geometry.DataClasses
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.Geometry.Primitives
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.Geometry.Extensions.Internal
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.Geometry.Models
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.Geometry.GeometryInfos
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

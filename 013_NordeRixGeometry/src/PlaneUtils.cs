@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.Geometry
 {
-    public static partial class PlaneUtils
+    public static class PlaneUtils
     {
         public static Plane NewPlane(XYZ normal, XYZ origin) => Plane.CreateByNormalAndOrigin(normal, origin);
 

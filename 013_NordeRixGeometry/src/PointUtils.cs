@@ -1,9 +1,11 @@
 using Autodesk.Revit.DB;
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace NordeRix.Geometry
 {
-    public static partial class PointUtils
+    public static class PointUtils
     {
         /// <summary>Distance under which two coordinates count as equal.</summary>
         public const double Tolerance = 1e-5;
@@ -15,5 +17,30 @@ namespace NordeRix.Geometry
             Math.Abs(point1.X - point2.X) <= tolerance && Math.Abs(point1.Y - point2.Y) <= tolerance && Math.Abs(point1.Z - point2.Z) <= tolerance;
 
         public static double GetDistance(XYZ point1, XYZ point2) => point1.DistanceTo(point2);
+
+        /// <summary>
+        /// The points without repeats, a point equal to an earlier one within the tolerance
+        /// dropped.
+        /// </summary>
+        public static List<XYZ> GetDistinctPoints(this IEnumerable<XYZ> points)
+        {
+            var distinct = new List<XYZ>();
+            foreach (XYZ point in points)
+            {
+                if (!distinct.Any(p => p.IsTwoPointsEqualByDoubleComparison(point)))
+                {
+                    distinct.Add(point);
+                }
+            }
+            return distinct;
+        }
+
+        public static IEnumerable<XYZ> MovePoints(this IEnumerable<XYZ> points, XYZ translation) => points.Select(p => p + translation);
+
+        public static bool IsTwoPointsEqual(XYZ point1, XYZ point2) => point1.IsTwoPointsEqualByDoubleComparison(point2);
+
+        /// <summary>The point of each list that lie nearest each other, the first list's first.</summary>
+        public static List<XYZ> GetNearestTwoPoints(List<XYZ> points1, List<XYZ> points2) =>
+            points1.SelectMany(p1 => points2.Select(p2 => new List<XYZ> { p1, p2 })).OrderBy(pair => pair[0].DistanceTo(pair[1])).First();
     }
 }

@@ -3,7 +3,7 @@ using System;
 namespace NordeRix.Utilities
 {
     /// <summary>Comparisons of lengths and angles within a fixed tolerance.</summary>
-    public static partial class DoubleUtilities
+    public static class DoubleUtilities
     {
         /// <summary>Two values closer than this are equal: coarser than the six decimals RoundTruncateSplitWall keeps.</summary>
         public const double Tolerance = 1e-5;

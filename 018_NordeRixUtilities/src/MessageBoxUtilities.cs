@@ -1,8 +1,9 @@
 using System.Windows.Forms;
+using Ac.Mui;
 
 namespace NordeRix.Utilities
 {
-    public static partial class MessageBoxUtilities
+    public static class MessageBoxUtilities
     {
         /// <summary>Shows the text with the icon, its kind as caption; topMost keeps it above other windows.</summary>
         public static DialogResult ShowMessage1(string message, MessageBoxIcon icon, bool topMost)
@@ -12,5 +13,17 @@ namespace NordeRix.Utilities
                 return MessageBox.Show(owner, message, icon.ToString(), MessageBoxButtons.OK, icon);
             }
         }
+
+        /// <summary>As ShowMessage1; with showInTaskbar the owner shows in the taskbar.</summary>
+        public static DialogResult ShowMessage1(string message, MessageBoxIcon icon, bool topMost, bool showInTaskbar)
+        {
+            using (var owner = new Form { TopMost = topMost, ShowInTaskbar = showInTaskbar })
+            {
+                return MessageBox.Show(owner, message, icon.ToString(), MessageBoxButtons.OK, icon);
+            }
+        }
+
+        /// <summary>Shows the localized text of the key, above other windows.</summary>
+        public static DialogResult ShowMessage(string key, MessageBoxIcon icon) => ShowMessage1(Localization.GetString(key), icon, true);
     }
 }

@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.ElementUtils
 {
-    public static partial class LevelUtils
+    public static class LevelUtils
     {
         /// <summary>The document's levels, lowest first.</summary>
         public static List<Level> GetAllLevels(Document doc) =>

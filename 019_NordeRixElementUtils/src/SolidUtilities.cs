@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.ElementUtils
 {
-    public static partial class SolidUtilities
+    public static class SolidUtilities
     {
         /// <summary>The element's solids with volume; the flag also takes those inside instances.</summary>
         public static List<Solid> GetSolids(Element element, bool includeInstances)
@@ -15,6 +15,14 @@ namespace NordeRix.ElementUtils
         }
 
         public static List<Face> GetSolidFaces(Solid solid) => solid.Faces.Cast<Face>().ToList();
+
+        /// <summary>The closed loop swept along the direction by the distance.</summary>
+        public static Solid GetInflatedSolid(this List<Curve> loop, XYZ direction, double distance) =>
+            GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(loop) }, direction, distance);
+
+        /// <summary>The face's loops swept along the direction by the distance.</summary>
+        public static Solid GetSolid(this Face face, XYZ direction, double distance) =>
+            GeometryCreationUtilities.CreateExtrusionGeometry(face.GetEdgesAsCurveLoops().ToList(), direction, distance);
 
         private static void Collect(IEnumerable<GeometryObject> geometry, bool includeInstances, List<Solid> solids)
         {

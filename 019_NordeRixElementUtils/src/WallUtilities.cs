@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using NordeRix.ElementUtils.WallUtils;
+using NordeRix.Geometry;
 using NordeRix.LoggingUtility;
 
 namespace NordeRix.ElementUtils
 {
-    public static partial class WallUtilities
+    public static class WallUtilities
     {
         /// <summary>A wall along the curve; null when it can't be created.</summary>
         public static Wall NewWall(this Document doc, Curve curve, WallType type, Level level, double height, double offset, bool flip, bool structural = false)
@@ -79,5 +80,19 @@ namespace NordeRix.ElementUtils
 
         /// <summary>The wall's exterior face line in plan, at its location's height.</summary>
         public static Curve GetWallExteriorLocationCurve(this Wall wall) => WallCurves.Offset(WallCurves.CentreLine(wall), wall.Orientation, wall.Width / 2);
+
+        public static XYZ GetWallEndPoint(this Wall wall, int end) => ((LocationCurve)wall.Location).Curve.GetEndPoint(end);
+
+        /// <summary>The wall's location curve lengthened at the end (0 start, 1 end) by the length.</summary>
+        public static void MakeWallLonger(this Wall wall, int end, double length)
+        {
+            var location = (LocationCurve)wall.Location;
+            location.Curve = location.Curve.LengthenCurve(end == 0 ? length : 0, end == 1 ? length : 0);
+        }
+
+        public static void MakeWallShorter(this Wall wall, int end, double length)
+        {
+            MakeWallLonger(wall, end, -length);
+        }
     }
 }

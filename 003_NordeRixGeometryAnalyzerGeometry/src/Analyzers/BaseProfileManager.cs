@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace NordeRix.GeometryAnalyzer.Analyzers
 {
-    public static partial class BaseProfileManager
+    public static class BaseProfileManager
     {
         /// <summary>The wall's outline, on the vertical plane through its location curve.</summary>
         public static CurveArray CalculateProfile(Wall wall) => GetSideFaceLoops(wall).First().GetCurveArray();

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace NordeRix.GeometryAnalyzer.Analyzers
 {
-    public static partial class CurvesAnalyzer
+    public static class CurvesAnalyzer
     {
         /// <summary>
         /// The closed loop that starts with the given curve and goes on through the others, each

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace NordeRix.GeometryAnalyzer.Analyzers
 {
-    public static partial class OpeningProfilesUtilities
+    public static class OpeningProfilesUtilities
     {
         /// <summary>
         /// Each opening through the wall's side, on the plane of its location curve: the box round

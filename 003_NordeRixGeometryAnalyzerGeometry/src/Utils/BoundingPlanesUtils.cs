@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace NordeRix.GeometryAnalyzer.Utils
 {
-    public static partial class BoundingPlanesUtils
+    public static class BoundingPlanesUtils
     {
         /// <summary>
         /// For each direction of the vectors (Front along N, Back against it, Bottom against Top), the

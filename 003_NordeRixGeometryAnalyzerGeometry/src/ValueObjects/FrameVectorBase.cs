@@ -4,7 +4,7 @@ using NordeRix.Geometry;
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>Builds the profile directions of a wall.</summary>
-    public partial class FrameVectorBase
+    public class FrameVectorBase
     {
         private readonly Wall _wall;
 
@@ -12,6 +12,9 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
         {
             _wall = wall;
         }
+
+        /// <summary>Up the wall, from its base to its top.</summary>
+        public XYZ BottomToTop => XYZ.BasisZ;
 
         /// <summary>
         /// N is the given normal, Top is up, and Right lies square to both, pointing from the wall's

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace NordeRix.GeometryAnalyzer.ValueObjects
 {
     /// <summary>The directions of a profile's plane: along it (Right, Left), up (Top) and its normal (N).</summary>
-    public partial class PV
+    public class PV
     {
         public XYZ Right { get; set; }
         public XYZ Left { get; set; }

@@ -7,7 +7,7 @@ namespace NordeRix.Revit.Extentions.Utilities
     /// <summary>
     /// Where the installed family library lies, and its folder for a unit system.
     /// </summary>
-    public static partial class LibraryUtilities
+    public static class LibraryUtilities
     {
         /// <summary>
         /// The library location the installed component names, or the common one when it names none.

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace NordeRix.Geometry.CurveGeometry
 {
-    public static partial class ArcExtensions
+    public static class ArcExtensions
     {
         /// <summary>Reach of the face above and below the arc, enough to span any wall.</summary>
         private const double Reach = 1000;

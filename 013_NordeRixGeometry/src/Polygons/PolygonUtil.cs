@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace NordeRix.Geometry.Polygons.PolygonCut
 {
-    public static partial class PolygonUtil
+    public static class PolygonUtil
     {
         /// <summary>
         /// The profile as a clip polygon: each loop of curves is flattened onto the plane, turned by

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using NordeRix.Geometry;
 using NordeRix.Revit.Extentions.ExplodeWall;
 
 namespace NordeRix.SplitExtentions.Models
@@ -9,7 +10,7 @@ namespace NordeRix.SplitExtentions.Models
     /// The openings of a host: family openings, rectangular wall openings, openings of its profile
     /// and other hosted instances.
     /// </summary>
-    public partial class ElementOpeningsInfo
+    public class ElementOpeningsInfo
     {
         public List<OpeningInformation> Openings { get; set; } = new List<OpeningInformation>();
         public List<SystemOpeningInformation> SystemOpenings { get; set; } = new List<SystemOpeningInformation>();
@@ -53,10 +54,23 @@ namespace NordeRix.SplitExtentions.Models
             return info;
         }
 
+        /// <summary>The loop turned to start with its first curve that does not run along the horizontal direction.</summary>
+        public static List<Curve> GetSequenceStartingWithNotHorizontalLine(List<Curve> loop, XYZ horizontal)
+        {
+            int first = loop.FindIndex(c => System.Math.Abs(System.Math.Abs(c.GetVectorOfCurve().DotProduct(horizontal.Normalize())) - 1) > PointUtils.Tolerance);
+            return first <= 0 ? loop : loop.Skip(first).Concat(loop.Take(first)).ToList();
+        }
+
         private static bool IsOpeningCategory(Category category)
         {
             var id = category?.Id.Value;
             return id == (long)BuiltInCategory.OST_Doors || id == (long)BuiltInCategory.OST_Windows || id == (long)BuiltInCategory.OST_GenericModel;
         }
+    }
+
+    public static class ElementOpeningsInfoExtensions
+    {
+        public static List<Curve> GetSequenceStartingWithNotHorizontalLine(this List<Curve> loop, XYZ horizontal) =>
+            ElementOpeningsInfo.GetSequenceStartingWithNotHorizontalLine(loop, horizontal);
     }
 }

@@ -9,7 +9,7 @@ namespace NordeRix.SplitExtentions.Utilities
     /// Splits a curve into pieces by a spacing; the pieces cover the curve from its start to its
     /// end. A spacing that is not positive leaves the curve whole.
     /// </summary>
-    public static partial class SplitUtilities
+    public static class SplitUtilities
     {
         private const double Tolerance = 1e-6;
 
@@ -40,6 +40,22 @@ namespace NordeRix.SplitExtentions.Utilities
             {
                 int count = (int)Math.Ceiling(l / spacing - Tolerance);
                 return Enumerable.Range(1, Math.Max(0, count - 1)).Select(i => l * i / count);
+            });
+
+        /// <summary>
+        /// Pieces of the spacing with a gap between them, from the start (or the end): the split
+        /// points lie in the middle of the gaps, so the first piece's outer end has no gap.
+        /// </summary>
+        public static List<Curve> SplitBySpacing(Curve curve, double spacing, double gap, bool fromStart) =>
+            Split(curve, spacing, l => Steps(spacing + gap / 2, spacing + gap, l).Select(d => fromStart ? d : l - d));
+
+        /// <summary>Equal pieces with a gap between them, as few as keep each one no longer than the spacing.</summary>
+        public static List<Curve> SplitByMaximalSpacing(Curve curve, double spacing, double gap) =>
+            Split(curve, spacing, l =>
+            {
+                int count = (int)Math.Ceiling((l + gap) / (spacing + gap) - Tolerance);
+                double piece = (l - (count - 1) * gap) / count;
+                return Enumerable.Range(1, Math.Max(0, count - 1)).Select(i => i * (piece + gap) - gap / 2);
             });
 
         private static IEnumerable<double> Steps(double first, double spacing, double limit)

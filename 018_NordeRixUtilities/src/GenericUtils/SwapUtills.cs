@@ -1,6 +1,6 @@
 namespace NordeRix.Utilities.GenericUtils
 {
-    public static partial class SwapUtills
+    public static class SwapUtills
     {
         public static void Swap<T>(ref T first, ref T second)
         {

@@ -3,7 +3,7 @@ using System.Xml.Serialization;
 
 namespace NordeRix.Utilities.SerializationUtils
 {
-    public static partial class SerializationExtensions
+    public static class SerializationExtensions
     {
         /// <summary>A deep copy made by writing the object to XML and reading it back.</summary>
         public static T CloneObjectByXmlSerialization<T>(this T source)

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB.Structure;
 namespace NordeRix.ElementUtils.CreateElementUtils
 {
     /// <summary>Places family instances, activating the symbol first when it isn't yet.</summary>
-    public static partial class CreateFamilyInstanceUtils
+    public static class CreateFamilyInstanceUtils
     {
         /// <summary>A face-based instance on the referenced face.</summary>
         public static FamilyInstance NewFamilyInstance(Document doc, Reference reference, XYZ location, XYZ referenceDirection, FamilySymbol symbol)

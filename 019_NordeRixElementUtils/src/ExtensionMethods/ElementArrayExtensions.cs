@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace NordeRix.ElementUtils.ExtensionMethods
 {
-    public static partial class ElementArrayExtensions
+    public static class ElementArrayExtensions
     {
         public static List<Element> ConvertToList(this ElementArray elements) => elements.Cast<Element>().ToList();
     }

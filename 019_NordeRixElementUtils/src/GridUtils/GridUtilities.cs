@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.ElementUtils.GridUtils
 {
-    public static partial class GridUtilities
+    public static class GridUtilities
     {
         /// <summary>The planes ordered by the distance of their points from the origin, nearest first.</summary>
         public static List<GridPlane> SortGridsByVector(List<GridPlane> gridPlanes, XYZ origin) =>

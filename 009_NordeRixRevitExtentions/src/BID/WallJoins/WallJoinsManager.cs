@@ -1,10 +1,221 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
+using NordeRix.ElementUtils;
+using NordeRix.ElementUtils.WallUtils;
+using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
+using NordeRix.Revit.Extentions.BID.WallSplits;
+
 namespace NordeRix.Revit.Extentions.BID.WallJoins
 {
-    public partial class WallJoinsManager
+    /// <summary>
+    /// Disallows the joins at wall ends and opens there the gap of the wall's type, or allows them
+    /// and closes the gap. The gap opened at an end is kept in the end's split record (a record
+    /// with no piece beyond it), so it can be closed or changed later. Each method opens its own
+    /// transaction only when none is open.
+    /// </summary>
+    public class WallJoinsManager
     {
         /// <summary>
         /// The file, in the application data, holding the gaps per wall type.
         /// </summary>
         public static string wallTypesXmlFileName = "WallTypesGapInformation.xml";
+
+        private readonly UIApplication _uiApp;
+
+        public WallJoinsManager(UIApplication uiApp)
+        {
+            _uiApp = uiApp;
+        }
+
+        /// <summary>Allows the joins at both ends of the walls and closes the gaps opened there.</summary>
+        public void AllowWallJoinsToSelectedFormConfig(List<Wall> walls, UIApplication uiApp)
+        {
+            Run(walls, "Allow wall joins", all => all.ForEach(wall =>
+            {
+                CloseGap(wall, WallEndType.Start);
+                CloseGap(wall, WallEndType.End);
+            }));
+        }
+
+        /// <summary>
+        /// Disallows the joins at both ends of the walls and opens the gap of each wall's type at
+        /// the ends that were joined to other walls (at every end when the configuration says so).
+        /// </summary>
+        public void DisallowWallJoinsToSelectedFormTypesConfig(List<Wall> walls, UIApplication uiApp)
+        {
+            WallTypesXmlInformation types = WallTypeGapInformationUtils.InitalizeWallTypeGaps();
+            bool onlyJoinedEnds = WallJoinsConfiguration.Load().ShortenOnlyJoinedEnds;
+            Run(walls, "Disallow wall joins", all =>
+            {
+                // Ends are looked at before any changes, so walls meeting each other both open their gap.
+                var ends = all.SelectMany(w => new[] { WallEndType.Start, WallEndType.End }.Select(end => (w, end)))
+                    .Where(x => !onlyJoinedEnds || WallConnections.InvestigateWallsConnectionsOneEnd(x.w, x.end).Count > 0).ToList();
+                foreach (Wall wall in all)
+                {
+                    Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 0);
+                    Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 1);
+                }
+                foreach (var (wall, end) in ends)
+                {
+                    OpenGap(wall, end, types.GetGapDistanceForType(wall));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Sets the gap of every end with an opened gap to the gap of the wall's type now, and opens
+        /// it at the joined ends of walls whose type does not allow joins.
+        /// </summary>
+        public void ChangeGapDistanceFromTYPEConfig(List<Wall> walls)
+        {
+            WallTypesXmlInformation types = WallTypeGapInformationUtils.InitalizeWallTypeGaps();
+            Run(walls, "Change gap distance", all => all.ForEach(wall =>
+            {
+                double gap = types.GetGapDistanceForType(wall);
+                bool allowJoins = types.AddUpdateType(wall).AllowJoins;
+                foreach (WallEndType end in new[] { WallEndType.Start, WallEndType.End })
+                {
+                    if (GetJoinGap(wall, end) is WallSplitPersitInfo opened)
+                    {
+                        wall.MakeWallShorter((int)end, gap - opened.GapDistance);
+                        SetJoinGap(wall, end, gap);
+                    }
+                    else if (!allowJoins && WallConnections.InvestigateWallsConnectionsOneEnd(wall, end).Count > 0)
+                    {
+                        wall.DisallowWallJoinAtEnd(end);
+                        OpenGap(wall, end, gap);
+                    }
+                }
+            }));
+        }
+
+        /// <summary>Opens the type's gap at the picked end of each wall the user picks, until Esc; with walls given, at both their ends.</summary>
+        public void ClickJoinsShorten(List<Wall> walls, UIApplication uiApp)
+        {
+            ClickJoins(walls, uiApp, "Shorten wall at end", (wall, end, types) =>
+            {
+                wall.DisallowWallJoinAtEnd(end);
+                OpenGap(wall, end, types.GetGapDistanceForType(wall));
+            });
+        }
+
+        /// <summary>Closes the gap at the picked end and allows the join there, until Esc.</summary>
+        public void ClickJoinsLenthen(List<Wall> walls, UIApplication uiApp)
+        {
+            ClickJoins(walls, uiApp, "Lengthen wall at end", (wall, end, types) => CloseGap(wall, end));
+        }
+
+        /// <summary>Toggles the picked end: a joined end is shortened by the gap, a gapped one lengthened back, until Esc.</summary>
+        public void ClickJoinsReverse(List<Wall> walls, UIApplication uiApp)
+        {
+            ClickJoins(walls, uiApp, "Reverse wall end", (wall, end, types) =>
+            {
+                if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)end))
+                {
+                    wall.DisallowWallJoinAtEnd(end);
+                    OpenGap(wall, end, types.GetGapDistanceForType(wall));
+                }
+                else
+                {
+                    CloseGap(wall, end);
+                }
+            });
+        }
+
+        private void ClickJoins(List<Wall> walls, UIApplication uiApp, string name, System.Action<Wall, WallEndType, WallTypesXmlInformation> change)
+        {
+            WallTypesXmlInformation types = WallTypeGapInformationUtils.InitalizeWallTypeGaps();
+            if (walls != null)
+            {
+                Run(walls, name, all => all.ForEach(wall =>
+                {
+                    change(wall, WallEndType.Start, types);
+                    change(wall, WallEndType.End, types);
+                }));
+                return;
+            }
+            UIDocument uiDoc = (uiApp ?? _uiApp).ActiveUIDocument;
+            while (true)
+            {
+                Reference picked;
+                try
+                {
+                    picked = uiDoc.Selection.PickObject(ObjectType.Element, Ac.Mui.Localization.GetString("messageSelectWall"));
+                }
+                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                {
+                    return;
+                }
+                if (uiDoc.Document.GetElement(picked) is Wall wall && wall.Location is LocationCurve)
+                {
+                    WallEndType end = WallUtilities.GetWallEndFromClickedPoint(wall, picked.GlobalPoint);
+                    Run(new List<Wall> { wall }, name, all => change(wall, end, types));
+                }
+            }
+        }
+
+        private static void Run(List<Wall> walls, string name, System.Action<List<Wall>> change)
+        {
+            if (walls == null || walls.Count == 0)
+            {
+                return;
+            }
+            Document doc = walls[0].Document;
+            Transaction transaction = doc.IsModifiable ? null : new Transaction(doc, name);
+            transaction?.Start();
+            try
+            {
+                change(walls);
+                doc.Regenerate();
+                transaction?.Commit();
+            }
+            finally
+            {
+                if (transaction?.GetStatus() == TransactionStatus.Started)
+                {
+                    transaction.RollBack();
+                }
+            }
+        }
+
+        /// <summary>Shortens the end by the gap and keeps the gap in the end's record.</summary>
+        private static void OpenGap(Wall wall, WallEndType end, double gap)
+        {
+            if (gap <= 0 || GetJoinGap(wall, end) != null)
+            {
+                return;
+            }
+            wall.MakeWallShorter((int)end, gap);
+            SetJoinGap(wall, end, gap);
+        }
+
+        /// <summary>Lengthens the end by the gap opened there, forgets it and allows the join.</summary>
+        private static void CloseGap(Wall wall, WallEndType end)
+        {
+            if (GetJoinGap(wall, end) is WallSplitPersitInfo opened)
+            {
+                wall.MakeWallLonger((int)end, opened.GapDistance);
+                SetJoinGap(wall, end, 0);
+            }
+            wall.AllowWallJoinAtEnd(end);
+        }
+
+        /// <summary>The record of a gap opened at the end, not of a split gap with a piece beyond.</summary>
+        private static WallSplitPersitInfo GetJoinGap(Wall wall, WallEndType end)
+        {
+            WallSplitPersitInformation info = WallSplitPersistance.GetWallSplitsInformation(wall);
+            WallSplitPersitInfo endInfo = end == WallEndType.Start ? info?.Start : info?.End;
+            return endInfo != null && string.IsNullOrEmpty(endInfo.SplittedWallAfterGapUID) && endInfo.GapDistance > 0 ? endInfo : null;
+        }
+
+        private static void SetJoinGap(Wall wall, WallEndType end, double gap)
+        {
+            WallSplitPersitInformation info = WallSplitPersistance.GetWallSplitsInformation(wall) ?? new WallSplitPersitInformation();
+            info.AddSplit(end, new WallSplitPersitInfo { GapDistance = gap, WallUID = wall.UniqueId });
+            WallSplitPersistance.SetWallSplitsInformation(wall, info);
+        }
     }
 }

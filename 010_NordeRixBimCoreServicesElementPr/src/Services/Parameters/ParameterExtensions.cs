@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.BimCore.Services.Parameters
 {
-    public static partial class ParameterExtensions
+    public static class ParameterExtensions
     {
         /// <summary>The parameters that place a wall: location line, base and top constraints, offsets, height, attachment.</summary>
         private static readonly HashSet<BuiltInParameter> WallConstrainsParameters = new HashSet<BuiltInParameter>

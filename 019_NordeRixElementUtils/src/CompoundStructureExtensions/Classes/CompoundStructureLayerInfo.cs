@@ -4,7 +4,7 @@ using NordeRix.ElementUtils;
 namespace NordeRix.CompoundStructureExtensions.Classes
 {
     /// <summary>A layer of a wall with the line along its middle.</summary>
-    public partial class CompoundStructureLayerInfo
+    public class CompoundStructureLayerInfo
     {
         public CompoundStructureLayer Layer { get; set; }
         public Curve CenterCurve { get; set; }

@@ -6,7 +6,7 @@ using NordeRix.ElementUtils;
 
 namespace NordeRix.CompoundStructureExtensions.Utilities
 {
-    public static partial class HostObjectProfileUtilities
+    public static class HostObjectProfileUtilities
     {
         /// <summary>The wall's layers in structure order, exterior first, each with its middle line.</summary>
         public static IEnumerable<CompoundStructureLayerInfo> GetAllLayers(this Wall wall)

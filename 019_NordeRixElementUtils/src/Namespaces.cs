@@ -1,5 +1,5 @@
-// Namespaces that the SmartWalls Classes files import without using anything of theirs. A
-// namespace only reaches another assembly through a type, so each holds one internal marker.
+// Namespaces that SmartWalls files import without using anything of theirs. A namespace only
+// reaches another assembly through a type, so each holds one internal marker.
 
 namespace NordeRix.ElementUtils.ParameterUtils
 {
@@ -23,6 +23,20 @@ namespace NordeRix.CompoundStructureExtensions.Extensions
 }
 
 namespace NordeRix.ElementUtils.VectorUtils
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.ElementUtils.WallUtils.WallJoinsProvider
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NordeRix.ElementUtils.DocumentUtlis.FailuresPreprocessors
 {
     internal static class NamespaceMarker
     {

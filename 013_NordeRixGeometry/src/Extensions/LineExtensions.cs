@@ -2,7 +2,7 @@ using Autodesk.Revit.DB;
 
 namespace NordeRix.Geometry.Extensions
 {
-    public static partial class LineExtensions
+    public static class LineExtensions
     {
         /// <summary>
         /// The line moved across its direction so that it passes through the point; its ends keep

@@ -7,7 +7,7 @@ namespace NordeRix.Common.ChainedRules.Implementations
     /// One link of a chain of rules: the value provider of the first link whose predicate holds
     /// gives the value, and that value is final; past the last link the value is the default.
     /// </summary>
-    public partial class ChainValueProvider<TIn, TOut> : IValueProvider<TIn, TOut>
+    public class ChainValueProvider<TIn, TOut> : IValueProvider<TIn, TOut>
     {
         public Func<TIn, bool> Predicate { get; set; }
 

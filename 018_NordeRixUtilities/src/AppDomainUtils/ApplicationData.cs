@@ -8,8 +8,14 @@ namespace NordeRix.Utilities.AppDomainUtils
     /// The user's configuration files, kept as XML in the NordeRix folder of the roaming
     /// application data.
     /// </summary>
-    public static partial class ApplicationData
+    public static class ApplicationData
     {
+        public enum FileExistsAction
+        {
+            /// <summary>An existing file is kept and written on.</summary>
+            Subscribe,
+        }
+
         public static string FolderPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "NordeRix");
 
         /// <summary>
@@ -42,6 +48,13 @@ namespace NordeRix.Utilities.AppDomainUtils
             {
                 new XmlSerializer(value.GetType()).Serialize(stream, value);
             }
+        }
+
+        /// <summary>The file's path in the configuration folder, which is created when missing.</summary>
+        public static string GetFileName(string fileName, FileExistsAction fileExistsAction)
+        {
+            Directory.CreateDirectory(FolderPath);
+            return Path.Combine(FolderPath, fileName);
         }
     }
 }

@@ -10,7 +10,7 @@ namespace NordeRix.ElementUtils.PersistanceUtils
     /// Data of type T stored on elements through extensible storage: one string field holding T
     /// as XML.
     /// </summary>
-    public partial class GeneralElementSchema<T> where T : class
+    public class GeneralElementSchema<T> where T : class
     {
         private readonly Guid _guid;
         private readonly string _schemaName;
@@ -74,5 +74,8 @@ namespace NordeRix.ElementUtils.PersistanceUtils
                 element.SetEntity(entity);
             }
         }
+
+        /// <summary>The element holds data of this schema.</summary>
+        public bool HasInfo(Element element) => GetInfo(element) != null;
     }
 }
