@@ -14,27 +14,6 @@ namespace NordeRix.Revit.UValue.Model.Mvc.Lcu.Controller.Base
     }
 }
 
-namespace NordeRix.Revit.UnitUtilities
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Ac.AppApi
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace NordeRix.Survey
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace DataAnalyticUtility
 {
     internal static class NamespaceMarker

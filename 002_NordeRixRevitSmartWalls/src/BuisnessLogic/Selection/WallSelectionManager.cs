@@ -20,7 +20,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 	public class WallSelectionManager
 	{
 		/// <summary>
-		/// Prompts for a single wall pick and reports which end was clicked. endType stays UNKNOWN
+		/// Prompts for a single wall pick and reports which end was clicked. endType stays Unknown
 		/// if the pick cannot be resolved.
 		/// </summary>
 		public static Wall GetWallAndWallEnd(UIDocument uiDoc, out WallUtils.WallEndType endType, ISelectionFilter selectionFilter)
@@ -35,7 +35,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 
         /// <summary>
         /// Any failure, including a null reference or a non-wall element, is swallowed. The caller
-        /// then gets null or UNKNOWN instead of an exception.
+        /// then gets null or Unknown instead of an exception.
         /// </summary>
         public static Wall GetWallAndWallEnd(UIDocument uiDoc, Reference r, out WallUtils.WallEndType endType)
         {

@@ -217,7 +217,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
         public WallUtils.WallEndType SetAllowDisallowWallEnds(WallInfo wallInfo, Wall newWall,
             WallUtils.WallEndType interlockingEnd)
         {
-            // Any value other than End0, including Unknown, maps the opposite end to End0.
+            // Any value other than Start, including Unknown, maps the opposite end to Start.
             var notInterlockingEnd = interlockingEnd == WallUtils.WallEndType.Start ? WallUtils.WallEndType.End : WallUtils.WallEndType.Start;
             // The flag is read before any direction swap, so it belongs to the original wall's
             // geometric end.
@@ -227,7 +227,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
 
             var newWallDirNotMatchesExpectable = !newWall.GetLocationCurveCurveAsCopy().Direction().AreEqual(wallInfo.WallProfile.ProfileCurve.Direction());
 
-            // If the new location curve runs opposite to the profile curve, End0 and End1 trade
+            // If the new location curve runs opposite to the profile curve, Start and End trade
             // places. The interlocking end is flipped to keep it on the same physical end.
             if (newWallDirNotMatchesExpectable)
             {

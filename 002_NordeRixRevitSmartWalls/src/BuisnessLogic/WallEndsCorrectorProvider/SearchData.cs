@@ -10,7 +10,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
     {
         public Wall W { get; set; }
         /// <summary>
-        /// NaN until a real end is chosen.
+        /// Unknown until a real end is chosen.
         /// </summary>
         public ElementUtils.WallUtils.WallEndType End {get;set;} = ElementUtils.WallUtils.WallEndType.Unknown;
         public double Gap { get; set; }

@@ -16,14 +16,8 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels
         public HorizontalPlanesSelectionViewModel(DocumentContainer docH, List<BuiltInCategory> categories,
             List<HorizontalPlaneViewModel> availableItems)
         {
-            DocH = docH;
-            Categories = categories;
             AvailableItems = new ObservableCollection<HorizontalPlaneViewModel>(availableItems);
         }
-
-        public DocumentContainer DocH { get; }
-
-        public List<BuiltInCategory> Categories { get; }
 
         public ObservableCollection<HorizontalPlaneViewModel> AvailableItems { get; }
     }

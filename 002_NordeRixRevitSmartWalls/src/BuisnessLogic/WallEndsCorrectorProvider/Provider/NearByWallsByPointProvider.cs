@@ -53,7 +53,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider.Prov
                             var d2 = p2.DistanceTo(pointInQuestion);
                             if (d1.IsLessOrEqual(searchData.Gap) || d2.IsLessOrEqual(searchData.Gap))
                             {
-                                // When d1 equals d2, the end point chosen is p2, marked as Ending.
+                                // When d1 equals d2, the end point chosen is p2, marked as End.
                                 if (d1 < leastDistance || d2 < leastDistance)
                                 {
                                     leastDistance = d1 < d2 ? d1 : d2;

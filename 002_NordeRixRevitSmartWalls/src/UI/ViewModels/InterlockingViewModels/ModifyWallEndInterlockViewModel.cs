@@ -18,13 +18,10 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels
 
         public ModifyWallEndInterlockViewModel(IEventAggregator eventAggregator, DocumentContainer docH, WallEndInterlockConfiguration config)
         {
-            EventAggregator = eventAggregator;
             DocH = docH;
             _currentConfig = config;
             OkCommand = new DelegateCommand(Ok);
         }
-
-        public IEventAggregator EventAggregator { get; }
 
         public DocumentContainer DocH { get; }
 
