@@ -10,14 +10,12 @@ namespace Autodesk.Revit.ApplicationServices
         private int _documents;
 
         public double ShortCurveTolerance => Autodesk.Revit.DB.Application.ShortCurveToleranceValue;
-        public double VertexTolerance => Autodesk.Revit.DB.Application.VertexToleranceValue;
         public double AngleTolerance => Math.PI / 1800;
         /// <summary>The documents open in the session, linked ones included.</summary>
         public DocumentSet Documents { get; } = new DocumentSet();
         public string VersionNumber { get; set; } = "2024";
         public string VersionBuild { get; set; } = "";
         public string LoginUserId { get; set; } = "";
-        public string Username { get; set; } = Environment.UserName;
 
         /// <summary>
         /// A document from the plainest template: "Level 1" at 0 with its floor plan (the active

@@ -12,7 +12,6 @@ namespace Autodesk.Revit.DB
     {
         Union = 0,
         Difference = 1,
-        Intersect = 2,
     }
 
     public static class BooleanOperationsUtils
@@ -30,7 +29,7 @@ namespace Autodesk.Revit.DB
             if (solid0.Regions.Count == 0 || solid1.Regions.Count == 0)
             {
                 bool keepFirst = booleanType == BooleanOperationsType.Difference || solid1.Regions.Count == 0;
-                return booleanType == BooleanOperationsType.Intersect ? Empty(solid0.Frame) : SolidUtils.Clone(keepFirst ? solid0 : solid1);
+                return Copy(keepFirst ? solid0 : solid1);
             }
             Plane frame = solid0.Frame;
             XYZ d = frame.Normal;
@@ -59,31 +58,28 @@ namespace Autodesk.Revit.DB
             double overlap = Clipper.Area(Clipper.Intersect(subject, clip, FillRule.NonZero, Precision));
             switch (booleanType)
             {
-                case BooleanOperationsType.Intersect:
-                    double lo = Math.Max(0, b0), hi = Math.Min(a1, b1);
-                    return hi - lo < Tolerance ? Empty(frame) : Result(ClipType.Intersection, subject, clip, frame, lo, hi);
                 case BooleanOperationsType.Difference:
                     if (b1 <= Tolerance || b0 >= a1 - Tolerance || Math.Abs(overlap) < Tolerance * Tolerance)
                     {
-                        return SolidUtils.Clone(solid0);
+                        return Copy(solid0);
                     }
                     if (b0 <= Tolerance && b1 >= a1 - Tolerance)
                     {
-                        return Result(ClipType.Difference, subject, clip, frame, 0, a1);
+                        return Result(ClipType.Difference, subject, clip, frame, a1);
                     }
                     throw Failed();
                 default:
                     if (Math.Abs(b0) <= Tolerance && Math.Abs(b1 - a1) <= Tolerance)
                     {
-                        return Result(ClipType.Union, subject, clip, frame, 0, a1);
+                        return Result(ClipType.Union, subject, clip, frame, a1);
                     }
                     if (b0 <= Tolerance && b1 >= a1 - Tolerance && Math.Abs(Clipper.Area(Clipper.Difference(subject, clip, FillRule.NonZero, Precision))) < Tolerance * Tolerance)
                     {
-                        return SolidUtils.Clone(solid1);
+                        return Copy(solid1);
                     }
                     if (b0 >= -Tolerance && b1 <= a1 + Tolerance && Math.Abs(Clipper.Area(Clipper.Difference(clip, subject, FillRule.NonZero, Precision))) < Tolerance * Tolerance)
                     {
-                        return SolidUtils.Clone(solid0);
+                        return Copy(solid0);
                     }
                     throw Failed();
             }
@@ -92,7 +88,7 @@ namespace Autodesk.Revit.DB
         private static Exception Failed() =>
             new Autodesk.Revit.Exceptions.InvalidOperationException("Failed to perform the Boolean operation for the two solids.");
 
-        private static Solid Empty(Plane frame) => new Solid(frame, 0, new List<List<CurveLoop>>(), null);
+        private static Solid Copy(Solid solid) => solid.CreateTransformed(Transform.Identity);
 
         /// <summary>
         /// The section of a prism crossed at right angles, in the plane of the first prism, or a
@@ -150,20 +146,19 @@ namespace Autodesk.Revit.DB
             return first;
         }
 
-        /// <summary>The prism of the clipped profile between two heights along the frame's normal.</summary>
-        private static Solid Result(ClipType clipType, PathsD subject, PathsD clip, Plane frame, double lo, double hi)
+        /// <summary>The prism of the clipped profile in the frame's plane, as deep as given.</summary>
+        private static Solid Result(ClipType clipType, PathsD subject, PathsD clip, Plane frame, double depth)
         {
             var tree = new PolyTreeD();
             Clipper.BooleanOp(clipType, subject, clip, tree, FillRule.NonZero, Precision);
-            Plane bottom = Plane.CreateByOriginAndBasis(frame.Origin + frame.Normal * lo, frame.XVec, frame.YVec);
             var inputs = subject.Concat(clip).ToList();
             var regions = new List<List<CurveLoop>>();
             void AddOuter(PolyPathD outer)
             {
-                var region = new List<CurveLoop> { ToLoop(outer.Polygon, bottom, inputs, true) };
+                var region = new List<CurveLoop> { ToLoop(outer.Polygon, frame, inputs, true) };
                 for (int i = 0; i < outer.Count; i++)
                 {
-                    region.Add(ToLoop(outer[i].Polygon, bottom, inputs, false));
+                    region.Add(ToLoop(outer[i].Polygon, frame, inputs, false));
                     for (int j = 0; j < outer[i].Count; j++)
                     {
                         AddOuter(outer[i][j]);
@@ -175,7 +170,7 @@ namespace Autodesk.Revit.DB
             {
                 AddOuter(tree[i]);
             }
-            return new Solid(bottom, hi - lo, regions, null);
+            return new Solid(frame, depth, regions, null);
         }
 
         /// <summary>

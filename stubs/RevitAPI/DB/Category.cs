@@ -1,6 +1,5 @@
 // Stand-in for Revit's RevitAPI.dll (Autodesk.Revit.DB): not Autodesk code. A plain, working
 // replacement so the project's code can run without Revit; see README.md, "Stand-ins".
-using System;
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
@@ -12,16 +11,12 @@ namespace Autodesk.Revit.DB
         OST_Walls = -2000011,
         OST_Windows = -2000014,
         OST_Doors = -2000023,
-        OST_Floors = -2000032,
-        OST_Roofs = -2000035,
         OST_CLines = -2000082,
         OST_GenericModel = -2000151,
         OST_Grids = -2000220,
         OST_Levels = -2000240,
-        OST_Dimensions = -2000260,
         OST_Views = -2000279,
         OST_SWallRectOpening = -2000999,
-        OST_StructuralFraming = -2001320,
     }
 
     public class Category
@@ -51,8 +46,5 @@ namespace Autodesk.Revit.DB
                 return category;
             }
         }
-
-        public static Category GetCategory(Document document, ElementId categoryId) =>
-            Enum.IsDefined(typeof(BuiltInCategory), categoryId.Value) ? GetCategory(document, (BuiltInCategory)categoryId.Value) : null;
     }
 }

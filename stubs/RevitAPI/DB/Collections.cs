@@ -38,7 +38,6 @@ namespace Autodesk.Revit.DB
         public bool IsEmpty => _items.Count == 0;
         public bool Contains(T item) => _items.Contains(item);
         public void Clear() => _items.Clear();
-        public int Erase(T item) => _items.Remove(item) ? 1 : 0;
 
         public bool Insert(T item)
         {

@@ -12,9 +12,6 @@ namespace Autodesk.Revit.DB
 
     public enum SetComparisonResult
     {
-        LeftEmpty = 2,
-        RightEmpty = 4,
-        BothEmpty = 6,
         Disjoint = 8,
         Overlap = 16,
         Subset = 32,
@@ -89,9 +86,6 @@ namespace Autodesk.Revit.DB
 
         public double ComputeRawParameter(double normalizedParameter) =>
             StartParameter + normalizedParameter * (EndParameter - StartParameter);
-
-        public double ComputeNormalizedParameter(double rawParameter) =>
-            (rawParameter - StartParameter) / (EndParameter - StartParameter);
 
         public bool IsInside(double parameter) =>
             !IsBound || (parameter >= StartParameter - 1e-9 && parameter <= EndParameter + 1e-9);
@@ -287,10 +281,6 @@ namespace Autodesk.Revit.DB
 
     public class IntersectionResult
     {
-        public IntersectionResult()
-        {
-        }
-
         public IntersectionResult(XYZ point, double parameter, double distance)
         {
             XYZPoint = point;
@@ -302,7 +292,6 @@ namespace Autodesk.Revit.DB
         public double Parameter { get; set; }
         public double Distance { get; set; }
         public UV UVPoint { get; set; }
-        public int EdgeParameter { get; set; }
     }
 
     public class IntersectionResultArray : ApiArray<IntersectionResult>

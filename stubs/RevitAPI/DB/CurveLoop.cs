@@ -40,12 +40,8 @@ namespace Autodesk.Revit.DB
             _curves.Add(curve.Clone());
         }
 
-        public int NumberOfCurves() => _curves.Count;
-
         public bool IsOpen() =>
             _curves.Count == 0 || !_curves[_curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(_curves[0].GetEndPoint(0), Application.VertexToleranceValue);
-
-        public double GetExactLength() => _curves.Sum(c => c.Length);
 
         public void Flip()
         {
@@ -60,8 +56,6 @@ namespace Autodesk.Revit.DB
             _curves.Clear();
             _curves.AddRange(moved);
         }
-
-        public bool HasPlane() => FindPlane() != null;
 
         public Plane GetPlane() =>
             FindPlane() ?? throw new Autodesk.Revit.Exceptions.InvalidOperationException("The curve loop is not planar.");

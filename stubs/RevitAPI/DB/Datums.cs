@@ -106,34 +106,19 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum ViewType
-    {
-        Undefined = 0,
-        FloorPlan = 1,
-        CeilingPlan = 2,
-        Elevation = 3,
-        ThreeD = 4,
-        Section = 117,
-    }
-
     public class View : Element
     {
-        internal View(Document document, string name, ViewType viewType) : base(document)
+        internal View(Document document, string name) : base(document)
         {
             Name = name;
-            ViewType = viewType;
             Category = Category.GetCategory(document, BuiltInCategory.OST_Views);
         }
-
-        public ViewType ViewType { get; }
-        public Level GenLevel { get; internal set; }
     }
 
     public class ViewPlan : View
     {
-        internal ViewPlan(Document document, Level level) : base(document, level.Name, ViewType.FloorPlan)
+        internal ViewPlan(Document document, Level level) : base(document, level.Name)
         {
-            GenLevel = level;
             LevelId = level.Id;
         }
     }

@@ -26,7 +26,6 @@ namespace Autodesk.Revit.DB
 
         public string Title { get; set; }
         public string PathName { get; set; } = "";
-        public bool IsFamilyDocument { get; set; }
         public bool IsLinked { get; set; }
         public Autodesk.Revit.ApplicationServices.Application Application { get; internal set; }
         public Autodesk.Revit.Creation.Document Create { get; }
@@ -137,10 +136,6 @@ namespace Autodesk.Revit.DB
             new FamilySymbol(family, name) { IsActive = false };
             return true;
         }
-
-        public bool LoadFamily(string filename) => LoadFamily(filename, out _);
-
-        public bool Equals(Document other) => ReferenceEquals(this, other);
     }
 }
 

@@ -45,8 +45,6 @@ namespace Autodesk.Revit.DB
 
         public virtual ElementId GetTypeId() => TypeId;
 
-        public virtual bool CanHaveTypeAssigned() => !(this is ElementType);
-
         public virtual ElementId ChangeTypeId(ElementId typeId)
         {
             Document?.EnsureModifiable();

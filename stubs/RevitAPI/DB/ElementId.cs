@@ -17,9 +17,6 @@ namespace Autodesk.Revit.DB
 
         public long Value { get; }
 
-        [Obsolete("Use Value.")]
-        public int IntegerValue => (int)Value;
-
         public static ElementId InvalidElementId => new ElementId(-1L);
 
         public int CompareTo(ElementId other) => Value.CompareTo(other?.Value ?? long.MinValue);

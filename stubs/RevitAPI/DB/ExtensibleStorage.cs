@@ -11,22 +11,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     public enum AccessLevel
     {
         Public = 1,
-        Vendor = 2,
-        Application = 3,
-    }
-
-    public class Field
-    {
-        internal Field(Schema schema, string fieldName, Type valueType)
-        {
-            Schema = schema;
-            FieldName = fieldName;
-            ValueType = valueType;
-        }
-
-        public Schema Schema { get; }
-        public string FieldName { get; }
-        public Type ValueType { get; }
     }
 
     public class FieldBuilder
@@ -39,23 +23,17 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         internal string FieldName { get; }
         internal Type ValueType { get; }
-
-        public FieldBuilder SetDocumentation(string documentation) => this;
     }
 
     public class Schema
     {
         private static readonly Dictionary<Guid, Schema> Schemas = new Dictionary<Guid, Schema>();
-        private readonly List<Field> _fields;
+        private readonly Dictionary<string, Type> _fields;
 
         internal Schema(SchemaBuilder builder)
         {
             GUID = builder.Guid;
-            SchemaName = builder.Name;
-            Documentation = builder.Documentation;
-            ReadAccessLevel = builder.ReadAccess;
-            WriteAccessLevel = builder.WriteAccess;
-            _fields = builder.Fields.Select(f => new Field(this, f.FieldName, f.ValueType)).ToList();
+            _fields = builder.Fields.ToDictionary(f => f.FieldName, f => f.ValueType);
             lock (Schemas)
             {
                 Schemas[GUID] = this;
@@ -63,10 +41,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         }
 
         public Guid GUID { get; }
-        public string SchemaName { get; }
-        public string Documentation { get; }
-        public AccessLevel ReadAccessLevel { get; }
-        public AccessLevel WriteAccessLevel { get; }
 
         public static Schema Lookup(Guid guid)
         {
@@ -76,8 +50,8 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             }
         }
 
-        public Field GetField(string fieldName) => _fields.FirstOrDefault(f => f.FieldName == fieldName);
-        public IList<Field> ListFields() => _fields.ToList();
+        /// <summary>The value type of the field of this name, or null when the schema has none.</summary>
+        internal Type FieldType(string fieldName) => _fields.TryGetValue(fieldName, out Type type) ? type : null;
     }
 
     public class SchemaBuilder
@@ -95,9 +69,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         internal Guid Guid { get; }
         internal string Name { get; private set; }
-        internal string Documentation { get; private set; } = "";
-        internal AccessLevel ReadAccess { get; private set; } = AccessLevel.Public;
-        internal AccessLevel WriteAccess { get; private set; } = AccessLevel.Public;
         internal List<FieldBuilder> Fields { get; } = new List<FieldBuilder>();
 
         public SchemaBuilder SetSchemaName(string schemaName)
@@ -106,25 +77,12 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return this;
         }
 
-        public SchemaBuilder SetDocumentation(string documentation)
-        {
-            Documentation = documentation;
-            return this;
-        }
+        /// <summary>Documentation and access levels are not kept: nothing here reads them.</summary>
+        public SchemaBuilder SetDocumentation(string documentation) => this;
 
-        public SchemaBuilder SetVendorId(string vendorId) => this;
+        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel) => this;
 
-        public SchemaBuilder SetReadAccessLevel(AccessLevel readAccessLevel)
-        {
-            ReadAccess = readAccessLevel;
-            return this;
-        }
-
-        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel)
-        {
-            WriteAccess = writeAccessLevel;
-            return this;
-        }
+        public SchemaBuilder SetWriteAccessLevel(AccessLevel writeAccessLevel) => this;
 
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
         {
@@ -157,10 +115,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             Schema = schema ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(schema));
         }
 
-        public Entity(Guid guid) : this(Schema.Lookup(guid))
-        {
-        }
-
         public Entity(Entity entity)
         {
             Schema = entity.Schema;
@@ -171,20 +125,13 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         public Guid SchemaGUID => Schema?.GUID ?? Guid.Empty;
         public bool IsValid() => Schema != null;
 
-        public FieldType Get<FieldType>(string fieldName) => Get<FieldType>(FieldOf(fieldName, typeof(FieldType)));
-
         /// <summary>The stored value; an unset string field reads as empty, other unset fields as their default.</summary>
-        public FieldType Get<FieldType>(Field field) =>
-            _values.TryGetValue(field.FieldName, out object value) ? (FieldType)value : typeof(FieldType) == typeof(string) ? (FieldType)(object)"" : default(FieldType);
+        public FieldType Get<FieldType>(string fieldName) =>
+            _values.TryGetValue(FieldOf(fieldName, typeof(FieldType)), out object value) ? (FieldType)value : typeof(FieldType) == typeof(string) ? (FieldType)(object)"" : default(FieldType);
 
-        public void Set<FieldType>(string fieldName, FieldType value) => Set(FieldOf(fieldName, typeof(FieldType)), value);
+        public void Set<FieldType>(string fieldName, FieldType value) => _values[FieldOf(fieldName, typeof(FieldType))] = value;
 
-        public void Set<FieldType>(Field field, FieldType value) => _values[field.FieldName] = value;
-
-        private Field FieldOf(string fieldName, Type type)
-        {
-            Field field = Schema?.GetField(fieldName);
-            return field != null && field.ValueType == type ? field : throw new Autodesk.Revit.Exceptions.ArgumentException("The schema has no field of this name and type.");
-        }
+        private string FieldOf(string fieldName, Type type) =>
+            Schema?.FieldType(fieldName) == type ? fieldName : throw new Autodesk.Revit.Exceptions.ArgumentException("The schema has no field of this name and type.");
     }
 }

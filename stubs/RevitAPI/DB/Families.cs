@@ -164,7 +164,6 @@ namespace Autodesk.Revit.DB
         }
 
         public Element Host { get; }
-        public bool IsRectBoundary => true;
         public IList<XYZ> BoundaryRect { get; internal set; }
 
         internal override IEnumerable<GeometryObject> CreateGeometry()
@@ -198,9 +197,6 @@ namespace Autodesk.Revit.DB
     public static class InstanceVoidCutUtils
     {
         public static bool CanBeCutWithVoid(Element element) => element is HostObject;
-
-        public static bool InstanceVoidCutExists(Element element, Element cuttingInstance) =>
-            element.Document.VoidCuts.Contains((element.Id, cuttingInstance.Id));
 
         public static void AddInstanceVoidCut(Document document, Element element, Element cuttingInstance)
         {

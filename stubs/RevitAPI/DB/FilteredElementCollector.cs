@@ -54,7 +54,6 @@ namespace Autodesk.Revit.DB
 
         public IList<Element> ToElements() => _elements.ToList();
         public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
-        public Element FirstElement() => _elements.FirstOrDefault();
         public ElementId FirstElementId() => _elements.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
         public int GetElementCount() => _elements.Count();
         public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
@@ -63,40 +62,23 @@ namespace Autodesk.Revit.DB
 
     public abstract class ElementFilter
     {
-        protected ElementFilter(bool inverted)
-        {
-            Inverted = inverted;
-        }
-
-        public bool Inverted { get; }
-
-        public bool PassesFilter(Element element) => Passes(element);
-
         public bool PassesFilter(Document document, ElementId elementId) => document.GetElement(elementId) is Element element && Passes(element);
 
-        internal bool Passes(Element element) => Matches(element) != Inverted;
-
-        private protected abstract bool Matches(Element element);
+        internal abstract bool Passes(Element element);
     }
 
-    /// <summary>Elements whose bounding box meets the outline (within the tolerance).</summary>
+    /// <summary>Elements whose bounding box meets the outline.</summary>
     public class BoundingBoxIntersectsFilter : ElementFilter
     {
         private readonly Outline _outline;
-        private readonly double _tolerance;
 
-        public BoundingBoxIntersectsFilter(Outline outline, bool inverted = false) : this(outline, 0, inverted)
-        {
-        }
-
-        public BoundingBoxIntersectsFilter(Outline outline, double tolerance, bool inverted = false) : base(inverted)
+        public BoundingBoxIntersectsFilter(Outline outline)
         {
             _outline = outline;
-            _tolerance = tolerance;
         }
 
-        private protected override bool Matches(Element element) =>
-            element.get_BoundingBox(null) is BoundingBoxXYZ box && _outline.Intersects(new Outline(box.Min, box.Max), _tolerance);
+        internal override bool Passes(Element element) =>
+            element.get_BoundingBox(null) is BoundingBoxXYZ box && _outline.Intersects(new Outline(box.Min, box.Max), 0);
     }
 
     /// <summary>Elements whose solid shares volume with the given solid.</summary>
@@ -104,14 +86,12 @@ namespace Autodesk.Revit.DB
     {
         private readonly Solid _solid;
 
-        public ElementIntersectsSolidFilter(Solid solid, bool inverted = false) : base(inverted)
+        public ElementIntersectsSolidFilter(Solid solid)
         {
             _solid = solid;
         }
 
-        public Solid GetSolid() => _solid;
-
-        private protected override bool Matches(Element element) =>
+        internal override bool Passes(Element element) =>
             element.CreateGeometry().OfType<Solid>().Any(s => BooleanOperationsUtils.Intersects(s, _solid));
     }
 }

@@ -4,12 +4,8 @@ using System;
 
 namespace Autodesk.Revit.DB
 {
-    public abstract class Surface
-    {
-    }
-
     /// <summary>A plane through Origin spanned by the unit vectors XVec and YVec; Normal = XVec × YVec.</summary>
-    public class Plane : Surface
+    public class Plane
     {
         private Plane(XYZ origin, XYZ xVec, XYZ yVec)
         {
@@ -75,8 +71,6 @@ namespace Autodesk.Revit.DB
         public static Transform Identity => new Transform(XYZ.Zero, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ);
 
         public static Transform CreateTranslation(XYZ vector) => new Transform(vector, XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ);
-
-        public static Transform CreateRotation(XYZ axis, double angle) => CreateRotationAtPoint(axis, angle, XYZ.Zero);
 
         public static Transform CreateRotationAtPoint(XYZ axis, double angle, XYZ origin)
         {

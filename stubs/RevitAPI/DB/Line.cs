@@ -20,9 +20,7 @@ namespace Autodesk.Revit.DB
             {
                 throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("Curve length is too small for Revit's tolerance.");
             }
-            var line = new Line(endpoint1, endpoint2 - endpoint1);
-            line.MakeBound(0, endpoint1.DistanceTo(endpoint2));
-            return line;
+            return Between(endpoint1, endpoint2);
         }
 
         /// <summary>A bound line without the short-curve check, for the edges of computed solids.</summary>

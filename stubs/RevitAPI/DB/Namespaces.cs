@@ -7,11 +7,6 @@ namespace Autodesk.Revit.DB.Structure
     public enum StructuralType
     {
         NonStructural = 0,
-        Beam = 1,
-        Brace = 2,
-        Column = 3,
-        Footing = 4,
-        UnknownFraming = 5,
     }
 }
 
@@ -30,8 +25,6 @@ namespace Autodesk.Revit.DB.DirectContext3D
     public enum PrimitiveType
     {
         TriangleList = 0,
-        LineList = 1,
-        PointList = 2,
     }
 }
 
@@ -40,7 +33,5 @@ namespace Autodesk.Revit.DB.IFC
     public enum IFCVersion
     {
         Default = 0,
-        IFC2x3 = 1,
-        IFC4 = 2,
     }
 }

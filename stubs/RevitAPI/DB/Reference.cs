@@ -25,9 +25,6 @@ namespace Autodesk.Revit.DB
 
         internal int FaceIndex { get; }
         public ElementId ElementId { get; }
-        public ElementId LinkedElementId => ElementId.InvalidElementId;
         public XYZ GlobalPoint { get; }
-
-        public bool EqualTo(Reference other) => other != null && other.ElementId == ElementId && other.FaceIndex == FaceIndex;
     }
 }

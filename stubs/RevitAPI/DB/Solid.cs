@@ -194,7 +194,6 @@ namespace Autodesk.Revit.DB
         public IList<CurveLoop> GetEdgesAsCurveLoops() => _loops.Select(CurveLoop.CreateViaCopy).ToList();
 
         public abstract XYZ Evaluate(UV params_);
-        public abstract XYZ ComputeNormal(UV point);
         public abstract bool IsInside(UV point);
 
         /// <summary>The nearest point of the face's surface, or null when that point lies outside the face.</summary>
@@ -222,10 +221,7 @@ namespace Autodesk.Revit.DB
 
         public override double Area => Math.Abs(GetEdgesAsCurveLoops().Sum(l => Flat.SignedArea(Plane, l)));
 
-        public Surface GetSurface() => Plane;
-
         public override XYZ Evaluate(UV params_) => Origin + XVector * params_.U + YVector * params_.V;
-        public override XYZ ComputeNormal(UV point) => FaceNormal;
         public override bool IsInside(UV point) => Flat.Inside(Paths, new PointD(point.U, point.V));
 
         public override IntersectionResult Project(XYZ point)
@@ -254,15 +250,11 @@ namespace Autodesk.Revit.DB
         public XYZ Axis { get; }
         public XYZ Origin { get; }
 
-        public XYZ get_Radius(int index) => (index == 0 ? _arc.XDirection : _arc.YDirection) * _arc.Radius;
-
         public override double Area => _arc.Length * _height;
 
-        internal XYZ MiddleNormal => ComputeNormal(new UV(_arc.ComputeRawParameter(0.5), 0));
+        internal XYZ MiddleNormal => (_arc.Evaluate(0.5, true) - _arc.Center).Normalize() * _outward;
 
         public override XYZ Evaluate(UV params_) => _arc.Evaluate(params_.U, false) + Axis * params_.V;
-
-        public override XYZ ComputeNormal(UV point) => (_arc.Evaluate(point.U, false) - _arc.Center).Normalize() * _outward;
 
         public override bool IsInside(UV point) => _arc.IsInside(point.U) && point.V >= -1e-9 && point.V <= _height + 1e-9;
 
@@ -288,19 +280,9 @@ namespace Autodesk.Revit.DB
         public Curve AsCurve() => _curve.Clone();
     }
 
-    public enum ViewDetailLevel
-    {
-        Undefined = 0,
-        Coarse = 1,
-        Medium = 2,
-        Fine = 3,
-    }
-
     public class Options
     {
         public bool ComputeReferences { get; set; }
-        public bool IncludeNonVisibleObjects { get; set; }
-        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
         public View View { get; set; }
     }
 
@@ -344,7 +326,6 @@ namespace Autodesk.Revit.DB
         }
 
         public Transform Transform { get; }
-        public GeometryElement GetSymbolGeometry() => _symbolGeometry;
         public GeometryElement GetInstanceGeometry() => _symbolGeometry.GetTransformed(Transform);
     }
 
@@ -356,16 +337,5 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist) =>
             Solid.Create(profileLoops, extrusionDir, extrusionDist, null);
-    }
-
-    public static class SolidUtils
-    {
-        public static Solid Clone(Solid solid) => solid.CreateTransformed(Transform.Identity);
-
-        public static Solid CreateTransformed(Solid solid, Transform transform) => solid.CreateTransformed(transform);
-
-        /// <summary>One solid per separate region.</summary>
-        public static IList<Solid> SplitVolumes(Solid solid) =>
-            solid.Regions.Select(r => new Solid(solid.Frame, solid.Depth, new List<List<CurveLoop>> { r }, null)).ToList();
     }
 }

@@ -15,16 +15,12 @@ namespace Autodesk.Revit.DB
         Started = 1,
         RolledBack = 2,
         Committed = 3,
-        Pending = 4,
-        Error = 5,
-        Proceed = 6,
     }
 
     public enum FailureProcessingResult
     {
         Continue = 0,
         ProceedWithRollBack = 1,
-        WaitForUserInput = 2,
         ProceedWithCommit = 3,
     }
 
@@ -86,7 +82,6 @@ namespace Autodesk.Revit.DB
 
         internal FailureMessage Message { get; }
         public FailureDefinitionId GetFailureDefinitionId() => Message.Id;
-        public ICollection<ElementId> GetFailingElementIds() => Message.FailingElements.ToList();
     }
 
     /// <summary>The failures posted while a transaction was open, handed to its preprocessor on commit.</summary>
@@ -101,7 +96,6 @@ namespace Autodesk.Revit.DB
             _transactionName = transactionName;
         }
 
-        public Document GetDocument() => _document;
         public string GetTransactionName() => _transactionName;
         public IList<FailureMessageAccessor> GetFailureMessages() => _document.Failures.Select(f => new FailureMessageAccessor(f)).ToList();
         public void DeleteWarning(FailureMessageAccessor failure) => _document.Failures.Remove(failure.Message);
@@ -126,11 +120,6 @@ namespace Autodesk.Revit.DB
         }
 
         public IFailuresPreprocessor GetFailuresPreprocessor() => _preprocessor;
-
-        /// <summary>Without dialogs or undo, the clearing and modal settings change nothing here.</summary>
-        public FailureHandlingOptions SetClearAfterRollback(bool clearAfterRollback) => this;
-
-        public FailureHandlingOptions SetForcedModalHandling(bool forcedModal) => this;
     }
 
     /// <summary>One transaction at a time per document; the document is modifiable while it is started.</summary>

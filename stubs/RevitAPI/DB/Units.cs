@@ -46,10 +46,6 @@ namespace Autodesk.Revit.DB
     public static class SpecTypeId
     {
         public static ForgeTypeId Length => new ForgeTypeId("autodesk.spec.aec:length-2.0.0");
-        public static ForgeTypeId Area => new ForgeTypeId("autodesk.spec.aec:area-2.0.0");
-        public static ForgeTypeId Volume => new ForgeTypeId("autodesk.spec.aec:volume-2.0.0");
-        public static ForgeTypeId Angle => new ForgeTypeId("autodesk.spec.aec:angle-2.0.0");
-        public static ForgeTypeId Number => new ForgeTypeId("autodesk.spec:number-2.0.0");
     }
 
     public static class UnitTypeId
@@ -60,10 +56,6 @@ namespace Autodesk.Revit.DB
         public static ForgeTypeId Millimeters => new ForgeTypeId("autodesk.unit.unit:millimeters-1.0.1");
         public static ForgeTypeId Centimeters => new ForgeTypeId("autodesk.unit.unit:centimeters-1.0.1");
         public static ForgeTypeId Meters => new ForgeTypeId("autodesk.unit.unit:meters-1.0.1");
-        public static ForgeTypeId SquareFeet => new ForgeTypeId("autodesk.unit.unit:squareFeet-1.0.1");
-        public static ForgeTypeId SquareMeters => new ForgeTypeId("autodesk.unit.unit:squareMeters-1.0.1");
-        public static ForgeTypeId CubicFeet => new ForgeTypeId("autodesk.unit.unit:cubicFeet-1.0.1");
-        public static ForgeTypeId CubicMeters => new ForgeTypeId("autodesk.unit.unit:cubicMeters-1.0.1");
         public static ForgeTypeId Degrees => new ForgeTypeId("autodesk.unit.unit:degrees-1.0.1");
         public static ForgeTypeId General => new ForgeTypeId("autodesk.unit.unit:general-1.0.1");
     }
@@ -79,10 +71,6 @@ namespace Autodesk.Revit.DB
             { UnitTypeId.Millimeters.TypeId, (1 / 304.8, "mm") },
             { UnitTypeId.Centimeters.TypeId, (1 / 30.48, "cm") },
             { UnitTypeId.Meters.TypeId, (1 / 0.3048, "m") },
-            { UnitTypeId.SquareFeet.TypeId, (1, "SF") },
-            { UnitTypeId.SquareMeters.TypeId, (1 / 0.09290304, "m²") },
-            { UnitTypeId.CubicFeet.TypeId, (1, "CF") },
-            { UnitTypeId.CubicMeters.TypeId, (1 / 0.028316846592, "m³") },
             { UnitTypeId.Degrees.TypeId, (Math.PI / 180, "°") },
             { UnitTypeId.General.TypeId, (1, "") },
         };
@@ -96,12 +84,7 @@ namespace Autodesk.Revit.DB
 
     public class FormatOptions
     {
-        private ForgeTypeId _unitTypeId = UnitTypeId.General;
-
-        public FormatOptions()
-        {
-            UseDefault = true;
-        }
+        private readonly ForgeTypeId _unitTypeId;
 
         public FormatOptions(ForgeTypeId unitTypeId)
         {
@@ -111,23 +94,17 @@ namespace Autodesk.Revit.DB
         public FormatOptions(FormatOptions formatOptions)
         {
             _unitTypeId = formatOptions._unitTypeId;
-            UseDefault = formatOptions.UseDefault;
             Accuracy = formatOptions.Accuracy;
-            SuppressTrailingZeros = formatOptions.SuppressTrailingZeros;
         }
 
-        public bool UseDefault { get; set; }
         public double Accuracy { get; set; } = 0.01;
-        public bool SuppressTrailingZeros { get; set; }
         public ForgeTypeId GetUnitTypeId() => _unitTypeId;
-        public void SetUnitTypeId(ForgeTypeId unitTypeId) => _unitTypeId = unitTypeId;
     }
 
     public class FormatValueOptions
     {
         private FormatOptions _formatOptions;
 
-        public bool AppendUnitSymbol { get; set; }
         public FormatOptions GetFormatOptions() => _formatOptions;
         public void SetFormatOptions(FormatOptions formatOptions) => _formatOptions = formatOptions;
     }
@@ -141,9 +118,6 @@ namespace Autodesk.Revit.DB
         {
             bool metric = unitSystem == UnitSystem.Metric;
             _options[SpecTypeId.Length] = metric ? new FormatOptions(UnitTypeId.Millimeters) { Accuracy = 1 } : new FormatOptions(UnitTypeId.FeetFractionalInches) { Accuracy = 1 / 3072.0 };
-            _options[SpecTypeId.Area] = new FormatOptions(metric ? UnitTypeId.SquareMeters : UnitTypeId.SquareFeet);
-            _options[SpecTypeId.Volume] = new FormatOptions(metric ? UnitTypeId.CubicMeters : UnitTypeId.CubicFeet);
-            _options[SpecTypeId.Angle] = new FormatOptions(UnitTypeId.Degrees);
         }
 
         internal Units(Units units)
@@ -156,8 +130,6 @@ namespace Autodesk.Revit.DB
 
         public FormatOptions GetFormatOptions(ForgeTypeId specTypeId) =>
             new FormatOptions(_options.TryGetValue(specTypeId, out FormatOptions options) ? options : new FormatOptions(UnitTypeId.General));
-
-        public void SetFormatOptions(ForgeTypeId specTypeId, FormatOptions formatOptions) => _options[specTypeId] = new FormatOptions(formatOptions);
     }
 
     public static class UnitFormatUtils
@@ -168,29 +140,16 @@ namespace Autodesk.Revit.DB
         /// <summary>The value in the display unit, rounded to the accuracy: "3048", "10' - 6 1/2\"", ...</summary>
         public static string Format(Units units, ForgeTypeId specTypeId, double value, bool forEditing, FormatValueOptions options)
         {
-            FormatOptions format = options.GetFormatOptions();
-            if (format == null || format.UseDefault)
-            {
-                format = units.GetFormatOptions(specTypeId);
-            }
+            FormatOptions format = options.GetFormatOptions() ?? units.GetFormatOptions(specTypeId);
             string unit = format.GetUnitTypeId().TypeId;
-            double accuracy = format.Accuracy > 0 ? format.Accuracy : 0.01;
+            double accuracy = format.Accuracy;
             if (unit == UnitTypeId.FeetFractionalInches.TypeId)
             {
                 return FeetAndInches(value, accuracy * 12);
             }
             double shown = Math.Round(UnitUtils.ConvertFromInternalUnits(value, format.GetUnitTypeId()) / accuracy) * accuracy;
             int decimals = Math.Max(0, (int)Math.Ceiling(-Math.Log10(accuracy) - 1e-9));
-            string text = shown.ToString("F" + decimals, CultureInfo.InvariantCulture);
-            if (format.SuppressTrailingZeros && text.Contains("."))
-            {
-                text = text.TrimEnd('0').TrimEnd('.');
-            }
-            if (options.AppendUnitSymbol)
-            {
-                text += " " + UnitUtils.Known[unit].Symbol;
-            }
-            return text;
+            return shown.ToString("F" + decimals, CultureInfo.InvariantCulture);
         }
 
         /// <summary>Feet and inches with the inch fraction reduced: 10' - 6 1/2".</summary>

@@ -9,8 +9,6 @@ namespace Autodesk.Revit.DB
     public enum WallKind
     {
         Basic = 0,
-        Curtain = 1,
-        Stacked = 2,
     }
 
     public enum WallLocationLine
@@ -33,16 +31,8 @@ namespace Autodesk.Revit.DB
     {
         None = 0,
         Structure = 1,
-        Substrate = 2,
-        Insulation = 3,
         Finish1 = 4,
         Finish2 = 5,
-    }
-
-    public enum AttachmentLocation
-    {
-        Top = 0,
-        Base = 1,
     }
 
     public class CompoundStructureLayer
@@ -57,7 +47,6 @@ namespace Autodesk.Revit.DB
         public double Width { get; set; }
         public MaterialFunctionAssignment Function { get; set; }
         public ElementId MaterialId { get; set; }
-        public int LayerId { get; internal set; }
     }
 
     /// <summary>Layers from the exterior to the interior; the core runs from the first to the last structure layer.</summary>
@@ -66,13 +55,10 @@ namespace Autodesk.Revit.DB
         private List<CompoundStructureLayer> _layers;
 
         public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers) =>
-            new CompoundStructure { _layers = layers.Select((l, i) => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId) { LayerId = i }).ToList() };
+            new CompoundStructure { _layers = layers.Select(l => new CompoundStructureLayer(l.Width, l.Function, l.MaterialId)).ToList() };
 
-        public int LayerCount => _layers.Count;
         public IList<CompoundStructureLayer> GetLayers() => CreateSimpleCompoundStructure(_layers)._layers;
         public double GetWidth() => _layers.Sum(l => l.Width);
-        public double GetLayerWidth(int layerIdx) => _layers[layerIdx].Width;
-        public MaterialFunctionAssignment GetLayerFunction(int layerIdx) => _layers[layerIdx].Function;
 
         public int GetFirstCoreLayerIndex() => Math.Max(0, _layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure));
 
@@ -81,9 +67,6 @@ namespace Autodesk.Revit.DB
             int index = _layers.FindLastIndex(l => l.Function == MaterialFunctionAssignment.Structure);
             return index < 0 ? _layers.Count - 1 : index;
         }
-
-        public int GetNumberOfShellLayers(ShellLayerType shellLayerType) =>
-            shellLayerType == ShellLayerType.Exterior ? GetFirstCoreLayerIndex() : _layers.Count - 1 - GetLastCoreLayerIndex();
 
         /// <summary>The distance from the middle of the structure to a location line, positive towards the exterior.</summary>
         public double GetOffsetForLocationLine(WallLocationLine wallLocationLine)
@@ -137,15 +120,14 @@ namespace Autodesk.Revit.DB
     }
 
     /// <summary>
-    /// A wall along its location line. Height, constraints, offsets, location line, flip and
-    /// attachment live in its built-in parameters; the geometry is a prism of its width around the
+    /// A wall along its location line. Height, constraints, offsets, location line and flip live
+    /// in its built-in parameters; the geometry is a prism of its width around the
     /// centre line, from the base to the top (for a wall made from a profile, the profile).
     /// </summary>
     public class Wall : HostObject
     {
         private readonly LocationCurve _location;
         private readonly bool[] _joinAllowed = { true, true };
-        private readonly HashSet<(ElementId, AttachmentLocation)> _attachments = new HashSet<(ElementId, AttachmentLocation)>();
         private WallLocationLine _keyRef = WallLocationLine.WallCenterline;
         private double _userHeight, _baseOffset, _topOffset;
         private ElementId _topLevelId = ElementId.InvalidElementId;
@@ -260,12 +242,6 @@ namespace Autodesk.Revit.DB
         {
             Document.EnsureModifiable();
             _joinAllowed[end] = allowed;
-        }
-
-        public void AddAttachment(ElementId targetId, AttachmentLocation attachmentLocation)
-        {
-            Document.EnsureModifiable();
-            _attachments.Add((targetId, attachmentLocation));
         }
 
         private Level BaseLevel => Document.GetElement(LevelId) as Level;
@@ -398,8 +374,8 @@ namespace Autodesk.Revit.DB
                     _keyRef = (WallLocationLine)(int)v;
                     _location.Raw = Offset(centre, LocationOffset);
                 }),
-                Computed(BuiltInParameter.WALL_TOP_IS_ATTACHED, StorageType.Integer, null, () => _attachments.Any(a => a.Item2 == AttachmentLocation.Top) ? 1 : 0),
-                Computed(BuiltInParameter.WALL_BOTTOM_IS_ATTACHED, StorageType.Integer, null, () => _attachments.Any(a => a.Item2 == AttachmentLocation.Base) ? 1 : 0),
+                Computed(BuiltInParameter.WALL_TOP_IS_ATTACHED, StorageType.Integer, null, () => 0),
+                Computed(BuiltInParameter.WALL_BOTTOM_IS_ATTACHED, StorageType.Integer, null, () => 0),
                 Stored(BuiltInParameter.WALL_BOTTOM_EXTENSION_DIST_PARAM, StorageType.Double, 0.0, length),
                 Stored(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING, StorageType.Integer, 1),
                 Stored(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT, StorageType.Integer, 0),
@@ -459,8 +435,5 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The elements are not joined.");
             }
         }
-
-        public static bool AreElementsJoined(Document document, Element firstElement, Element secondElement) =>
-            document.GeometryJoins.Contains(Pair(firstElement, secondElement));
     }
 }

@@ -28,7 +28,6 @@ namespace Autodesk.Revit.DB
 
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
 
         public XYZ Normalize()
         {
@@ -58,13 +57,6 @@ namespace Autodesk.Revit.DB
             }
             double cos = Math.Max(-1.0, Math.Min(1.0, DotProduct(source) / lengths));
             return Math.Acos(cos);
-        }
-
-        /// <summary>Angle from this vector to the other, counter-clockwise about the normal, in [0, 2π).</summary>
-        public double AngleOnPlaneTo(XYZ right, XYZ normal)
-        {
-            double angle = Math.Atan2(normal.Normalize().DotProduct(CrossProduct(right)), DotProduct(right));
-            return angle < 0 ? angle + 2 * Math.PI : angle;
         }
 
         public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, 1e-9);

@@ -13,8 +13,6 @@ namespace Autodesk.Revit.UI
     {
         None = 0,
         Url = 1,
-        ContextId = 2,
-        ChmFile = 3,
     }
 
     public class ContextualHelp
@@ -56,7 +54,6 @@ namespace Autodesk.Revit.UI
 
         public string AssemblyName { get; set; }
         public string ClassName { get; set; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class PulldownButtonData : RibbonItemData
@@ -97,12 +94,10 @@ namespace Autodesk.Revit.UI
         {
             AssemblyName = data.AssemblyName;
             ClassName = data.ClassName;
-            AvailabilityClassName = data.AvailabilityClassName;
         }
 
         public string AssemblyName { get; }
         public string ClassName { get; }
-        public string AvailabilityClassName { get; set; }
     }
 
     public class PulldownButton : RibbonItem

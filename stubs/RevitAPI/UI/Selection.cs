@@ -1,7 +1,7 @@
 // Stand-in for Revit's RevitAPIUI.dll (Autodesk.Revit.UI.Selection): not Autodesk code. A plain,
 // working replacement so the project's code can run without Revit; see README.md.
-// Nobody clicks here: picks take their answers from a queue the caller fills (AddPick, AddPicks,
-// AddPoint); an empty queue answers as a user's Esc, with OperationCanceledException.
+// Nobody clicks here: picks take their answers from a queue the caller fills (AddPick, AddPicks);
+// an empty queue answers as a user's Esc, with OperationCanceledException.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -10,13 +10,8 @@ namespace Autodesk.Revit.UI.Selection
 {
     public enum ObjectType
     {
-        Nothing = 0,
         Element = 1,
-        PointOnElement = 2,
-        Edge = 3,
         Face = 4,
-        LinkedElement = 5,
-        Subelement = 6,
     }
 
     public interface ISelectionFilter
@@ -36,9 +31,6 @@ namespace Autodesk.Revit.UI.Selection
             _uiDocument = uiDocument;
         }
 
-        /// <summary>The answers still waiting for a pick.</summary>
-        public int PendingPicks => _answers.Count;
-
         public ICollection<ElementId> GetElementIds() => _ids.Where(id => _uiDocument.Document.GetElement(id) != null).ToList();
 
         public void SetElementIds(ICollection<ElementId> elementIds) => _ids = elementIds.ToList();
@@ -52,9 +44,6 @@ namespace Autodesk.Revit.UI.Selection
         public void AddPicks(IEnumerable<Reference> references, XYZ globalPoint = null) => _answers.Enqueue(references.Select(r => Clicked(r, globalPoint)).ToList());
 
         public void AddPicks(IEnumerable<Element> elements, XYZ globalPoint = null) => AddPicks(elements.Select(e => new Reference(e)), globalPoint);
-
-        /// <summary>Queues the answer to one PickPoint.</summary>
-        public void AddPoint(XYZ point) => _answers.Enqueue(point);
 
         public Reference PickObject(ObjectType objectType) => PickObject(objectType, null, "");
         public Reference PickObject(ObjectType objectType, string statusPrompt) => PickObject(objectType, null, statusPrompt);
@@ -79,8 +68,6 @@ namespace Autodesk.Revit.UI.Selection
 
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) =>
             Next<List<Reference>>().Where(r => Allowed(r, objectType, selectionFilter)).ToList();
-
-        public XYZ PickPoint(string statusPrompt) => Next<XYZ>();
 
         /// <summary>The next queued answer; none left, or one of another kind, is the user's Esc.</summary>
         private T Next<T>() where T : class

@@ -91,9 +91,7 @@ namespace Autodesk.Revit.UI
     public enum ExternalEventRequest
     {
         Accepted = 0,
-        Pending = 1,
         Denied = 2,
-        TimedOut = 3,
     }
 
     /// <summary>Raise runs the handler at once with the current UIApplication (Revit runs it when idle).</summary>
@@ -105,8 +103,6 @@ namespace Autodesk.Revit.UI
         {
             _handler = handler;
         }
-
-        public bool IsPending => false;
 
         public static ExternalEvent Create(IExternalEventHandler handler) =>
             new ExternalEvent(handler ?? throw new Autodesk.Revit.Exceptions.ArgumentNullException(nameof(handler)));
@@ -150,34 +146,16 @@ namespace Autodesk.Revit.UI
     }
 
     /// <summary>Writes the dialog to the console; nobody answers, so it returns the default button.</summary>
-    public class TaskDialog
+    public static class TaskDialog
     {
-        public TaskDialog(string title)
+        public static TaskDialogResult Show(string title, string mainInstruction) => Show(title, mainInstruction, TaskDialogCommonButtons.None);
+
+        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons)
         {
-            Title = title;
-        }
-
-        public string Title { get; set; }
-        public string MainInstruction { get; set; }
-        public string MainContent { get; set; }
-        public TaskDialogCommonButtons CommonButtons { get; set; }
-        public TaskDialogResult DefaultButton { get; set; }
-
-        public static TaskDialogResult Show(string title, string mainInstruction) => new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
-
-        public static TaskDialogResult Show(string title, string mainInstruction, TaskDialogCommonButtons buttons) =>
-            new TaskDialog(title) { MainInstruction = mainInstruction, CommonButtons = buttons }.Show();
-
-        public TaskDialogResult Show()
-        {
-            Console.WriteLine("[" + Title + "] " + string.Join(Environment.NewLine, new[] { MainInstruction, MainContent }.Where(t => !string.IsNullOrEmpty(t))));
-            if (DefaultButton != TaskDialogResult.None)
-            {
-                return DefaultButton;
-            }
+            Console.WriteLine("[" + title + "] " + mainInstruction);
             var order = new[] { (TaskDialogCommonButtons.Ok, TaskDialogResult.Ok), (TaskDialogCommonButtons.Yes, TaskDialogResult.Yes), (TaskDialogCommonButtons.No, TaskDialogResult.No),
                 (TaskDialogCommonButtons.Cancel, TaskDialogResult.Cancel), (TaskDialogCommonButtons.Retry, TaskDialogResult.Retry) };
-            return order.Where(b => CommonButtons.HasFlag(b.Item1)).Select(b => b.Item2).DefaultIfEmpty(TaskDialogResult.Close).First();
+            return order.Where(b => buttons.HasFlag(b.Item1)).Select(b => b.Item2).DefaultIfEmpty(TaskDialogResult.Close).First();
         }
     }
 }
