@@ -1,26 +1,13 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using NordeRix.Geometry.Extensions;
 
 namespace NordeRix.Geometry
 {
     public static class CurveArrayUtils
     {
-        public static CurveArray GetCurveArray(List<Curve> curves)
-        {
-            CurveArray result = new CurveArray();
-            curves.ForEach(result.Append);
-            return result;
-        }
+        public static CurveArray GetCurveArray(List<Curve> curves) => curves.GetCurveArray();
 
-        public static List<Curve> ToList(CurveArray curves)
-        {
-            List<Curve> result = new List<Curve>();
-            foreach (Curve curve in curves)
-            {
-                result.Add(curve);
-            }
-
-            return result;
-        }
+        public static List<Curve> ToList(CurveArray curves) => curves.ToList();
     }
 }

@@ -6,13 +6,7 @@ namespace NordeRix.Utilities
     public static class MessageBoxUtilities
     {
         /// <summary>Shows the text with the icon, its kind as caption; topMost keeps it above other windows.</summary>
-        public static DialogResult ShowMessage1(string message, MessageBoxIcon icon, bool topMost)
-        {
-            using (var owner = new Form { TopMost = topMost })
-            {
-                return MessageBox.Show(owner, message, icon.ToString(), MessageBoxButtons.OK, icon);
-            }
-        }
+        public static DialogResult ShowMessage1(string message, MessageBoxIcon icon, bool topMost) => ShowMessage1(message, icon, topMost, true);
 
         /// <summary>As ShowMessage1; with showInTaskbar the owner shows in the taskbar.</summary>
         public static DialogResult ShowMessage1(string message, MessageBoxIcon icon, bool topMost, bool showInTaskbar)

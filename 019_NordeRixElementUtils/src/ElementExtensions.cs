@@ -9,7 +9,6 @@ namespace NordeRix.ElementUtils
     public static class LocationCurveEnum
     {
         public const int Start = 0;
-        public const int End = 1;
     }
 
     public static class ElementExtensions

@@ -8,8 +8,7 @@ namespace NordeRix.ElementUtils
     public static class LevelUtils
     {
         /// <summary>The document's levels, lowest first.</summary>
-        public static List<Level> GetAllLevels(Document doc) =>
-            new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().OrderBy(l => l.Elevation).ToList();
+        public static List<Level> GetAllLevels(Document doc) => doc.GetAllLevels();
 
         /// <summary>
         /// The level at the elevation, else the nearest one below it (or above it when below is

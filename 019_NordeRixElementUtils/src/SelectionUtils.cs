@@ -15,11 +15,11 @@ namespace NordeRix.ElementUtils
         public static List<Element> GetElementsFromSelection(UIDocument uiDoc) => GetElementsFromSelection(uiDoc, null);
 
         public static List<Element> GetElementsFromSelection(this UIDocument uiDoc, ISelectionFilter filter) =>
-            Selected(uiDoc).Where(e => filter == null || filter.AllowElement(e)).ToList();
+            uiDoc.GetSelectionElements().Where(e => filter == null || filter.AllowElement(e)).ToList();
 
         /// <summary>The selected elements of the given categories (all when none are given).</summary>
         public static List<Element> GetElementsFromSelection(UIDocument uiDoc, List<long> categoryIds, ISelectionFilter filter) =>
-            Selected(uiDoc).Where(e => (categoryIds == null || categoryIds.Count == 0 || (e.Category != null && categoryIds.Contains(e.Category.Id.Value)))
+            uiDoc.GetSelectionElements().Where(e => (categoryIds == null || categoryIds.Count == 0 || (e.Category != null && categoryIds.Contains(e.Category.Id.Value)))
                 && (filter == null || filter.AllowElement(e))).ToList();
 
         /// <summary>
@@ -98,8 +98,5 @@ namespace NordeRix.ElementUtils
                 return null;
             }
         }
-
-        private static IEnumerable<Element> Selected(UIDocument uiDoc) =>
-            uiDoc.Selection.GetElementIds().Select(id => uiDoc.Document.GetElement(id)).Where(e => e != null);
     }
 }

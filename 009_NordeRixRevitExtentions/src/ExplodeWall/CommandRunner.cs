@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using NordeRix.CompoundStructureExtensions.Classes;
+using NordeRix.CompoundStructureExtensions.Utilities;
 
 namespace NordeRix.Revit.Extentions.ExplodeWall
 {
@@ -45,29 +47,20 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
         private static void Explode(Document doc, Wall wall, DecomposeWallsSettings settings)
         {
             WallType hostType = wall.WallType;
-            CompoundStructure structure = hostType.GetCompoundStructure();
-            Curve location = ((LocationCurve)wall.Location).Curve;
-            var locationLine = (WallLocationLine)wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).AsInteger();
-            // From the location line to the exterior face.
-            double toExterior = structure.GetWidth() / 2 - structure.GetOffsetForLocationLine(locationLine);
             double height = wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
             double baseOffset = wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble();
             bool structural = wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).AsInteger() == 1;
             ElementId topLevelId = wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
-            IList<CompoundStructureLayer> layers = structure.GetLayers();
-            double before = 0;
+            List<CompoundStructureLayerInfo> layers = wall.GetAllLayers().ToList();
             for (int i = 0; i < layers.Count; i++)
             {
-                double width = layers[i].Width;
-                XYZ shift = wall.Orientation * (toExterior - before - width / 2);
-                before += width;
                 // A membrane layer has no width to make a wall of.
-                if (width <= 0)
+                if (layers[i].Layer.Width <= 0)
                 {
                     continue;
                 }
-                WallType type = (settings.UseLinkedWallTypes ? GetLinkedWallType?.Invoke(hostType, i) : null) ?? GetLayerWallType(doc, hostType, layers[i], i);
-                Wall layerWall = Wall.Create(doc, location.CreateTransformed(Transform.CreateTranslation(shift)), type.Id, wall.LevelId, height, baseOffset, wall.Flipped, structural);
+                WallType type = (settings.UseLinkedWallTypes ? GetLinkedWallType?.Invoke(hostType, i) : null) ?? GetLayerWallType(doc, hostType, layers[i].Layer, i);
+                Wall layerWall = Wall.Create(doc, layers[i].CenterCurve, type.Id, wall.LevelId, height, baseOffset, wall.Flipped, structural);
                 if (topLevelId != ElementId.InvalidElementId)
                 {
                     layerWall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(topLevelId);

@@ -5,6 +5,8 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using NordeRix.ElementUtils;
+using NordeRix.ElementUtils.SelectionFilter;
 
 namespace NordeRix.Revit.Extentions.GravityPoint
 {
@@ -70,19 +72,12 @@ namespace NordeRix.Revit.Extentions.GravityPoint
         public bool RetrieveOrPromptToGetSelectedElements()
         {
             UIDocument uiDoc = _uiApp.ActiveUIDocument;
-            _selectedElements = uiDoc.Selection.GetElementIds().Select(id => uiDoc.Document.GetElement(id))
+            _selectedElements = uiDoc.GetSelectionElements()
                 .Where(e => e.Category != null && AllowedCategories.Contains(e.Category.Id.Value)).ToList();
             if (_selectedElements.Count == 0)
             {
-                try
-                {
-                    _selectedElements = uiDoc.Selection.PickObjects(ObjectType.Element, new CategorySelectionFilter(AllowedSelectionCategories), _title)
-                        .Select(r => uiDoc.Document.GetElement(r)).ToList();
-                }
-                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
-                {
-                    return false;
-                }
+                var filter = new PredicateSelectionFilter(e => e.Category != null && AllowedSelectionCategories.Contains(e.Category.BuiltInCategory));
+                _selectedElements = uiDoc.PromptUserToSelectInModelMultiEscape(ObjectType.Element, filter, _title);
             }
             return _selectedElements.Count > 0;
         }
@@ -95,7 +90,7 @@ namespace NordeRix.Revit.Extentions.GravityPoint
             _masses = new List<(XYZ Centroid, double Volume)>();
             foreach (Element element in _selectedElements)
             {
-                List<Solid> solids = element.get_Geometry(new Options()).OfType<Solid>().Where(s => s.Volume > 0).ToList();
+                List<Solid> solids = SolidUtilities.GetSolids(element, false);
                 if (solids.Count > 0)
                 {
                     _masses.Add(CentreOfGravity(solids.Select(s => (s.ComputeCentroid(), s.Volume))));
@@ -158,20 +153,6 @@ namespace NordeRix.Revit.Extentions.GravityPoint
             return File.Exists(LibraryFamilyPath) && Doc.LoadFamily(LibraryFamilyPath, out Family family)
                 ? Doc.GetElement(family.GetFamilySymbolIds().First()) as FamilySymbol
                 : null;
-        }
-
-        private class CategorySelectionFilter : ISelectionFilter
-        {
-            private readonly BuiltInCategory[] _categories;
-
-            public CategorySelectionFilter(BuiltInCategory[] categories)
-            {
-                _categories = categories;
-            }
-
-            public bool AllowElement(Element elem) => elem.Category != null && _categories.Contains(elem.Category.BuiltInCategory);
-
-            public bool AllowReference(Reference reference, XYZ position) => false;
         }
     }
 }

@@ -55,17 +55,7 @@ namespace NordeRix.Geometry.Extensions
             curve.GetVectorOfCurve().DotProduct(direction) < 0 ? curve.CreateReversed() : curve;
 
         /// <summary>The end the two curves share, or null.</summary>
-        public static XYZ GetConnectionPoint(this Curve curve, Curve other)
-        {
-            foreach (XYZ end in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
-            {
-                if (end.AreEqual(other.GetEndPoint(0)) || end.AreEqual(other.GetEndPoint(1)))
-                {
-                    return end;
-                }
-            }
-            return null;
-        }
+        public static XYZ GetConnectionPoint(this Curve curve, Curve other) => curve.GetConnectionPoint(other, PointUtils.Tolerance);
 
         /// <summary>The end the two curves share within the tolerance, or null.</summary>
         public static XYZ GetConnectionPoint(this Curve curve, Curve other, double tolerance) =>
@@ -109,8 +99,7 @@ namespace NordeRix.Geometry.Extensions
 
         public static List<XYZ> GetEndPoints(this Curve curve) => new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) };
 
-        public static bool IsPerpendicularTo(this Curve curve, Curve other) =>
-            Math.Abs(curve.GetVectorOfCurve().DotProduct(other.GetVectorOfCurve())) < PointUtils.Tolerance;
+        public static bool IsPerpendicularTo(this Curve curve, Curve other) => LineUtils.IsLinesPerpendicular(curve, other);
 
         /// <summary>The point where the two curves meet, or null.</summary>
         public static XYZ GetIntersectionPoint(this Curve curve, Curve other) => curve.GetCurvesIntersectionPoint(other);

@@ -50,22 +50,14 @@ namespace NordeRix.Geometry.Extensions
         public static XYZ GetVector(this XYZ from, XYZ to) => VectorUtils.GetVector(from, to);
 
         /// <summary>The distance of the point from the plane, never negative.</summary>
-        public static double DistanceTo(this XYZ point, Plane plane) => Math.Abs(plane.DistanceToPlaneWithRegardOfPlaneNormal(point));
+        public static double DistanceTo(this XYZ point, Plane plane) => plane.DistanceTo(point);
 
         /// <summary>
         /// The distance from the plane; unless absolute, signed by frontSign on the normal's side
         /// and by backSign behind the plane.
         /// </summary>
-        public static double DistanceTo(this XYZ point, Plane plane, bool absolute, int frontSign, int backSign)
-        {
-            double distance = (point - plane.Origin).DotProduct(plane.Normal);
-            if (absolute)
-            {
-                return System.Math.Abs(distance);
-            }
-
-            return distance >= 0 ? frontSign * distance : -backSign * distance;
-        }
+        public static double DistanceTo(this XYZ point, Plane plane, bool absolute, int frontSign, int backSign) =>
+            absolute ? point.DistanceTo(plane) : plane.DistanceToPlaneWithRegardOfPlaneNormal(point, backSign, frontSign);
 
         /// <summary>True when the point lies on the plane or on the side its normal points to.</summary>
         public static bool IsPointOnPlaneOrInFront(this XYZ point, Plane plane, double tolerance) =>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using NordeRix.ElementUtils;
 using NordeRix.ElementUtils.WallUtils;
 using NordeRix.Revit.Extentions.BID.WallJoins.Enums;
 
@@ -29,12 +30,12 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
                 }
                 Curve otherCurve = otherLocation.Curve;
                 XYZ flat = new XYZ(point.X, point.Y, otherCurve.GetEndPoint(0).Z);
-                int nearEnd = otherCurve.GetEndPoint(0).DistanceTo(flat) <= otherCurve.GetEndPoint(1).DistanceTo(flat) ? 0 : 1;
-                if (otherCurve.GetEndPoint(nearEnd).DistanceTo(flat) <= (wall.Width + other.Width) / 2)
+                WallEndType nearEnd = WallUtilities.GetWallEndFromClickedPoint(other, flat);
+                if (otherCurve.GetEndPoint((int)nearEnd).DistanceTo(flat) <= (wall.Width + other.Width) / 2)
                 {
-                    XYZ otherDirection = otherCurve.ComputeDerivatives(nearEnd, true).BasisX.Normalize();
+                    XYZ otherDirection = otherCurve.ComputeDerivatives((int)nearEnd, true).BasisX.Normalize();
                     bool inline = direction.CrossProduct(otherDirection).GetLength() < 1e-6;
-                    connections.Add(new WallsToConnectJoin(other, (WallEndType)nearEnd, inline ? WallConnectionType.InlineConnection : WallConnectionType.Undefined, !inline));
+                    connections.Add(new WallsToConnectJoin(other, nearEnd, inline ? WallConnectionType.InlineConnection : WallConnectionType.Undefined, !inline));
                 }
                 else
                 {

@@ -53,11 +53,7 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
                 // Ends are looked at before any changes, so walls meeting each other both open their gap.
                 var ends = all.SelectMany(w => new[] { WallEndType.Start, WallEndType.End }.Select(end => (w, end)))
                     .Where(x => !onlyJoinedEnds || WallConnections.InvestigateWallsConnectionsOneEnd(x.w, x.end).Count > 0).ToList();
-                foreach (Wall wall in all)
-                {
-                    Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 0);
-                    Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 1);
-                }
+                all.ForEach(WallUtilities.DisAllowWallJoins);
                 foreach (var (wall, end) in ends)
                 {
                     OpenGap(wall, end, types.GetGapDistanceForType(wall));
@@ -138,14 +134,11 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
                 return;
             }
             UIDocument uiDoc = (uiApp ?? _uiApp).ActiveUIDocument;
+            bool isEscaped = false;
             while (true)
             {
-                Reference picked;
-                try
-                {
-                    picked = uiDoc.Selection.PickObject(ObjectType.Element, Ac.Mui.Localization.GetString("messageSelectWall"));
-                }
-                catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+                Reference picked = SelectionUtils.PromptUserToSelectInModelReference(uiDoc, ObjectType.Element, null, Ac.Mui.Localization.GetString("messageSelectWall"), ref isEscaped);
+                if (isEscaped)
                 {
                     return;
                 }

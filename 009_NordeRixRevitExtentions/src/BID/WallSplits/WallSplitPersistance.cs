@@ -69,9 +69,7 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
             double shortening = (gapDistance - gap) / 2;
             wall.MakeWallShorter((int)end, shortening);
             XYZ point = ((LocationCurve)wall.Location).Curve.GetEndPoint((int)end);
-            Curve nextCurve = ((LocationCurve)next.Location).Curve;
-            int nextEndIndex = nextCurve.GetEndPoint(0).DistanceTo(point) <= nextCurve.GetEndPoint(1).DistanceTo(point) ? 0 : 1;
-            next.MakeWallShorter(nextEndIndex, shortening);
+            next.MakeWallShorter((int)WallUtilities.GetWallEndFromClickedPoint(next, point), shortening);
             info.GapDistance = gapDistance;
             if (nextEnd != null)
             {
