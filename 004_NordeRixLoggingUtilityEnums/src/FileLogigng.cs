@@ -7,9 +7,7 @@ namespace NordeRix.LoggingUtility
     /// <summary>How urgent a logged line is; an exception is logged as an error.</summary>
     public enum Priority
     {
-        Exception,
-        Warning,
-        Info
+        Exception = FileLogigng.LogLevel.Error
     }
 
     /// <summary>
@@ -53,7 +51,7 @@ namespace NordeRix.LoggingUtility
 
         public static void WriteLine(string message, Exception exception, Priority priority)
         {
-            WriteLine(message, exception, priority == Priority.Exception ? LogLevel.Error : priority == Priority.Warning ? LogLevel.Warning : LogLevel.Info);
+            WriteLine(message, exception, (LogLevel)priority);
         }
 
         /// <summary>Writes with the level given by its number in LogLevel.</summary>

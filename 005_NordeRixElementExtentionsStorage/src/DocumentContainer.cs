@@ -54,29 +54,18 @@ namespace NordeRix.ElementExtentions
             _transactionGroup = null;
         }
 
-        /// <summary>Starts a transaction; a failures preprocessor, when given, handles its warnings.</summary>
-        public void StartTransaction(string name, IFailuresPreprocessor failuresPreprocessor = null)
+        /// <summary>
+        /// Starts a transaction; a failures preprocessor, when given, handles its warnings, set on
+        /// the given failure handling options or else on the transaction's own.
+        /// </summary>
+        public void StartTransaction(string name, IFailuresPreprocessor failuresPreprocessor = null, FailureHandlingOptions failureHandlingOptions = null)
         {
             _transaction = new Transaction(Doc, name);
-            if (failuresPreprocessor != null)
+            if (failuresPreprocessor != null || failureHandlingOptions != null)
             {
-                FailureHandlingOptions options = _transaction.GetFailureHandlingOptions();
-                options.SetFailuresPreprocessor(failuresPreprocessor);
-                _transaction.SetFailureHandlingOptions(options);
+                FailureHandlingOptions options = failureHandlingOptions ?? _transaction.GetFailureHandlingOptions();
+                _transaction.SetFailureHandlingOptions(options.SetFailuresPreprocessor(failuresPreprocessor));
             }
-            _transaction.Start();
-        }
-
-        /// <summary>Starts a transaction with the given failure handling options, the preprocessor set on them.</summary>
-        public void StartTransaction(string name, IFailuresPreprocessor failuresPreprocessor, FailureHandlingOptions failureHandlingOptions)
-        {
-            if (failureHandlingOptions == null)
-            {
-                StartTransaction(name, failuresPreprocessor);
-                return;
-            }
-            _transaction = new Transaction(Doc, name);
-            _transaction.SetFailureHandlingOptions(failureHandlingOptions.SetFailuresPreprocessor(failuresPreprocessor));
             _transaction.Start();
         }
 
@@ -98,15 +87,11 @@ namespace NordeRix.ElementExtentions
             _transaction = null;
         }
 
-        public void StartSubTransaction()
+        /// <summary>Starts a sub-transaction; it has no name of its own.</summary>
+        public void StartSubTransaction(string name = null)
         {
             _subTransaction = new SubTransaction(Doc);
             _subTransaction.Start();
-        }
-
-        public void StartSubTransaction(string name)
-        {
-            StartSubTransaction();
         }
 
         /// <summary>Ends the open sub-transaction, rolled back when rollBack is set.</summary>

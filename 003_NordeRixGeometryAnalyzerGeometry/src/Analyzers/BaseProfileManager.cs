@@ -17,18 +17,7 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
         /// </summary>
         public static bool IsCurveArrayRectangleAndJoinSegments(ref CurveArray profile, ref CurveArray joined)
         {
-            var curves = new List<Curve>();
-            foreach (Curve curve in profile)
-            {
-                if (curves.Count > 0 && Continues(curves.Last(), curve))
-                {
-                    curves[curves.Count - 1] = Line.CreateBound(curves.Last().GetEndPoint(0), curve.GetEndPoint(1));
-                }
-                else
-                {
-                    curves.Add(curve);
-                }
-            }
+            var curves = profile.Cast<Curve>().ToList().ConnectConnectedParallelCurves();
             // The loop may start in the middle of a side.
             if (curves.Count > 1 && Continues(curves.Last(), curves[0]))
             {

@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using NordeRix.Geometry;
+using NordeRix.Geometry.Extensions;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -41,8 +42,7 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
                 if (loop != null)
                 {
                     loops.Add(loop);
-                    left.RemoveAll(c => loop.Any(l => l.GetEndPoint(0).IsAlmostEqualTo(c.GetEndPoint(0)) && l.GetEndPoint(1).IsAlmostEqualTo(c.GetEndPoint(1))
-                        || l.GetEndPoint(0).IsAlmostEqualTo(c.GetEndPoint(1)) && l.GetEndPoint(1).IsAlmostEqualTo(c.GetEndPoint(0))));
+                    left.RemoveAll(c => loop.Any(l => l.AreEqualInAnyDirection(c)));
                 }
             }
             return loops;

@@ -22,20 +22,11 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
         {
             var loops = ChainLoops(curves.Select(c => c.CurveProjectionOnPlane(plane)).ToList())
                 .OrderByDescending(BaseProfileManager.Extent).ToList();
-            List<Curve> contour = loops[0];
-            if (!CurveLoop.Create(contour).IsCounterclockwise(pv.N))
-            {
-                contour = contour.Select(c => c.CreateReversed()).Reverse().ToList();
-            }
-            return new ProfileByVectors
-            {
-                P = plane,
-                PV = pv,
-                ContourLoop = contour,
-                TopSide = contour.Where(c =>
-                    c.ComputeDerivatives(0.5, true).BasisX.Normalize().CrossProduct(pv.N).DotProduct(pv.Top) > Geometry.PointUtils.Tolerance).ToList(),
-                InnerLoops = loops.Skip(1).ToList(),
-            };
+            var profile = new ProfileByVectors { P = plane, PV = pv, ContourLoop = loops[0], InnerLoops = loops.Skip(1).ToList() };
+            profile.ContourLoop = profile.ContourLoopCounterclockwise;
+            profile.TopSide = profile.ContourLoop.Where(c =>
+                c.ComputeDerivatives(0.5, true).BasisX.Normalize().CrossProduct(pv.N).DotProduct(pv.Top) > Geometry.PointUtils.Tolerance).ToList();
+            return profile;
         }
 
         /// <summary>As GetProfileByVectors, each loop's lines that follow one another in one direction joined when asked.</summary>

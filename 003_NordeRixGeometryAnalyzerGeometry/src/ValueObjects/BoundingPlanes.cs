@@ -37,6 +37,9 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
             return nearest?.Item2;
         }
 
+        /// <summary>The plane of the position; null for Undefined, Face or a plane that is not there.</summary>
+        internal Plane GetPlane(BoundingPlanePosition position) => Positioned().FirstOrDefault(p => p.Item1 == position)?.Item2;
+
         private IEnumerable<Tuple<BoundingPlanePosition, Plane>> Positioned() =>
             new[]
             {

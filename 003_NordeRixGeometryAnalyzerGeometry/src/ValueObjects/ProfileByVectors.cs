@@ -110,10 +110,7 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
         public List<Curve> GetSideCurvesByBoundingPosition(BoundingPlanePosition position)
         {
             BoundingPlanes bp = BP;
-            var planes = position == BoundingPlanePosition.Face ? new[] { bp.Left, bp.Right, bp.Top, bp.Bottom }
-                : new[] { bp.FindPlaneByNormal(position == BoundingPlanePosition.Left ? PV.Left : position == BoundingPlanePosition.Right ? PV.Right
-                    : position == BoundingPlanePosition.Top ? PV.Top : position == BoundingPlanePosition.Bottom ? PV.Top.Negate()
-                    : position == BoundingPlanePosition.Front ? PV.N : PV.N.Negate()) };
+            var planes = position == BoundingPlanePosition.Face ? new[] { bp.Left, bp.Right, bp.Top, bp.Bottom } : new[] { bp.GetPlane(position) };
             return ContourLoop.Where(c => planes.Any(p => p != null && p.IsOnPlane(c.GetEndPoint(0)) && p.IsOnPlane(c.GetEndPoint(1)))).ToList();
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using NordeRix.ElementUtils;
 
 namespace NordeRix.Revit.Extentions.ExplodeWall
 {
@@ -56,7 +57,7 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
     {
         public OpeningInformation(FamilyInstance instance) : base(instance)
         {
-            BoundingBoxOutline = HostedElementInformation.GetOutline(instance);
+            BoundingBoxOutline = instance.get_BoundingBox(null)?.GetOutline();
         }
 
         public Outline BoundingBoxOutline { get; set; }
@@ -69,16 +70,10 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
     {
         public HostedElementInformation(FamilyInstance instance) : base(instance)
         {
-            ElementOutline = GetOutline(instance);
+            ElementOutline = instance.get_BoundingBox(null)?.GetOutline();
         }
 
         public Outline ElementOutline { get; set; }
-
-        internal static Outline GetOutline(Element element)
-        {
-            BoundingBoxXYZ box = element.get_BoundingBox(null);
-            return box == null ? null : new Outline(box.Min, box.Max);
-        }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using NordeRix.BimCore.Services.Parameters.ParameterValues;
 
 namespace NordeRix.Revit.Extentions.ExplodeWall
 {
@@ -15,21 +16,7 @@ namespace NordeRix.Revit.Extentions.ExplodeWall
         {
             definition = parameter.Definition;
             _storageType = parameter.StorageType;
-            switch (_storageType)
-            {
-                case StorageType.Double:
-                    _value = parameter.AsDouble();
-                    break;
-                case StorageType.Integer:
-                    _value = parameter.AsInteger();
-                    break;
-                case StorageType.ElementId:
-                    _value = parameter.AsElementId();
-                    break;
-                case StorageType.String:
-                    _value = parameter.AsString();
-                    break;
-            }
+            _value = new ParameterValueProviderFactory().Construct(_storageType).Provide(parameter);
         }
 
         /// <summary>

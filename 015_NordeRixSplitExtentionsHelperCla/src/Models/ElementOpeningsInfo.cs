@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using NordeRix.ElementUtils;
 using NordeRix.Geometry;
 using NordeRix.Revit.Extentions.ExplodeWall;
 
@@ -36,7 +37,7 @@ namespace NordeRix.SplitExtentions.Models
                     info.SystemOpenings.Add(new SystemOpeningInformation(opening));
                 }
             }
-            var insertBoxes = inserts.Select(e => e.get_BoundingBox(null)).Where(b => b != null).Select(b => new Outline(b.Min, b.Max)).ToList();
+            var insertBoxes = inserts.Select(e => e.get_BoundingBox(null)).Where(b => b != null).Select(b => b.GetOutline()).ToList();
             PlanarFace side = wall.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.Faces.OfType<PlanarFace>())
                 .Where(f => f.FaceNormal.CrossProduct(wall.Orientation).IsZeroLength()).OrderByDescending(f => f.Area).FirstOrDefault();
             foreach (EdgeArray loop in side?.EdgeLoops.Cast<EdgeArray>().Skip(1) ?? Enumerable.Empty<EdgeArray>())

@@ -3,6 +3,8 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using NordeRix.ElementUtils;
+using NordeRix.ElementUtils.SelectionFilter;
 
 namespace NordeRix.SplitExtentions.Selection
 {
@@ -15,34 +17,20 @@ namespace NordeRix.SplitExtentions.Selection
         /// <summary>The selected grids; with none selected the user picks them, Esc giving none.</summary>
         public static List<Grid> GetSelectedGridsOrPrompt(UIDocument uiDoc)
         {
-            var grids = uiDoc.Selection.GetElementIds().Select(id => uiDoc.Document.GetElement(id)).OfType<Grid>().ToList();
+            var grids = SelectionUtils.GetElementsFromSelection(uiDoc).OfType<Grid>().ToList();
             if (grids.Count > 0)
             {
                 return grids;
             }
-            return SelectionPrompt.PickElements<Grid>(uiDoc, e => e is Grid);
-        }
-    }
-
-    /// <summary>Lets the user pick elements that pass a predicate; Esc gives an empty list.</summary>
-    internal class SelectionPrompt : ISelectionFilter
-    {
-        private readonly System.Func<Element, bool> _allow;
-
-        private SelectionPrompt(System.Func<Element, bool> allow)
-        {
-            _allow = allow;
+            return PickElements<Grid>(uiDoc, e => e is Grid);
         }
 
-        public bool AllowElement(Element elem) => _allow(elem);
-
-        public bool AllowReference(Reference reference, XYZ position) => false;
-
-        public static List<T> PickElements<T>(UIDocument uiDoc, System.Func<Element, bool> allow) where T : Element
+        /// <summary>Lets the user pick elements that pass a predicate; Esc gives an empty list.</summary>
+        internal static List<T> PickElements<T>(UIDocument uiDoc, System.Func<Element, bool> allow) where T : Element
         {
             try
             {
-                return uiDoc.Selection.PickObjects(ObjectType.Element, new SelectionPrompt(allow))
+                return uiDoc.Selection.PickObjects(ObjectType.Element, new PredicateSelectionFilter(allow))
                     .Select(r => uiDoc.Document.GetElement(r)).OfType<T>().ToList();
             }
             catch (Autodesk.Revit.Exceptions.OperationCanceledException)

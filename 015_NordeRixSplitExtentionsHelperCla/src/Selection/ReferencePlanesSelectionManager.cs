@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using NordeRix.ElementUtils;
 using NordeRix.SplitExtentions.Enums;
 
 namespace NordeRix.SplitExtentions.Selection
@@ -19,12 +20,12 @@ namespace NordeRix.SplitExtentions.Selection
         public static List<ReferencePlane> GetSelectedOrPrompt(UIDocument uiDoc, SplitDirection splitDirection)
         {
             Func<Element, bool> allow = e => e is ReferencePlane plane && (splitDirection != SplitDirection.Vertical || Math.Abs(plane.Normal.Z) < 1e-9);
-            var planes = uiDoc.Selection.GetElementIds().Select(id => uiDoc.Document.GetElement(id)).Where(allow).Cast<ReferencePlane>().ToList();
+            var planes = SelectionUtils.GetElementsFromSelection(uiDoc).Where(allow).Cast<ReferencePlane>().ToList();
             if (planes.Count > 0)
             {
                 return planes;
             }
-            return SelectionPrompt.PickElements<ReferencePlane>(uiDoc, allow);
+            return GridSelectionManager.PickElements<ReferencePlane>(uiDoc, allow);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using NordeRix.Geometry;
 using NordeRix.Revit.Extentions.ExplodeWall;
 using NordeRix.SplitExtentions.Enums;
 using NordeRix.SplitExtentions.Models;
@@ -15,11 +16,6 @@ namespace NordeRix.SplitExtentions.Utilities
     public static class HostObjectInsertUtils
     {
         private const double Tolerance = 1e-6;
-
-        /// <summary>
-        /// Revit's shortest curve, in feet: an insert narrower than this has no proper width.
-        /// </summary>
-        private const double ShortCurveTolerance = 0.00256;
 
         public static List<HostInsert> GetHostInserts(List<OpeningInformation> openings, SplitByElementsSettings config, Curve projectionLine)
         {
@@ -120,7 +116,7 @@ namespace NordeRix.SplitExtentions.Utilities
         private static HostInsert NewInsert(string guid, Outline outline, Curve projectionLine, InsertCategory category, bool enabled, ValidationType validation)
         {
             Curve line = GetLocationLineBasedOnOutline(outline, projectionLine);
-            return new HostInsert(guid, line, category, line.Length, line.Length > ShortCurveTolerance, enabled, validation == ValidationType.Distance, InsertSplittingType.Avoid);
+            return new HostInsert(guid, line, category, line.Length, line.Length > LineUtils.ShortCurveTolerance, enabled, validation == ValidationType.Distance, InsertSplittingType.Avoid);
         }
 
         private static bool IsGapInInsert(XYZ point, double gap, HostInsert insert)
