@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using NordeRix.ElementUtils;
 using NordeRix.Geometry;
+using NordeRix.Geometry.Extensions;
 using NordeRix.Revit.Extentions.ExplodeWall;
 
 namespace NordeRix.SplitExtentions.Models
@@ -40,16 +41,14 @@ namespace NordeRix.SplitExtentions.Models
             var insertBoxes = inserts.Select(e => e.get_BoundingBox(null)).Where(b => b != null).Select(b => b.GetOutline()).ToList();
             PlanarFace side = wall.get_Geometry(new Options()).OfType<Solid>().SelectMany(s => s.Faces.OfType<PlanarFace>())
                 .Where(f => f.FaceNormal.CrossProduct(wall.Orientation).IsZeroLength()).OrderByDescending(f => f.Area).FirstOrDefault();
+            // The holes go onto the vertical plane through the location curve, where the wall's profile lies.
+            Plane plane = PlaneUtils.NewPlane(wall.Orientation, ((LocationCurve)wall.Location).Curve.GetEndPoint(0));
             foreach (EdgeArray loop in side?.EdgeLoops.Cast<EdgeArray>().Skip(1) ?? Enumerable.Empty<EdgeArray>())
             {
-                var curves = new CurveArray();
-                foreach (Edge edge in loop)
+                List<Curve> curves = loop.Cast<Edge>().Select(e => e.AsCurve()).ToList();
+                if (!insertBoxes.Any(b => curves.All(c => b.Contains(c.GetEndPoint(0), 1e-6))))
                 {
-                    curves.Append(edge.AsCurve());
-                }
-                if (!insertBoxes.Any(b => curves.Cast<Curve>().All(c => b.Contains(c.GetEndPoint(0), 1e-6))))
-                {
-                    info.ProfileOpenings.Add(new ProfileOpeningInformation(curves));
+                    info.ProfileOpenings.Add(new ProfileOpeningInformation(curves.Select(c => c.CurveProjectionOnPlane(plane)).ToList().GetCurveArray()));
                 }
             }
             return info;

@@ -40,6 +40,8 @@ namespace NordeRix.Tests.SplitExtentions
                 Assert.Equal((InsertCategory.System, 7, 8), (inserts[1].Category, inserts[1].LocationLine.GetEndPoint(0).X, inserts[1].LocationLine.GetEndPoint(1).X), new InsertComparer());
                 Assert.Empty(info.ProfileOpenings);
                 Assert.Equal(new[] { 4 }, profileInfo.ProfileOpenings.Select(o => o.ProfileCurves.Size));
+                // On the plane of the location line, where the wall's profile lies.
+                Assert.All(profileInfo.ProfileOpenings.Single().ProfileCurves.Cast<Curve>(), c => Assert.Equal(0, c.GetEndPoint(0).Y, 9));
                 Assert.Empty(profileInfo.Openings.Concat<object>(profileInfo.SystemOpenings));
             }
         }
