@@ -13,45 +13,34 @@ namespace NordeRix.Tests.BimCore
         [Fact]
         public void ParametersOfAWallAreReadAndWrittenThroughTheirInfos()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Parameters"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Level top = Level.Create(doc, 12);
-                var provider = new ParamInfoProvider(doc, new ParameterValueProviderFactory(), new ParameterValueEqaulityComparerFactory());
-                Dictionary<BuiltInParameter, ParamInfo> infos = new ElementInstanceParametersProvider().Provide(wall)
-                    .Select(p => provider.Provide(new ParamInfoProviderArgs(p))).ToDictionary(p => p.BiP);
-                ParamInfo baseLevel = infos[BuiltInParameter.WALL_BASE_CONSTRAINT], topLevel = infos[BuiltInParameter.WALL_HEIGHT_TYPE];
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            Level top = Level.Create(doc, 12);
+            var provider = new ParamInfoProvider(doc, new ParameterValueProviderFactory(), new ParameterValueEqaulityComparerFactory());
+            Dictionary<BuiltInParameter, ParamInfo> infos = new ElementInstanceParametersProvider().Provide(wall)
+                .Select(p => provider.Provide(new ParamInfoProviderArgs(p))).ToDictionary(p => p.BiP);
+            ParamInfo baseLevel = infos[BuiltInParameter.WALL_BASE_CONSTRAINT], topLevel = infos[BuiltInParameter.WALL_HEIGHT_TYPE];
 
-                Assert.IsType<Level>((object)baseLevel[wall]);
-                Assert.Equal(wall.LevelId, (ElementId)baseLevel[wall, false]);
-                topLevel[wall, true] = top;
-                Assert.Equal(top.Id, (ElementId)topLevel[wall, false]);
-                topLevel[wall] = null;
-                Assert.Equal(ElementId.InvalidElementId, (ElementId)topLevel[wall, false]);
-                infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = wall.Width + 1e-9;
-                Assert.Throws<Autodesk.Revit.Exceptions.InvalidOperationException>(() => infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = 1.0);
-                transaction.Commit();
-            }
+            Assert.IsType<Level>((object)baseLevel[wall]);
+            Assert.Equal(wall.LevelId, (ElementId)baseLevel[wall, false]);
+            topLevel[wall, true] = top;
+            Assert.Equal(top.Id, (ElementId)topLevel[wall, false]);
+            topLevel[wall] = null;
+            Assert.Equal(ElementId.InvalidElementId, (ElementId)topLevel[wall, false]);
+            infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = wall.Width + 1e-9;
+            Assert.Throws<Autodesk.Revit.Exceptions.InvalidOperationException>(() => infos[BuiltInParameter.WALL_ATTR_WIDTH_PARAM][wall] = 1.0);
         }
 
         [Fact]
         public void OnlyTheWallPlacingParametersAreConstraints()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Constraints"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
 
-                Assert.True(wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).IsWallConstrainsParameter());
-                Assert.True(wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).IsWallConstrainsParameter());
-                Assert.False(wall.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).IsWallConstrainsParameter());
-                Assert.Null(new ParamInfoProvider(RevitStandIn.NewDocument(), new ParameterValueProviderFactory(), new ParameterValueEqaulityComparerFactory())
-                    .Provide(new ParamInfoProviderArgs(wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET))));
-                transaction.Commit();
-            }
+            Assert.True(wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).IsWallConstrainsParameter());
+            Assert.True(wall.get_Parameter(BuiltInParameter.WALL_KEY_REF_PARAM).IsWallConstrainsParameter());
+            Assert.False(wall.get_Parameter(BuiltInParameter.WALL_ATTR_WIDTH_PARAM).IsWallConstrainsParameter());
+            Assert.Null(new ParamInfoProvider(RevitStandIn.NewDocument(), new ParameterValueProviderFactory(), new ParameterValueEqaulityComparerFactory())
+                .Provide(new ParamInfoProviderArgs(wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET))));
         }
     }
 }

@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using NordeRix.Tests.SmartWalls;
 using Xunit;
 using static NordeRix.Tests.Core.CoreJobsTests;
+using static NordeRix.Tests.RevitStandIn;
 
 namespace NordeRix.Tests.Core
 {
@@ -28,7 +29,7 @@ namespace NordeRix.Tests.Core
                 wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10 * M, 0, 0));
                 wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(top.Id);
                 wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).Set(1 * M);
-                door = SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
+                door = NewDoor(wall, new XYZ(3 * M, 0, 0));
                 transaction.Commit();
             }
             return uiApp;
@@ -95,16 +96,9 @@ namespace NordeRix.Tests.Core
         [Fact]
         public void InsertOneGravityPointPlacesOneGenericModelAtTheWallsCommonCentre()
         {
-            UIApplication uiApp = CoreJobsTests.NewModel(out Wall wall);
+            UIApplication uiApp = RevitStandIn.NewModel(out List<Wall> walls, new double[] { 0, 0, 10, 0 }, new double[] { 0, 4, 10, 4 });
             Document doc = uiApp.ActiveUIDocument.Document;
-            Wall other;
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                other = RevitStandIn.NewWall(doc, new XYZ(0, 4 * M, 0), new XYZ(10 * M, 4 * M, 0));
-                transaction.Commit();
-            }
-            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id, other.Id });
+            uiApp.ActiveUIDocument.Selection.SetElementIds(walls.Select(w => w.Id).ToList());
 
             Result result = Run(uiApp, "cInsertOneGravityPoint");
 

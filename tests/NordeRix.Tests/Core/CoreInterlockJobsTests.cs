@@ -20,7 +20,7 @@ namespace NordeRix.Tests.Core
     [Collection("User files")]
     public class CoreInterlockJobsTests
     {
-        private const double M = CoreJobsTests.M;
+        private const double M = RevitStandIn.M;
 
         private static UIApplication NewInterlockedL()
         {
@@ -67,29 +67,18 @@ namespace NordeRix.Tests.Core
         public void UpdateJobsRebuildThePickedEnd(string action, double[] reaches, double[] heightsOfX, InterlockToothPosition tooth)
         {
             UIApplication uiApp = NewInterlockedL();
-            string store = Path.Combine(ApplicationData.FolderPath, "Configurations", "InterlockSplitConfigurations");
-            bool existed = Directory.Exists(store);
-            var settings = new InterlockingSplitSettingsRepositoryProvider().Provide(null);
-            WallEndInterlockConfiguration before = settings.CurrentConfiguration, mine = new WallEndInterlockConfiguration
+            UserFiles.KeepingUserPath(Path.Combine(ApplicationData.FolderPath, "Configurations", "InterlockSplitConfigurations"), () =>
             {
-                ConfigurationName = "500 mm",
-                InterlockSettings = new EndInterlockSettings { TopToothHeight = 0.5 * M, TopToothLength = 0.24 * M, HorizontalGap = 0.02 * M, VerticalGap = 0.02 * M }
-            };
-            settings.Save(mine);
-            settings.SetCurrent(mine);
-            try
-            {
-                Assert.Equal(Result.Succeeded, I.Update(uiApp, new XYZ(4.9 * M, 0, 1), action));
-            }
-            finally
-            {
-                settings.Delete(mine);
-                settings.SetCurrent(before);
-                if (!existed)
+                var settings = new InterlockingSplitSettingsRepositoryProvider().Provide(null);
+                var mine = new WallEndInterlockConfiguration
                 {
-                    Directory.Delete(store, true);
-                }
-            }
+                    ConfigurationName = "500 mm",
+                    InterlockSettings = new EndInterlockSettings { TopToothHeight = 0.5 * M, TopToothLength = 0.24 * M, HorizontalGap = 0.02 * M, VerticalGap = 0.02 * M }
+                };
+                settings.Save(mine);
+                settings.SetCurrent(mine);
+                Assert.Equal(Result.Succeeded, I.Update(uiApp, new XYZ(4.9 * M, 0, 1), action));
+            });
 
             Assert.Equal(reaches, Reaches(uiApp));
             Assert.Equal(heightsOfX, HeightsOfX(uiApp));

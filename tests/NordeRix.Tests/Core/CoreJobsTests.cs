@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static NordeRix.Tests.RevitStandIn;
 using SwCore = NordeRix.Revit.SmartWalls.Core.Core;
 
 namespace NordeRix.Tests.Core
@@ -9,26 +11,6 @@ namespace NordeRix.Tests.Core
     [Collection("User files")]
     public class CoreJobsTests
     {
-        internal const double M = 1000 / 304.8;
-
-        /// <summary>A 10 m wall along x with grids at 3 m and 7 m.</summary>
-        internal static UIApplication NewModel(out Wall wall)
-        {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10 * M, 0, 0));
-                foreach (double x in new[] { 3 * M, 7 * M })
-                {
-                    Grid.Create(doc, Line.CreateBound(new XYZ(x, -5, 0), new XYZ(x, 5, 0)));
-                }
-                transaction.Commit();
-            }
-            return uiApp;
-        }
-
         internal static Result Run(UIApplication uiApp, string action)
         {
             SwCore.uiApp = uiApp;
@@ -48,7 +30,7 @@ namespace NordeRix.Tests.Core
         [InlineData("cSplitWallsInHalf", new[] { 0, 5, 5, 10.0 })]
         public void SplitJobsSplitThePickedWall(string action, double[] ends)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
 
             Result result = Run(uiApp, action);
@@ -59,7 +41,7 @@ namespace NordeRix.Tests.Core
         [Fact]
         public void StartRunsNothingWhileTheLicenceServerRefuses()
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
             SwCore.uiApp = uiApp;
             var core = new SwCore { action = "cSplitWallsByAllGrids", Result = Result.Cancelled };
@@ -73,26 +55,17 @@ namespace NordeRix.Tests.Core
         [Fact]
         public void JoinWallsJoinsThePickedCollinearPairIntoOneWall()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            Wall first, second;
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                first = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(5 * M, 0, 0));
-                second = RevitStandIn.NewWall(doc, new XYZ(5 * M, 0, 0), new XYZ(10 * M, 0, 0));
-                transaction.Commit();
-            }
-            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { first, second });
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 });
+            uiApp.ActiveUIDocument.Selection.AddPicks(walls);
 
             Assert.Equal(Result.Succeeded, Run(uiApp, "cJoinWalls"));
-            Assert.Equal(new[] { 0, 10.0 }, Ends(doc));
+            Assert.Equal(new[] { 0, 10.0 }, Ends(uiApp.ActiveUIDocument.Document));
         }
 
         [Fact]
         public void DecomposeWallsTurnsTheSelectedWallIntoOneWallPerLayer()
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             Document doc = uiApp.ActiveUIDocument.Document;
             int layers = wall.WallType.GetCompoundStructure().GetLayers().Count;
             uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });

@@ -11,7 +11,6 @@ using NordeRix.Revit.Extentions.BID.WallJoins;
 using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
 using NordeRix.Revit.Extentions.Common.Controls;
 using NordeRix.Revit.Extentions.ExplodeWall;
-using NordeRix.Tests.SmartWalls;
 using NordeRix.Utilities.AppDomainUtils;
 using Xunit;
 using static NordeRix.Tests.RevitExtentions.WallJoinsManagerTests;
@@ -129,7 +128,7 @@ namespace NordeRix.Tests.Core
             }
             var gaps = new WallTypesXmlInformation();
             gaps.WallTypes.Add(new WallTypeGapInformation { WallTypeName = "Thick", GapDistance = 0.1 });
-            SmartWallsModel.WithWallTypeGaps(gaps, () =>
+            UserFiles.WithWallTypeGaps(gaps, () =>
             {
                 DataTable shown = null;
                 Result result = RunWithDialogs<ExportDataForm>(uiApp, "commandGapByTypeConfiguration", form =>

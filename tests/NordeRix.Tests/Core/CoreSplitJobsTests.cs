@@ -1,25 +1,16 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using NordeRix.Tests.SmartWalls;
 using Xunit;
 using static NordeRix.Tests.Core.CoreJobsTests;
+using static NordeRix.Tests.RevitStandIn;
+using static NordeRix.Tests.UserFiles;
 
 namespace NordeRix.Tests.Core
 {
     [Collection("User files")]
     public class CoreSplitJobsTests
     {
-        private static void Build(Document doc, System.Action build)
-        {
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                build();
-                transaction.Commit();
-            }
-        }
-
         /// <summary>The 10 m wall with grids at 3 m and 7 m, and reference planes at 2 m and 8 m; the first grid and plane are selected.</summary>
         [Theory]
         [InlineData("cSplitWallsBySelectedGrids", new[] { 0, 3, 3, 10.0 })]
@@ -28,7 +19,7 @@ namespace NordeRix.Tests.Core
         [InlineData("cSplitWallsByVisibleReferencePlanes", new[] { 0, 2, 2, 8, 8, 10.0 })]
         public void GridAndReferencePlaneJobsSplitThePickedWallAtTheirSource(string action, double[] ends)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             Document doc = uiApp.ActiveUIDocument.Document;
             Build(doc, () =>
             {
@@ -41,7 +32,7 @@ namespace NordeRix.Tests.Core
                 .Select(t => new FilteredElementCollector(doc).OfClass(t).FirstElementId()).ToList());
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
 
-            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
             Assert.Equal(ends, Ends(doc));
         }
 
@@ -58,25 +49,25 @@ namespace NordeRix.Tests.Core
         [InlineData("cSplitWallsInMiddleBetweenOpeningEdgesAndOpeningsMiddle", true, new[] { 0, 3, 3, 5, 5, 7, 7, 10.0 })]
         public void SpacingJobsSplitTheSelectedWallByTheUsersSettings(string action, bool doors, double[] ends)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             if (doors)
             {
                 Build(wall.Document, () =>
                 {
-                    SmartWallsModel.NewDoor(wall, new XYZ(3 * M, 0, 0));
-                    SmartWallsModel.NewDoor(wall, new XYZ(7 * M, 0, 0));
+                    NewDoor(wall, new XYZ(3 * M, 0, 0));
+                    NewDoor(wall, new XYZ(7 * M, 0, 0));
                 });
             }
             uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
 
-            SplitWallsTests.WithSplitSettings(3, 4, 0.6, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            WithSplitSettings(3, 4, 0.6, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
             Assert.Equal(ends, Ends(wall.Document));
         }
 
         [Fact]
         public void SplitByBoundarySplitsWhereTheTopChangesDirection()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
+            UIApplication uiApp = NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
             Wall wall = null;
             Build(doc, () =>
@@ -94,10 +85,10 @@ namespace NordeRix.Tests.Core
         [Fact]
         public void APickNearTheStartOfTheWallLaysTheSpacingOutFromItsEnd()
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall }, new XYZ(1 * M, 0, 0));
 
-            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsFromPickedEnd")));
+            WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsFromPickedEnd")));
             Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(wall.Document));
         }
 
@@ -107,10 +98,10 @@ namespace NordeRix.Tests.Core
         [InlineData("cSplitWallsByCoreFace", 4.0875, 4)]
         public void TheCoreCentreOrAPickedCoreFaceOfAWallEndingOnThePickedWallSplitsIt(string action, double crossingX, double splitX)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             Document doc = wall.Document;
             Wall crossing = null;
-            Build(doc, () => crossing = RevitStandIn.NewWall(doc, new XYZ(crossingX * M, -2, 0), new XYZ(crossingX * M, 0, 0)));
+            Build(doc, () => crossing = NewWall(doc, new XYZ(crossingX * M, -2, 0), new XYZ(crossingX * M, 0, 0)));
             uiApp.ActiveUIDocument.Selection.AddPick(wall);
             if (action == "cSplitWallsByCoreCenter")
             {
@@ -122,7 +113,7 @@ namespace NordeRix.Tests.Core
                     .OfType<PlanarFace>().First(f => f.FaceNormal.IsAlmostEqualTo(-XYZ.BasisX)).Reference);
             }
 
-            SplitWallsTests.WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
             Assert.Equal(new[] { 0, splitX, splitX, crossingX, crossingX, 10 }.OrderBy(x => x).Select(x => System.Math.Round(x, 2)), Ends(doc).Select(x => System.Math.Round(x, 2)));
         }
 
@@ -135,7 +126,7 @@ namespace NordeRix.Tests.Core
         [InlineData("cSplitWallsByCoreFace", Result.Succeeded)]
         public void ASplitJobWithNoWallPickedChangesNothing(string action, Result expected)
         {
-            UIApplication uiApp = NewModel(out Wall wall);
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             Grid grid = new FilteredElementCollector(wall.Document).OfClass(typeof(Grid)).Cast<Grid>().First();
             uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { grid.Id });
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { grid });

@@ -9,26 +9,21 @@ namespace NordeRix.Tests.ElementExtentions
         [Fact]
         public void DeleteRemovesOnlyTheFirstPairOfTheInsertedElement()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Insert"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Wall other = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
-                Level level = Level.Create(doc, 10);
-                var data = new InsertedElementData();
-                InsertedElementDataItem first = data.AddItem(wall, level);
-                InsertedElementDataItem second = data.AddItem(other, level);
-                data.Items = null;
-                data.AddItem(first);
-                data.AddItem(second);
-                data.AddItem(wall, other);
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            Wall other = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
+            Level level = Level.Create(doc, 10);
+            var data = new InsertedElementData();
+            InsertedElementDataItem first = data.AddItem(wall, level);
+            InsertedElementDataItem second = data.AddItem(other, level);
+            data.Items = null;
+            data.AddItem(first);
+            data.AddItem(second);
+            data.AddItem(wall, other);
 
-                data.Delete(level);
+            data.Delete(level);
 
-                Assert.Equal(new[] { second.RelatedElement, wall }, new[] { data.Items[0].RelatedElement, data.Items[1].RelatedElement });
-                transaction.Commit();
-            }
+            Assert.Equal(new[] { second.RelatedElement, wall }, new[] { data.Items[0].RelatedElement, data.Items[1].RelatedElement });
         }
     }
 }

@@ -22,29 +22,10 @@ namespace NordeRix.Tests.Menus
 
         private static DocumentContainer NewDocH() => new DocumentContainer(RevitStandIn.NewUiApplication());
 
-        /// <summary>Runs the test, then puts the user's file or folder back as it was.</summary>
-        private static void KeepingUserPath(string path, System.Action test)
-        {
-            string kept = path + ".kept";
-            if (Directory.Exists(path)) Directory.Move(path, kept);
-            if (File.Exists(path)) File.Move(path, kept);
-            try
-            {
-                test();
-            }
-            finally
-            {
-                if (Directory.Exists(path)) Directory.Delete(path, true);
-                if (File.Exists(path)) File.Delete(path);
-                if (Directory.Exists(kept)) Directory.Move(kept, path);
-                if (File.Exists(kept)) File.Move(kept, path);
-            }
-        }
-
         [Fact]
         public void SplitSettingsOkSavesTheEditedLengthsAndCategoriesAndRefusesALengthThatIsNotANumber()
         {
-            KeepingUserPath(Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName), () =>
+            UserFiles.KeepingUserPath(Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName), () =>
             {
                 var vm = new SplitSettingViewModel(NewDocH(), SplitSettings.Open(DisplayUnit.METRIC));
                 Assert.Equal(("300", "600", "1200"), (vm.MinWallLength, vm.StudSpacing, vm.MaxStudSpacing));
@@ -80,7 +61,7 @@ namespace NordeRix.Tests.Menus
         public void HorizontalSettingsAddRenameAndDeleteConfigurationsAndOkMakesTheChosenOneCurrent()
         {
             string store = Path.Combine(ApplicationData.FolderPath, "Configurations", "HorizontalSplitConfigurations");
-            KeepingUserPath(store, () =>
+            UserFiles.KeepingUserPath(store, () =>
             {
                 IEventAggregator eventAggregator = new EventAggregator();
                 var vm = new SplitBySpacingSettingViewModel(eventAggregator, NewDocH(), new HorizontalSplitSettingsBySpacingRepositoryProvider().Provide(eventAggregator));

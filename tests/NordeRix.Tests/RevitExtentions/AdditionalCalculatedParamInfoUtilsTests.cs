@@ -1,13 +1,8 @@
-using Autodesk.Revit.DB;
-using NordeRix.BimCore.Enums;
-using NordeRix.BimCore.Models.Parameters;
-using NordeRix.ElementExtentions;
 using NordeRix.Revit.Extentions.Common.Controls.SortMarkClasses.HellperClasses;
 using Xunit;
 
 namespace NordeRix.Tests.RevitExtentions
 {
-    [Collection("Localization")]
     public class AdditionalCalculatedParamInfoUtilsTests
     {
         [Fact]
@@ -18,25 +13,6 @@ namespace NordeRix.Tests.RevitExtentions
             Assert.False(AdditionalCalculatedParamInfoUtils.CreateSharedParamGuid.ToLowerInvariant().IsCreateSharedParamGuid());
             Assert.False(AdditionalCalculatedParamInfoUtils.ByConfigParamGuid.IsCreateSharedParamGuid());
             Assert.False(((string)null).IsByConfigParam());
-        }
-
-        [Fact]
-        public void ConstructedInfosCarryTheirUidsAndCaptions()
-        {
-            ParamInfo byConfig = AdditionalCalculatedParamInfoUtils.ConstructByConfigurationParamInfo();
-            ParameterInfo shared = AdditionalCalculatedParamInfoUtils.ConstructCreateSharedParamParameterInfo();
-            ParamInfo sortMark = AdditionalCalculatedParamInfoUtils.ConstructSortMarkNumberParameterData();
-
-            Assert.True(byConfig.Uid.IsByConfigParam());
-            Assert.Equal("<Select Predefined Configuration with Parameter>", byConfig.Name);
-            Assert.True(shared.Uid.IsCreateSharedParamGuid());
-            Assert.True(shared.Virtual);
-            Assert.Equal(StorageType.None, shared.StorageType);
-            Assert.Equal("<Create New Shared Parameter>", shared.Name);
-            Assert.True(sortMark.Uid.IsCalculatedSortMarkParamGuid());
-            Assert.Equal(ParameterSource.Calculated, sortMark.Source);
-            Assert.Equal(StorageType.Integer, sortMark.ParamStorageType);
-            Assert.True(sortMark.IsReadOnly);
         }
     }
 }

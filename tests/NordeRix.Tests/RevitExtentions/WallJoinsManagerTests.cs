@@ -3,7 +3,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using NordeRix.Revit.Extentions.BID.WallJoins;
 using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
-using NordeRix.Tests.SmartWalls;
 using Xunit;
 
 namespace NordeRix.Tests.RevitExtentions
@@ -31,7 +30,7 @@ namespace NordeRix.Tests.RevitExtentions
             var gaps = new WallTypesXmlInformation();
             WallTypeGapInformation gap = gaps.AddUpdateType(a);
             gap.GapDistanceNonStructural = 0.1;
-            SmartWallsModel.WithWallTypeGaps(gaps, () => test(uiApp, a, b, gaps));
+            UserFiles.WithWallTypeGaps(gaps, () => test(uiApp, a, b, gaps));
         }
 
         [Fact]

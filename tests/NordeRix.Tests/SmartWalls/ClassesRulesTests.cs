@@ -20,46 +20,37 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void OnlyStraightWallsWithAnOpeningInsertReportOpeningsAndGapsMustStayOutOfThem()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Openings"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Wall plain = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
-                Wall arc = RevitStandIn.NewWall(doc, new XYZ(0, 10, 0), new XYZ(10, 10, 0));
-                ((LocationCurve)arc.Location).Curve = Arc.Create(new XYZ(0, 10, 0), new XYZ(10, 10, 0), new XYZ(5, 15, 0));
-                SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
-                SmartWallsModel.NewDoor(arc, new XYZ(5, 15, 0));
-                var settings = new SplitByElementsSettings();
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            Wall plain = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
+            Wall arc = RevitStandIn.NewWall(doc, new XYZ(0, 10, 0), new XYZ(10, 10, 0));
+            ((LocationCurve)arc.Location).Curve = Arc.Create(new XYZ(0, 10, 0), new XYZ(10, 10, 0), new XYZ(5, 15, 0));
+            RevitStandIn.NewDoor(wall, new XYZ(3, 0, 0));
+            RevitStandIn.NewDoor(arc, new XYZ(5, 15, 0));
+            var settings = new SplitByElementsSettings();
 
-                Assert.True(WallsUtils.ExistOpenings(doc, new List<Wall> { plain, wall }, settings));
-                Assert.False(WallsUtils.ExistOpenings(doc, new List<Wall> { plain, arc }, settings));
-                Assert.False(WallsUtils.ExistOpenings(null, new List<Wall> { wall }, settings));
-                Assert.True(HostInsertUtils.IsAnyGapAroundAnyInsertLocation(wall, new List<XYZ> { new XYZ(8, 0, 0), new XYZ(1.4, 0, 0) }, settings, 0.3));
-                Assert.False(HostInsertUtils.IsAnyGapAroundAnyInsertLocation(wall, new List<XYZ> { new XYZ(1.4, 0, 0) }, settings, 0.1));
-            }
+            Assert.True(WallsUtils.ExistOpenings(doc, new List<Wall> { plain, wall }, settings));
+            Assert.False(WallsUtils.ExistOpenings(doc, new List<Wall> { plain, arc }, settings));
+            Assert.False(WallsUtils.ExistOpenings(null, new List<Wall> { wall }, settings));
+            Assert.True(HostInsertUtils.IsAnyGapAroundAnyInsertLocation(wall, new List<XYZ> { new XYZ(8, 0, 0), new XYZ(1.4, 0, 0) }, settings, 0.3));
+            Assert.False(HostInsertUtils.IsAnyGapAroundAnyInsertLocation(wall, new List<XYZ> { new XYZ(1.4, 0, 0) }, settings, 0.1));
         }
 
         [Fact]
         public void JoinsAreReadPerEndAndDirectionFollowsTheFlip()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Joins"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 1);
-                var info = new OriginalWallInformation(wall);
-                XYZ direction = wall.GetStartToEndDirectionOfWall();
-                wall.Flip();
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Autodesk.Revit.DB.WallUtils.DisallowWallJoinAtEnd(wall, 1);
+            var info = new OriginalWallInformation(wall);
+            XYZ direction = wall.GetStartToEndDirectionOfWall();
+            wall.Flip();
 
-                Assert.Equal(new[] { true, false, true, false }, new[]
-                {
-                    info.IsJoinAllowedAtEnd(WallEndType.Start), info.IsJoinAllowedAtEnd(WallEndType.End),
-                    info.IsJoinAllowedAtPoint(XYZ.Zero), info.IsJoinAllowedAtPoint(new XYZ(5, 0, 0)),
-                });
-                Assert.True(direction.IsAlmostEqualTo(-XYZ.BasisX) && wall.GetStartToEndDirectionOfWall().IsAlmostEqualTo(XYZ.BasisX));
-            }
+            Assert.Equal(new[] { true, false, true, false }, new[]
+            {
+                info.IsJoinAllowedAtEnd(WallEndType.Start), info.IsJoinAllowedAtEnd(WallEndType.End),
+                info.IsJoinAllowedAtPoint(XYZ.Zero), info.IsJoinAllowedAtPoint(new XYZ(5, 0, 0)),
+            });
+            Assert.True(direction.IsAlmostEqualTo(-XYZ.BasisX) && wall.GetStartToEndDirectionOfWall().IsAlmostEqualTo(XYZ.BasisX));
         }
 
         [Fact]
@@ -77,23 +68,18 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void ThePieceBetweenTwoGridsIsClippedOutOfTheWallProfile()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Piece"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                var profile = new StraightWallProfile(wall);
-                profile.InitProfile();
-                var gp0 = new GridPlane(Line.CreateBound(new XYZ(2, -1, 0), new XYZ(2, 1, 0)));
-                var gp1 = new GridPlane(Line.CreateBound(new XYZ(6, -1, 0), new XYZ(6, 1, 0)));
-                var info = new PreSplitInfo { StraightWallProfile = profile, PolygonBetweenGrids = PolygonRevit.GetPolygonBetweenGrids(profile, gp0, gp1, 0.2, out double length) };
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            var profile = new StraightWallProfile(wall);
+            profile.InitProfile();
+            var gp0 = new GridPlane(Line.CreateBound(new XYZ(2, -1, 0), new XYZ(2, 1, 0)));
+            var gp1 = new GridPlane(Line.CreateBound(new XYZ(6, -1, 0), new XYZ(6, 1, 0)));
+            var info = new PreSplitInfo { StraightWallProfile = profile, PolygonBetweenGrids = PolygonRevit.GetPolygonBetweenGrids(profile, gp0, gp1, 0.2, out double length) };
 
-                List<XYZ> corners = info.CalculateNewProfile().Cast<Curve>().Select(c => c.GetEndPoint(0)).ToList();
+            List<XYZ> corners = info.CalculateNewProfile().Cast<Curve>().Select(c => c.GetEndPoint(0)).ToList();
 
-                Assert.Equal(3.8, length, 6);
-                Assert.Equal(new[] { 2.1, 5.9, 0, 3000 / 304.8 }.Select(v => System.Math.Round(v, 5)),
-                    new[] { corners.Min(p => p.X), corners.Max(p => p.X), corners.Min(p => p.Z), corners.Max(p => p.Z) }.Select(v => System.Math.Round(v, 5)));
-            }
+            Assert.Equal(3.8, length, 6);
+            Assert.Equal(new[] { 2.1, 5.9, 0, 3000 / 304.8 }.Select(v => System.Math.Round(v, 5)),
+                new[] { corners.Min(p => p.X), corners.Max(p => p.X), corners.Min(p => p.Z), corners.Max(p => p.Z) }.Select(v => System.Math.Round(v, 5)));
         }
     }
 }

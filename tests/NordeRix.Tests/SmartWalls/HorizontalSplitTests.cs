@@ -18,11 +18,14 @@ namespace NordeRix.Tests.SmartWalls
     {
         private const double Mm = 1 / 304.8;
 
-        private static Wall NewWall(Document doc, double height)
+        /// <summary>A wall of the height in a new document, whose container has its transaction started.</summary>
+        private static Wall NewWall(out DocumentContainer docH, double height)
         {
-            Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
+            docH = new DocumentContainer(RevitStandIn.NewUiApplication());
+            docH.StartTransaction("Split");
+            Wall wall = RevitStandIn.NewWall(docH.Doc, XYZ.Zero, new XYZ(10, 0, 0));
             wall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).Set(height);
-            doc.Regenerate();
+            docH.Doc.Regenerate();
             return wall;
         }
 
@@ -55,16 +58,13 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void SplitByTwoLevelsConstrainsThePiecesToTheLevels()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
+            Wall wall = NewWall(out DocumentContainer docH, 6000 * Mm);
+            Document doc = docH.Doc;
             Level level1 = new FilteredElementCollector(doc).OfClass(typeof(Level)).Cast<Level>().Single();
             Level level2 = Level.Create(doc, 2500 * Mm);
             level2.Name = "Level 2";
             Level level3 = Level.Create(doc, 5000 * Mm);
             level3.Name = "Level 3";
-            Wall wall = NewWall(doc, 6000 * Mm);
 
             SplitByTickedPlanes(docH, wall, BuiltInCategory.OST_Levels, "Level 2", "Level 3");
             docH.CommitTransaction();
@@ -79,11 +79,8 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void SplitByANamedHorizontalReferencePlaneCutsTheWallAtItsHeight()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
-            Wall wall = NewWall(doc, 6000 * Mm);
+            Wall wall = NewWall(out DocumentContainer docH, 6000 * Mm);
+            Document doc = docH.Doc;
             ReferencePlane plane = doc.Create.NewReferencePlane(new XYZ(0, -2, 3200 * Mm), new XYZ(10, -2, 3200 * Mm), XYZ.BasisY, null);
             plane.get_Parameter(BuiltInParameter.DATUM_TEXT).Set("Cut");
 
@@ -98,12 +95,9 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void LevelsThatDoNotCrossTheWallLeaveItWholeWithAMessage()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
+            Wall wall = NewWall(out DocumentContainer docH, 6000 * Mm);
+            Document doc = docH.Doc;
             Level.Create(doc, 8000 * Mm);
-            Wall wall = NewWall(doc, 6000 * Mm);
 
             // SplitWalls would show the message in a message box; its private step returns it.
             var result = (SplitResult)typeof(WallsSpliterHorizontallyBySpacingType).GetMethod("SplitWallsByDatumPlanes", BindingFlags.NonPublic | BindingFlags.Instance)
@@ -117,12 +111,9 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void SplitAroundADoorLeavesThePieceAboveItWholeWhenTooLittleWallIsLeft()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
-            Wall wall = NewWall(doc, 3000 * Mm);
-            FamilyInstance door = SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
+            Wall wall = NewWall(out DocumentContainer docH, 3000 * Mm);
+            Document doc = docH.Doc;
+            FamilyInstance door = RevitStandIn.NewDoor(wall, new XYZ(3, 0, 0));
             doc.Regenerate();
 
             SplitResult result = new WallsSplitterAroundDoor(docH).SplitWalls(new List<Element> { door });
@@ -137,11 +128,8 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void ADoorWhoseHostIsNotAWallLeavesTheModelAsItIs()
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
-            Wall wall = NewWall(doc, 3000 * Mm);
+            Wall wall = NewWall(out DocumentContainer docH, 3000 * Mm);
+            Document doc = docH.Doc;
             FamilySymbol symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().First(s => s.Category.Id.Value == (long)BuiltInCategory.OST_Doors);
             FamilyInstance unhosted = doc.Create.NewFamilyInstance(new XYZ(20, 0, 0), symbol, doc.GetElement(wall.LevelId) as Level, Autodesk.Revit.DB.Structure.StructuralType.NonStructural);
 
@@ -154,9 +142,7 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void DoorSplitSettingsSavedFromTheirViewModelAreTheOnesTheDoorSplitReads()
         {
-            string store = System.IO.Path.Combine(NordeRix.Utilities.AppDomainUtils.ApplicationData.FolderPath, "Configurations", "DoorsSplitConfigurations");
-            bool existed = System.IO.Directory.Exists(store);
-            try
+            UserFiles.KeepingUserPath(System.IO.Path.Combine(NordeRix.Utilities.AppDomainUtils.ApplicationData.FolderPath, "Configurations", "DoorsSplitConfigurations"), () =>
             {
                 var manager = new NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider().Provide(null);
                 var vm = new AroundDoorSplitSettingsViewModel(null, null, manager);
@@ -168,30 +154,19 @@ namespace NordeRix.Tests.SmartWalls
 
                 var current = NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider.GetCurrentConfig();
                 Assert.Equal((false, 3000.0, 500.0, true), (current.IsPedefinedConfig, System.Math.Round(current.Items.Single().To / Mm), System.Math.Round(current.Items.Single().MinHeightAbove / Mm), closed));
-            }
-            finally
-            {
-                if (!existed && System.IO.Directory.Exists(store))
-                {
-                    System.IO.Directory.Delete(store, true);
-                }
-            }
+            });
         }
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void ChoosingSelectPicksThePlanesInTheModelAndEscCancels(bool pick)
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            var docH = new DocumentContainer(uiApp);
-            docH.StartTransaction("Split");
-            Level level2 = Level.Create(doc, 2500 * Mm);
-            Wall wall = NewWall(doc, 6000 * Mm);
+            Wall wall = NewWall(out DocumentContainer docH, 6000 * Mm);
+            Level level2 = Level.Create(docH.Doc, 2500 * Mm);
             var available = new HorizontalDatumPlanesByCategoryProvider(docH).Provide(BuiltInCategory.OST_Levels);
             if (pick)
             {
-                uiApp.ActiveUIDocument.Selection.AddPicks(new Element[] { level2, wall });
+                docH.UiDoc.Selection.AddPicks(new Element[] { level2, wall });
             }
 
             // The dialog's Select choice hands on to this pick in the model.

@@ -16,28 +16,23 @@ namespace NordeRix.Tests.SmartWalls
         [Fact]
         public void WallTypeGapsRoundTripThroughTheirXmlFileByStructuralUse()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Gaps"))
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            var gaps = new WallTypesXmlInformation();
+            WallTypeGapInformation info = gaps.AddUpdateType(wall);
+            info.GapDistance = 0.1;
+            info.GapDistanceNonStructural = 0.05;
+            info.GapDistanceHorizontal = 0.02;
+
+            UserFiles.WithWallTypeGaps(gaps, () =>
             {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                var gaps = new WallTypesXmlInformation();
-                WallTypeGapInformation info = gaps.AddUpdateType(wall);
-                info.GapDistance = 0.1;
-                info.GapDistanceNonStructural = 0.05;
-                info.GapDistanceHorizontal = 0.02;
+                SplitWallsConfig config = SplitWallsConfig.GetConfig();
+                Assert.Equal(new[] { 0.05, 0 }, new[] { config.GetWallTypeGap(wall), config.GetWallTypeGapHorizontal(wall) });
+                wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).Set(1);
+                Assert.Equal(new[] { 0.1, 0.02 }, new[] { config.GetWallTypeGap(wall), config.GetWallTypeGapHorizontal(wall) });
 
-                SmartWallsModel.WithWallTypeGaps(gaps, () =>
-                {
-                    SplitWallsConfig config = SplitWallsConfig.GetConfig();
-                    Assert.Equal(new[] { 0.05, 0 }, new[] { config.GetWallTypeGap(wall), config.GetWallTypeGapHorizontal(wall) });
-                    wall.get_Parameter(BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT).Set(1);
-                    Assert.Equal(new[] { 0.1, 0.02 }, new[] { config.GetWallTypeGap(wall), config.GetWallTypeGapHorizontal(wall) });
-
-                    wall.WallType = (WallType)wall.WallType.Duplicate("No gaps");
-                    Assert.Equal(0, config.GetWallTypeGap(wall));
-                });
-            }
+                wall.WallType = (WallType)wall.WallType.Duplicate("No gaps");
+                Assert.Equal(0, config.GetWallTypeGap(wall));
+            });
         }
 
         [Fact]
@@ -62,7 +57,7 @@ namespace NordeRix.Tests.SmartWalls
             var gaps = new WallTypesXmlInformation();
             gaps.AddUpdateType(first).GapDistanceNonStructural = 0.6;
 
-            SmartWallsModel.WithWallTypeGaps(gaps, () => new SplitManager(new DocumentContainer(uiApp)).ChangeGapDistanceToDefault(new List<Wall> { second, first }));
+            UserFiles.WithWallTypeGaps(gaps, () => new SplitManager(new DocumentContainer(uiApp)).ChangeGapDistanceToDefault(new List<Wall> { second, first }));
 
             Assert.Equal(new[] { 4.7, 5.3 }, new[] { ((LocationCurve)first.Location).Curve.GetEndPoint(1).X, ((LocationCurve)second.Location).Curve.GetEndPoint(0).X }, new RoundedComparer());
         }

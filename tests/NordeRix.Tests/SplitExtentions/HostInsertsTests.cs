@@ -5,7 +5,6 @@ using NordeRix.Revit.Extentions.ExplodeWall;
 using NordeRix.SplitExtentions.Enums;
 using NordeRix.SplitExtentions.Models;
 using NordeRix.SplitExtentions.Utilities;
-using NordeRix.Tests.SmartWalls;
 using Xunit;
 
 namespace NordeRix.Tests.SplitExtentions
@@ -17,31 +16,27 @@ namespace NordeRix.Tests.SplitExtentions
         [Fact]
         public void OpeningsOfAWallAreSortedByKindAndReducedToTheirStretchOfTheWall()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Openings"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                FamilyInstance door = SmartWallsModel.NewDoor(wall, new XYZ(3, 0, 0));
-                doc.Create.NewOpening(wall, new XYZ(7, 0, 1), new XYZ(8, 0, 2));
-                var square = new[] { new XYZ(2, 0, 1), new XYZ(4, 0, 1), new XYZ(4, 0, 3), new XYZ(2, 0, 3) };
-                var outline = new[] { XYZ.Zero, new XYZ(6, 0, 0), new XYZ(6, 0, 5), new XYZ(0, 0, 5) };
-                var profile = outline.Select((p, i) => (Curve)Line.CreateBound(p, outline[(i + 1) % 4]))
-                    .Concat(square.Select((p, i) => (Curve)Line.CreateBound(p, square[(i + 1) % 4]))).ToList();
-                Wall profileWall = Wall.Create(doc, profile, wall.WallType.Id, wall.LevelId, false, XYZ.BasisY);
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            FamilyInstance door = RevitStandIn.NewDoor(wall, new XYZ(3, 0, 0));
+            doc.Create.NewOpening(wall, new XYZ(7, 0, 1), new XYZ(8, 0, 2));
+            var square = new[] { new XYZ(2, 0, 1), new XYZ(4, 0, 1), new XYZ(4, 0, 3), new XYZ(2, 0, 3) };
+            var outline = new[] { XYZ.Zero, new XYZ(6, 0, 0), new XYZ(6, 0, 5), new XYZ(0, 0, 5) };
+            var profile = outline.Select((p, i) => (Curve)Line.CreateBound(p, outline[(i + 1) % 4]))
+                .Concat(square.Select((p, i) => (Curve)Line.CreateBound(p, square[(i + 1) % 4]))).ToList();
+            Wall profileWall = Wall.Create(doc, profile, wall.WallType.Id, wall.LevelId, false, XYZ.BasisY);
 
-                ElementOpeningsInfo info = ElementOpeningsInfo.CollectOpenings(wall);
-                List<HostInsert> inserts = HostObjectInsertUtils.GetHostInserts(info.Openings, null, ((LocationCurve)wall.Location).Curve)
-                    .Concat(HostObjectInsertUtils.GetHostInserts(info.SystemOpenings, null, ((LocationCurve)wall.Location).Curve)).ToList();
-                ElementOpeningsInfo profileInfo = ElementOpeningsInfo.CollectOpenings(profileWall);
+            ElementOpeningsInfo info = ElementOpeningsInfo.CollectOpenings(wall);
+            List<HostInsert> inserts = HostObjectInsertUtils.GetHostInserts(info.Openings, null, ((LocationCurve)wall.Location).Curve)
+                .Concat(HostObjectInsertUtils.GetHostInserts(info.SystemOpenings, null, ((LocationCurve)wall.Location).Curve)).ToList();
+            ElementOpeningsInfo profileInfo = ElementOpeningsInfo.CollectOpenings(profileWall);
 
-                Assert.Equal(door.UniqueId, info.Openings.Single().Guid);
-                Assert.Equal((InsertCategory.Door, 3 - DoorWidth / 2, 3 + DoorWidth / 2), (inserts[0].Category, inserts[0].LocationLine.GetEndPoint(0).X, inserts[0].LocationLine.GetEndPoint(1).X), new InsertComparer());
-                Assert.Equal((InsertCategory.System, 7, 8), (inserts[1].Category, inserts[1].LocationLine.GetEndPoint(0).X, inserts[1].LocationLine.GetEndPoint(1).X), new InsertComparer());
-                Assert.Empty(info.ProfileOpenings);
-                Assert.Equal(new[] { 4 }, profileInfo.ProfileOpenings.Select(o => o.ProfileCurves.Size));
-                Assert.Empty(profileInfo.Openings.Concat<object>(profileInfo.SystemOpenings));
-            }
+            Assert.Equal(door.UniqueId, info.Openings.Single().Guid);
+            Assert.Equal((InsertCategory.Door, 3 - DoorWidth / 2, 3 + DoorWidth / 2), (inserts[0].Category, inserts[0].LocationLine.GetEndPoint(0).X, inserts[0].LocationLine.GetEndPoint(1).X), new InsertComparer());
+            Assert.Equal((InsertCategory.System, 7, 8), (inserts[1].Category, inserts[1].LocationLine.GetEndPoint(0).X, inserts[1].LocationLine.GetEndPoint(1).X), new InsertComparer());
+            Assert.Empty(info.ProfileOpenings);
+            Assert.Equal(new[] { 4 }, profileInfo.ProfileOpenings.Select(o => o.ProfileCurves.Size));
+            Assert.Empty(profileInfo.Openings.Concat<object>(profileInfo.SystemOpenings));
         }
 
         [Theory]
@@ -79,21 +74,17 @@ namespace NordeRix.Tests.SplitExtentions
         [Fact]
         public void ASplitWallPieceThatIsNoRectangleKeepsItsOwnConstraints()
         {
-            Document doc = RevitStandIn.NewDocument();
-            using (var transaction = new Transaction(doc, "Parameters"))
-            {
-                transaction.Start();
-                Wall wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
-                Wall piece = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
-                wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(0.5);
-                wall.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
-                var parameters = wall.Parameters.Cast<Parameter>().Where(ParameterInformation.IsValidParameterForCopying).Select(p => new ParameterInformation(p)).ToList();
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            Wall piece = RevitStandIn.NewWall(doc, new XYZ(0, 5, 0), new XYZ(10, 5, 0));
+            wall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(0.5);
+            wall.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).Set(0);
+            var parameters = wall.Parameters.Cast<Parameter>().Where(ParameterInformation.IsValidParameterForCopying).Select(p => new ParameterInformation(p)).ToList();
 
-                parameters.ForEach(p => p.RestoreParameterSplitWall(piece, false));
-                Assert.Equal((0.0, 0), (piece.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble(), piece.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).AsInteger()));
-                parameters.ForEach(p => p.RestoreParameterSplitWall(piece, true));
-                Assert.Equal(0.5, piece.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble());
-            }
+            parameters.ForEach(p => p.RestoreParameterSplitWall(piece, false));
+            Assert.Equal((0.0, 0), (piece.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble(), piece.get_Parameter(BuiltInParameter.WALL_ATTR_ROOM_BOUNDING).AsInteger()));
+            parameters.ForEach(p => p.RestoreParameterSplitWall(piece, true));
+            Assert.Equal(0.5, piece.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble());
         }
 
         private class InsertComparer : IEqualityComparer<(InsertCategory, double, double)>

@@ -2,7 +2,6 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.UI;
-using NordeRix.Licensing;
 using NordeRix.Packages;
 using NordeRix.Revit.Extentions.AppVerCheckUtils;
 using NordeRix.Revit.MenuBuilder;
@@ -35,16 +34,6 @@ namespace NordeRix.Tests.Start
             Assert.Equal(new[] { "First", "Second" }, pulldown.GetItems().Select(i => i.ItemText));
             Assert.Equal(new[] { "A", "B" }, pulldown.GetItems().Select(i => i.ClassName));
             Assert.Equal("first tip", pulldown.GetItems()[0].ToolTip);
-        }
-
-        [Fact]
-        public void StartIfValidRunsNothingWhileTheLicenceServerRefuses()
-        {
-            bool ran = false;
-
-            LicencingValidation.StartIfValid(() => ran = true, NordeRix.Licensing.Licenses.CheckForSmartWallsLicense);
-
-            Assert.False(ran);
         }
 
         [Theory]

@@ -20,19 +20,13 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
     [Collection("User files")]
     public class InterlockWallEndsTests
     {
-        private const double M = CoreJobsTests.M;
+        private const double M = RevitStandIn.M;
 
+        /// <summary>Walls along the lines (in metres), all selected.</summary>
         internal static UIApplication NewModel(params double[][] lines)
         {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                var walls = lines.Select(l => RevitStandIn.NewWall(doc, new XYZ(l[0] * M, l[1] * M, 0), new XYZ(l[2] * M, l[3] * M, 0))).ToList();
-                transaction.Commit();
-                uiApp.ActiveUIDocument.Selection.SetElementIds(walls.Select(w => w.Id).ToList());
-            }
+            UIApplication uiApp = RevitStandIn.NewModel(out List<Wall> walls, lines);
+            uiApp.ActiveUIDocument.Selection.SetElementIds(walls.Select(w => w.Id).ToList());
             return uiApp;
         }
 

@@ -5,26 +5,12 @@ using Autodesk.Revit.UI;
 using NordeRix.ElementExtentions;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls;
 using Xunit;
+using static NordeRix.Tests.RevitStandIn;
 
 namespace NordeRix.Tests.SmartWalls.Interlocking
 {
     public class JoinWallsTests
     {
-        private const double M = 1000 / 304.8;
-
-        private static UIApplication NewModel(out List<Wall> walls, params double[][] lines)
-        {
-            UIApplication uiApp = RevitStandIn.NewUiApplication();
-            Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Model"))
-            {
-                transaction.Start();
-                walls = lines.Select(l => RevitStandIn.NewWall(doc, new XYZ(l[0] * M, l[1] * M, 0), new XYZ(l[2] * M, l[3] * M, 0))).ToList();
-                transaction.Commit();
-            }
-            return uiApp;
-        }
-
         private static List<Wall> Walls(Document doc) => new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().ToList();
 
         [Fact]
@@ -32,12 +18,7 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
         {
             UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 });
             Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Upper"))
-            {
-                transaction.Start();
-                walls.Add(Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(5 * M, 0, 0)), walls[0].WallType.Id, walls[0].LevelId, 2 * M, 3 * M, false, false));
-                transaction.Commit();
-            }
+            Build(doc, () => walls.Add(Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(5 * M, 0, 0)), walls[0].WallType.Id, walls[0].LevelId, 2 * M, 3 * M, false, false)));
 
             Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
 
@@ -51,14 +32,12 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
         {
             UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 5, 0, 0, 5 }, new double[] { 0, 5, -5, 0 });
             Document doc = uiApp.ActiveUIDocument.Document;
-            using (var transaction = new Transaction(doc, "Arcs"))
+            double r = 5 * M, s = r / System.Math.Sqrt(2);
+            Build(doc, () =>
             {
-                transaction.Start();
-                double r = 5 * M, s = r / System.Math.Sqrt(2);
                 ((LocationCurve)walls[0].Location).Curve = Arc.Create(new XYZ(r, 0, 0), new XYZ(0, r, 0), new XYZ(s, s, 0));
                 ((LocationCurve)walls[1].Location).Curve = Arc.Create(new XYZ(0, r, 0), new XYZ(-r, 0, 0), new XYZ(-s, s, 0));
-                transaction.Commit();
-            }
+            });
 
             Result result = new JoinManager(new DocumentContainer(uiApp)).Join(walls);
 
