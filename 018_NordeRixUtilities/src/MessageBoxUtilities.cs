@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Ac.Mui;
 
@@ -17,7 +19,8 @@ namespace NordeRix.Utilities
             }
         }
 
-        /// <summary>Shows the localized text of the key, above other windows.</summary>
-        public static DialogResult ShowMessage(string key, MessageBoxIcon icon) => ShowMessage1(Localization.GetString(key), icon, true);
+        /// <summary>Shows the text of the key in the caller's resources, above other windows.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static DialogResult ShowMessage(string key, MessageBoxIcon icon) => ShowMessage1(Localization.GetString(Assembly.GetCallingAssembly(), key, key), icon, true);
     }
 }

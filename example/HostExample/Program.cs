@@ -10,7 +10,7 @@ namespace HostExample
     /// <summary>
     /// The host's part, on the Revit stand-in: loads the add-in by its class name as the host's
     /// manifest names it, starts it, prints the ribbon it built, then runs the command class named
-    /// on the command line on a new project document.
+    /// on the command line on a new project document. An add-in whose start failed is left there.
     /// </summary>
     internal static class Program
     {
@@ -29,7 +29,12 @@ namespace HostExample
             var application = new Application();
             var controlledApplication = new UIControlledApplication(application);
             var startUp = (IExternalApplication)Activator.CreateInstance(startUpType);
-            Console.WriteLine("OnStartup: " + startUp.OnStartup(controlledApplication));
+            Result started = startUp.OnStartup(controlledApplication);
+            Console.WriteLine("OnStartup: " + started);
+            if (started == Result.Failed)
+            {
+                return 1;
+            }
             foreach (string tab in controlledApplication.GetRibbonTabNames())
             {
                 foreach (RibbonPanel panel in controlledApplication.GetRibbonPanels(tab))

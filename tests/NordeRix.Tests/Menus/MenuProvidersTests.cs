@@ -17,13 +17,15 @@ namespace NordeRix.Tests.Menus
             + " cSplitWallsInMiddle cSplitWallsInHalf - cSplitWallsByNumber cSplitWallsByBoundary - cSplitHorizontally cSplitWallsByLevel"
             + " cSplitWallsByReferencePlaneHorizontal - cJoinWalls")]
         [InlineData(true, "cOpenInterlockSplitSettings - cSplitByInterlockingSettings cUpdateInterlockSplit cModifyInterlockSplit cChangeOrderOfInterlockSplit")]
-        public void TheMenuListsEveryEntryOnceInOrderAndAnEntryRunsItsCommandWithTheApplication(bool interlock, string entries)
+        public void TheMenuListsEveryEntryOnceInOrderWithItsTextsAndAnEntryRunsItsCommandWithTheApplication(bool interlock, string entries)
         {
             var provider = new ModelessMenuCommandProvider();
             ModelessMenuCommandProvider menu = interlock ? provider.GetInterlockSplitCommandProvider() : provider.GetCommandProvider();
             UIApplication uiApp = RevitStandIn.NewUiApplication();
 
             Assert.Equal(entries.Split(' '), menu.Commands.Select(c => c.IsSeparator ? "-" : c.Name));
+            // Each entry's text and tooltip come from the resources, not their keys.
+            Assert.All(menu.Commands.Where(c => !c.IsSeparator), c => Assert.DoesNotContain(c.Name, c.DisplayName + c.Tooltip));
             menu.Commands.Last().Action(new ExternalCommandData(uiApp));
 
             // The command handed the application to Core (whose licence gate then refused).

@@ -3,6 +3,7 @@ using System.Linq;
 using Ac.AppApi.Components;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.UI;
+using NordeRix.Revit.Extentions.AppVerCheckUtils;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.Applications;
 using NordeRix.Revit.SmartWalls.Commands;
@@ -40,10 +41,24 @@ namespace NordeRix.Tests.Start
         }
 
         [Fact]
-        public void HelpAndUpdateOpenTheAddressesTheComponentGives()
+        public void HelpOpensTheComponentsAddressAndUpdateTheNewerBuildsAddressTheUpdateServerGives()
         {
+            UpdateServer.LatestBuild = "1.2.3";
+            UpdateServer.DownloadUrl = "http://downloads.example/sw-1.2.3";
+            var application = new UIControlledApplication(new Application());
+            try
+            {
+                Assert.Equal(Result.Succeeded, new StartUp().OnStartup(application));
+            }
+            finally
+            {
+                UpdateServer.LatestBuild = null;
+            }
+
+            var pulldown = (PulldownButton)application.GetRibbonPanels(CurrentPackage.Package.Parameters.GetValue("RibbonTabName")).Single().GetItems().Single();
+            Assert.Contains(typeof(commandUpdate).FullName, pulldown.GetItems().Select(i => i.ClassName));
+            Assert.Equal("http://downloads.example/sw-1.2.3", commandUpdate.GetUpdateURL());
             Assert.Equal(CurrentComponent.Component.Parameters.GetValue("EHelpUrl"), cEHelp.GetHelpURL());
-            Assert.Equal(CurrentComponent.Component.Parameters.GetValue("UpdateUrl"), commandUpdate.GetUpdateURL());
         }
     }
 }

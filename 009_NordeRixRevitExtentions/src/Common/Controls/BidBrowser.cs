@@ -18,9 +18,10 @@ namespace NordeRix.Revit.Extentions.Common.Controls
 
         public DataGridView dataGridView = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, AllowUserToDeleteRows = false };
         public ContextMenuStrip cmGrid = new ContextMenuStrip();
-        public Button btGeneric1 = new Button { Text = "...", AutoSize = true };
-        public Button buttonConfigureGrouping = new Button { Text = "Grouping", AutoSize = true };
-        public Button buttonImportFromExcel = new Button { Text = "Import from Excel", AutoSize = true };
+        // The toolbar's buttons have no action of their own here: they stay for the programs that hide them, hidden.
+        public Button btGeneric1 = new Button { Text = "...", AutoSize = true, Visible = false };
+        public Button buttonConfigureGrouping = new Button { Text = "Grouping", AutoSize = true, Visible = false };
+        public Button buttonImportFromExcel = new Button { Text = "Import from Excel", AutoSize = true, Visible = false };
 
         private ICollection<ElementInfoCS> _selected = new List<ElementInfoCS>();
 

@@ -41,7 +41,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
         /// <summary>
         /// Returns a new provider rather than filling this one, so each call gives its own menu.
         /// Entries appear in the order they are added here. For each entry the label key is the
-        /// command name, and the tooltip key is that name plus "Tooltip".
+        /// command name, and the tooltip key is that name plus "Tooltip" ("ToolTip" for the interlock entries).
         /// </summary>
         public ModelessMenuCommandProvider GetCommandProvider()
         {
@@ -194,18 +194,18 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
         {
             var commandTreeProvider = new ModelessMenuCommandProvider();
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cOpenInterlockSplitSettings.Execute,
-                "cOpenInterlockSplitSettings", Localization.GetString("cOpenInterlockSplitSettings"), Localization.GetString("cOpenInterlockSplitSettingsTooltip"));
+                "cOpenInterlockSplitSettings", Localization.GetString("cOpenInterlockSplitSettings"), Localization.GetString("cOpenInterlockSplitSettingsToolTip"));
 
             commandTreeProvider.AddSeparator();
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cSplitByInterlockingSettings.Execute,
-                "cSplitByInterlockingSettings", Localization.GetString("cSplitByInterlockingSettings"), Localization.GetString("cSplitByInterlockingSettingsTooltip"));
+                "cSplitByInterlockingSettings", Localization.GetString("cSplitByInterlockingSettings"), Localization.GetString("cSplitByInterlockingSettingsToolTip"));
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cUpdateInterlockSplit.Execute,
-                "cUpdateInterlockSplit", Localization.GetString("cUpdateInterlockSplit"), Localization.GetString("cUpdateInterlockSplitTooltip"));
+                "cUpdateInterlockSplit", Localization.GetString("cUpdateInterlockSplit"), Localization.GetString("cUpdateInterlockSplitToolTip"));
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cModifyInterlockSplit.Execute,
-                "cModifyInterlockSplit", Localization.GetString("cModifyInterlockSplit"), Localization.GetString("cModifyInterlockSplitTooltip"));
+                "cModifyInterlockSplit", Localization.GetString("cModifyInterlockSplit"), Localization.GetString("cModifyInterlockSplitToolTip"));
 
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cChangeOrderOfInterlockSplit.Execute,
                 "cChangeOrderOfInterlockSplit", Localization.GetString("cChangeOrderOfInterlockSplit"), Localization.GetString("cChangeOrderOfInterlockSplitToolTip"));

@@ -998,6 +998,9 @@ namespace NordeRix.Revit.SmartWalls.MuiResources.NordeRix.Revit.SmartWalls {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Smart Walls splits, joins and interlocks walls..
+        /// </summary>
         internal static string globalCaptionAboutText {
             get {
                 return ResourceManager.GetString("globalCaptionAboutText", resourceCulture);

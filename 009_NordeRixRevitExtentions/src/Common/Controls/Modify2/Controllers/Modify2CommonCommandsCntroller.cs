@@ -15,7 +15,8 @@ namespace NordeRix.Revit.Extentions.Common.Controls.Modify2.Controllers
         {
             GridContextMenu = elementBrowser.bidBrowser.GridContextMenu;
             menuItemWallJoins = new ToolStripMenuItem { Name = "menuItemWallJoins", Text = Localization.GetString("menuItemWallJoins") };
-            menuItemReplaceDoor = new ToolStripMenuItem { Name = "menuItemReplaceDoor", Text = Localization.GetString("menuItemReplaceDoor") };
+            // No action of its own: it stays, hidden, as the place programs insert their items above.
+            menuItemReplaceDoor = new ToolStripMenuItem { Name = "menuItemReplaceDoor", Text = Localization.GetString("menuItemReplaceDoor"), Visible = false };
             GridContextMenu.Items.AddRange(new ToolStripItem[] { menuItemWallJoins, menuItemReplaceDoor });
         }
     }
