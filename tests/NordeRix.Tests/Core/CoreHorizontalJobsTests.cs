@@ -13,9 +13,9 @@ namespace NordeRix.Tests.Core
     {
         /// <summary>
         /// A 10 m wall on Level 1, its top at Level 3 (5 m) + 1 m, with a door at 3 m; Level 2 at 2.5 m
-        /// and a horizontal reference plane "Cut" at 3.2 m.
+        /// and a horizontal reference plane "Cut" at 3.2 m; with wallAbove, made first, a wall on the same line from Level 3 + 1 m, 3 m high.
         /// </summary>
-        private static UIApplication NewModel(out Wall wall, out FamilyInstance door)
+        private static UIApplication NewModel(out Wall wall, out FamilyInstance door, bool wallAbove = false)
         {
             UIApplication uiApp = RevitStandIn.NewUiApplication();
             Document doc = uiApp.ActiveUIDocument.Document;
@@ -26,6 +26,10 @@ namespace NordeRix.Tests.Core
                 Level top = Level.Create(doc, 5 * M);
                 top.Name = "Level 3";
                 doc.Create.NewReferencePlane(new XYZ(0, -2, 3.2 * M), new XYZ(10, -2, 3.2 * M), XYZ.BasisY, null).get_Parameter(BuiltInParameter.DATUM_TEXT).Set("Cut");
+                if (wallAbove)
+                {
+                    Wall.Create(doc, Line.CreateBound(XYZ.Zero, new XYZ(10 * M, 0, 0)), new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(), top.Id, 3 * M, 1 * M, false, false);
+                }
                 wall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10 * M, 0, 0));
                 wall.get_Parameter(BuiltInParameter.WALL_HEIGHT_TYPE).Set(top.Id);
                 wall.get_Parameter(BuiltInParameter.WALL_TOP_OFFSET).Set(1 * M);
@@ -48,7 +52,7 @@ namespace NordeRix.Tests.Core
 
         private static double R(double feet) => System.Math.Round(feet / M, 3);
 
-        private static Wall DoorHost(Document doc) => (Wall)new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Cast<FamilyInstance>().Single().Host;
+        private static IEnumerable<Wall> DoorHosts(Document doc) => new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType().Cast<FamilyInstance>().Select(d => (Wall)d.Host);
 
         [Fact]
         public void SplitHorizontallyStacksTheWallInPiecesOfTheDefaultSpacingOnTheLevelsBelowThem()
@@ -61,7 +65,7 @@ namespace NordeRix.Tests.Core
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { "0-10 0-2.5 Level 1+0 Level 2+0", "0-10 2.5-5 Level 2+0 Level 3+0", "0-10 5-6 Level 3+0 +0" }, Walls(doc));
-            Assert.Equal(0, R(DoorHost(doc).get_BoundingBox(null).Min.Z));
+            Assert.Equal(0, R(DoorHosts(doc).Single().get_BoundingBox(null).Min.Z));
         }
 
         /// <summary>The level and plane splits list the planes in a WPF window (HorizontalPlanesSelectionView), which cannot load here: the splitter logs it and the run ends Cancelled.</summary>
@@ -79,18 +83,25 @@ namespace NordeRix.Tests.Core
             Assert.Equal(new[] { "0-10 0-6 Level 1+0 Level 3+1" }, Walls(uiApp.ActiveUIDocument.Document));
         }
 
-        [Fact]
-        public void SplitByDoorCutsTheWallAtTheDoorSidesAndAboveItKeepingItsLevels()
+        /// <summary>The door at 3 m and doors at the other x selected after it.</summary>
+        [Theory]
+        [InlineData(new double[0], false, new[] { "0-2.542 0-6 Level 1+0 Level 3+1", "2.542-3.458 0-2.134 Level 1+0 Level 2-0.366", "2.542-3.458 2.134-6 Level 1+2.134 Level 3+1", "3.458-10 0-6 Level 1+0 Level 3+1" })]
+        [InlineData(new[] { 7.0 }, false, new[] { "0-2.542 0-6 Level 1+0 Level 3+1", "2.542-3.458 0-2.134 Level 1+0 Level 2-0.366", "2.542-3.458 2.134-6 Level 1+2.134 Level 3+1", "3.458-6.542 0-6 Level 1+0 Level 3+1",
+            "6.542-7.458 0-2.134 Level 1+0 Level 2-0.366", "6.542-7.458 2.134-6 Level 1+2.134 Level 3+1", "7.458-10 0-6 Level 1+0 Level 3+1" })]
+        [InlineData(new double[0], true, new[] { "0-2.542 0-6 Level 1+0 Level 3+1", "0-10 6-9 Level 3+1 +0", "2.542-3.458 0-2.134 Level 1+0 Level 2-0.366", "2.542-3.458 2.134-6 Level 1+2.134 Level 3+1", "3.458-10 0-6 Level 1+0 Level 3+1" })]
+        public void SplitByDoorCutsEachSelectedDoorsWallAtItsSidesAndAboveItKeepingItsLevels(double[] otherDoors, bool wallAbove, string[] walls)
         {
-            UIApplication uiApp = NewModel(out _, out FamilyInstance door);
+            UIApplication uiApp = NewModel(out Wall wall, out FamilyInstance door, wallAbove);
             Document doc = uiApp.ActiveUIDocument.Document;
-            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { door.Id });
+            List<ElementId> doors = null;
+            Build(doc, () => doors = otherDoors.Select(x => NewDoor(wall, new XYZ(x * M, 0, 0)).Id).Prepend(door.Id).ToList());
+            uiApp.ActiveUIDocument.Selection.SetElementIds(doors);
 
             Result result = Run(uiApp, "cSplitByDoor");
 
             Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { "0-2.542 0-6 Level 1+0 Level 3+1", "2.542-3.458 0-2.134 Level 1+0 Level 2-0.366", "2.542-3.458 2.134-6 Level 1+2.134 Level 3+1", "3.458-10 0-6 Level 1+0 Level 3+1" }, Walls(doc));
-            Assert.Equal((2.542, 0.0), (R(((LocationCurve)DoorHost(doc).Location).Curve.GetEndPoint(0).X), R(DoorHost(doc).get_BoundingBox(null).Min.Z)));
+            Assert.Equal(walls, Walls(doc));
+            Assert.All(DoorHosts(doc), h => Assert.Equal((0.915, 0.0), (R(((LocationCurve)h.Location).Curve.Length), R(h.get_BoundingBox(null).Min.Z))));
         }
 
         [Fact]

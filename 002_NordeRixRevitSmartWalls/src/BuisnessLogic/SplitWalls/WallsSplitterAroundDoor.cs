@@ -58,11 +58,13 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
             try
             {
                 // Each opening has its own try block, so one failing opening is logged and the
-                // loop goes on to the next.
-                foreach (Element opening in openings)
+                // loop goes on to the next. A split makes the walls and their doors again under new
+                // ids, so each door is looked up again where it stood.
+                foreach (XYZ doorPoint in openings.Select(x => (x.Location as LocationPoint)?.Point).ToList())
                 {
                     try
                     {
+                        Element opening = DoorAt(doorPoint);
                         Wall wall = NordeRix.ElementUtils.CalculatedParams.GetHost(opening) as Wall;
 
                         // Openings whose host is missing or is not a wall are skipped.
@@ -111,8 +113,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                         if (!(wallTop - doorTop).IsMoreOrEqual(item.MinHeightAbove))
                             continue;
 
-                        Wall doorWall = new FilteredElementCollector(_docH.Doc).OfClass(typeof(Wall)).Cast<Wall>()
-                            .FirstOrDefault(w => w.GetLocationCurveCurve().Distance(new XYZ(doorMiddle.X, doorMiddle.Y, w.GetLocationCurveCurve().GetEndPoint(0).Z)).IsDoublesEqual(0));
+                        Wall doorWall = NordeRix.ElementUtils.CalculatedParams.GetHost(DoorAt(doorPoint)) as Wall;
                         WallInfo doorWallInfo = doorWall == null ? null : _wallInfoProvider.Provide(doorWall);
 
                         if (doorWallInfo != null)
@@ -134,5 +135,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 
             return result;
         }
+
+        private Element DoorAt(XYZ point) => new FilteredElementCollector(_docH.Doc).OfCategory(BuiltInCategory.OST_Doors).WhereElementIsNotElementType()
+            .FirstOrDefault(x => (x.Location as LocationPoint)?.Point.IsAlmostEqualTo(point) == true);
     }
 }
