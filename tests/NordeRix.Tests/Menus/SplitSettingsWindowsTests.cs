@@ -4,7 +4,9 @@ using System.Linq;
 using System.Resources;
 using Autodesk.Revit.DB;
 using NordeRix.ElementExtentions;
+using NordeRix.Revit.SmartWalls.BuisnessLogic.Providers;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.RepositoryProviders;
+using NordeRix.Revit.SmartWalls.UI.ViewModels;
 using NordeRix.SplitExtentions;
 using NordeRix.SplitExtentions.Enums;
 using NordeRix.SplitExtentions.View.ViewModels;
@@ -42,6 +44,24 @@ namespace NordeRix.Tests.Menus
                 Assert.Equal((450.0, 625.0, 1200.0, false, true),
                     (System.Math.Round(read.MinWallLength / Mm), System.Math.Round(read.StudSpacing / Mm), System.Math.Round(read.MaxStudSpacing / Mm),
                      read.SplitByElementsConfig.IsSplittingByDoorEnabled, read.SplitByElementsConfig.IsSplittingByWindowEnabled));
+            });
+        }
+
+        [Fact]
+        public void DoorSplitSettingsShowAndTakeLengthsInTheDocumentsUnitsAndOkMakesThemTheOnesTheDoorSplitReads()
+        {
+            UserFiles.KeepingUserPath(Path.Combine(ApplicationData.FolderPath, "Configurations", "DoorsSplitConfigurations"), () =>
+            {
+                var vm = new AroundDoorSplitSettingsViewModel(null, NewDocH(), new DoorSplitSettingsRepositoryProvider().Provide(null));
+                bool? closed = null;
+                vm.Close += r => closed = r;
+                Assert.Equal(3000, System.Math.Round(vm.Items.Single().To));
+                vm.Items[0].MinHeightAbove = 500;
+
+                vm.Save();
+
+                AroundDoorSplitSettings current = DoorSplitSettingsRepositoryProvider.GetCurrentConfig();
+                Assert.Equal((false, 3000.0, 500.0, true), (current.IsPedefinedConfig, System.Math.Round(current.Items.Single().To / Mm), System.Math.Round(current.Items.Single().MinHeightAbove / Mm), closed));
             });
         }
 

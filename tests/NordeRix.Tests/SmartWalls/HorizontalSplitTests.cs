@@ -139,23 +139,6 @@ namespace NordeRix.Tests.SmartWalls
             Assert.Equal(Result.Cancelled, result.Result);
             Assert.Equal(new[] { (0.0, 3000.0) }, Walls(doc).Select(w => (w.Base, w.Top)));
         }
-        [Fact]
-        public void DoorSplitSettingsSavedFromTheirViewModelAreTheOnesTheDoorSplitReads()
-        {
-            UserFiles.KeepingUserPath(System.IO.Path.Combine(NordeRix.Utilities.AppDomainUtils.ApplicationData.FolderPath, "Configurations", "DoorsSplitConfigurations"), () =>
-            {
-                var manager = new NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider().Provide(null);
-                var vm = new AroundDoorSplitSettingsViewModel(null, null, manager);
-                bool? closed = null;
-                vm.Close += r => closed = r;
-                vm.Items[0].MinHeightAbove = 500 * Mm;
-
-                vm.Save();
-
-                var current = NordeRix.Revit.SmartWalls.BuisnessLogic.Providers.DoorSplitSettingsRepositoryProvider.GetCurrentConfig();
-                Assert.Equal((false, 3000.0, 500.0, true), (current.IsPedefinedConfig, System.Math.Round(current.Items.Single().To / Mm), System.Math.Round(current.Items.Single().MinHeightAbove / Mm), closed));
-            });
-        }
         [Theory]
         [InlineData(true)]
         [InlineData(false)]

@@ -9,18 +9,21 @@ using Prism.Events;
 namespace NordeRix.Revit.SmartWalls.UI.ViewModels
 {
     /// <summary>
-    /// Edits the items (To, MinHeightAbove) of the current split-around-door configuration.
+    /// Edits the items (To, MinHeightAbove) of the current split-around-door configuration in the
+    /// document's length units (stored in feet).
     /// </summary>
     public class AroundDoorSplitSettingsViewModel : ViewModelBase
     {
         private readonly RepositoryManager<AroundDoorSplitSettings> _manager;
+        private readonly DocumentContainer _docH;
 
         public AroundDoorSplitSettingsViewModel(IEventAggregator eventAggregator, DocumentContainer docH,
             RepositoryManager<AroundDoorSplitSettings> manager)
         {
             _manager = manager;
+            _docH = docH;
             Items = new ObservableCollection<AroundDoorSplitSettingsItem>(manager.CurrentConfiguration.Items
-                .Select(i => new AroundDoorSplitSettingsItem { To = i.To, MinHeightAbove = i.MinHeightAbove }));
+                .Select(i => new AroundDoorSplitSettingsItem { To = docH.ToDisplayLength(i.To), MinHeightAbove = docH.ToDisplayLength(i.MinHeightAbove) }));
         }
 
         public ObservableCollection<AroundDoorSplitSettingsItem> Items { get; }
@@ -37,7 +40,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels
                 configuration = new AroundDoorSplitSettings { ConfigurationName = configuration.ConfigurationName };
             }
 
-            configuration.Items = Items.ToList();
+            configuration.Items = Items.Select(i => new AroundDoorSplitSettingsItem { To = _docH.ToInternalLength(i.To), MinHeightAbove = _docH.ToInternalLength(i.MinHeightAbove) }).ToList();
             _manager.Save(configuration);
             _manager.SetCurrent(configuration);
             VmResult = ViewModelResult.Ok;
