@@ -15,8 +15,9 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
     {
         /// <summary>
         /// Moves the curves onto the plane and chains them into loops: the largest is the contour,
-        /// turned counterclockwise about pv.N, and the others are inner loops. The contour's curves
-        /// whose outside faces pv.Top make the top side.
+        /// turned counterclockwise about pv.N, and the others are inner loops. The top side runs,
+        /// counted round from the lowest curve, from the first of the contour's curves whose outside
+        /// faces pv.Top to the last, with the steps between them.
         /// </summary>
         public static ProfileByVectors GetProfileByVectors(List<Curve> curves, Plane plane, PV pv)
         {
@@ -24,8 +25,11 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
                 .OrderByDescending(BaseProfileManager.Extent).ToList();
             var profile = new ProfileByVectors { P = plane, PV = pv, ContourLoop = loops[0], InnerLoops = loops.Skip(1).ToList() };
             profile.ContourLoop = profile.ContourLoopCounterclockwise;
-            profile.TopSide = profile.ContourLoop.Where(c =>
-                c.ComputeDerivatives(0.5, true).BasisX.Normalize().CrossProduct(pv.N).DotProduct(pv.Top) > Geometry.PointUtils.Tolerance).ToList();
+            int lowest = profile.ContourLoop.IndexOf(profile.ContourLoop.OrderBy(c => c.Evaluate(0.5, true).DotProduct(pv.Top)).First());
+            var fromBottom = profile.ContourLoop.Skip(lowest).Concat(profile.ContourLoop.Take(lowest)).ToList();
+            bool FacesUp(Curve c) => c.ComputeDerivatives(0.5, true).BasisX.Normalize().CrossProduct(pv.N).DotProduct(pv.Top) > Geometry.PointUtils.Tolerance;
+            int first = fromBottom.FindIndex(FacesUp);
+            profile.TopSide = first < 0 ? new List<Curve>() : fromBottom.GetRange(first, fromBottom.FindLastIndex(FacesUp) - first + 1);
             return profile;
         }
 

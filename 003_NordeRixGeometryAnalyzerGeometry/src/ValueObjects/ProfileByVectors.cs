@@ -18,7 +18,7 @@ namespace NordeRix.GeometryAnalyzer.ValueObjects
         /// <summary>The outline, counterclockwise about PV.N.</summary>
         public List<Curve> ContourLoop { get; set; } = new List<Curve>();
 
-        /// <summary>The outline's curves whose outside faces up (PV.Top).</summary>
+        /// <summary>The outline's curves from the first whose outside faces up (PV.Top) to the last, steps between them included.</summary>
         public List<Curve> TopSide { get; set; } = new List<Curve>();
 
         /// <summary>Loops inside the outline (openings).</summary>

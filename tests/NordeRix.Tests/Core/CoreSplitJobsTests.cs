@@ -64,6 +64,7 @@ namespace NordeRix.Tests.Core
             Assert.Equal(ends, Ends(wall.Document));
         }
 
+        /// <summary>The wall's top runs (12, 4) (9, 4) (9, 3) (6, 3) (3, 4.5) (0, 3) m: a step, a bend and a peak.</summary>
         [Fact]
         public void SplitByBoundarySplitsWhereTheTopChangesDirection()
         {
@@ -72,14 +73,15 @@ namespace NordeRix.Tests.Core
             Wall wall = null;
             Build(doc, () =>
             {
-                var points = new[] { XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(10 * M, 0, 4 * M), new XYZ(5 * M, 0, 4 * M), new XYZ(0, 0, 3 * M) };
+                var points = new[] { XYZ.Zero, new XYZ(12 * M, 0, 0), new XYZ(12 * M, 0, 4 * M), new XYZ(9 * M, 0, 4 * M), new XYZ(9 * M, 0, 3 * M),
+                    new XYZ(6 * M, 0, 3 * M), new XYZ(3 * M, 0, 4.5 * M), new XYZ(0, 0, 3 * M) };
                 wall = Wall.Create(doc, points.Select((p, i) => (Curve)Line.CreateBound(p, points[(i + 1) % points.Length])).ToList(),
                     new FilteredElementCollector(doc).OfClass(typeof(WallType)).FirstElementId(), new FilteredElementCollector(doc).OfClass(typeof(Level)).FirstElementId(), false, XYZ.BasisY);
             });
             uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall });
 
             Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsByBoundary"));
-            Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(doc));
+            Assert.Equal(new[] { 0, 3, 3, 6, 6, 9, 9, 12.0 }, Ends(doc));
         }
 
         [Fact]
