@@ -175,11 +175,27 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Lines through the points of a clipped path, each point moved back onto the input vertex or
-        /// edge it was rounded from, so that directions and normals stay exact.
+        /// edge it was rounded from, so that directions and normals stay exact. Points that then lie
+        /// closer than the tolerance to the next one, and the tips of spikes of no area, are dropped.
         /// </summary>
         private static CurveLoop ToLoop(PathD path, Plane frame, List<PathD> inputs, bool outer)
         {
             var points = path.Select(p => Snap(p, inputs)).ToList();
+            for (bool dropped = true; dropped && points.Count > 2;)
+            {
+                dropped = false;
+                for (int i = 0; i < points.Count && points.Count > 2; i++)
+                {
+                    PointD a = points[(i + points.Count - 1) % points.Count], b = points[i], c = points[(i + 1) % points.Count];
+                    double abx = b.x - a.x, aby = b.y - a.y, bcx = c.x - b.x, bcy = c.y - b.y;
+                    bool spike = Math.Abs(abx * bcy - aby * bcx) < Tolerance * Math.Sqrt(abx * abx + aby * aby) && abx * bcx + aby * bcy < 0;
+                    if (spike || Math.Sqrt(bcx * bcx + bcy * bcy) < Tolerance)
+                    {
+                        points.RemoveAt(i--);
+                        dropped = true;
+                    }
+                }
+            }
             if (Clipper.IsPositive(new PathD(points)) != outer)
             {
                 points.Reverse();

@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using NordeRix.ElementExtentions;
 using NordeRix.GeometryAnalyzer.Analyzers;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.RepositoryProviders;
 using NordeRix.Revit.SmartWalls.Classes.DTO;
+using NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels;
 using NordeRix.Utilities.AppDomainUtils;
 using Xunit;
 using I = NordeRix.Tests.SmartWalls.Interlocking.InterlockWallEndsTests;
@@ -14,7 +16,7 @@ using I = NordeRix.Tests.SmartWalls.Interlocking.InterlockWallEndsTests;
 namespace NordeRix.Tests.Core
 {
     /// <summary>
-    /// The interlock jobs on an L: wall x from (0, 0) to (5, 0) m, wall y from (5, 0) to (5, 5) m, both selected;
+    /// The interlock jobs, on an L unless said otherwise: wall x from (0, 0) to (5, 0) m, wall y from (5, 0) to (5, 5) m, both selected;
     /// 3 m high, 200 mm thick, the default configuration (1000 mm top tooth, 240 mm long, 20 mm gaps).
     /// </summary>
     [Collection("User files")]
@@ -42,6 +44,25 @@ namespace NordeRix.Tests.Core
 
         private static InterlockToothPosition ToothOfX(UIApplication uiApp) => I.Stored(uiApp, I.Along(uiApp, XYZ.BasisX)).ToothPosition;
 
+        private static readonly string Store = Path.Combine(ApplicationData.FolderPath, "Configurations", "InterlockSplitConfigurations");
+
+        /// <summary>Makes a configuration of the tooth height and vertical gap (mm) the current one and runs the action on x's end at the joint.</summary>
+        private static void Update(UIApplication uiApp, string action, double toothMm, double verticalGapMm)
+        {
+            UserFiles.KeepingUserPath(Store, () =>
+            {
+                var settings = new InterlockingSplitSettingsRepositoryProvider().Provide(null);
+                var mine = new WallEndInterlockConfiguration
+                {
+                    ConfigurationName = "Mine",
+                    InterlockSettings = new EndInterlockSettings { TopToothHeight = toothMm / 1000 * M, TopToothLength = 0.24 * M, HorizontalGap = 0.02 * M, VerticalGap = verticalGapMm / 1000 * M }
+                };
+                settings.Save(mine);
+                settings.SetCurrent(mine);
+                Assert.Equal(Result.Succeeded, I.Update(uiApp, new XYZ(4.9 * M, 0, 1), action));
+            });
+        }
+
         [Fact]
         public void SplitByInterlockingSettingsGivesTheFirstWallATopToothAndTheOtherABottomTooth()
         {
@@ -58,31 +79,56 @@ namespace NordeRix.Tests.Core
         }
 
         /// <summary>
-        /// The current settings are changed to a 500 mm tooth, then x's end at the joint is picked: Update applies
-        /// the current settings, ChangePosition keeps the ones stored on the walls and swaps the teeth.
+        /// A configuration of the tooth height and vertical gap (mm) is made the current one, then x's end at the joint is
+        /// picked: Update applies the current settings, ChangePosition keeps the ones stored on the walls and swaps the teeth.
         /// </summary>
         [Theory]
-        [InlineData("cUpdateInterlockSplit", new[] { 5.1, 4.88, -0.12, 0.1 }, new[] { 0, 2.5, 3 }, InterlockToothPosition.Top)]
-        [InlineData("cChangeOrderOfInterlockSplit", new[] { 4.88, 5.1, 0.1, -0.12 }, new[] { 0, 1.98, 3 }, InterlockToothPosition.Bottom)]
-        public void UpdateJobsRebuildThePickedEnd(string action, double[] reaches, double[] heightsOfX, InterlockToothPosition tooth)
+        [InlineData("cUpdateInterlockSplit", 500, 20, new[] { 5.1, 4.88, -0.12, 0.1 }, new[] { 0, 2.5, 3 }, InterlockToothPosition.Top)]
+        [InlineData("cUpdateInterlockSplit", 1000, 40, new[] { 5.1, 4.86, -0.14, 0.1 }, new[] { 0, 2.0, 3 }, InterlockToothPosition.Top)]
+        [InlineData("cChangeOrderOfInterlockSplit", 500, 20, new[] { 4.88, 5.1, 0.1, -0.12 }, new[] { 0, 1.98, 3 }, InterlockToothPosition.Bottom)]
+        public void UpdateJobsRebuildThePickedEnd(string action, double toothMm, double verticalGapMm, double[] reaches, double[] heightsOfX, InterlockToothPosition tooth)
         {
             UIApplication uiApp = NewInterlockedL();
-            UserFiles.KeepingUserPath(Path.Combine(ApplicationData.FolderPath, "Configurations", "InterlockSplitConfigurations"), () =>
-            {
-                var settings = new InterlockingSplitSettingsRepositoryProvider().Provide(null);
-                var mine = new WallEndInterlockConfiguration
-                {
-                    ConfigurationName = "500 mm",
-                    InterlockSettings = new EndInterlockSettings { TopToothHeight = 0.5 * M, TopToothLength = 0.24 * M, HorizontalGap = 0.02 * M, VerticalGap = 0.02 * M }
-                };
-                settings.Save(mine);
-                settings.SetCurrent(mine);
-                Assert.Equal(Result.Succeeded, I.Update(uiApp, new XYZ(4.9 * M, 0, 1), action));
-            });
+            Update(uiApp, action, toothMm, verticalGapMm);
 
             Assert.Equal(reaches, Reaches(uiApp));
             Assert.Equal(heightsOfX, HeightsOfX(uiApp));
             Assert.Equal(tooth, ToothOfX(uiApp));
+        }
+
+        /// <summary>
+        /// A T: x from (0, 0) to (5, 0) m ends in the middle of y from (5, -5) to (5, 5). The notch in y (its corners as y and
+        /// height, in turn) holds x's tooth and the 20 mm gap: at the bottom after change order, narrower after an update to a
+        /// 10 mm vertical gap; y keeps its 3 m top.
+        /// </summary>
+        [Theory]
+        [InlineData("cChangeOrderOfInterlockSplit", 20, new[] { -0.12, 2, 0.12, 2 })]
+        [InlineData("cUpdateInterlockSplit", 10, new[] { -0.11, 1.98, 0.11, 1.98 })]
+        public void UpdateJobsAtATJointLeaveTheThroughWallANotchForTheToothAndGap(string action, double verticalGapMm, double[] notch)
+        {
+            UIApplication uiApp = I.NewModel(new double[] { 0, 0, 5, 0 }, new double[] { 5, -5, 5, 5 });
+            Assert.Equal(Result.Succeeded, CoreJobsTests.Run(uiApp, "cSplitByInterlockingSettings"));
+            Update(uiApp, action, 1000, verticalGapMm);
+
+            Assert.Equal(notch, I.Notch(I.Along(uiApp, XYZ.BasisY), XYZ.BasisY));
+        }
+
+        [Fact]
+        public void AConfigurationOfOnesOwnAddedInTheSettingsWindowReachesTheNextSplit()
+        {
+            UserFiles.KeepingUserPath(Store, () =>
+            {
+                var vm = new WallEndInterlockViewModel(null, new DocumentContainer(RevitStandIn.NewUiApplication()), new InterlockingSplitSettingsRepositoryProvider().Provide(null));
+                vm.NewConfigurationName = "Mine";
+                vm.AddCommand.Execute(null);
+                (vm.Settings.TopToothHeight, vm.Settings.TopToothLength, vm.Settings.HorizontalGap, vm.Settings.VerticalGap) = (600, 300, 10, 15);
+                vm.OkCommand.Execute(null);
+
+                UIApplication uiApp = NewInterlockedL();
+                Assert.Equal(new[] { 5.1, 4.885, -0.115, 0.1 }, Reaches(uiApp));
+                Assert.Equal(new[] { 0, 2.4, 3 }, HeightsOfX(uiApp));
+                Assert.Equal(300 / 304.8, I.Stored(uiApp, I.Along(uiApp, XYZ.BasisX)).AppliedConfiguration.InterlockSettings.TopToothLength, 9);
+            });
         }
 
         /// <summary>

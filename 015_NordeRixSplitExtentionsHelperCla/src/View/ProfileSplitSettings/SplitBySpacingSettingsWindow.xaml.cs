@@ -1,14 +1,13 @@
 using System.Windows;
 using NordeRix.Common.UI;
-using NordeRix.SplitExtentions.View.ViewModels;
 using NordeRix.Wpf.Extensions.Base;
 using NordeRix.Wpf.Preload;
 
 namespace NordeRix.SplitExtentions.View.ProfileSplitSettings
 {
     /// <summary>
-    /// Shows a SplitBySpacingSettingViewModel; its buttons call the view model, which closes the
-    /// window through CloseView.
+    /// Shows a SplitBySpacingSettingViewModel; its buttons run the view model's commands, and OK
+    /// closes the window through CloseView.
     /// </summary>
     public partial class SplitBySpacingSettingsWindow : Window
     {
@@ -33,8 +32,6 @@ namespace NordeRix.SplitExtentions.View.ProfileSplitSettings
             set { labelSpacing.Content = value; }
         }
 
-        private SplitBySpacingSettingViewModel ViewModel => (SplitBySpacingSettingViewModel)DataContext;
-
         public void CloseView(bool result)
         {
             DialogResult = result;
@@ -56,13 +53,5 @@ namespace NordeRix.SplitExtentions.View.ProfileSplitSettings
         {
             if (DataContext is ViewModelBase vm) vm.Close -= CloseView;
         }
-
-        private void ButtonAdd_Click(object sender, RoutedEventArgs e) => ViewModel.Add(textName.Text);
-
-        private void ButtonRename_Click(object sender, RoutedEventArgs e) => ViewModel.Rename(textName.Text);
-
-        private void ButtonDelete_Click(object sender, RoutedEventArgs e) => ViewModel.Delete();
-
-        private void ButtonOk_Click(object sender, RoutedEventArgs e) => ViewModel.Ok();
     }
 }

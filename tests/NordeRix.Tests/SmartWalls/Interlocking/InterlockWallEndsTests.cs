@@ -51,6 +51,12 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
             Math.Round(BaseProfileManager.CalculateProfile(wall).Cast<Curve>().SelectMany(c => new[] { c.GetEndPoint(0), c.GetEndPoint(1) })
                 .Where(p => Math.Abs(p.Z - heightMetres * M) < 1e-4).Max(p => p.DotProduct(direction)) / M, 3);
 
+        /// <summary>The corners of the wall's profile off its base and its 3 m top, as distance along the direction and height in turn, in metres.</summary>
+        internal static double[] Notch(Wall wall, XYZ direction) =>
+            BaseProfileManager.CalculateProfile(wall).Cast<Curve>().Select(c => c.GetEndPoint(0))
+                .Select(p => new[] { Math.Round(p.DotProduct(direction) / M, 3), Math.Round(p.Z / M, 3) })
+                .Where(p => p[1] != 0 && p[1] != 3).OrderBy(p => p[0]).ThenBy(p => p[1]).SelectMany(p => p).ToArray();
+
         internal static AppliedInterlockSetting Stored(UIApplication uiApp, Wall wall) =>
             new[] { new InterlockingSplitSchemaProvider(new DocumentContainer(uiApp)).Provide().GetInfo(wall) }
                 .Select(s => s.StartAppliedConfig ?? s.EndAppliedConfig).Single();
@@ -79,9 +85,7 @@ namespace NordeRix.Tests.SmartWalls.Interlocking
             Wall x = Along(uiApp, XYZ.BasisX), y = Along(uiApp, XYZ.BasisY);
             Assert.Equal(new[] { -0.1, 0.12 }, new[] { -Reach(y, -XYZ.BasisY, 3), -Reach(y, -XYZ.BasisY, 0) });
             // The notch: 240 mm plus the gaps wide, 1000 mm plus the gap deep, from the top of x.
-            var notch = BaseProfileManager.CalculateProfile(x).Cast<Curve>().Select(c => c.GetEndPoint(0))
-                .Where(p => p.Z < 2.99 * M).Select(p => new[] { Math.Round(p.X / M, 3), Math.Round(p.Z / M, 3) }).Where(p => p[1] > 0).ToList();
-            Assert.Equal(new[] { new[] { 4.88, 1.98 }, new[] { 5.12, 1.98 } }, notch.OrderBy(p => p[0]));
+            Assert.Equal(new[] { 4.88, 1.98, 5.12, 1.98 }, Notch(x, XYZ.BasisX));
             Assert.Equal(WallConnectionType.TConnection, Stored(uiApp, y).ConnectionType);
         }
 

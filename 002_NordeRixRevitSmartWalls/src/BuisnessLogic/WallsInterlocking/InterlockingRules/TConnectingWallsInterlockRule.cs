@@ -528,13 +528,13 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 Plane startP = botWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd);
 
                 Plane endP = botWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd.Negate());
-                // The notch is made taller than the tooth by HorizontalGap. For the top position
-                // it is also lengthened by twice that gap at the start, so the tooth fits with
-                // clearance on every side.
+                // The notch holds the tooth plus HorizontalGap. For the bottom position
+                // ResizeFirstCurveByTooth keeps the height less that figure and one more gap, two
+                // gaps short, so the notch is lengthened by twice the gap at its top.
                 var resizedCurveByTooth = HelperInterlockingUtils.ResizeFirstCurveByTooth(config.InterlockSettings,
                     toothH + config.InterlockSettings.HorizontalGap, middleCurve, toothPosition);
 
-                if (toothPosition == InterlockToothPosition.Top)
+                if (toothPosition == InterlockToothPosition.Bottom)
                 {
                     resizedCurveByTooth = resizedCurveByTooth.LengthenCurve(0, 2 * config.InterlockSettings.HorizontalGap);
                 }

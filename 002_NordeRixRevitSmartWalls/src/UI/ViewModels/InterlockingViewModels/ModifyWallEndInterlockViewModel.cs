@@ -77,7 +77,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels
 
         private EndInterlockSettings Settings => _currentConfig?.InterlockSettings;
 
-        protected virtual void Ok()
+        private void Ok()
         {
             CloseView(true);
         }

@@ -2,31 +2,29 @@ using NordeRix.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using NordeRix.ElementExtentions;
 using NordeRix.Revit.SmartWalls.Classes.DTO;
 using Prism.Events;
-using System.Collections.Generic;
 
 namespace NordeRix.Revit.SmartWalls.UI.ViewModels.InterlockingViewModels
 {
     /// <summary>
-    /// The interlock settings: the repository's configurations, the selected one edited as in
-    /// ModifyWallEndInterlockViewModel. OK saves it, makes it the current one and closes.
+    /// The interlock settings: the repository's configurations, managed as
+    /// ManageRepositoriesViewModel does, and the chosen one edited in Settings. OK saves it, makes
+    /// it the current one and closes.
     /// </summary>
-    public class WallEndInterlockViewModel : ModifyWallEndInterlockViewModel
+    public class WallEndInterlockViewModel : ManageRepositoriesViewModel<WallEndInterlockConfiguration>
     {
         public WallEndInterlockViewModel(IEventAggregator eventAggregator, DocumentContainer docH, RepositoryManager<WallEndInterlockConfiguration> repositoryManager)
-            : base(eventAggregator, docH, repositoryManager.CurrentConfiguration)
+            : base(repositoryManager)
         {
-            RepositoryManager = repositoryManager;
+            Settings = new ModifyWallEndInterlockViewModel(eventAggregator, docH, CurrentConfig);
         }
 
-        public RepositoryManager<WallEndInterlockConfiguration> RepositoryManager { get; }
+        /// <summary>The tooth sizes, gaps and type of the chosen configuration.</summary>
+        public ModifyWallEndInterlockViewModel Settings { get; }
 
-        public List<WallEndInterlockConfiguration> Configurations => RepositoryManager.Configurations;
-
-        protected override void Ok()
+        protected override void OnCurrentConfigChanged()
         {
-            RepositoryManager.Save(CurrentConfig);
-            RepositoryManager.SetCurrent(CurrentConfig);
-            base.Ok();
+            Settings.CurrentConfig = CurrentConfig;
+            base.OnCurrentConfigChanged();
         }
     }
 }

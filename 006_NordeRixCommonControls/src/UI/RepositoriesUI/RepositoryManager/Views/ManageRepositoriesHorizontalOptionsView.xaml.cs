@@ -3,8 +3,8 @@ using System.Windows.Controls;
 namespace NordeRix.CommonControls.UI.RepositoriesUI.RepositoryManager.Views
 {
     /// <summary>
-    /// The configurations of a repository in one row: the view model's Configurations to choose
-    /// its CurrentConfig from.
+    /// The configurations of a repository for a ManageRepositoriesViewModel: its Configurations to
+    /// choose its CurrentConfig from, and a name to add a copy under, rename or delete.
     /// </summary>
     public partial class ManageRepositoriesHorizontalOptionsView : UserControl
     {
