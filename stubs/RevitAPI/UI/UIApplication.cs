@@ -2,6 +2,7 @@
 // replacement so the project's code can run without Revit; see README.md.
 using System;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
@@ -35,10 +36,13 @@ namespace Autodesk.Revit.UI
 
     public class UIDocument
     {
+        /// <summary>The selection of each document's UI, shared by all its UIDocuments.</summary>
+        private static readonly ConditionalWeakTable<Document, Autodesk.Revit.UI.Selection.Selection> Selections = new ConditionalWeakTable<Document, Autodesk.Revit.UI.Selection.Selection>();
+
         public UIDocument(Document document)
         {
             Document = document;
-            Selection = new Autodesk.Revit.UI.Selection.Selection(this);
+            Selection = Selections.GetValue(document, d => new Autodesk.Revit.UI.Selection.Selection(this));
         }
 
         public Document Document { get; }

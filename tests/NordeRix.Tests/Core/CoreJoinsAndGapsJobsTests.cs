@@ -61,22 +61,23 @@ namespace NordeRix.Tests.Core
         }
 
         /// <summary>
-        /// Walls a and b meet at an L at (10, 0) ft, both selected, a picked near that end. With opened,
-        /// the type's gap of 0.1 ft is opened there first; the job runs with the type's gap then set to gap.
+        /// Walls a and b, 0.656168 ft wide, meet at an L at (10, 0) ft, both selected, a picked near that end.
+        /// With opened, the type's gap of 0.1 ft is opened there first; the job runs with the type's gap then
+        /// set to gap. An opened end stands the gap clear of the other wall's face.
         /// </summary>
         [Theory]
-        [InlineData("commandCustomDisAllow", null, false, 0.1, 9.9, 0.1, false, false)]
-        [InlineData("commandDisAllowJoins", null, false, 0.1, 9.9, 0.1, false, false)]
+        [InlineData("commandCustomDisAllow", null, false, 0.1, 9.571916, 0.428084, false, false)]
+        [InlineData("commandDisAllowJoins", null, false, 0.1, 9.571916, 0.428084, false, false)]
         [InlineData("commandCustomAllow", null, true, 0.1, 10, 0, true, true)]
         [InlineData("commandAllowJoins", null, true, 0.1, 10, 0, true, true)]
-        [InlineData("commandChangeGapToDefault", null, true, 0.3, 9.7, 0.3, false, false)]
-        [InlineData("commandOnClickShorten", null, false, 0.1, 9.9, 0, false, true)]
-        [InlineData("commandOnClickLengthen", null, true, 0.1, 10, 0.1, true, false)]
-        [InlineData("commandOnClickReverse", null, false, 0.1, 9.9, 0, false, true)]
-        [InlineData("commandOnClickReverse", null, true, 0.1, 10, 0.1, true, false)]
-        [InlineData("commandModifyElements", "menuItemDisallowJoins", false, 0.1, 9.9, 0.1, false, false)]
+        [InlineData("commandChangeGapToDefault", null, true, 0.3, 9.371916, 0.628084, false, false)]
+        [InlineData("commandOnClickShorten", null, false, 0.1, 9.571916, 0, false, true)]
+        [InlineData("commandOnClickLengthen", null, true, 0.1, 10, 0.428084, true, false)]
+        [InlineData("commandOnClickReverse", null, false, 0.1, 9.571916, 0, false, true)]
+        [InlineData("commandOnClickReverse", null, true, 0.1, 10, 0.428084, true, false)]
+        [InlineData("commandModifyElements", "menuItemDisallowJoins", false, 0.1, 9.571916, 0.428084, false, false)]
         [InlineData("commandModifyElements", "menuItemAllowJoins", true, 0.1, 10, 0, true, true)]
-        [InlineData("commandModifyElements", "menuItemDisallowWallJoinsAtEnd", true, 0.3, 9.7, 0.3, false, false)]
+        [InlineData("commandModifyElements", "menuItemDisallowWallJoinsAtEnd", true, 0.3, 9.371916, 0.628084, false, false)]
         public void JoinAndGapJobsSetTheWallEnds(string action, string menuItem, bool opened, double gap, double aEnd, double bStart, bool aJoins, bool bJoins)
         {
             WithLWalls((uiApp, a, b, gaps) =>
@@ -100,10 +101,17 @@ namespace NordeRix.Tests.Core
                 {
                     var table = (DataTable)form.elementBrowser.bidBrowser.dataGridView.DataSource;
                     rows = table.Rows.Cast<DataRow>().Select(r => ((ElementInfoCS)r["AGAElementHid"]).Element.Id.Value).ToList();
-                    table.Rows[0]["Base Offset"] = "500";
                     var main = (ToolStripMenuItem)form.elementBrowser.bidBrowser.cmGrid.Items["menuItemWallJoinsMain"];
                     ((ToolStripMenuItem)main.DropDownItems[menuItem]).PerformClick();
-                }, form => form.buttonOk.PerformClick());
+                }, form =>
+                {
+                    // Typed into a's cell, OK pressed while the cell is still being edited.
+                    DataGridView grid = form.elementBrowser.bidBrowser.dataGridView;
+                    grid.CurrentCell = grid.Rows[0].Cells["Base Offset"];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = "500";
+                    form.buttonOk.PerformClick();
+                });
                 Array.ForEach(Directory.GetFiles(ApplicationData.FolderPath, "BID_MEMC02*"), File.Delete);
 
                 Assert.Equal(Result.Succeeded, result);
@@ -114,6 +122,44 @@ namespace NordeRix.Tests.Core
             });
         }
 
+        /// <summary>
+        /// A 10 m wall split in half with the type's gap of 20 mm, or two in-line walls meeting at 5 m; all walls
+        /// selected, the jobs run with the type's gap then set to gap, each click on the second wall at 5.5 m.
+        /// </summary>
+        [Theory]
+        [InlineData(true, 20, new[] { "commandCustomAllow" }, new[] { 0, 4.99, 5.01, 10.0 })]
+        [InlineData(true, 40, new[] { "commandChangeGapToDefault" }, new[] { 0, 4.98, 5.02, 10.0 })]
+        [InlineData(true, 40, new[] { "commandOnClickShorten", "commandOnClickLengthen", "commandChangeGapToDefault" }, new[] { 0, 4.98, 5.02, 10.0 })]
+        [InlineData(false, 20, new[] { "commandCustomDisAllow" }, new[] { 0, 4.98, 5, 10.0 })]
+        public void GapJobsKeepSplitPiecesAndLeaveTheGapBetweenInLineWalls(bool split, double gap, string[] actions, double[] ends)
+        {
+            UIApplication uiApp = RevitStandIn.NewModel(out List<Wall> walls, split ? new[] { new double[] { 0, 0, 10, 0 } } : new[] { new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 } });
+            Document doc = uiApp.ActiveUIDocument.Document;
+            var gaps = new WallTypesXmlInformation();
+            WallTypeGapInformation type = gaps.AddUpdateType(walls[0]);
+            type.GapDistanceNonStructural = 20 / 304.8;
+            UserFiles.WithWallTypeGaps(gaps, () =>
+            {
+                if (split)
+                {
+                    uiApp.ActiveUIDocument.Selection.AddPicks(walls);
+                    CoreJobsTests.Run(uiApp, "cSplitWallsInHalf");
+                }
+                type.GapDistanceNonStructural = gap / 304.8;
+                ApplicationData.SerializeXml(gaps, WallJoinsManager.wallTypesXmlFileName);
+                List<Wall> all = new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>().OrderBy(w => End(w, 0).X).ToList();
+                uiApp.ActiveUIDocument.Selection.SetElementIds(all.Select(w => w.Id).ToList());
+                foreach (string action in actions)
+                {
+                    uiApp.ActiveUIDocument.Selection.AddPick(all[1], new XYZ(5.5 * RevitStandIn.M, 0, 0));
+                    Assert.Equal(Result.Succeeded, CoreJobsTests.Run(uiApp, action));
+                }
+
+                Assert.Equal(ends, CoreJobsTests.Ends(doc));
+            });
+        }
+
+        /// <summary>A wall is selected; the job clears the selection, so the form lists the wall types alone.</summary>
         [Fact]
         public void GapByTypeConfigurationListsTheWallTypesAndSavesTheEditedGaps()
         {
@@ -124,6 +170,7 @@ namespace NordeRix.Tests.Core
             {
                 transaction.Start();
                 ((WallType)new FilteredElementCollector(doc).OfClass(typeof(WallType)).First()).Duplicate("Thick");
+                uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0)).Id });
                 transaction.Commit();
             }
             var gaps = new WallTypesXmlInformation();
@@ -144,6 +191,7 @@ namespace NordeRix.Tests.Core
 
                 var saved = (WallTypesXmlInformation)ApplicationData.DeserializeXml(typeof(WallTypesXmlInformation), WallJoinsManager.wallTypesXmlFileName);
                 Assert.Equal(Result.Succeeded, result);
+                Assert.Empty(uiApp.ActiveUIDocument.Selection.GetElementIds());
                 Assert.Equal(new[] { ("Generic - 200mm", "0"), ("Thick", "30") }, shown.Rows.Cast<DataRow>().Select(r => ((string)r["Name"], (string)r[Gap])));
                 Assert.Equal(typeof(bool), shown.Columns[Allow].DataType);
                 Assert.Equal(new[] { ("Generic - 200mm", Math.Round(150 / 304.8, 9), true), ("Thick", 0.1, false) },

@@ -43,7 +43,7 @@ namespace NordeRix.Tests.RevitExtentions
 
                 new WallJoinsManager(uiApp).ClickJoinsShorten(null, uiApp);
 
-                Assert.True(End(a, 1).IsAlmostEqualTo(new XYZ(9.9, 0, 0)) && End(a, 0).IsAlmostEqualTo(XYZ.Zero));
+                Assert.True(End(a, 1).IsAlmostEqualTo(new XYZ(9.9 - 100 / 304.8, 0, 0)) && End(a, 0).IsAlmostEqualTo(XYZ.Zero));
                 Assert.True(End(b, 1).IsAlmostEqualTo(new XYZ(10, 9.9, 0)) && End(b, 0).IsAlmostEqualTo(new XYZ(10, 0, 0)));
                 Assert.False(Joins(a, 1) || Joins(b, 1));
                 Assert.False(a.Document.IsModifiable);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -6,15 +7,16 @@ using Autodesk.Revit.UI.Selection;
 using NordeRix.ElementUtils;
 using NordeRix.ElementUtils.WallUtils;
 using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
+using NordeRix.Revit.Extentions.BID.WallJoins.Enums;
 using NordeRix.Revit.Extentions.BID.WallSplits;
 
 namespace NordeRix.Revit.Extentions.BID.WallJoins
 {
     /// <summary>
     /// Disallows the joins at wall ends and opens there the gap of the wall's type, or allows them
-    /// and closes the gap. The gap opened at an end is kept in the end's split record (a record
-    /// with no piece beyond it), so it can be closed or changed later. Each method opens its own
-    /// transaction only when none is open.
+    /// and closes the gap. The gap opened at an end is kept in the join fields of the end's split
+    /// record, beside what a split wrote there, so it can be closed or changed later. Each method
+    /// opens its own transaction only when none is open.
     /// </summary>
     public class WallJoinsManager
     {
@@ -51,12 +53,12 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
             Run(walls, "Disallow wall joins", all =>
             {
                 // Ends are looked at before any changes, so walls meeting each other both open their gap.
-                var ends = all.SelectMany(w => new[] { WallEndType.Start, WallEndType.End }.Select(end => (w, end)))
-                    .Where(x => !onlyJoinedEnds || WallConnections.InvestigateWallsConnectionsOneEnd(x.w, x.end).Count > 0).ToList();
+                var ends = all.SelectMany(w => new[] { WallEndType.Start, WallEndType.End }.Select(end => (w, end, joined: WallConnections.InvestigateWallsConnectionsOneEnd(w, end))))
+                    .Where(x => !onlyJoinedEnds || x.joined.Count > 0).ToList();
                 all.ForEach(WallUtilities.DisAllowWallJoins);
-                foreach (var (wall, end) in ends)
+                foreach (var (wall, end, joined) in ends)
                 {
-                    OpenGap(wall, end, types.GetGapDistanceForType(wall));
+                    OpenGap(wall, end, types.GetGapDistanceForType(wall), joined);
                 }
             });
         }
@@ -76,12 +78,11 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
                 {
                     if (GetJoinGap(wall, end) is WallSplitPersitInfo opened)
                     {
-                        wall.MakeWallShorter((int)end, gap - opened.GapDistance);
-                        SetJoinGap(wall, end, gap);
+                        wall.MakeWallShorter((int)end, gap - opened.JoinGapDistance);
+                        SetJoinGap(wall, end, gap, opened.JoinOverlap);
                     }
                     else if (!allowJoins && WallConnections.InvestigateWallsConnectionsOneEnd(wall, end).Count > 0)
                     {
-                        wall.DisallowWallJoinAtEnd(end);
                         OpenGap(wall, end, gap);
                     }
                 }
@@ -91,11 +92,7 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
         /// <summary>Opens the type's gap at the picked end of each wall the user picks, until Esc; with walls given, at both their ends.</summary>
         public void ClickJoinsShorten(List<Wall> walls, UIApplication uiApp)
         {
-            ClickJoins(walls, uiApp, "Shorten wall at end", (wall, end, types) =>
-            {
-                wall.DisallowWallJoinAtEnd(end);
-                OpenGap(wall, end, types.GetGapDistanceForType(wall));
-            });
+            ClickJoins(walls, uiApp, "Shorten wall at end", (wall, end, types) => OpenGap(wall, end, types.GetGapDistanceForType(wall)));
         }
 
         /// <summary>Closes the gap at the picked end and allows the join there, until Esc.</summary>
@@ -111,7 +108,6 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
             {
                 if (Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)end))
                 {
-                    wall.DisallowWallJoinAtEnd(end);
                     OpenGap(wall, end, types.GetGapDistanceForType(wall));
                 }
                 else
@@ -174,15 +170,34 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
             }
         }
 
-        /// <summary>Shortens the end by the gap and keeps the gap in the end's record.</summary>
-        private static void OpenGap(Wall wall, WallEndType end, double gap)
+        /// <summary>
+        /// Disallows the join at the end and shortens the end to stand the gap clear of the walls
+        /// joined at it (by default those joined now); keeps the gap in the end's record. An end
+        /// whose in-line neighbour has opened the gap between them already stays.
+        /// </summary>
+        private static void OpenGap(Wall wall, WallEndType end, double gap, List<WallsToConnectJoin> joined = null)
         {
-            if (gap <= 0 || GetJoinGap(wall, end) != null)
+            joined = joined ?? WallConnections.InvestigateWallsConnectionsOneEnd(wall, end);
+            wall.DisallowWallJoinAtEnd(end);
+            if (gap <= 0 || GetJoinGap(wall, end) != null || joined.Any(j => j.ConnectionType == WallConnectionType.InlineConnection && GetJoinGap(j.Wall, j.End) != null))
             {
                 return;
             }
-            wall.MakeWallShorter((int)end, gap);
-            SetJoinGap(wall, end, gap);
+            double overlap = joined.Where(j => j.ConnectionType != WallConnectionType.InlineConnection).Select(j => Overlap(wall, end, j.Wall)).DefaultIfEmpty().Max();
+            wall.MakeWallShorter((int)end, overlap + gap);
+            SetJoinGap(wall, end, gap, overlap);
+        }
+
+        /// <summary>How far, along the wall, the end reaches into the other wall's body.</summary>
+        private static double Overlap(Wall wall, WallEndType end, Wall other)
+        {
+            Curve curve = ((LocationCurve)wall.Location).Curve, otherCurve = ((LocationCurve)other.Location).Curve;
+            XYZ point = curve.GetEndPoint((int)end);
+            XYZ inward = curve.ComputeDerivatives((int)end, true).BasisX.Normalize() * (end == WallEndType.Start ? 1 : -1);
+            IntersectionResult nearest = otherCurve.Project(point);
+            XYZ across = otherCurve.ComputeDerivatives(nearest.Parameter, false).BasisX.CrossProduct(XYZ.BasisZ).Normalize();
+            double sine = inward.DotProduct(across);
+            return Math.Abs(sine) < 1e-9 ? 0 : Math.Max(0, (other.Width / 2 - (point - nearest.XYZPoint).DotProduct(across) * Math.Sign(sine)) / Math.Abs(sine));
         }
 
         /// <summary>Lengthens the end by the gap opened there, forgets it and allows the join.</summary>
@@ -190,24 +205,28 @@ namespace NordeRix.Revit.Extentions.BID.WallJoins
         {
             if (GetJoinGap(wall, end) is WallSplitPersitInfo opened)
             {
-                wall.MakeWallLonger((int)end, opened.GapDistance);
-                SetJoinGap(wall, end, 0);
+                wall.MakeWallLonger((int)end, opened.JoinGapDistance + opened.JoinOverlap);
+                SetJoinGap(wall, end, 0, 0);
             }
             wall.AllowWallJoinAtEnd(end);
         }
 
-        /// <summary>The record of a gap opened at the end, not of a split gap with a piece beyond.</summary>
+        /// <summary>The end's record when a gap was opened at a join there.</summary>
         private static WallSplitPersitInfo GetJoinGap(Wall wall, WallEndType end)
         {
             WallSplitPersitInformation info = WallSplitPersistance.GetWallSplitsInformation(wall);
             WallSplitPersitInfo endInfo = end == WallEndType.Start ? info?.Start : info?.End;
-            return endInfo != null && string.IsNullOrEmpty(endInfo.SplittedWallAfterGapUID) && endInfo.GapDistance > 0 ? endInfo : null;
+            return endInfo?.JoinGapDistance + endInfo?.JoinOverlap > 0 ? endInfo : null;
         }
 
-        private static void SetJoinGap(Wall wall, WallEndType end, double gap)
+        /// <summary>Sets the join fields of the end's record, keeping what a split wrote there.</summary>
+        private static void SetJoinGap(Wall wall, WallEndType end, double gap, double overlap)
         {
             WallSplitPersitInformation info = WallSplitPersistance.GetWallSplitsInformation(wall) ?? new WallSplitPersitInformation();
-            info.AddSplit(end, new WallSplitPersitInfo { GapDistance = gap, WallUID = wall.UniqueId });
+            WallSplitPersitInfo endInfo = (end == WallEndType.Start ? info.Start : info.End) ?? new WallSplitPersitInfo { WallUID = wall.UniqueId };
+            endInfo.JoinGapDistance = gap;
+            endInfo.JoinOverlap = overlap;
+            info.AddSplit(end, endInfo);
             WallSplitPersistance.SetWallSplitsInformation(wall, info);
         }
     }

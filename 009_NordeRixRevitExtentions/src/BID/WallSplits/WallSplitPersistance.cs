@@ -82,7 +82,7 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
 
     /// <summary>
     /// One end of a wall piece: the gap left there, the wall it was split from, the piece itself
-    /// and the piece beyond the gap.
+    /// and the piece beyond the gap; and a gap opened at a join there.
     /// </summary>
     public class WallSplitPersitInfo
     {
@@ -93,5 +93,11 @@ namespace NordeRix.Revit.Extentions.BID.WallSplits
         public string WallUID { get; set; }
 
         public string SplittedWallAfterGapUID { get; set; }
+
+        /// <summary>The gap opened at a join at this end; the end moved back by it and by JoinOverlap.</summary>
+        public double JoinGapDistance { get; set; }
+
+        /// <summary>How far the end reached into the joined wall's body before that gap was opened.</summary>
+        public double JoinOverlap { get; set; }
     }
 }

@@ -121,8 +121,11 @@ namespace NordeRix.Revit.Extentions.Common.Controls
         /// <summary>Sets each edited value on its element's parameter; a value that doesn't fit leaves the parameter as it was.</summary>
         private void SetEditedValues()
         {
-            elementBrowser.bidBrowser.dataGridView.EndEdit();
-            var table = (DataTable)elementBrowser.bidBrowser.dataGridView.DataSource;
+            DataGridView grid = elementBrowser.bidBrowser.dataGridView;
+            grid.EndEdit();
+            // The binding's edit of the current row ends too, so a value typed just before OK counts.
+            grid.BindingContext[grid.DataSource].EndCurrentEdit();
+            var table = (DataTable)grid.DataSource;
             foreach (DataRow row in table.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Modified))
             {
                 Element element = ((ElementInfoCS)row[BidBrowser.ElementColumn]).Element;
