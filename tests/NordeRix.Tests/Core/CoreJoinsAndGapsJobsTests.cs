@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -24,7 +25,10 @@ namespace NordeRix.Tests.Core
         /// Runs the job; each step is done, in turn, on the next dialog of type T the job shows, and closes it.
         /// A dialog beyond the steps, or one whose step fails, is closed, and the failure thrown after the run.
         /// </summary>
-        private static Result RunWithDialogs<T>(UIApplication uiApp, string action, params Action<T>[] steps) where T : Form
+        internal static Result RunWithDialogs<T>(UIApplication uiApp, string action, params Action<T>[] steps) where T : Form =>
+            RunWithDialogs(() => CoreJobsTests.Run(uiApp, action), steps);
+
+        internal static Result RunWithDialogs<T>(Func<Result> run, params Action<T>[] steps) where T : Form
         {
             var queue = new Queue<Action<T>>(steps);
             Exception failure = null;
@@ -51,7 +55,7 @@ namespace NordeRix.Tests.Core
             timer.Start();
             try
             {
-                Result result = CoreJobsTests.Run(uiApp, action);
+                Result result = run();
                 return failure == null ? result : throw failure;
             }
             finally
@@ -96,9 +100,11 @@ namespace NordeRix.Tests.Core
                 gaps.AddUpdateType(a).GapDistanceNonStructural = gap;
                 ApplicationData.SerializeXml(gaps, WallJoinsManager.wallTypesXmlFileName);
                 List<long> rows = null;
+                bool idleControlsShown = false;
 
                 Result result = RunWithDialogs<MODIFY2_TEST>(uiApp, action, form =>
                 {
+                    idleControlsShown = ShowsIdleControls(form.elementBrowser.bidBrowser);
                     var table = (DataTable)form.elementBrowser.bidBrowser.dataGridView.DataSource;
                     rows = table.Rows.Cast<DataRow>().Select(r => ((ElementInfoCS)r["AGAElementHid"]).Element.Id.Value).ToList();
                     var main = (ToolStripMenuItem)form.elementBrowser.bidBrowser.cmGrid.Items["menuItemWallJoinsMain"];
@@ -118,6 +124,7 @@ namespace NordeRix.Tests.Core
                 Assert.Equal((aEnd, bStart, aJoins, bJoins), (Math.Round(End(a, 1).X, 6), Math.Round(End(b, 0).Y, 6), Joins(a, 1), Joins(b, 0)));
                 Assert.Equal((0.0, 10.0), (End(a, 0).X, End(b, 1).Y));
                 Assert.Equal(menuItem == null ? null : new[] { a.Id.Value, b.Id.Value }, rows);
+                Assert.False(idleControlsShown);
                 Assert.Equal(menuItem == null ? 0 : 500 / 304.8, a.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble(), 9);
             });
         }
@@ -159,6 +166,24 @@ namespace NordeRix.Tests.Core
             });
         }
 
+        /// <summary>Whether the shown browser offers a button or grid menu item that has no action (Replace Door, "...", Grouping, Import from Excel).</summary>
+        private static bool ShowsIdleControls(BidBrowser browser) => browser.cmGrid.Items["menuItemReplaceDoor"]?.Available == true
+            || new[] { browser.btGeneric1, browser.buttonConfigureGrouping, browser.buttonImportFromExcel }.Any(b => b.Visible);
+
+        [Fact]
+        public void ModifyElementsOnAWallAndADoorAsksForOneCategoryInTheProgramsOwnText()
+        {
+            UIApplication uiApp = RevitStandIn.NewWallAcrossGrids(out Wall wall);
+            FamilyInstance door = null;
+            RevitStandIn.Build(wall.Document, () => door = RevitStandIn.NewDoor(wall, new XYZ(3, 0, 0)));
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id, door.Id });
+            string message = null;
+
+            RunWithDialogs<Form>(uiApp, "commandModifyElements", form => message = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) as string);
+
+            Assert.Equal("Please select elements of one category only!", message);
+        }
+
         /// <summary>A wall is selected; the job clears the selection, so the form lists the wall types alone.</summary>
         [Fact]
         public void GapByTypeConfigurationListsTheWallTypesAndSavesTheEditedGaps()
@@ -178,8 +203,10 @@ namespace NordeRix.Tests.Core
             UserFiles.WithWallTypeGaps(gaps, () =>
             {
                 DataTable shown = null;
+                bool idleControlsShown = true;
                 Result result = RunWithDialogs<ExportDataForm>(uiApp, "commandGapByTypeConfiguration", form =>
                 {
+                    idleControlsShown = ShowsIdleControls(form.elementBrowser2.bidBrowser);
                     shown = form.elementBrowser2._dataTable.Copy();
                     DataRowCollection rows = form.elementBrowser2._dataTable.Rows;
                     rows[0][Gap] = "150";
@@ -192,6 +219,7 @@ namespace NordeRix.Tests.Core
                 var saved = (WallTypesXmlInformation)ApplicationData.DeserializeXml(typeof(WallTypesXmlInformation), WallJoinsManager.wallTypesXmlFileName);
                 Assert.Equal(Result.Succeeded, result);
                 Assert.Empty(uiApp.ActiveUIDocument.Selection.GetElementIds());
+                Assert.False(idleControlsShown);
                 Assert.Equal(new[] { ("Generic - 200mm", "0"), ("Thick", "30") }, shown.Rows.Cast<DataRow>().Select(r => ((string)r["Name"], (string)r[Gap])));
                 Assert.Equal(typeof(bool), shown.Columns[Allow].DataType);
                 Assert.Equal(new[] { ("Generic - 200mm", Math.Round(150 / 304.8, 9), true), ("Thick", 0.1, false) },

@@ -3,6 +3,7 @@ using System.Linq;
 using Ac.AppApi.Components;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.UI;
+using NordeRix.CommonControls.About;
 using NordeRix.Revit.Extentions.AppVerCheckUtils;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.Applications;
@@ -38,6 +39,16 @@ namespace NordeRix.Tests.Start
                 + " | Wall Gaps: cGapByType cConfiguration cCustomDisAllow cCustomAllow cChangeGap cOnClick | Split Walls: cShowModelessMenu cInterlockSplitMenu"
                 + " | Gravity Points: cInsertGravityPoints cInsertOneGravityPoint | Help: cEHelp cAbout",
                 string.Join(" | ", menu.MenuGroups.Select(g => g.Definition.Text + ": " + string.Join(" ", g.MenuItems.Select(i => i.ClassName.Split('.').Last())))));
+        }
+
+        [Fact]
+        public void AboutShowsTheProgramsText()
+        {
+            string about = null;
+
+            Core.CoreJoinsAndGapsJobsTests.RunWithDialogs<FormAbout>(() => cAbout.Execute(RevitStandIn.NewUiApplication()), form => about = form.Controls.OfType<System.Windows.Forms.Label>().Single().Text);
+
+            Assert.EndsWith("\n\nSmart Walls splits, joins and interlocks walls.", about);
         }
 
         [Fact]
