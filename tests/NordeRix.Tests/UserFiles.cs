@@ -37,11 +37,21 @@ namespace NordeRix.Tests
                 test();
             });
 
+        /// <summary>The wall's type with this gap, in metres.</summary>
+        public static WallTypesXmlInformation Gap(Autodesk.Revit.DB.Wall wall, double gap)
+        {
+            var gaps = new WallTypesXmlInformation();
+            WallTypeGapInformation info = gaps.AddUpdateType(wall);
+            info.GapDistance = gap * RevitStandIn.M;
+            info.GapDistanceNonStructural = gap * RevitStandIn.M;
+            return gaps;
+        }
+
         /// <summary>Runs the test with these split settings, in metres, stored as the user's.</summary>
-        public static void WithSplitSettings(double spacing, double maxSpacing, double minLength, Action test) =>
+        public static void WithSplitSettings(double spacing, double maxSpacing, double minLength, Action test, bool fitOpenings = false) =>
             KeepingUserPath(Path.Combine(ApplicationData.FolderPath, SplitSettings.FileName), () =>
             {
-                new SplitSettings { StudSpacing = spacing * RevitStandIn.M, MaxStudSpacing = maxSpacing * RevitStandIn.M, MinWallLength = minLength * RevitStandIn.M }.Save();
+                new SplitSettings { StudSpacing = spacing * RevitStandIn.M, MaxStudSpacing = maxSpacing * RevitStandIn.M, MinWallLength = minLength * RevitStandIn.M, FitOpeningInCompleteSplitSegment = fitOpenings }.Save();
                 test();
             });
     }

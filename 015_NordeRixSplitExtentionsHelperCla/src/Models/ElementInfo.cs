@@ -24,6 +24,9 @@ namespace NordeRix.SplitExtentions.Models
 
         public bool FitOpeningsInSplitSegments { get; set; }
 
+        /// <summary>The element is flipped: its start and end seen from its exterior side are its location line's.</summary>
+        public bool IsFlipped { get; set; }
+
         public Plane FrontPlane { get; set; }
 
         public Plane BottomPlane { get; set; }

@@ -44,10 +44,21 @@ namespace NordeRix.SplitExtentions.Utilities
 
         /// <summary>
         /// Pieces of the spacing with a gap between them, from the start (or the end): the split
-        /// points lie in the middle of the gaps, so the first piece's outer end has no gap.
+        /// points lie in the middle of the gaps, so the first piece's outer end has no gap. A split
+        /// whose gap would fall in an opening (its start and end distance along the curve) moves
+        /// to the opening's near edge, or past its far edge where no piece would be left before
+        /// it, and the spacing goes on from there.
         /// </summary>
-        public static List<Curve> SplitBySpacing(Curve curve, double spacing, double gap, bool fromStart) =>
-            Split(curve, spacing, l => Steps(spacing + gap / 2, spacing + gap, l).Select(d => fromStart ? d : l - d));
+        public static List<Curve> SplitBySpacing(Curve curve, double spacing, double gap, bool fromStart, IEnumerable<double[]> openings = null) =>
+            Split(curve, spacing, l =>
+            {
+                var fromOrigin = (openings ?? new double[0][]).Select(o => fromStart ? o : new[] { l - o[1], l - o[0] }).ToList();
+                return Steps(spacing + gap / 2, spacing + gap, l, (previous, d) =>
+                {
+                    double[] cut = fromOrigin.FirstOrDefault(o => d + gap / 2 > o[0] + Tolerance && d - gap / 2 < o[1] - Tolerance);
+                    return cut == null ? d : cut[0] - gap > previous + gap / 2 + Tolerance ? cut[0] - gap / 2 : cut[1] + gap / 2;
+                }).Select(d => fromStart ? d : l - d);
+            });
 
         /// <summary>Equal pieces with a gap between them, as few as keep each one no longer than the spacing.</summary>
         public static List<Curve> SplitByMaximalSpacing(Curve curve, double spacing, double gap) =>
@@ -58,11 +69,13 @@ namespace NordeRix.SplitExtentions.Utilities
                 return Enumerable.Range(1, Math.Max(0, count - 1)).Select(i => i * (piece + gap) - gap / 2);
             });
 
-        private static IEnumerable<double> Steps(double first, double spacing, double limit)
+        /// <summary>Every spacing from the first up to the limit; a fit (of the split before and this one) moves a split, and the next ones follow it.</summary>
+        private static IEnumerable<double> Steps(double first, double spacing, double limit, Func<double, double, double> fit = null)
         {
+            double previous = first - spacing;
             for (double d = first; d < limit; d += spacing)
             {
-                yield return d;
+                yield return previous = d = fit == null ? d : fit(previous, d);
             }
         }
 

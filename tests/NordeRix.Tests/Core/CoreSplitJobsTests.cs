@@ -37,8 +37,8 @@ namespace NordeRix.Tests.Core
         }
 
         [Theory]
-        [InlineData("cSplitWallsFromStart", false, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
-        [InlineData("cSplitWallsFromEnd", false, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsFromStart", false, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        [InlineData("cSplitWallsFromEnd", false, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
         [InlineData("cSplitWallsFromBoth", false, new[] { 0, 3, 3, 7, 7, 10.0 })]
         [InlineData("cSplitWallsByMiddle", false, new[] { 0, 2, 2, 5, 5, 8, 8, 10.0 })]
         [InlineData("cSplitWallsInMiddle", false, new[] { 0, 3.5, 3.5, 6.5, 6.5, 10.0 })]
@@ -82,14 +82,44 @@ namespace NordeRix.Tests.Core
             Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(doc));
         }
 
-        [Fact]
-        public void APickNearTheStartOfTheWallLaysTheSpacingOutFromItsEnd()
+        /// <summary>
+        /// Spacing 2.4 m on the 10 m wall (from the end: from x = 0, the wall not being flipped): the pieces keep the
+        /// spacing with the gap between them; with openings fitted, a door across the 4.8 m split stands whole in the piece after it.
+        /// </summary>
+        [Theory]
+        [InlineData("cSplitWallsFromEnd", 0.1, false, new[] { 0, 2.4, 2.5, 4.9, 5, 7.4, 7.5, 10.0 })]
+        [InlineData("cSplitWallsByMiddle", 0.1, false, new[] { 0, 2.45, 2.55, 4.95, 5.05, 7.45, 7.55, 10.0 })]
+        [InlineData("cSplitWallsInMiddle", 0.1, false, new[] { 0, 1.2, 1.3, 3.7, 3.8, 6.2, 6.3, 8.7, 8.8, 10.0 })]
+        [InlineData("cSplitWallsByMaximalSpacing", 0.1, false, new[] { 0, 3.267, 3.367, 6.633, 6.733, 10.0 })]
+        [InlineData("cSplitWallsFromEnd", 0, true, new[] { 0, 2.4, 2.4, 4.342, 4.342, 6.742, 6.742, 9.142, 9.142, 10.0 })]
+        public void SpacingJobsKeepTheSpacingBesideGapsAndFittedOpenings(string action, double gap, bool door, double[] ends)
         {
             UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
-            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall }, new XYZ(1 * M, 0, 0));
+            if (door)
+            {
+                Build(wall.Document, () => NewDoor(wall, new XYZ(4.8 * M, 0, 0)));
+            }
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new[] { wall.Id });
+
+            WithWallTypeGaps(Gap(wall, gap), () => WithSplitSettings(2.4, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)), door));
+            Assert.Equal(ends, Ends(wall.Document));
+        }
+
+        /// <summary>The full pieces start at the picked end, on a wall flipped or not.</summary>
+        [Theory]
+        [InlineData(false, 1, new[] { 0, 3, 3, 6, 6, 9, 9, 10.0 })]
+        [InlineData(true, 9, new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 })]
+        public void APickNearAnEndLaysTheSpacingOutFromThatEnd(bool flipped, double pickX, double[] ends)
+        {
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
+            if (flipped)
+            {
+                Build(wall.Document, wall.Flip);
+            }
+            uiApp.ActiveUIDocument.Selection.AddPicks(new[] { wall }, new XYZ(pickX * M, 0, 0));
 
             WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, "cSplitWallsFromPickedEnd")));
-            Assert.Equal(new[] { 0, 1, 1, 4, 4, 7, 7, 10.0 }, Ends(wall.Document));
+            Assert.Equal(ends, Ends(wall.Document));
         }
 
         /// <summary>A wall ends on the picked wall (a T): its core centre, or the core face behind its picked exterior face, splits the picked wall.</summary>

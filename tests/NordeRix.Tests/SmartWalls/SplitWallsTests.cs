@@ -5,7 +5,6 @@ using Autodesk.Revit.UI;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
 using NordeRix.SplitExtentions;
-using NordeRix.Revit.Extentions.BID.WallJoins.Configuration;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
@@ -33,15 +32,6 @@ namespace NordeRix.Tests.SmartWalls
                 .Select(w => ((LocationCurve)w.Location).Curve).Select(c => new[] { c.GetEndPoint(0).X / M, c.GetEndPoint(1).X / M }.OrderBy(x => x).ToArray())
                 .OrderBy(l => l[0]).ToList();
             return result;
-        }
-
-        private static WallTypesXmlInformation Gap(Wall wall, double gap)
-        {
-            var gaps = new WallTypesXmlInformation();
-            WallTypeGapInformation info = gaps.AddUpdateType(wall);
-            info.GapDistance = gap * M;
-            info.GapDistanceNonStructural = gap * M;
-            return gaps;
         }
 
         private static double[] Ends(List<double[]> lines) => lines.SelectMany(l => l).Select(x => System.Math.Round(x, 3)).ToArray();

@@ -25,7 +25,9 @@ namespace NordeRix.SplitExtentions.Persistance.Providers
 
         /// <summary>
         /// The host curve in pieces by the layout, the pieces shorter than the minimal length
-        /// joined by the fixer; null for a layout that is not a spacing.
+        /// joined by the fixer; null for a layout that is not a spacing. The pieces keep the
+        /// spacing with the gap between them. Start and end are the element's as seen from its
+        /// exterior side: the location line's end on an element that is not flipped.
         /// </summary>
         public List<Curve> SplitByType(SpacingType spacingType, double spacing, double gap, Curve host, SplitSegmentsByMinimalLengthFixer fixer, ElementInfo elementInfo)
         {
@@ -33,25 +35,24 @@ namespace NordeRix.SplitExtentions.Persistance.Providers
             switch (spacingType)
             {
                 case SpacingType.StartWall:
-                    pieces = SplitUtilities.GetSplitedCurveBySpacingFromStart(host, spacing, 0);
-                    break;
                 case SpacingType.EndWall:
-                    pieces = SplitUtilities.GetSplitedCurveBySpacingFromEnd(host, spacing, 0);
+                    var openings = elementInfo.FitOpeningsInSplitSegments ? Edges(elementInfo).Select(e => new[] { Along(host, e.Item1), Along(host, e.Item2) }.OrderBy(d => d).ToArray()) : null;
+                    pieces = SplitUtilities.SplitBySpacing(host, spacing, gap, (spacingType == SpacingType.StartWall) == elementInfo.IsFlipped, openings);
                     break;
                 case SpacingType.FromBoth:
                     pieces = SplitUtilities.GetSplitedCurveBySpacingFromBoth(host, spacing, 0);
                     break;
                 case SpacingType.FromMiddle:
-                    pieces = SplitUtilities.GetSplitedCurveBySpacingFromMiddle(host, spacing);
+                    pieces = SplitUtilities.GetSplitedCurveBySpacingFromMiddle(host, spacing + gap);
                     break;
                 case SpacingType.InMiddle:
-                    pieces = SplitUtilities.GetSplitedCurveBySpacingInMiddle(host, spacing);
+                    pieces = SplitUtilities.GetSplitedCurveBySpacingInMiddle(host, spacing + gap);
                     break;
                 case SpacingType.InHalf:
                     pieces = SplitUtilities.GetSplitedCurveBySpacingInHalf(host);
                     break;
                 case SpacingType.MaximalSpacing:
-                    pieces = SplitUtilities.GetSplitedCurveByMaximalSpacing(host, spacing);
+                    pieces = SplitUtilities.SplitByMaximalSpacing(host, spacing, gap);
                     break;
                 default:
                     return null;
@@ -90,6 +91,10 @@ namespace NordeRix.SplitExtentions.Persistance.Providers
             }
             return edges;
         }
+
+        /// <summary>The distance of the point's projection along the curve from its start.</summary>
+        private static double Along(Curve curve, XYZ point) =>
+            (curve.Project(point).Parameter - curve.GetEndParameter(0)) / (curve.GetEndParameter(1) - curve.GetEndParameter(0)) * curve.Length;
 
         private static List<XYZ> OnProfile(ElementInfo elementInfo, IEnumerable<XYZ> points)
         {

@@ -188,6 +188,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
             elementInfo.ProfileCurve = wallInfo.WallProfile.ProfileCurve;
             elementInfo.MinElementLength = wallInfo.MinWallLenght;
             elementInfo.FitOpeningsInSplitSegments = wallInfo.FitOpeningsInSplitSegments;
+            elementInfo.IsFlipped = wallInfo.WallElement.Flipped;
 
             if (part != null)
             {
