@@ -52,11 +52,15 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
                 double gap = SplitWallsConfig.GetConfig().GetWallTypeGap(wall);
 
                 List<GridPlane> planes = new List<GridPlane>();
-                // Each picked face gives one plane, and a null plane is still added.
+                // Picked faces whose offset line does not project onto the wall to split give null
+                // and are left out.
                 foreach (Reference reference in coreFaceReferences)
                 {
                     GridPlane gridPlane = GetGridPlaneByCoreFace(docH, reference, wall, settings, gap);
-                    planes.Add(gridPlane);
+                    if (gridPlane != null)
+                    {
+                        planes.Add(gridPlane);
+                    }
                 }
 
                 provider = new SplitPointByCoreFacesProvider(docH, new SplitPointsByGridsProvider(planes));
