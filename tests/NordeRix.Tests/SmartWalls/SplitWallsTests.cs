@@ -8,6 +8,9 @@ using NordeRix.SplitExtentions;
 using NordeRix.Revit.SmartWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers;
+using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers.WallSplitInfoProvider.Providers;
+using NordeRix.Revit.SmartWalls.BuisnessLogic.CurveSplitGridsCalculation;
+using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Revit.SmartWalls.Classes;
 using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
 using NordeRix.Revit.SmartWalls.Classes.WallInformation;
@@ -103,6 +106,61 @@ namespace NordeRix.Tests.SmartWalls
 
                 Assert.Equal(Result.Succeeded, result.Result);
                 Assert.Equal(new[] { 0, 5, 5, 10.0 }, Ends(lines));
+            });
+        }
+
+        /// <summary>
+        /// The arc wall from (0, 0) to (10, 0) m round (5, 5) m, split by SplitManager at planes through its points at
+        /// the angles (degrees, about (5, 0) m) with a 0.1 m gap: a plane at the wall's end cuts nothing and the wall keeps
+        /// its length; two planes closer than the gap cannot be split and the wall stays whole.
+        /// </summary>
+        [Theory]
+        [InlineData(new[] { 0.0 })]
+        [InlineData(new[] { 90.0, 90.5 })]
+        public void AnArcWallThatCannotBeCutKeepsItsWholeLength(double[] angles)
+        {
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
+            Document doc = wall.Document;
+            Build(doc, () => ((LocationCurve)wall.Location).Curve = Arc.Create(XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(5 * M, 5 * M, 0)));
+            var planes = angles.Select(a => a * System.Math.PI / 180).Select(a => new GridPlane(new XYZ((5 + 5 * System.Math.Cos(a)) * M, 5 * System.Math.Sin(a) * M, 0))).ToList();
+
+            WithWallTypeGaps(Gap(wall, 0.1), () => Build(doc, () => Assert.Equal(Result.Succeeded,
+                new SplitManager(new DocumentContainer(uiApp)).SplitWalls(new List<System.Tuple<Wall, List<GridPlane>>> { System.Tuple.Create(wall, planes) }))));
+
+            Assert.Equal(new[] { System.Math.Round(5 * System.Math.PI, 3) }, new FilteredElementCollector(doc).OfClass(typeof(Wall)).Cast<Wall>()
+                .Select(w => System.Math.Round(((LocationCurve)w.Location).Curve.Length / M, 3)));
+        }
+
+        /// <summary>Spacing 3 m from the start of the arc wall round (5, 0) m: each cut line runs along the radius through its point.</summary>
+        [Fact]
+        public void TheSpacingCutsOfAnArcWallRunAlongItsRadius()
+        {
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
+            Build(wall.Document, () => ((LocationCurve)wall.Location).Curve = Arc.Create(XYZ.Zero, new XYZ(10 * M, 0, 0), new XYZ(5 * M, 5 * M, 0)));
+            WithSplitSettings(3, 4, 0.3, () =>
+            {
+                List<GridPlane> planes = new WallSplitGridsBySpacingProviderFactory().Construct(new DocumentContainer(uiApp))
+                    .Provide(System.Tuple.Create(wall, SpacingType.StartWall, SplitSettings.Open(wall.Document.DisplayUnitSystem), SplitWallsConfig.GetConfig()));
+
+                Assert.Equal(5, planes.Count);
+                Assert.All(planes, p => Assert.True(((Line)p.GridCurve).Direction.CrossProduct(p.GridPoint - new XYZ(5 * M, 0, 0)).IsZeroLength()));
+            });
+        }
+
+        /// <summary>A grid plane with no plane is left out: the wall is cut at the other grid only, the gap between its two pieces no piece.</summary>
+        [Fact]
+        public void AGridPlaneWithNoPlaneIsLeftOutAndTheGapIsNoPiece()
+        {
+            UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
+            WithWallTypeGaps(Gap(wall, 0.1), () =>
+            {
+                var docH = new DocumentContainer(uiApp);
+                WallInfo info = new WallInfoProvider(docH, true).Provide(wall);
+                var planes = new List<GridPlane> { new GridPlane(Line.CreateBound(new XYZ(3 * M, -5, 0), new XYZ(3 * M, 5, 0))), new GridPlane(new XYZ(7 * M, 0, 0)) };
+
+                List<WallSplitInfo> pieces = new StraightWallByProfileByVectorsSplitInfoProvider(docH).Provide(System.Tuple.Create(info, planes));
+
+                Assert.Equal(new[] { 0, 2.95, 3.05, 10 }, pieces.SelectMany(x => new[] { x.PreSplitInfo.Gp0.GridPoint.X, x.PreSplitInfo.Gp1.GridPoint.X }).Select(x => System.Math.Round(x / M, 3)));
             });
         }
     }

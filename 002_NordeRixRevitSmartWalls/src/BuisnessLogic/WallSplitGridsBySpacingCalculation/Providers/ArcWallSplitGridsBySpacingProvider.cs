@@ -6,6 +6,7 @@ using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Geometry;
+using NordeRix.LoggingUtility;
 using NordeRix.LoggingUtility.Interfaces;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.CurveSplitGridsCalculation;
 using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
@@ -70,14 +71,20 @@ internal class ArcWallSplitGridsBySpacingProvider : IValueProvider<Tuple<Wall, S
                 // and only the inner cuts remain.
                 distinctPoints?.RemoveAt(0);
                 distinctPoints?.RemoveAt(distinctPoints.Count()-1);
-                return StraightWallSplitGridsBySpacingProvider.GetGridPlanesFromPoints(item.Item1, distinctPoints);
+                // Each cut line runs along the radius through its point, so it crosses the curved
+                // wall square, and reaches twice the type width to each side.
+                var center = (locCurve as Arc).Center;
+                return distinctPoints.Select(pt => new GridPlane(LineUtils.NewLineBound(
+                    pt - (pt - center).Normalize() * item.Item1.WallType.Width * 2,
+                    pt + (pt - center).Normalize() * item.Item1.WallType.Width * 2), false) { GridPoint = pt }).ToList();
             }
         }
-        catch
+        catch (Exception ex)
         {
+            FileLogigng.WriteLine("Unexpected error:", ex);
         }
-        // Reached when nothing was split or something threw; callers get null here, not an empty
-        // list.
+        // Reached when nothing was split or something threw (logged); callers get null here, not
+        // an empty list.
         return null;
     }
 }

@@ -4,6 +4,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitInfoCalculation.Provi
     using NordeRix.ElementExtentions;
     using NordeRix.ElementUtils.GridUtils;
     using NordeRix.Geometry;
+    using NordeRix.LoggingUtility;
     using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
     using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 
@@ -69,7 +70,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitInfoCalculation.Provi
                         if (index == 0) {
                             startTempGap = 0;
                         }
-                        else if (index == curves.Count - 1) {
+
+                        if (index == curves.Count - 1) {
                             endTempGap = 0;
                         }
 
@@ -92,7 +94,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitInfoCalculation.Provi
                     index += 1;
                 }
 
-            } catch {
+            } catch (Exception ex) {
+                FileLogigng.WriteLine("Unexpected error:", ex);
+                ret = null;
             }
 
             return ret;

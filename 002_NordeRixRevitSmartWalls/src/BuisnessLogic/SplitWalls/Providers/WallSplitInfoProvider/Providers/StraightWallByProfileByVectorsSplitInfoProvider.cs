@@ -166,10 +166,10 @@ public class StraightWallByProfileByVectorsSplitInfoProvider : IValueProvider<Tu
                     ProfileByVectorsSplitUtils.SplitProfileByPlane(endProfile, resultGridPlanes[i].GridsPlane, _docH);
                 if (!CollectionUtils.IsNullOrEmptyIList(splitProfiles))
                 {
-                    // When the planes were doubled, odd indices close the gap slice between the
-                    // two offsets of one grid. That slice is dropped and only the remainder is
+                    // The offset planes come in pairs, so odd indices close the gap slice between
+                    // the two offsets of one grid. That slice is dropped and only the remainder is
                     // kept.
-                    if (i != 0 && resultGridPlanes.Count > gridPlanes.Count && i%2!=0)
+                    if (i != 0 && resultGridPlanes.Count % 2 == 0 && i%2!=0)
                     {
                         endProfile = splitProfiles[1];
                     }
@@ -257,8 +257,9 @@ public class StraightWallByProfileByVectorsSplitInfoProvider : IValueProvider<Tu
                 }
             }
         }
-        catch
+        catch (Exception ex)
         {
+            FileLogigng.WriteLine("Unexpected error:", ex);
         }
 
         return result;
