@@ -81,5 +81,18 @@ namespace NordeRix.Tests.SmartWalls
             Assert.Equal(new[] { 2.1, 5.9, 0, 3000 / 304.8 }.Select(v => System.Math.Round(v, 5)),
                 new[] { corners.Min(p => p.X), corners.Max(p => p.X), corners.Min(p => p.Z), corners.Max(p => p.Z) }.Select(v => System.Math.Round(v, 5)));
         }
+
+        [Fact]
+        public void AWallProfileGivesItsProfileByVectorsBeforeItIsInitialised()
+        {
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            var initialised = new StraightWallProfile(wall);
+            initialised.InitProfile();
+
+            var profile = new StraightWallProfile(wall).ProfileByVectors;
+
+            Assert.Equal(initialised.ProfileByVectors.ContourLoop.Select(c => c.GetEndPoint(0).ToString()), profile.ContourLoop.Select(c => c.GetEndPoint(0).ToString()));
+            Assert.Equal(4, profile.ContourLoop.Count);
+        }
     }
 }

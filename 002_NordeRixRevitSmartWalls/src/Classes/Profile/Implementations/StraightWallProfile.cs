@@ -4,6 +4,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.Profile.Implementations {
     using NordeRix.Geometry.Extensions;
     using NordeRix.GeometryAnalyzer.Analyzers;
     using NordeRix.GeometryAnalyzer.ValueObjects;
+    using NordeRix.LoggingUtility;
     using NordeRix.Revit.Extentions.Utilities;
     using NordeRix.Revit.SmartWalls.Classes.Profile.Interfaces;
     using NordeRix.Revit.SmartWalls.Classes.WallInformation;
@@ -81,8 +82,8 @@ namespace NordeRix.Revit.SmartWalls.Classes.Profile.Implementations {
         /// The profile vectors.
         /// </value>
         public ProfileByVectors ProfileByVectors {
-            // The profile vectors are built on first read from the cached profile and plane
-            // fields, so reading this before Init or InitProfile passes null into the analyzer.
+            // The profile vectors are built on first read from the profile and plane, which are
+            // themselves built on first read, so this works before Init or InitProfile too.
             get {
                 if (this._profileByVectors == null) {
                     this.CalculateProfileByVectors();
@@ -254,13 +255,14 @@ namespace NordeRix.Revit.SmartWalls.Classes.Profile.Implementations {
         /// </summary>
         /// <returns></returns>
         public Plane GetProfilePlane() {
-            // Any failure building the plane is swallowed and null is returned, so callers must
+            // Any failure building the plane is logged and null is returned, so callers must
             // handle a null plane.
             Plane profileCurvePlane = null;
             try {
                 profileCurvePlane = PlaneUtils.NewPlane(this.Normal,
                     CurveUtils.GetMiddlePointOfCurve(this.ProfileCurve));
-            } catch {
+            } catch (System.Exception ex) {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
             return profileCurvePlane;
         }
@@ -306,8 +308,8 @@ namespace NordeRix.Revit.SmartWalls.Classes.Profile.Implementations {
         private void CalculateProfileByVectors() {
             var vectors = new FrameVectorBase(this._wall).GetPV(this.Normal);
             this._profileByVectors = ProfileByVectorsAnalyzer.GetProfileByVectors(
-                this._profile.ToList(),
-                this._profilePlane,
+                this.Profile.ToList(),
+                this.ProfilePlane,
                 vectors);
         }
 
