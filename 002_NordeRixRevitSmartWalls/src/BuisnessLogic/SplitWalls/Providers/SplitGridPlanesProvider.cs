@@ -7,6 +7,7 @@ using NordeRix.Common.Extensions;
 using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Geometry;
+using NordeRix.LoggingUtility;
 using NordeRix.SplitExtentions.Enums;
 
 namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
@@ -27,7 +28,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
         {
             List<GridPlane> gridPlanes = new List<GridPlane>();
             
-            // Any failure ends the loop quietly and returns the planes built so far, so the list
+            // Any failure is logged, ends the loop and returns the planes built so far, so the list
             // may be shorter than the point list.
             try
             {
@@ -36,8 +37,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
                     gridPlanes.Add(ConstructGridPlane(item.Item1, xyz));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
 
             return gridPlanes;

@@ -238,10 +238,10 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
 
                     if (newHostCurve is Arc)
                     {
-                        return inserts.OrderBy(x => (wallInfo.WallProfile.ProfileCurveByLocationLineParam as Arc).GetDistanceOnArc(startPoitnt, x.LocationCurveOnHostLC.GetEndPoint(0)));
+                        return inserts.OrderBy(x => (wallInfo.WallProfile.ProfileCurveByLocationLineParam as Arc).GetDistanceOnArc(startPoitnt, x.LocationCurveOnHostLC.GetEndPoint(0))).ToList();
                     }
 
-                    return inserts.OrderBy(x => x.LocationCurveOnHostLC.GetEndPoint(0), new XYZ_ByDirectionComparer(direction, false));
+                    return inserts.OrderBy(x => x.LocationCurveOnHostLC.GetEndPoint(0), new XYZ_ByDirectionComparer(direction, false)).ToList();
                 }
             }
             catch

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
+using NordeRix.LoggingUtility;
 using NordeRix.Revit.SmartWalls.Classes.WallInformation;
 using NordeRix.SplitExtentions.Enums;
 
@@ -28,7 +29,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
             try
             {
                 // Only the first entry matching the UniqueId is used. A wall with no entry, or any
-                // exception, gives null.
+                // exception (logged), gives null.
                 var spTuple = _wallAnSpacingType.Find(x => x.Item1 == item.WallElement.UniqueId);
                 if (spTuple != null)
                 {
@@ -36,8 +37,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers
                     return splitPointsProvider.Provide(item);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
 
             return null;

@@ -2,6 +2,7 @@ using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Geometry;
+using NordeRix.LoggingUtility;
 using NordeRix.LoggingUtility.Interfaces;
 using NordeRix.Revit.SmartWalls.Classes.SplitWalls;
 using NordeRix.Revit.SmartWalls.Classes.Util;
@@ -47,8 +48,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitGridsBySpacingCalcula
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
             return lnPlanes;
         }

@@ -144,7 +144,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers.WallSplit
                 }
             }
             catch (Exception ex)  
-            { }
+            {
+                FileLogigng.WriteLine("Unexpected error:", ex);
+            }
 
             return resPbv;
         }

@@ -393,10 +393,13 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls.Providers.WallSplit
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                FileLogigng.WriteLine("Unexpected error:", ex);
+            }
 
-            // Any failure in the correction leaves the profiles uncorrected and returns the same
-            // list.
+            // Any failure in the correction is logged, leaves the profiles uncorrected and returns
+            // the same list.
             return splitProfiles;
         }
     }
