@@ -79,6 +79,21 @@ namespace NordeRix.Tests.Core
         }
 
         /// <summary>
+        /// Two walls in line, (0, 0) to (5, 0) m and on to (10, 0) m, are one pair in either order: the job rebuilds each
+        /// wall once, so the walls it leaves are the first two elements it made.
+        /// </summary>
+        [Fact]
+        public void SplitByInterlockingSettingsRebuildsEachPairOnce()
+        {
+            UIApplication uiApp = I.NewModel(new double[] { 0, 0, 5, 0 }, new double[] { 5, 0, 10, 0 });
+            long last = I.Walls(uiApp).Max(w => w.Id.Value);
+
+            Assert.Equal(Result.Succeeded, CoreJobsTests.Run(uiApp, "cSplitByInterlockingSettings"));
+
+            Assert.Equal(new[] { last + 1, last + 2 }, I.Walls(uiApp).Select(w => w.Id.Value).OrderBy(id => id).ToArray());
+        }
+
+        /// <summary>
         /// A configuration of the tooth height and vertical gap (mm) is made the current one, then x's end at the joint is
         /// picked: Update applies the current settings, ChangePosition keeps the ones stored on the walls and swaps the teeth.
         /// </summary>
