@@ -395,6 +395,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
             }
             catch (Exception)
             {
+                DocH.CommitSubTransaction(true);
             }
             return iResult;
         }

@@ -471,6 +471,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
         }
         catch (Exception)
         {
+            DocH.CommitSubTransaction(true);
         }
 
         return result;

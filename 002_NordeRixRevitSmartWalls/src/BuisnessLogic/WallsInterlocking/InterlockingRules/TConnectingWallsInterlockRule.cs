@@ -310,6 +310,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
             }
             catch (Exception)
             {
+                DocH.CommitSubTransaction(true);
             }
 
             return resultRule;
