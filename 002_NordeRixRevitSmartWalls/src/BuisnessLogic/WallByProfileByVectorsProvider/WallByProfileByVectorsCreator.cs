@@ -202,8 +202,11 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
                 // Try reinsert any instance openings on wall if any.
                 _instanceOpeningsReinserter.Reinsert(wallInfo);
             }
-            catch (Exception )
+            catch (Exception ex)
             {
+                // A wall left partly configured is not handed on; the callers roll back on null.
+                LoggingUtility.FileLogigng.WriteLine("Unexpected error:", ex);
+                newWall = null;
             }
 
             return newWall;
