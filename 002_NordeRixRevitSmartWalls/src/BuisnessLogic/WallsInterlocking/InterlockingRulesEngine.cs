@@ -1,5 +1,6 @@
 using NordeRix.Common.ChainedRules.Implementations;
 using NordeRix.ElementExtentions;
+using NordeRix.LoggingUtility;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingPersistance;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.InterlockingRules;
@@ -72,7 +73,7 @@ public class InterlockingRulesEngine
 
     public InterlockingRuleResult Calculate(InterlockingRuleArgs args)
     {
-        // Any exception from a rule ends the run and gives null, the same as when no rule matched.
+        // Any exception from a rule is logged and ends the run with null, the same as when no rule matched.
         try
         {
             foreach (var rule in Rules)
@@ -91,7 +92,7 @@ public class InterlockingRulesEngine
         }
         catch (Exception e)
         {
-            
+            FileLogigng.WriteLine("Unexpected error:", e);
         }
 
         return null;
@@ -116,7 +117,7 @@ public class InterlockingRulesEngine
         }
         catch (Exception e)
         {
-
+            FileLogigng.WriteLine("Unexpected error:", e);
         }
 
         return null;

@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using NordeRix.ElementExtentions;
+using NordeRix.LoggingUtility;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.RepositoryProviders;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.Selection;
 using NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls;
@@ -131,8 +132,9 @@ internal class WallsInterlockSplitManager
                 result = isSuccesfull ? Result.Succeeded : Result.Failed;
             }
         }
-        catch (Exception)
+        catch (Exception ex)
         {
+            FileLogigng.WriteLine("Unexpected error:", ex);
         }
         return result;
     }
@@ -216,9 +218,9 @@ internal class WallsInterlockSplitManager
 
             result = calculationResult != null ? Result.Succeeded : Result.Failed;
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            FileLogigng.WriteLine("Unexpected error:", ex);
         }
         return result;
     }
