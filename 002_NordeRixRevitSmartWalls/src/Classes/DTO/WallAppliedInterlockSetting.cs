@@ -140,8 +140,8 @@ namespace NordeRix.Revit.SmartWalls.Classes.DTO {
             var second = this.EndAppliedConfig?.FixIds(previuos, current) ?? false;
             bool middle = false;
             if (!this.MiddleAppliedConfigs.IsNullOrEmptyIList()) {
-                // Any stops at the first match, so later middle settings are not relinked.
-                middle = this.MiddleAppliedConfigs.Any(x => x.FixIds(previuos, current));
+                // Count visits every middle setting, so each one that pointed at the previous element is relinked.
+                middle = this.MiddleAppliedConfigs.Count(x => x.FixIds(previuos, current)) > 0;
             }
             return first || second || middle;
         }
