@@ -62,6 +62,42 @@ namespace NordeRix.Tests.Core
             Assert.Equal(new[] { 0, 10.0 }, Ends(uiApp.ActiveUIDocument.Document));
         }
 
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void JoinWallsStacksAPairWhoseLowerWallStandsBelowTheLevel(bool arcs)
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 5, 0, 0, 5 }, new double[] { 5, 0, 0, 5 });
+            Document doc = uiApp.ActiveUIDocument.Document;
+            double r = 5 * M, s = r / System.Math.Sqrt(2);
+            Build(doc, () =>
+            {
+                if (arcs)
+                {
+                    walls.ForEach(w => ((LocationCurve)w.Location).Curve = Arc.Create(new XYZ(r, 0, 0), new XYZ(0, r, 0), new XYZ(s, s, 0)));
+                }
+                walls[0].get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(-3 * M);
+            });
+            uiApp.ActiveUIDocument.Selection.AddPicks(walls);
+
+            Assert.Equal(Result.Succeeded, Run(uiApp, "cJoinWalls"));
+            BoundingBoxXYZ box = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Wall))).get_BoundingBox(null);
+            Assert.Equal(new[] { -3.0, 3.0 }, new[] { box.Min.Z / M, box.Max.Z / M }.Select(z => System.Math.Round(z, 3)));
+        }
+
+        [Fact]
+        public void JoinWallsStacksAnOverlappingPairFromTheLowerBaseToTheUpperTop()
+        {
+            UIApplication uiApp = NewModel(out List<Wall> walls, new double[] { 0, 0, 5, 0 }, new double[] { 0, 0, 5, 0 });
+            Document doc = uiApp.ActiveUIDocument.Document;
+            Build(doc, () => walls[1].get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).Set(2 * M));
+            uiApp.ActiveUIDocument.Selection.AddPicks(walls);
+
+            Assert.Equal(Result.Succeeded, Run(uiApp, "cJoinWalls"));
+            BoundingBoxXYZ box = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(Wall))).get_BoundingBox(null);
+            Assert.Equal(new[] { 0.0, 5.0 }, new[] { box.Min.Z / M, box.Max.Z / M }.Select(z => System.Math.Round(z, 3)));
+        }
+
         [Fact]
         public void DecomposeWallsTurnsTheSelectedWallIntoOneWallPerLayer()
         {

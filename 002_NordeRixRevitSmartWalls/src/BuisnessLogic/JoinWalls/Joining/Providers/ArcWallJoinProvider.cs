@@ -242,10 +242,10 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                 var wallInfos = new List<WallInfo>();
                 walls.ForEach(w => wallInfos.Add(_wallInfoProvider.Provide(w)));
 
-                // Sorted by the distance of each base origin from the Z=0 plane. The first entry
-                // is then the lowest piece, and the last entry supplies the top.
+                // Sorted by the signed height of each base origin above the Z=0 plane. The first
+                // entry is then the lowest piece, and the last entry supplies the top.
                 wallInfos = wallInfos.OrderBy(x => x.BaseP.Origin.
-                DistanceTo(XYZ.Zero.NewPlane(XYZ.BasisZ))).ToList();
+                DistanceTo(XYZ.Zero.NewPlane(XYZ.BasisZ), false, 1, -1)).ToList();
                 var maxWallLevel = wallInfos[0][BuiltInParameter.WALL_BASE_CONSTRAINT].Value as Level;
 
 

@@ -67,7 +67,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                 // levels, offsets, inserts and join states that are restored later.
                 walls.ForEach(w => wallInfos.Add(_wallInfoProvider.Provide(w)));
                 //Sorting ascending by the height of the base point
-                wallInfos = wallInfos.OrderBy(x => x.BaseP.Origin.DistanceTo(PointExtensions.NewPlane(XYZ.Zero, XYZ.BasisZ))).ToList();
+                wallInfos = wallInfos.OrderBy(x => x.BaseP.Origin.DistanceTo(PointExtensions.NewPlane(XYZ.Zero, XYZ.BasisZ), false, 1, -1)).ToList();
 
                 //aligning walls;
                 _docH.StartSubTransaction();
@@ -75,7 +75,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                 // is changed.
                 for (int i = 0; i < wallInfos.Count - 1; i++)
                 {
-                    var distance = wallInfos[i].TopP.DistanceTo(wallInfos[i + 1].BaseP);
+                    var distance = wallInfos[i + 1].BaseP.Origin.Z - wallInfos[i].TopP.Origin.Z;
                     //only when step is needed walls should stop here
                     if (distance.IsMoreAndNotEqual(0))
                     {
