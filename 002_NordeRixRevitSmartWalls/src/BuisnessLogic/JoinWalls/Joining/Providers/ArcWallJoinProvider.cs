@@ -282,17 +282,15 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
 
                         wallInfos[0].RestoreParameters(newWall);
 
-                        // The height type and top offset come from the second-lowest piece, which
-                        // assumes at least two pieces. With a single piece, wallInfos[1] throws
-                        // and the sub-transaction is rolled back.
+                        // The height type and top offset come from the topmost piece.
                         wallInfos[0][BuiltInParameter.WALL_HEIGHT_TYPE].
-                            P[newWall] = wallInfos[1][BuiltInParameter.WALL_HEIGHT_TYPE].Value;
+                            P[newWall] = wallInfos.LastOrDefault()[BuiltInParameter.WALL_HEIGHT_TYPE].Value;
 
                         wallInfos[0][BuiltInParameter.WALL_BASE_OFFSET].
                             P[newWall] = wallInfos[0][BuiltInParameter.WALL_BASE_OFFSET].Value;
 
                         wallInfos[0][BuiltInParameter.WALL_TOP_OFFSET].
-                            P[newWall] = wallInfos[1][BuiltInParameter.WALL_TOP_OFFSET].Value;
+                            P[newWall] = wallInfos.LastOrDefault()[BuiltInParameter.WALL_TOP_OFFSET].Value;
 
                         // The unconnected height is set to the same base-to-top span that was
                         // passed to NewWall.
