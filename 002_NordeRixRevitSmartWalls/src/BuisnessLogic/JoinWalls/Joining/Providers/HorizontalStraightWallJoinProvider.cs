@@ -117,7 +117,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                     WallInfo.RemoveDuplicateInstanceOpenings(wallInfos);
 
                     // Deleting the old walls and creating the new one share one sub-transaction.
-                    // If no wall is created, it is committed without returning a wall.
+                    // If no wall is created, it is rolled back, so the old walls stay.
                     _docH.StartSubTransaction();
                     try
                     {
@@ -201,15 +201,16 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
 
                             return (new List<Wall>() { newWall });
                         }
-                        // This point is reached when every creation attempt fails. The old walls
-                        // are already deleted, and null is returned.
-                        _docH.CommitSubTransaction();
+                        // This point is reached when every creation attempt fails. The deletion
+                        // of the old walls is rolled back, and null is returned.
+                        _docH.CommitSubTransaction(true);
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        // Any failure inside the creation block commits the sub-transaction and
-                        // returns null.
-                        _docH.CommitSubTransaction();
+                        // Any failure inside the creation block rolls the sub-transaction back
+                        // (once committed above, it stays so) and returns null.
+                        FileLogigng.WriteLine("Unexpected error:", ex);
+                        _docH.CommitSubTransaction(true);
                     }
                 }
             }
@@ -277,9 +278,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                     newWall = WallUtilities.NewWall(_docH.Doc, refnewProfile, wallInfos[0].OriginalWallInfo.Type, wallInfos[0].OriginalWallInfo.WallLevel, wallInfos[0].OriginalWallInfo.IsFlipped, wallInfos[0].WallProfile.Normal);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
             return newWall;
         }
