@@ -34,15 +34,22 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls
             if (groupedWalls.Any(x => x.Count > 1))
             {
                 _docH.StartTransaction(Localization.GetString("cJoinWalls"));
-                var createdWalls = JoinGroupedWalls(groupedWalls.FindAll(x => x.Count > 1));
-
-                // The transaction is committed only when at least one wall was produced.
-                if (createdWalls?.Count > 0)
+                try
                 {
-                    _docH.CommitTransaction();
-                    return Result.Succeeded;
+                    var createdWalls = JoinGroupedWalls(groupedWalls.FindAll(x => x.Count > 1));
+
+                    // The transaction is committed only when at least one wall was produced.
+                    if (createdWalls?.Count > 0)
+                    {
+                        _docH.CommitTransaction();
+                        return Result.Succeeded;
+                    }
                 }
-                _docH.CommitTransaction(true);
+                finally
+                {
+                    // Otherwise, or when joining throws, it is rolled back.
+                    _docH.CommitTransaction(true);
+                }
             }
             return Result.Failed;
         }
