@@ -200,9 +200,12 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                         }
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // Once committed above, the sub-transaction stays so, and null is returned.
                         _docH.CommitSubTransaction(true);
+
+                        FileLogigng.WriteLine("Unexpected error:", ex);
                     }
 
 
