@@ -212,8 +212,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                             return new List<Wall>() { newWall };
                         }
 
-                        // No creation path gave a wall, so the sub-transaction is committed with
-                        // true. Any exception ends the same way and the method returns null.
+                        // No creation path gave a wall, so the sub-transaction is rolled back. Any
+                        // exception ends the same way (once committed above, it stays so) and the
+                        // method returns null.
                         _docH.CommitSubTransaction(true);
                     }
                     catch
@@ -346,9 +347,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                                 //Generating Profile - Outer Profile
                                 //We are using outer Profile to form wall
                                 newProfile.GeneratingProfile = null;
-                                // The second pass replaces each opening loop with the outer curves
-                                // ordered clockwise, not with the opening's own curves.
-                                var profileByPointsHorizontalOrderOpen = curves.MakeCurvesGoClockwiseByLowestLeftPoint(
+                                // The second pass orders each opening loop's own curves clockwise.
+                                var profileByPointsHorizontalOrderOpen = newProfile.OpeningsProfiles[i].ToList().MakeCurvesGoClockwiseByLowestLeftPoint(
                                     joinDirection, XYZ.BasisZ, 0.0001, false, _docH.Doc);
                                 newProfile.OpeningsProfiles[i] = profileByPointsHorizontalOrderOpen.ConvertToArray();
 
