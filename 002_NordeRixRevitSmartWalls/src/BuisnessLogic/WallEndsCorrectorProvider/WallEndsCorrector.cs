@@ -1,3 +1,4 @@
+using System;
 using NordeRix.Common.ValueProviders.Interfaces;
 using NordeRix.ElementExtentions;
 using NordeRix.ElementUtils;
@@ -58,8 +59,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
         }
 
@@ -86,12 +88,18 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
                 lenght = (clone as Arc).GetDistanceOnArc(endPointWall, wallsAtEnd.EndPoint);
             }
             wall.MakeWallLonger((int)end, lenght);
-            wall.AllowWallJoinAtEnd(end, true);
-            wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, true);
-            _docH.RegenerateDocument();
-            wall.MakeWallShorter((int)end, lenght);
-            wall.AllowWallJoinAtEnd(end, wallMaxLenghtAllowed);
-            wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, wallMinLenghtAllowed);
+            try
+            {
+                wall.AllowWallJoinAtEnd(end, true);
+                wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, true);
+                _docH.RegenerateDocument();
+            }
+            finally
+            {
+                wall.MakeWallShorter((int)end, lenght);
+                wall.AllowWallJoinAtEnd(end, wallMaxLenghtAllowed);
+                wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, wallMinLenghtAllowed);
+            }
         }
     }
 }

@@ -29,6 +29,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider.Prov
                 BoundingBoxIntersectsFilter bbFilter = new BoundingBoxIntersectsFilter(outline.GetOutline());
                 List<Element> ls = collector
                     .OfCategory(BuiltInCategory.OST_Walls)
+                    .OfClass(typeof(Wall))
                     .Excluding(new List<ElementId>() { searchData.W.Id })
                     .WherePasses(bbFilter)
                     .ToList();
