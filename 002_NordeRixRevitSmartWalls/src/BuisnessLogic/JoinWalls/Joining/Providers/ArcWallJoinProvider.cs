@@ -200,9 +200,12 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                         }
 
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        // Once committed above, the sub-transaction stays so, and null is returned.
                         _docH.CommitSubTransaction(true);
+
+                        FileLogigng.WriteLine("Unexpected error:", ex);
                     }
 
 
@@ -242,10 +245,10 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                 var wallInfos = new List<WallInfo>();
                 walls.ForEach(w => wallInfos.Add(_wallInfoProvider.Provide(w)));
 
-                // Sorted by the distance of each base origin from the Z=0 plane. The first entry
-                // is then the lowest piece, and the last entry supplies the top.
+                // Sorted by the signed height of each base origin above the Z=0 plane. The first
+                // entry is then the lowest piece, and the last entry supplies the top.
                 wallInfos = wallInfos.OrderBy(x => x.BaseP.Origin.
-                DistanceTo(XYZ.Zero.NewPlane(XYZ.BasisZ))).ToList();
+                DistanceTo(XYZ.Zero.NewPlane(XYZ.BasisZ), false, 1, -1)).ToList();
                 var maxWallLevel = wallInfos[0][BuiltInParameter.WALL_BASE_CONSTRAINT].Value as Level;
 
 
@@ -282,17 +285,15 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
 
                         wallInfos[0].RestoreParameters(newWall);
 
-                        // The height type and top offset come from the second-lowest piece, which
-                        // assumes at least two pieces. With a single piece, wallInfos[1] throws
-                        // and the sub-transaction is rolled back.
+                        // The height type and top offset come from the topmost piece.
                         wallInfos[0][BuiltInParameter.WALL_HEIGHT_TYPE].
-                            P[newWall] = wallInfos[1][BuiltInParameter.WALL_HEIGHT_TYPE].Value;
+                            P[newWall] = wallInfos.LastOrDefault()[BuiltInParameter.WALL_HEIGHT_TYPE].Value;
 
                         wallInfos[0][BuiltInParameter.WALL_BASE_OFFSET].
                             P[newWall] = wallInfos[0][BuiltInParameter.WALL_BASE_OFFSET].Value;
 
                         wallInfos[0][BuiltInParameter.WALL_TOP_OFFSET].
-                            P[newWall] = wallInfos[1][BuiltInParameter.WALL_TOP_OFFSET].Value;
+                            P[newWall] = wallInfos.LastOrDefault()[BuiltInParameter.WALL_TOP_OFFSET].Value;
 
                         // The unconnected height is set to the same base-to-top span that was
                         // passed to NewWall.
