@@ -74,5 +74,27 @@ namespace NordeRix.Tests.SmartWalls
             Assert.True(((LocationPoint)newDoor.Location).Point.IsAlmostEqualTo(doorPoint));
             Assert.True(original.Inserts.Openings.Single().WasRestored);
         }
+
+        /// <summary>
+        /// The stand-in records no attachments, so the flags are set as Revit reads them for a wall attached at top and
+        /// base; the piece's profile runs from 1 m to 4 m.
+        /// </summary>
+        [Fact]
+        public void OriginalWallInformationGivesAPieceAttachedAtTopAndBaseTheHeightOfItsProfileAboveItsBase()
+        {
+            Wall wall = RevitStandIn.NewWallInOpenTransaction(out _);
+            Document doc = wall.Document;
+            var original = new OriginalWallInformation(wall) { TopIsAttached = true, BottomIsAttached = true };
+            doc.Delete(wall.Id);
+            Wall newWall = RevitStandIn.NewWall(doc, XYZ.Zero, new XYZ(10, 0, 0));
+            var corners = new[] { new XYZ(0, 0, 1), new XYZ(10, 0, 1), new XYZ(10, 0, 4), new XYZ(0, 0, 4) }.Select(p => p * RevitStandIn.M).ToList();
+            var profile = new CurveArray();
+            corners.Select((p, i) => Line.CreateBound(p, corners[(i + 1) % 4])).ToList().ForEach(profile.Append);
+
+            original.RestoreParameters(newWall, profile, true);
+
+            Assert.Equal((1.0, 3.0), (System.Math.Round(newWall.get_Parameter(BuiltInParameter.WALL_BASE_OFFSET).AsDouble() / RevitStandIn.M, 9),
+                System.Math.Round(newWall.get_Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble() / RevitStandIn.M, 9)));
+        }
     }
 }

@@ -446,9 +446,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                         var wallHeight = fi.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
                         if (wallHeight != null && !wallHeight.IsReadOnly)
                         {
-                            // Height is taken as the top plus the absolute value of the bottom. A
-                            // negative base offset therefore still adds to the height.
-                            wallHeight.Set(top + Math.Abs(bottom));
+                            // Height is the top minus the base offset, as for the profile-driven
+                            // path above.
+                            wallHeight.Set(top - bottom);
                         }
                     }
                 }
