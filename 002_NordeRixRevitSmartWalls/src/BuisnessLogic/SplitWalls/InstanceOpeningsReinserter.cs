@@ -40,9 +40,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 
         public void Reinsert(WallInfo wallInfo, bool horizontalSplit = false)
         {
+            var joinedGeometries = new List<List<WallBasicInfo>>();
             try
             {
-                var joinedGeometries = new List<List<WallBasicInfo>>();
                 foreach (var instanceOpening in wallInfo.OriginalWallInfo.Inserts.Openings)
                 {
                     //search in new created walls if there any one corresponds by x;y
@@ -138,6 +138,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
             catch (Exception ex)
             {
                 FileLogigng.WriteLine("InstanceOpeningsReinserter openings restore unexpected error", ex);
+                // Pieces already joined for earlier openings are put back as they were.
+                joinedGeometries.ForEach(x => UnJoinWallsGeometry(wallInfo, x));
             }
         }
 
@@ -562,8 +564,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FileLogigng.WriteLine("Unexpected error:", ex);
             }
 
             return res;
