@@ -194,7 +194,10 @@ public class WallsSpliterBySpacingType
 
 
         }
-        catch { }
+        catch (Exception ex)
+        {
+            FileLogigng.WriteLine("Unexpected error:", ex);
+        }
 
 
         // Success needs at least one wall split. Otherwise Result stays at its default from
@@ -346,8 +349,9 @@ public class WallsSpliterBySpacingType
             var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
 
-            // The original is deleted before any piece is created. A piece that then fails to
-            // build is just left out, because there is no sub-transaction here.
+            // The original is deleted before any piece is created, in a sub-transaction that is
+            // rolled back, giving the original back and no pieces, when any piece fails to build.
+            _docH.StartSubTransaction(null);
             DocumentUtils.DeleteElement(_docH.Doc, wallInfo.OriginalWallInfo.Id);
 
 
@@ -465,10 +469,17 @@ public class WallsSpliterBySpacingType
                 }
 
             }
+
+            _docH.CommitSubTransaction(createdWalls.Count != wallSplits.Count, false);
+            if (createdWalls.Count != wallSplits.Count)
+            {
+                createdWalls.Clear();
+            }
         }
         catch (Exception ex)
         {
-
+            _docH.CommitSubTransaction(true, false);
+            createdWalls.Clear();
             FileLogigng.WriteLine("CreateWallsFromSplitInfos unexpected error", ex, Priority.Exception);
         }
 
@@ -492,27 +503,21 @@ public class WallsSpliterBySpacingType
             var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
             var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
+            // All pieces share one sub-transaction, rolled back after the loop, giving the
+            // original back and no pieces, when any piece fails to build.
+            _docH.StartSubTransaction(null);
+
             foreach (var wallSplitInfo in wallSplits)
             {
 
                 try
                 {
-                    // Each piece gets its own sub-transaction, so a failed wall rolls back alone.
-                    // The catch commits it with rollback.
-                    _docH.StartSubTransaction(null);
-
-
-                    // The original is deleted inside every piece's sub-transaction, not once.
-                    // Whichever sub-transaction first commits keeps the deletion, and a
-                    // rolled-back one does not lose it.
+                    // The original is deleted by the first piece; later pieces find it gone.
                     DocumentUtils.DeleteElement(_docH.Doc, wallInfo.OriginalWallInfo.Id);
 
 
 
                     var newWall = WallUtilities.NewWall(_docH.Doc, wallSplitInfo.SplitProfileCurve, wallInfo.OriginalWallInfo.Type, wallInfo.OriginalWallInfo.WallLevel, wallInfo.OriginalWallInfo.Height, wallInfo.OriginalWallInfo.Offset, wallInfo.OriginalWallInfo.IsFlipped, false);
-
-                    // The first argument rolls back when the wall was not created.
-                    _docH.CommitSubTransaction(newWall == null, false);
 
                     if (newWall == null)
                     {
@@ -578,13 +583,18 @@ public class WallsSpliterBySpacingType
                 catch (Exception ex)
                 {
 
-                    _docH.CommitSubTransaction(true, false);
                     FileLogigng.WriteLine("Unexpected error:", ex, Priority.Exception);
 
                 }
 
 
                 counter++;
+            }
+
+            _docH.CommitSubTransaction(createdWalls.Count != wallSplits.Count, false);
+            if (createdWalls.Count != wallSplits.Count)
+            {
+                createdWalls.Clear();
             }
 
 
