@@ -18,6 +18,7 @@ using NordeRix.ElementUtils;
 using NordeRix.ElementUtils.GridUtils;
 using NordeRix.ElementUtils.WallUtils;
 using NordeRix.Geometry;
+using NordeRix.LoggingUtility;
 using NordeRix.SplitExtentions;
 using NordeRix.SplitExtentions.Enums;
 using NordeRix.SplitExtentions.Persistance;
@@ -109,10 +110,12 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
         /// <summary>
         /// Returns Cancelled as soon as the user cancels during either pass, leaving the progress
-        /// bar as it is. An empty or null input succeeds without changing anything.
+        /// bar as it is. An empty or null input succeeds without changing anything. A piece that
+        /// is not built gives Failed, so the caller rolls back the deleted source walls.
         /// </summary>
         public Result SplitWalls(List<Tuple<Wall, List<GridPlane>>> gridPlanesOfWalls)
         {
+            Result result = Result.Succeeded;
             // This list is reset on each call, so it holds only the walls created by the latest
             // split.
             this._createdWallsBySplit = new List<Autodesk.Revit.DB.Wall>();
@@ -183,11 +186,16 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                                     wall = WallUtilities.NewWall(DocH.Doc, info.SplitProfile, info.OriginalWallInfo.Type, info.OriginalWallInfo.WallLevel, orientation: info.OriginalWallInfo.GetOrientation());
                                 }
                             }
-                            catch
+                            catch (Exception ex)
                             {
+                                FileLogigng.WriteLine("Unexpected error:", ex);
                             }
 
-                            if (wall != null)
+                            if (wall == null)
+                            {
+                                result = Result.Failed;
+                            }
+                            else
                             {
                                 // Orientation is fixed only when the source wall was not flipped.
                                 // A piece built from a profile may come out facing the other way,
@@ -260,8 +268,10 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                                 this._createdWallsBySplit.Add(wall);
                             }
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            FileLogigng.WriteLine("Unexpected error:", ex);
+                            result = Result.Failed;
                         }
                     }
 
@@ -298,8 +308,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
                             WallSplitPersistance.SetWallSplitsInformation(tups[ind].Item1, persitanceInfo);
                         }
-                        catch
+                        catch (Exception ex)
                         {
+                            FileLogigng.WriteLine("Unexpected error:", ex);
                         }
                     }
                 }
@@ -307,7 +318,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                 NordeRix.ProgressBar.Progress.Hide(true);
             }
 
-            return Result.Succeeded;
+            return result;
         }
 
         public Result SplitByCoreCenter(List<Wall> splittingWalls, Wall wallToSplit)
@@ -732,8 +743,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
                 if (info != null)
                 {
-                    // Each wall gets its own transaction. The finally block commits even when the
+                    // Each wall gets its own transaction. The finally block rolls it back when the
                     // gap change throws.
+                    bool changed = false;
                     DocH.StartTransaction("Change gap distance to default");
                     try
                     {
@@ -742,10 +754,11 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                         double gapDistance = Config.GetWallTypeGap(wall);
                         info.ChangeGapDistanceBothEnds(gapDistance, DocH);
                         WallSplitPersistance.SetWallSplitsInformation(wall, info);
+                        changed = true;
                     }
                     finally
                     {
-                        DocH.CommitTransaction(butDontMakePostbackOnCommit: false, showTransactionMessagesDialog: false);
+                        DocH.CommitTransaction(butDontMakePostbackOnCommit: !changed, showTransactionMessagesDialog: false);
                     }
                 }
 
