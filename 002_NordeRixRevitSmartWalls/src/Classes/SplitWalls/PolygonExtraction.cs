@@ -4,6 +4,7 @@ using NordeRix.ElementUtils.GridUtils;
 using NordeRix.Geometry;
 using NordeRix.GeometryAnalyzer.Analyzers;
 using NordeRix.Geometry.Polygons;
+using NordeRix.LoggingUtility;
 using NordeRix.Utilities;
 using Autodesk.Revit.DB;
 using System;
@@ -66,7 +67,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
         /// <summary>
         /// Builds the strip between two grid planes, pulled inward by the wall type's gap at each
         /// end. It returns an empty polygon marked invalid when the piece is not longer than
-        /// MinLengthOfWall, and an empty valid polygon if any step throws.
+        /// MinLengthOfWall, or when any step throws.
         /// </summary>
         public static Polygon GetPolygonBetweenGrids(
             StraightWallProfile straightWallProfile,
@@ -126,7 +127,11 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                     animationPolygon.IsValid = false;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                FileLogigng.WriteLine("Unexpected error:", ex);
+                animationPolygon.IsValid = false;
+            }
             return animationPolygon;
         }
 

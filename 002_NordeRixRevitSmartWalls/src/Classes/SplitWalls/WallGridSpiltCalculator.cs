@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using NordeRix.ElementUtils.GridUtils;
@@ -187,9 +188,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                             }
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
+                        FileLogigng.WriteLine("Unexpected error:", ex);
                     }
 
 
