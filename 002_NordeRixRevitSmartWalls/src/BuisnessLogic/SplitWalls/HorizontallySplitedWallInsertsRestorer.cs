@@ -170,8 +170,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 										}
 										inserts.Add(new RestoredFamilyInstance(tmpfi, split.W, new List<WallSplitResult>() { split }, fi));
 									}
-									catch
+									catch (Exception ex)
 									{
+										FileLogigng.WriteLine("Unexpected error:", ex);
 									}
 								}
 							}

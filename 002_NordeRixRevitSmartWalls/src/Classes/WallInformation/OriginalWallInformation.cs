@@ -488,21 +488,28 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
             {
                 foreach (var ho in Inserts.SystemOpenings)
                 {
-                    var lc = splittedWall.GetLocationCurveCurve();
-                    // An unbounded line through the opening point, along the wall orientation,
-                    // tests whether the opening lies over this piece of the wall. Openings that
-                    // miss the piece are skipped.
-                    var line = LineUtils.NewLineUnbound(ho.VirtualLocationPoint().GetXYZWithZ(lc.GetEndPoint(0).Z), splittedWall.Orientation);
-                    if (lc.GetCurvesIntersectionPoint(line) != null)
+                    try
                     {
-                        // The opening is recreated from its stored Max and Min corner points.
-                        var newO = splittedWall.Document.Create.NewOpening(splittedWall, ho.Max, ho.Min);
-                        if (newO != null)
+                        var lc = splittedWall.GetLocationCurveCurve();
+                        // An unbounded line through the opening point, along the wall orientation,
+                        // tests whether the opening lies over this piece of the wall. Openings that
+                        // miss the piece are skipped.
+                        var line = LineUtils.NewLineUnbound(ho.VirtualLocationPoint().GetXYZWithZ(lc.GetEndPoint(0).Z), splittedWall.Orientation);
+                        if (lc.GetCurvesIntersectionPoint(line) != null)
                         {
-                            ho.RestoreParameters(newO);
-                            ho.WasRestored = true;
-                            restoredInserts.Add(new RestoredFamilyInstance(newO, splittedWall, new List<WallSplitResult>(), ho));
+                            // The opening is recreated from its stored Max and Min corner points.
+                            var newO = splittedWall.Document.Create.NewOpening(splittedWall, ho.Max, ho.Min);
+                            if (newO != null)
+                            {
+                                ho.RestoreParameters(newO);
+                                ho.WasRestored = true;
+                                restoredInserts.Add(new RestoredFamilyInstance(newO, splittedWall, new List<WallSplitResult>(), ho));
+                            }
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        FileLogigng.WriteLine("Unexpected error:", ex);
                     }
                 }
             }
@@ -634,10 +641,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                         FamilyInstance newFI = null;
                         if (instanceInfo.IsBasedOnHostFace)
                         {
-                            // Face-based instances are deleted first and then recreated on
-                            // whichever wall side face, interior or exterior, is closer to the
-                            // original point. If the check fails, the interior face is used.
-                            splittedWall.Document.DeleteElement(instanceInfo.Id);
+                            // Face-based instances are recreated on whichever wall side face,
+                            // interior or exterior, is closer to the original point, and then the
+                            // original is deleted. If the check fails, the interior face is used.
                             var shellLayerType = ShellLayerType.Interior;
                             try
                             {
@@ -656,6 +662,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                             // Face-based placement reuses the stored X basis as the reference
                             // direction, so the rotation is preserved.
                             newFI = CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, instanceInfo.LocationP, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
+                            splittedWall.Document.DeleteElement(instanceInfo.Id);
                         }
                         else
                         {
@@ -698,7 +705,6 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                     var lc = splittedWall.GetLocationCurveCurveAsCopy();
                     var pRes = NewL.GetXYZWithZ(lc.GetEndPoint(0).Z);
                     var line = LineUtils.NewLineUnbound(pRes, splittedWall.Orientation);
-                    splittedWall.Document.DeleteElement(instanceInfo.Id);
                     var shellLayerType = ShellLayerType.Interior;
                     try
                     {
@@ -716,6 +722,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                     }
                     var reference = HostObjectUtils.GetSideFaces(splittedWall, shellLayerType).First();
                     newFI = CreateFamilyInstanceUtils.NewFamilyInstance(splittedWall.Document, reference, NewL, instanceInfo.CurrentTransfom.BasisX, instanceInfo.familySymbol);
+                    splittedWall.Document.DeleteElement(instanceInfo.Id);
                 }
                 else
                 {
