@@ -124,16 +124,23 @@ namespace NordeRix.Tests.Core
             Assert.Equal(ends, Ends(wall.Document));
         }
 
-        /// <summary>A wall ends on the picked wall (a T): its core centre, or the core face behind its picked exterior face, splits the picked wall.</summary>
+        /// <summary>
+        /// A wall ends on the picked wall (a T): its core centre, or the core face behind its picked exterior face, splits the picked wall;
+        /// also when the wall's other end slopes (a wall made from a profile), so that end has no end face.
+        /// </summary>
         [Theory]
-        [InlineData("cSplitWallsByCoreCenter", 4, 4)]
-        [InlineData("cSplitWallsByCoreFace", 4.0875, 4)]
-        public void TheCoreCentreOrAPickedCoreFaceOfAWallEndingOnThePickedWallSplitsIt(string action, double crossingX, double splitX)
+        [InlineData("cSplitWallsByCoreCenter", 4, 4, false)]
+        [InlineData("cSplitWallsByCoreFace", 4.0875, 4, false)]
+        [InlineData("cSplitWallsByCoreCenter", 4, 4, true)]
+        [InlineData("cSplitWallsByCoreFace", 4.0875, 4, true)]
+        public void TheCoreCentreOrAPickedCoreFaceOfAWallEndingOnThePickedWallSplitsIt(string action, double crossingX, double splitX, bool slopedStart)
         {
             UIApplication uiApp = NewWallAcrossGrids(out Wall wall);
             Document doc = wall.Document;
             Wall crossing = null;
-            Build(doc, () => crossing = NewWall(doc, new XYZ(crossingX * M, -2, 0), new XYZ(crossingX * M, 0, 0)));
+            var profile = new[] { new XYZ(crossingX * M, -2, 0), new XYZ(crossingX * M, 0, 0), new XYZ(crossingX * M, 0, 3 * M), new XYZ(crossingX * M, -1, 3 * M) };
+            Build(doc, () => crossing = !slopedStart ? NewWall(doc, profile[0], profile[1])
+                : Wall.Create(doc, profile.Select((p, i) => (Curve)Line.CreateBound(p, profile[(i + 1) % profile.Length])).ToList(), wall.WallType.Id, wall.LevelId, false, -XYZ.BasisX));
             uiApp.ActiveUIDocument.Selection.AddPick(wall);
             if (action == "cSplitWallsByCoreCenter")
             {
@@ -145,7 +152,8 @@ namespace NordeRix.Tests.Core
                     .OfType<PlanarFace>().First(f => f.FaceNormal.IsAlmostEqualTo(-XYZ.BasisX)).Reference);
             }
 
-            WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, Run(uiApp, action)));
+            // An error's message box is closed, so a failed run ends.
+            WithSplitSettings(3, 4, 0.3, () => Assert.Equal(Result.Succeeded, CoreJoinsAndGapsJobsTests.RunWithDialogs<System.Windows.Forms.Form>(uiApp, action)));
             Assert.Equal(new[] { 0, splitX, splitX, crossingX, crossingX, 10 }.OrderBy(x => x).Select(x => System.Math.Round(x, 2)), Ends(doc).Select(x => System.Math.Round(x, 2)));
         }
 

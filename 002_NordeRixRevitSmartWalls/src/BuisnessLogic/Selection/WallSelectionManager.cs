@@ -166,7 +166,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
         {
             Face face = wall.GetGeometryObjectFromReference(reference) as Face;
             PlanarFace planarFace = face as PlanarFace;
-            return (planarFace.FaceNormal.IsAlmostEqualTo(wall.Orientation));
+            return (planarFace != null && planarFace.FaceNormal.IsAlmostEqualTo(wall.Orientation));
         }
 
         /// <summary>
@@ -189,33 +189,43 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
             // gap is 0, and lets walls that just touch pass.
             double gap = SplitWallsConfig.GetConfig().GetWallTypeGap(wall2);
             gap += 0.001;
-            ElementIntersectsSolidFilter filter = new ElementIntersectsSolidFilter(GetIntersectionSolid(wall2, endPointIdx, gap));
+            Solid intersectionSolid = GetIntersectionSolid(wall2, endPointIdx, gap);
+            // An end with no end face (mitred at a corner, or sloped) has no region past it.
+            if (intersectionSolid == null)
+            {
+                return false;
+            }
+            ElementIntersectsSolidFilter filter = new ElementIntersectsSolidFilter(intersectionSolid);
 
             return filter.PassesFilter(doc, wall1.Id);
         }
 
         /// <summary>
         /// Extrudes the wall's end face outward along the location line by length. Index 0 extrudes
-        /// backward from the start, index 1 forward from the end.
+        /// backward from the start, index 1 forward from the end. Null when that end has no end face.
         /// </summary>
         private Solid GetIntersectionSolid(Wall wall, int endPointIdx, double length)
         {
             Line centerLine = LocationUtils.GetLocationCurveLine(wall);
             XYZ extrusionVector = (endPointIdx == 0) ? centerLine.Direction.Negate() : centerLine.Direction;
             CurveLoop profileLoop = GetProfileLoop(wall, endPointIdx);
+            if (profileLoop == null)
+            {
+                return null;
+            }
 
             return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { profileLoop }, extrusionVector, length);
         }
 
         private CurveLoop GetProfileLoop(Wall wall, int endPointIdx)
         {
-            // Only the first solid of the wall is searched. The end face is the one whose normal
-            // points along the location line, away from the wall.
+            // Only the first solid of the wall is searched. The end face is the planar face whose
+            // normal points along the location line, away from the wall; null when none does.
             List<Face> solFaces = SolidUtilities.GetSolidFaces(SolidUtilities.GetSolids(wall, false).First());
             Line centerLine = LocationUtils.GetLocationCurveLine(wall);
             PlanarFace profileFace = null;
             XYZ searchedNormal = (endPointIdx == 0) ? centerLine.Direction.Negate() : centerLine.Direction;
-            foreach (PlanarFace solfac in solFaces)
+            foreach (PlanarFace solfac in solFaces.OfType<PlanarFace>())
             {
                 if (solfac.FaceNormal.IsAlmostEqualTo(searchedNormal))
                 {
@@ -223,20 +233,17 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
                     break;
                 }
             }
-            return GetCurveLoop(profileFace);
+            return profileFace == null ? null : GetCurveLoop(profileFace);
         }
 
         private CurveLoop GetCurveLoop(PlanarFace profileFace)
         {
             List<Curve> unorderedCurves = new List<Curve>();
-            // Edges from every loop of the face are collected, so a face with openings would mix
-            // curves from several loops.
-            foreach (EdgeArray edgeArray in profileFace.EdgeLoops)
+            // Only the curves of the outer loop are collected (the one counterclockwise about the
+            // face normal), so the loops of openings do not mix in curves that never connect.
+            foreach (Curve curve in profileFace.GetEdgesAsCurveLoops().First(l => l.IsCounterclockwise(profileFace.FaceNormal)))
             {
-                foreach (Edge edge in edgeArray)
-                {
-                    unorderedCurves.Add(edge.AsCurve());
-                }
+                unorderedCurves.Add(curve);
             }
             unorderedCurves = GetCurvesOrderedByContinuity(unorderedCurves);
             return GetCurveLoopFromList(unorderedCurves);
@@ -254,8 +261,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 
         /// <summary>
         /// Chains the curves end to start so they form a loop. A curve that meets the chain
-        /// backward is reversed; one that fits nowhere yet is requeued. Every curve is treated as a
-        /// Line, and the loop never ends if some curve can never connect.
+        /// backward is reversed; one that fits nowhere yet is requeued. The curves must be of one
+        /// closed loop: the loop never ends if some curve can never connect.
         /// </summary>
         private List<Curve> GetCurvesOrderedByContinuity(List<Curve> curves)
         {
@@ -280,9 +287,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 
                 Curve current = queue.Dequeue();
 
-                XYZ endOfPrevious = LineUtils.GetEndPoint(previous as Line, 1);
-                XYZ startOfCurrent = LineUtils.GetEndPoint(current as Line, 0);
-                XYZ endOfCurrent = LineUtils.GetEndPoint(current as Line, 1);
+                XYZ endOfPrevious = CurveUtils.GetEndPoint(previous, 1);
+                XYZ startOfCurrent = CurveUtils.GetEndPoint(current, 0);
+                XYZ endOfCurrent = CurveUtils.GetEndPoint(current, 1);
 
                 if (PointUtils.IsTwoPointsEqual(endOfPrevious, startOfCurrent))
                 {
@@ -293,7 +300,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
 
                 if (PointUtils.IsTwoPointsEqual(endOfPrevious, endOfCurrent))
                 {
-                    previous = LineUtils.NewLineBound(endOfCurrent, startOfCurrent);
+                    previous = current.CreateReversed();
                     orderedCurves.Add(previous);
                     continue;
                 }
@@ -320,8 +327,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.Selection
             PlanarFace planarFace = face as PlanarFace;
 
             // A face normal matching the wall orientation in either direction means an exterior or
-            // interior side face, not an end or top face.
-            if (wall.Orientation.IsAlmostEqualTo(planarFace.FaceNormal) || wall.Orientation.Negate().IsAlmostEqualTo(planarFace.FaceNormal))
+            // interior side face, not an end or top face. A face that is not planar is neither.
+            if (planarFace != null && (wall.Orientation.IsAlmostEqualTo(planarFace.FaceNormal) || wall.Orientation.Negate().IsAlmostEqualTo(planarFace.FaceNormal)))
             {
                 return true;
             }
