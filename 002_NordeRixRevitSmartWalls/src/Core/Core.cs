@@ -99,6 +99,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 		}
 		public void StartProtected()
 		{
+			Transaction tr = null;
 			try
 			{
 				// Set these globals before any command runs. CommandRunner reads GetLinkedWallType
@@ -141,7 +142,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 				// Split, join and interlock commands open their own transactions through
 				// DocumentContainer instead, so the status checks below must handle a tr that was
 				// never started.
-				Transaction tr = new Transaction(uiApp.ActiveUIDocument.Document, CurrentComponent.Component.DisplayName);
+				tr = new Transaction(uiApp.ActiveUIDocument.Document, CurrentComponent.Component.DisplayName);
 
 				// preload windows
                 new NordeRix.Wpf.Extensions.WpfStylesPreload();
@@ -512,6 +513,11 @@ namespace NordeRix.Revit.SmartWalls.Core
 
 				try
 				{
+					// The group rolls back only once the transaction a command left open is closed.
+					if (tr != null && tr.GetStatus() == TransactionStatus.Started)
+					{
+						tr.RollBack();
+					}
 					_transactionGroup.RollBack();
 				}
 				catch (Exception)
