@@ -58,24 +58,6 @@ namespace Autodesk.Revit.DB
             return new ElementId(id);
         }
 
-        /// <summary>Which elements the document holds, and their joins, to be put back by Restore.</summary>
-        internal object Snapshot() => (new Dictionary<long, Element>(_elements), GeometryJoins.ToList(), VoidCuts.ToList());
-
-        /// <summary>Puts back the elements and joins of a snapshot: what was deleted since returns, what was added goes.</summary>
-        internal void Restore(object snapshot)
-        {
-            var (elements, geometryJoins, voidCuts) = ((Dictionary<long, Element>, List<(ElementId, ElementId)>, List<(ElementId, ElementId)>))snapshot;
-            _elements.Clear();
-            foreach (KeyValuePair<long, Element> pair in elements)
-            {
-                _elements.Add(pair.Key, pair.Value);
-            }
-            GeometryJoins.Clear();
-            GeometryJoins.UnionWith(geometryJoins);
-            VoidCuts.Clear();
-            VoidCuts.UnionWith(voidCuts);
-        }
-
         internal bool ContainsElement(ElementId id) => id != null && _elements.ContainsKey(id.Value);
 
         /// <summary>The document's elements in creation order.</summary>

@@ -1,9 +1,8 @@
 // Stand-in for Revit's RevitAPI.dll (Autodesk.Revit.DB, Autodesk.Revit.DB.Events): not Autodesk
 // code. A plain, working replacement so the project's code can run without Revit; see README.md.
 //
-// RollBack undoes which elements the document holds (and their joins): what was deleted inside
-// the transaction, sub-transaction or group returns, what was added goes. Changes made to elements
-// that stay (parameters, locations, join flags) are not undone.
+// RollBack does not undo: it only ends the transaction (or group) with the status RolledBack;
+// changes made inside it stay in the document.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,7 +128,6 @@ namespace Autodesk.Revit.DB
         private readonly Document _document;
         private string _name;
         private TransactionStatus _status = TransactionStatus.Uninitialized;
-        private object _snapshot;
         private FailureHandlingOptions _options = new FailureHandlingOptions();
 
         public Transaction(Document document) : this(document, null)
@@ -166,7 +164,6 @@ namespace Autodesk.Revit.DB
             }
             _document.OpenTransaction = this;
             _document.Failures.Clear();
-            _snapshot = _document.Snapshot();
             return _status = TransactionStatus.Started;
         }
 
@@ -183,10 +180,6 @@ namespace Autodesk.Revit.DB
                 result = _options.GetFailuresPreprocessor().PreprocessFailures(new FailuresAccessor(_document, _name));
             }
             End();
-            if (result == FailureProcessingResult.ProceedWithRollBack)
-            {
-                _document.Restore(_snapshot);
-            }
             return _status = result == FailureProcessingResult.ProceedWithRollBack ? TransactionStatus.RolledBack : TransactionStatus.Committed;
         }
 
@@ -194,7 +187,6 @@ namespace Autodesk.Revit.DB
         {
             EnsureStarted();
             End();
-            _document.Restore(_snapshot);
             return _status = TransactionStatus.RolledBack;
         }
 
@@ -230,7 +222,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly Document _document;
         private TransactionStatus _status = TransactionStatus.Uninitialized;
-        private object _snapshot;
 
         public SubTransaction(Document document)
         {
@@ -246,7 +237,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("A sub-transaction can only start inside an open transaction.");
             }
             _document.OpenSubTransactions.Add(this);
-            _snapshot = _document.Snapshot();
             return _status = TransactionStatus.Started;
         }
 
@@ -268,10 +258,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The sub-transaction is not the innermost open one.");
             }
             _document.OpenSubTransactions.Remove(this);
-            if (status == TransactionStatus.RolledBack)
-            {
-                _document.Restore(_snapshot);
-            }
             return _status = status;
         }
     }
@@ -282,7 +268,6 @@ namespace Autodesk.Revit.DB
         private readonly Document _document;
         private string _name;
         private TransactionStatus _status = TransactionStatus.Uninitialized;
-        private object _snapshot;
 
         public TransactionGroup(Document document) : this(document, null)
         {
@@ -315,7 +300,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("A transaction group cannot start while a transaction is open.");
             }
             _document.OpenGroups.Add(this);
-            _snapshot = _document.Snapshot();
             return _status = TransactionStatus.Started;
         }
 
@@ -338,10 +322,6 @@ namespace Autodesk.Revit.DB
                 throw new Autodesk.Revit.Exceptions.InvalidOperationException("The group is not the innermost open group, or a transaction is still open.");
             }
             _document.OpenGroups.Remove(this);
-            if (status == TransactionStatus.RolledBack)
-            {
-                _document.Restore(_snapshot);
-            }
             return _status = status;
         }
     }
