@@ -1,7 +1,7 @@
 // Stand-in for Revit's native layer under the IFC proxies (RevitAPIIFC): not Autodesk code. The
 // native functions Module1 calls: a sized heap on unmanaged memory, constructors and destructors,
 // weak ProxyLinks, the discarded-objects hospice and validation; compiled into
-// 016_Revit/RevitAPIIFC.csproj.
+// RevitAPIIFC/RevitAPIIFC.csproj.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -1,6 +1,6 @@
 // Stand-in for Revit's native layer under the IFC proxies (RevitAPIIFC): not Autodesk code. The
 // native structs the proxies point at, with the sizes the proxies delete them with; compiled into
-// 016_Revit/RevitAPIIFC.csproj.
+// RevitAPIIFC/RevitAPIIFC.csproj.
 using System;
 using System.Runtime.InteropServices;
 
@@ -121,7 +121,7 @@ namespace Autodesk.Revit.Proxy.Interop.Native
     [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct GRep { }
 }
 
-// 016 imports these public namespaces but uses no type of them.
+// RevitAPIIFC imports these public namespaces but uses no type of them.
 namespace Autodesk.Revit.DB
 {
     internal static class NamespaceAnchor { }

@@ -1,6 +1,6 @@
 // Stand-in for Revit's native layer under the IFC proxies (RevitAPIIFC): not Autodesk code. The
-// managed proxy types of Revit's own layer that 016 converts and throws; compiled into
-// 016_Revit/RevitAPIIFC.csproj.
+// managed proxy types of Revit's own layer that RevitAPIIFC converts and throws; compiled into
+// RevitAPIIFC/RevitAPIIFC.csproj.
 using System;
 using System.Collections.Generic;
 
