@@ -54,11 +54,11 @@ namespace NordeRix.BimTreeCore.UI.ParametersSelection
         /// <summary>
         ///     Called after viewmodel asks view to close
         /// </summary>
-        /// <param name="b"></param>
-        public void CloseView(bool b)
+        /// <param name="result"></param>
+        public void CloseView(bool result)
         {
             // Setting DialogResult works only on a window shown with ShowDialog.
-            DialogResult = b;
+            DialogResult = result;
             ((ViewModelBase)DataContext).Close -= CloseView; // unsubscribe before closing
             Close();
         }
