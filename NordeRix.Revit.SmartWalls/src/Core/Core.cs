@@ -217,7 +217,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 						}
 					case "commandOnClickLengthen":
 						{
-							Result = ClickJoins2();
+							Result = ClickJoinLengthen();
 							break;
 						}
 					case "commandOnClickReverse":
@@ -739,7 +739,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 			return Result.Succeeded;
 		}
 
-		private Result ClickJoins2()
+		private Result ClickJoinLengthen()
 		{
 			WallJoinsManager wallJoinsManager = new WallJoinsManager(uiApp);
 			wallJoinsManager.ClickJoinsLenthen(null, uiApp);
@@ -1226,21 +1226,21 @@ namespace NordeRix.Revit.SmartWalls.Core
 			expfrm1.Text = CustomMLang.GetString("commandGapByTypeConfiguration");
 			expfrm1.elementBrowser2.bidBrowser.btGeneric1.Visible = false;
 			expfrm1.elementBrowser2.bidBrowser.buttonConfigureGrouping.Visible = false;
-			EventHandler d = new EventHandler(Callback);
-			EventHandler cfill = new EventHandler(CallbackfFill);
+			EventHandler onRead = new EventHandler(Callback);
+			EventHandler onFill = new EventHandler(CallbackFill);
 			EventHandler sp = new EventHandler(SelectedParametersCallback);
 			expfrm1.elementBrowser2._smartWallsCallback = sp;
-			short unit2 = 0;
+			short unit = 0;
 			// Swap the form's own OK and Cancel handlers for ones that only set DialogResult and
 			// close. The edited values are read from the table after ShowDialog returns.
 			expfrm1.buttonOk.Click -= expfrm1.buttonOk_Click;
 			expfrm1.buttonOk.Click += TypesConfigButtonOk_Click;
 			expfrm1.buttonCancel.Click -= expfrm1.buttonClose_Click;
 			expfrm1.buttonCancel.Click += TypesConfigButtonCancel_Click;
-			expfrm1.ShowDialog(uiApp, _allDocuments, _allElements, _selectedElements, unit2, d, cfill);
+			expfrm1.ShowDialog(uiApp, _allDocuments, _allElements, _selectedElements, unit, onRead, onFill);
 			// Copy the edited rows into _wallTypesXML after the dialog closes. The configuration
 			// is written to disk only when the user pressed OK.
-			d.Invoke(expfrm1.elementBrowser2._dataTable, null);
+			onRead.Invoke(expfrm1.elementBrowser2._dataTable, null);
 
 
 			if (expfrm1.DialogResult == DialogResult.OK)
@@ -1455,7 +1455,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 		/// row's element. DataTable throws when the column already exists, and that exception is
 		/// ignored so refills reuse the column. Lengths are shown as display-unit strings.
 		/// </summary>
-		protected virtual void CallbackfFill( object sender, EventArgs e )
+		protected virtual void CallbackFill( object sender, EventArgs e )
 		{
 			DataTable dTable = sender as DataTable;
 			try
@@ -1545,8 +1545,8 @@ namespace NordeRix.Revit.SmartWalls.Core
 		{
 			ModelessMenuManager modelessMenuManagerSplit = new ModelessMenuManager("471B9B5D-D516-4368-B149-71DBA7FDA703");
 			ModelessMenuCommandProvider modelessMenuCommandProviderSplit = new ModelessMenuCommandProvider();
-			ModelessMenuCommandProvider modelessMenuCommandProviderInterlock = modelessMenuCommandProviderSplit.GetCommandProvider();
-			modelessMenuManagerSplit.ShowModelessMenu(uiApp, modelessMenuCommandProviderInterlock, CustomMLang.GetString("menuTittleSplitWalls"));
+			ModelessMenuCommandProvider modelessMenuCommandProvider = modelessMenuCommandProviderSplit.GetCommandProvider();
+			modelessMenuManagerSplit.ShowModelessMenu(uiApp, modelessMenuCommandProvider, CustomMLang.GetString("menuTittleSplitWalls"));
 			return Result.Succeeded;
 		}
 
@@ -1558,15 +1558,15 @@ namespace NordeRix.Revit.SmartWalls.Core
 			SplitPointsByGridsPlanesProvider splitPointsByGridsPlanesProvider = SplitPointsByGridsPlanesProvider.Construct(docHelper, splitBy, SplitDirection.Vertical, gridElementsSource);
 			if (splitPointsByGridsPlanesProvider != null)
 			{
-				var socket = WallSelectionManager.GetSelectedWallsOrPrompt(uiDocument, CustomMLang.GetString("messageSelectWall"), new StraightWallSelectionFilter(new Func<Element, bool>(StraightWallSelectionFilter.IsBasicWall)));
-				if (!CollectionUtils.IsNullOrEmptyIList(socket))
+				var wallsToSplit = WallSelectionManager.GetSelectedWallsOrPrompt(uiDocument, CustomMLang.GetString("messageSelectWall"), new StraightWallSelectionFilter(new Func<Element, bool>(StraightWallSelectionFilter.IsBasicWall)));
+				if (!CollectionUtils.IsNullOrEmptyIList(wallsToSplit))
 				{
 					docHelper.StartTransactionGroup(CustomMLang.GetString(action));
 					docHelper.StartTransaction(CustomMLang.GetString(action), new SplitWallsFailuresPreprocessor());
 					WallsSpliterBySpacingType spliterBySpacingType = new WallsSpliterBySpacingType(docHelper, splitPointsByGridsPlanesProvider);
 					// Split points come from the grid or plane provider, so GridElements is passed
 					// whatever the source.
-					SplitResult result = spliterBySpacingType.SplitWalls(socket, SpacingType.GridElements);
+					SplitResult result = spliterBySpacingType.SplitWalls(wallsToSplit, SpacingType.GridElements);
 					docHelper.CommitTransaction(result.Result != Result.Succeeded);
 					docHelper.CommitTransactionGroup(result.Result != Result.Succeeded);
 					ShowInvalidElementsReport(result);
@@ -1578,8 +1578,8 @@ namespace NordeRix.Revit.SmartWalls.Core
 		}
 		private Result SplitWallsBySpacingNewForAll(SpacingType spacingType)
 		{
-			var socket = WallSelectionManager.GetSelectedWallsOrPrompt(uiDocument, CustomMLang.GetString("messageSelectWall"), new StraightWallSelectionFilter(new Func<Element, bool>(StraightWallSelectionFilter.IsBasicWall)));
-			if (!CollectionUtils.IsNullOrEmptyIList(socket))
+			var wallsToSplit = WallSelectionManager.GetSelectedWallsOrPrompt(uiDocument, CustomMLang.GetString("messageSelectWall"), new StraightWallSelectionFilter(new Func<Element, bool>(StraightWallSelectionFilter.IsBasicWall)));
+			if (!CollectionUtils.IsNullOrEmptyIList(wallsToSplit))
 			{
 				DocumentContainer docHelper = new DocumentContainer(uiApp);
 				// Unlike the grid split, this path opens only a transaction, not a transaction
@@ -1594,7 +1594,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 					splitPointsProvider = new SplitPointsByTopBoundaryProvider(docHelper, spacingType);
 				}
 				var spliterBySpacingType = new WallsSpliterBySpacingType(docHelper, splitPointsProvider);
-				SplitResult result = spliterBySpacingType.SplitWalls(socket, spacingType);
+				SplitResult result = spliterBySpacingType.SplitWalls(wallsToSplit, spacingType);
 				docHelper.CommitTransaction(result.Result != Result.Succeeded);
 				ShowInvalidElementsReport(result);
 				return result.Result;
