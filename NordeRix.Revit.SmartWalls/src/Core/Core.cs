@@ -818,18 +818,15 @@ namespace NordeRix.Revit.SmartWalls.Core
 
 		private Result ClickJoinsReverse()
 		{
-			List<Wall> wallList = null;
 			WallJoinsManager wallJoinsManager = new WallJoinsManager(uiApp);
-			wallJoinsManager.ClickJoinsReverse(wallList, uiApp);
+			wallJoinsManager.ClickJoinsReverse(null, uiApp);
 			return Result.Succeeded;
 		}
 
 		private Result DisAllowCustom()
 		{
 			List<Wall> wallList = GetWalls();
-			new WallJoinsManager(uiApp)
-			{
-			}.DisallowWallJoinsToSelectedFormTypesConfig(wallList, uiApp);
+			new WallJoinsManager(uiApp).DisallowWallJoinsToSelectedFormTypesConfig(wallList, uiApp);
 			DocumentRefreshUtils.RefreshActiveView(uiApp.ActiveUIDocument);
 			return Result.Succeeded;
 		}
@@ -1507,7 +1504,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 			InterlockSplitSettingMainView view = new InterlockSplitSettingMainView(true) { Title = CustomMLang.GetString("cSplitByInterlockingSettings") };
 			viewModel.Close += view.CloseView;
 			view.DataContext = viewModel;
-			var dialog = view.ShowDialog();
+			view.ShowDialog();
 			// Settings windows always return Cancelled, so the command's empty transaction group
 			// is rolled back. Settings live in the repository, not the document.
 			return Result.Cancelled;
