@@ -58,15 +58,15 @@ namespace NordeRix.Revit.SmartWalls
                 addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cModifyElements).FullName);
             modifyWalJoinElements.ToolTip = Localization.GetString("commandModifyElementsTooltip");
 
-            DockableMenuItem spl8teeeempr = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cShowModelessMenu).FullName,
+            DockableMenuItem showModelessMenuItem = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cShowModelessMenu).FullName,
                 Localization.GetString("cShowModelessMenu"),
                 addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cShowModelessMenu).FullName);
-            spl8teeeempr.ToolTip = Localization.GetString("cShowModelessMenuTooltip");
+            showModelessMenuItem.ToolTip = Localization.GetString("cShowModelessMenuTooltip");
 
-            DockableMenuItem spl8teeeempr2 = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInterlockSplitMenu).FullName,
+            DockableMenuItem interlockSplitMenuItem = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInterlockSplitMenu).FullName,
                 Localization.GetString("cInterlockSplitMenu"),
                 addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cInterlockSplitMenu).FullName);
-            spl8teeeempr2.ToolTip = Localization.GetString("cInterlockSplitMenuTooltip");
+            interlockSplitMenuItem.ToolTip = Localization.GetString("cInterlockSplitMenuTooltip");
 
             DockableMenuItem mee = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cDecomposeWalls).FullName,
                 Localization.GetString("commandDecomoseWalls"),
@@ -93,15 +93,15 @@ namespace NordeRix.Revit.SmartWalls
                 addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cOnClick).FullName);
             oc1.ToolTip = Localization.GetString("commandOnClickShortenTooltip");
 
-            DockableMenuItem modifyWalJoinElementsFirst = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName,
+            DockableMenuItem insertGravityPointsItem = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName,
                     Ac.Mui.Localization.GetString("menuItemInsertGravityPoints"),
                     addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName, null);
-            modifyWalJoinElementsFirst.ToolTip = Localization.GetString("menuItemInsertGravityPointsTooltip");
+            insertGravityPointsItem.ToolTip = Localization.GetString("menuItemInsertGravityPointsTooltip");
 
-            DockableMenuItem modifyWalJoinElements2 = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName,
+            DockableMenuItem insertOneGravityPointItem = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName,
                Ac.Mui.Localization.GetString("menuItemInsertOneGravityPoint"),
                addInAssemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName, null);
-            modifyWalJoinElements2.ToolTip = Localization.GetString("menuItemInsertOneGravityPointTooltip");
+            insertOneGravityPointItem.ToolTip = Localization.GetString("menuItemInsertOneGravityPointTooltip");
 
             DocableMenuGroup configurationCategoryAuto = new DocableMenuGroup();
             // The group caption reuses the caption key of the decompose command.
@@ -131,21 +131,21 @@ namespace NordeRix.Revit.SmartWalls
 
             DocableMenuGroup splitGroup = new DocableMenuGroup();
             splitGroup.Definition.Text = Localization.GetString("docableMenuGroupSplit");
-            splitGroup.MenuItems.Add(spl8teeeempr);
-            splitGroup.MenuItems.Add(spl8teeeempr2);
+            splitGroup.MenuItems.Add(showModelessMenuItem);
+            splitGroup.MenuItems.Add(interlockSplitMenuItem);
             root.MenuGroups.Add(splitGroup);
 
             // Uses the same static flag as the ribbon, so both menus show or hide the gravity
             // point commands together.
             if (Menu.CreateMenu._includeInsertGravityPointFunctionality)
             {
-                DocableMenuGroup modifyWalJoinElement = new DocableMenuGroup();
-                modifyWalJoinElement.Definition.Text = Localization.GetString("globalCaptionGravityPoints");
+                DocableMenuGroup gravityPointsGroup = new DocableMenuGroup();
+                gravityPointsGroup.Definition.Text = Localization.GetString("globalCaptionGravityPoints");
 
-                modifyWalJoinElement.MenuItems.Add(modifyWalJoinElementsFirst);
-                modifyWalJoinElement.MenuItems.Add(modifyWalJoinElements2);
+                gravityPointsGroup.MenuItems.Add(insertGravityPointsItem);
+                gravityPointsGroup.MenuItems.Add(insertOneGravityPointItem);
 
-                root.MenuGroups.Add(modifyWalJoinElement);
+                root.MenuGroups.Add(gravityPointsGroup);
             }
 
             DockableMenuItem cehelp = new DockableMenuItem(typeof(NordeRix.Revit.SmartWalls.Commands.cEHelp).FullName,

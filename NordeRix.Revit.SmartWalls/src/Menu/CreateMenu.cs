@@ -229,17 +229,17 @@ namespace NordeRix.Revit.SmartWalls.Menu
             if (includeInsertGravityPointFunctionality)
             {
                 //----------------
-                Command modifyWalJoinElementsFirst = new Command(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName,
+                Command insertGravityPoints = new Command(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName,
                     Ac.Mui.Localization.GetString("menuItemInsertGravityPoints"),
                     assemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cInsertGravityPoints).FullName, null);
-                modifyWalJoinElementsFirst.ToolTip = Localization.GetString("menuItemInsertGravityPointsTooltip");
-                items.Add(modifyWalJoinElementsFirst);
+                insertGravityPoints.ToolTip = Localization.GetString("menuItemInsertGravityPointsTooltip");
+                items.Add(insertGravityPoints);
 
-                Command modifyWalJoinElements = new Command(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName,
+                Command insertOneGravityPoint = new Command(typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName,
                    Ac.Mui.Localization.GetString("menuItemInsertOneGravityPoint"),
                    assemblyPath, typeof(NordeRix.Revit.SmartWalls.Commands.cInsertOneGravityPoint).FullName, null);
-                modifyWalJoinElements.ToolTip = Localization.GetString("menuItemInsertOneGravityPointTooltip");
-                items.Add(modifyWalJoinElements);
+                insertOneGravityPoint.ToolTip = Localization.GetString("menuItemInsertOneGravityPointTooltip");
+                items.Add(insertOneGravityPoint);
                 items.Add(new MenuBuilder.Separator());
             }
             // Help is always present, whatever the flags are.
