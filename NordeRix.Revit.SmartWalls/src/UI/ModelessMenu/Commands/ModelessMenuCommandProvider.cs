@@ -184,7 +184,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cJoinWalls.Execute,
                 "cJoinWalls", Localization.GetString("cJoinWalls"), Localization.GetString("cJoinWallsTooltip"));
 
-            return commandTreeProvider!;
+            return commandTreeProvider;
         }
         /// <summary>
         /// Second menu, for the interlocking tools only. Its settings entry comes first and is kept
@@ -210,7 +210,7 @@ namespace NordeRix.Revit.SmartWalls.UI.ModelessMenu.Commands
             commandTreeProvider.AddToolCommandAction(NordeRix.Revit.SmartWalls.Commands.cChangeOrderOfInterlockSplit.Execute,
                 "cChangeOrderOfInterlockSplit", Localization.GetString("cChangeOrderOfInterlockSplit"), Localization.GetString("cChangeOrderOfInterlockSplitToolTip"));
 
-            return commandTreeProvider!;
+            return commandTreeProvider;
 
         }
 
