@@ -923,8 +923,8 @@ namespace NordeRix.Revit.SmartWalls.Core
 					installedLibraryLocation: LibraryUtilities.GetInstalledLibraryLocation(CurrentComponent.InstalledComponent?.LibraryLocation), false),
 				};
 
-				Modify2MenuController controllerb = new Modify2MenuController();
-				form.FormController = controllerb;
+				Modify2MenuController menuController = new Modify2MenuController();
+				form.FormController = menuController;
 
 				if (controllerMC != null)
 				{
@@ -1219,28 +1219,28 @@ namespace NordeRix.Revit.SmartWalls.Core
 			// order, before it is saved and the form reads it.
 			SelectedParametersCallback(storedList, null);
 			ElementBrowser.SaveSelectedParameters(storedList, "WallTypesGapConfiguration.xml");
-			ExportDataForm expfrm1 = new ExportDataForm(uiApp);
-			expfrm1.Text = CustomMLang.GetString("commandGapByTypeConfiguration");
-			expfrm1.elementBrowser2.bidBrowser.btGeneric1.Visible = false;
-			expfrm1.elementBrowser2.bidBrowser.buttonConfigureGrouping.Visible = false;
+			ExportDataForm exportForm = new ExportDataForm(uiApp);
+			exportForm.Text = CustomMLang.GetString("commandGapByTypeConfiguration");
+			exportForm.elementBrowser2.bidBrowser.btGeneric1.Visible = false;
+			exportForm.elementBrowser2.bidBrowser.buttonConfigureGrouping.Visible = false;
 			EventHandler onRead = new EventHandler(Callback);
 			EventHandler onFill = new EventHandler(CallbackFill);
-			EventHandler sp = new EventHandler(SelectedParametersCallback);
-			expfrm1.elementBrowser2._smartWallsCallback = sp;
+			EventHandler onSelectedParameters = new EventHandler(SelectedParametersCallback);
+			exportForm.elementBrowser2._smartWallsCallback = onSelectedParameters;
 			short unit = 0;
 			// Swap the form's own OK and Cancel handlers for ones that only set DialogResult and
 			// close. The edited values are read from the table after ShowDialog returns.
-			expfrm1.buttonOk.Click -= expfrm1.buttonOk_Click;
-			expfrm1.buttonOk.Click += TypesConfigButtonOk_Click;
-			expfrm1.buttonCancel.Click -= expfrm1.buttonClose_Click;
-			expfrm1.buttonCancel.Click += TypesConfigButtonCancel_Click;
-			expfrm1.ShowDialog(uiApp, _allDocuments, _allElements, _selectedElements, unit, onRead, onFill);
+			exportForm.buttonOk.Click -= exportForm.buttonOk_Click;
+			exportForm.buttonOk.Click += TypesConfigButtonOk_Click;
+			exportForm.buttonCancel.Click -= exportForm.buttonClose_Click;
+			exportForm.buttonCancel.Click += TypesConfigButtonCancel_Click;
+			exportForm.ShowDialog(uiApp, _allDocuments, _allElements, _selectedElements, unit, onRead, onFill);
 			// Copy the edited rows into _wallTypesXML after the dialog closes. The configuration
 			// is written to disk only when the user pressed OK.
-			onRead.Invoke(expfrm1.elementBrowser2._dataTable, null);
+			onRead.Invoke(exportForm.elementBrowser2._dataTable, null);
 
 
-			if (expfrm1.DialogResult == DialogResult.OK)
+			if (exportForm.DialogResult == DialogResult.OK)
 			{
 				ApplicationData.SerializeXml(_wallTypesXML, WallJoinsManager.wallTypesXmlFileName);
 				return Result.Succeeded;
