@@ -1058,7 +1058,7 @@ namespace NordeRix.Revit.SmartWalls.Core
 			return Result.Cancelled;
 		}
 
-		// Kept out of StartProtected: the window it opens is WPF, which only this job loads.
+		// Kept out of StartProtected: the window it opens is WPF, which only this case loads.
 		private Result DecomposeWallsLinkConfig(Transaction tr)
 		{
 			tr.Start();
