@@ -342,11 +342,8 @@ public class WallsSpliterBySpacingType
         try
         {
 
-            // Two local names are swapped against what they read. oldTopLevel holds the base
-            // constraint level and oldBottomLevel holds the top constraint. The code below uses
-            // them by what they hold, not by their names.
-            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
-            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
+            var oldBaseLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
+            var oldTopLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
 
             // The original is deleted before any piece is created, in a sub-transaction that is
@@ -425,7 +422,7 @@ public class WallsSpliterBySpacingType
                     // unconnected, and its height is the profile's bottom-to-top distance.
                     // Otherwise the top stays constrained and the top offset is measured down from
                     // that level.
-                    if (oldBottomLevel == null || oldBottomLevel.UniqueId == oldTopLevel.UniqueId)
+                    if (oldTopLevel == null || oldTopLevel.UniqueId == oldBaseLevel.UniqueId)
                     {
                         wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = (Level)null;
                         var realHeight = wallSplitInfo.ProfileByV.BP.Bottom.DistanceTo(wallSplitInfo.ProfileByV.BP.Top);
@@ -434,11 +431,11 @@ public class WallsSpliterBySpacingType
                     }
                     else
                     {
-                        wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = oldBottomLevel;
-                        wallInfo[BuiltInParameter.WALL_TOP_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldBottomLevel, XYZ.BasisZ.Negate());
+                        wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = oldTopLevel;
+                        wallInfo[BuiltInParameter.WALL_TOP_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldTopLevel, XYZ.BasisZ.Negate());
                     }
 
-                    wallInfo[BuiltInParameter.WALL_BASE_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldTopLevel, XYZ.BasisZ);
+                    wallInfo[BuiltInParameter.WALL_BASE_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldBaseLevel, XYZ.BasisZ);
                     // Base extension is copied as the original value and not recalculated per
                     // piece.
                     wallInfo[BuiltInParameter.WALL_BOTTOM_EXTENSION_DIST_PARAM].P[newWall] = wallInfo[BuiltInParameter.WALL_BOTTOM_EXTENSION_DIST_PARAM].Value;
@@ -500,8 +497,8 @@ public class WallsSpliterBySpacingType
             var d = new List<Tuple<Wall, WallEndType, double>>();
 
             int counter = 0;
-            var oldTopLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
-            var oldBottomLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
+            var oldBaseLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
+            var oldTopLevel = wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[wallInfo.WallElement] as Level;
 
             // All pieces share one sub-transaction, rolled back after the loop, giving the
             // original back and no pieces, when any piece fails to build.
@@ -552,7 +549,7 @@ public class WallsSpliterBySpacingType
                     }
                     else
                     {
-                        if (oldBottomLevel == null || oldBottomLevel.UniqueId == oldTopLevel.UniqueId)
+                        if (oldTopLevel == null || oldTopLevel.UniqueId == oldBaseLevel.UniqueId)
                         {
                             wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = (Level)null;
                             var realHeight = wallSplitInfo.ProfileByV.BP.Bottom.DistanceTo(wallSplitInfo.ProfileByV.BP.Top);
@@ -561,12 +558,12 @@ public class WallsSpliterBySpacingType
                         }
                         else
                         {
-                            wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = oldBottomLevel;
-                            wallInfo[BuiltInParameter.WALL_TOP_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldBottomLevel, XYZ.BasisZ.Negate());
+                            wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = oldTopLevel;
+                            wallInfo[BuiltInParameter.WALL_TOP_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldTopLevel, XYZ.BasisZ.Negate());
                         }
 
 
-                        wallInfo[BuiltInParameter.WALL_BASE_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldTopLevel, XYZ.BasisZ);
+                        wallInfo[BuiltInParameter.WALL_BASE_OFFSET].P[newWall] = _wallByProfileByVectorsCreator.CalculateOffset(newWall, wallSplitInfo.ProfileByV, oldBaseLevel, XYZ.BasisZ);
 
                         wallInfo.RestoreParameters(newWall);
                     }
