@@ -20,23 +20,21 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.RepositoryProviders
     {
         public RepositoryManager<WallEndInterlockConfiguration> Provide(IEventAggregator eventAggregator)
         {
-            // The nested factory shares its name with the one in the horizontal split provider but
-            // builds interlock settings.
             return
                 new RepositoryManagerFactory<WallEndInterlockConfiguration>().ConstructRepositoryManager(
                     eventAggregator, DataStorageConfigurations.FolderName,
                     "InterlockSplitConfigurations",
-                    new DefaultSplitBySpacingSettingsConfigFactory());
+                    new DefaultInterlockSettingsConfigFactory());
         }
 
         public static WallEndInterlockConfiguration GetCurrentConfig()
         {
             return new RepositoryManagerFactory<WallEndInterlockConfiguration>().GetCurrentConfig(DataStorageConfigurations.FolderName,
                      "InterlockSplitConfigurations",
-                     new DefaultSplitBySpacingSettingsConfigFactory());
+                     new DefaultInterlockSettingsConfigFactory());
         }
 
-        public class DefaultSplitBySpacingSettingsConfigFactory : IFactory<List<WallEndInterlockConfiguration>>
+        public class DefaultInterlockSettingsConfigFactory : IFactory<List<WallEndInterlockConfiguration>>
         {
             public List<WallEndInterlockConfiguration> Construct()
             {
