@@ -52,11 +52,11 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                         var dummyTransform = Transform.CreateTranslation(XYZ.Zero);
                         if (appropriateWalls.Count == 1)
                         {
-                            // -2000023 is compared as the door category id here and in
+                            // The door category id is compared here and in
                             // DefineInsertionWall; only doors get a vertical offset. The offset is
                             // the distance from the piece's base plane to the door's location
                             // point, so a door 3.0 above the base gets a +3.0 Z translation.
-                            if (instanceOpening.Category.Id.IntOrLong() == -2000023L)
+                            if (instanceOpening.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors)
                             {
                                 dummyTransform = Transform.CreateTranslation(XYZ.BasisZ * (appropriateWalls[0].BaseP.DistanceTo(instanceOpening.LocationP)));
                             }
@@ -296,7 +296,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                 
                 // When several pieces contain the door point, the one whose signed base-plane
                 // distance is smallest wins, so the instance goes into a single piece.
-                if (opening.Category.Id.IntOrLong() == -2000023L) // If it's door (after split it's possible for doors to have 2 'cut instance i.e. 1 has cut and 1 doesn't have cut')
+                if (opening.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors) // If it's door (after split it's possible for doors to have 2 'cut instance i.e. 1 has cut and 1 doesn't have cut')
                 {
                     var appropriateWalls = ordered.FindAll(x =>
                         x.IsInLeftRightBoundaries(opening.LocationP) &&
@@ -329,7 +329,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 
                 if (res != null)
                 {
-                    if (opening.Category.Id.IntOrLong() == -2000023L)
+                    if (opening.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors)
                     {
                         var norm = res.BaseP.DistanceToPlaneWithRegardOfPlaneNormal(opening.LocationP);
                         // The signed distance is turned positive, so the door is always shifted
