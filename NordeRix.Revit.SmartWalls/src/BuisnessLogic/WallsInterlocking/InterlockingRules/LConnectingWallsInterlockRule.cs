@@ -547,9 +547,9 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
         var locationCurve = wCurrent.WallElement.GetLocationCurve();
 
         // The index of the end that touches the connection point picks which end's joins are read.
-        var h = locationCurve.Curve.IndexOfEndPoint(connectionP);
+        var endIndex = locationCurve.Curve.IndexOfEndPoint(connectionP);
         var joinedElements =
-            locationCurve.get_ElementsAtJoin(h).ConvertToList();
+            locationCurve.get_ElementsAtJoin(endIndex).ConvertToList();
 
         // The wall's own element is removed from the joined list before it is checked.
         joinedElements.RemoveAll(x => x.UniqueId == wCurrent.WallElement.UniqueId);
