@@ -254,8 +254,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
         /// <param name="newWall">New wall</param>
         public void SetAllowDisallowWallEnds(WallInfo wallInfo, Wall newWall)
         {
-            var firstFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.Start);
-            var secondFlag = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.End);
+            var startJoinAllowed = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.Start);
+            var endJoinAllowed = wallInfo.OriginalWallInfo.IsJoinAllowedAtEnd(WallUtils.WallEndType.End);
 
             // Need to test Wall Direction because not all Revit Operation changed it as expectable
 
@@ -265,12 +265,12 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallByProfileByVectorsProvider
             // with the same geometric end.
             if (wallDirectionIsExpected is false)
             {
-                NordeRix.Utilities.GenericUtils.SwapUtills.Swap(ref firstFlag, ref secondFlag);
+                NordeRix.Utilities.GenericUtils.SwapUtills.Swap(ref startJoinAllowed, ref endJoinAllowed);
             }
 
-            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, firstFlag);
+            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, startJoinAllowed);
 
-            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, secondFlag);
+            WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, endJoinAllowed);
         }
 
     }
