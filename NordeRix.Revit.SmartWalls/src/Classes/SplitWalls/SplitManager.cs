@@ -774,9 +774,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
             {
                 // This is true when at least one wall has any grid planes. Only then are the
                 // checks and the split run.
-                bool allGridPlanesIsEmpty = gridPlanesOfWalls.Any(x => x.Item2.IsNullOrEmptyIList() == false);
+                bool anyWallHasGridPlanes = gridPlanesOfWalls.Any(x => x.Item2.IsNullOrEmptyIList() == false);
 
-                if (allGridPlanesIsEmpty)
+                if (anyWallHasGridPlanes)
                 {
                     // All walls are checked before anything is split. One failing wall stops the
                     // whole operation and shows the warning.
