@@ -26,11 +26,10 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
                 gp0pp = PointUtils.GetXYZWithZ(gp0pp, 0);
                 gp1pp = PointUtils.GetXYZWithZ(gp1pp, 0);
-                var myGap = gap;
                 XYZ wVector = VectorUtils.GetVectorOfCurve(straightWallProfile.ProfileCurve);
                 // Half the gap is taken off each end, so the two ends together lose one full gap.
-                gp0pp += wVector * myGap/ 2;
-                gp1pp += wVector.Negate() * myGap/ 2;
+                gp0pp += wVector * gap/ 2;
+                gp1pp += wVector.Negate() * gap/ 2;
 
                 //we calucalte the wall length here for avoding malformed walls
                 splittedWallLength = GetSplittedWallLength(straightWallProfile.WallElement, gp0, gp1, gp0pp, gp1pp);
