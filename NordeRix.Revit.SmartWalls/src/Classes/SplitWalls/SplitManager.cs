@@ -589,8 +589,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
             // The grid plane is a line through the cut point, spanning the full wall width across
             // the wall.
-            GridPlane gp = new GridPlane(LineUtils.NewLineBound(point + wallToSplit.Orientation.Negate() * wallToSplit.Width / 2, point + wallToSplit.Orientation * wallToSplit.Width / 2));
-            return gp;
+            return new GridPlane(LineUtils.NewLineBound(point + wallToSplit.Orientation.Negate() * wallToSplit.Width / 2, point + wallToSplit.Orientation * wallToSplit.Width / 2));
         }
 
         /// <summary>
