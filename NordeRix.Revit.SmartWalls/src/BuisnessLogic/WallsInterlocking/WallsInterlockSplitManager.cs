@@ -50,13 +50,13 @@ internal class WallsInterlockSplitManager
         Result result = Result.Failed;
         try
         {
-            bool isCanceled = false;
+            bool fromSelection = false;
             var selectedWalls = WallSelectionManager.GetSpecificNumberOfWallsOrPrompt(
                 _docH.UiDoc,
                 Localization.GetString("messageSelectWall"),
                 new StraightWallSelectionFilter(StraightWallSelectionFilter.IsStraightWall),
                 2,
-                ref isCanceled,
+                ref fromSelection,
                 true
                 );
 
