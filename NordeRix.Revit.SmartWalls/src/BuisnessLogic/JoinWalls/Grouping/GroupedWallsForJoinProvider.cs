@@ -46,16 +46,16 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Grouping
             // lines are grouped separately, and a kind is grouped only if the type has at least
             // two walls of it. Walls whose location curve is neither an arc nor a line are never
             // grouped.
-            foreach ( var walls1 in walls.GroupBy( x => x.WallType.UniqueId ) )
+            foreach ( var sameTypeWalls in walls.GroupBy( x => x.WallType.UniqueId ) )
             {
-                var walls1List = walls1.ToList();
-                var arcs = walls1List.FindAll( x => x.GetLocationCurveCurve() is Arc );
+                var sameTypeWallList = sameTypeWalls.ToList();
+                var arcs = sameTypeWallList.FindAll( x => x.GetLocationCurveCurve() is Arc );
                 if ( arcs.Count > 1 )
                 {
                     wallsCollection.AddRange( GroupedWalls( arcs ) );
                 }
                 
-                var lines = walls1List.FindAll( x => x.GetLocationCurveCurve() is Line );
+                var lines = sameTypeWallList.FindAll( x => x.GetLocationCurveCurve() is Line );
                 if ( lines.Count > 1 )
                 {
                     wallsCollection.AddRange( GroupedWalls( lines ) );
