@@ -494,7 +494,7 @@ public class WallsSpliterBySpacingType
 
             // Entries are wall, end and shortening distance, filled by SetAllowJoinAtEnd. They are
             // applied only after every piece exists and the transaction is committed.
-            var d = new List<Tuple<Wall, WallEndType, double>>();
+            var disallowJoins = new List<Tuple<Wall, WallEndType, double>>();
 
             int counter = 0;
             var oldBaseLevel = wallInfo[BuiltInParameter.WALL_BASE_CONSTRAINT].P[wallInfo.WallElement] as Level;
@@ -531,8 +531,8 @@ public class WallsSpliterBySpacingType
                     // curve kinds keep the default join state and are never queued for shortening.
                     if (newCurve is Autodesk.Revit.DB.Arc)
                     {
-                        SetAllowJoinAtEnd(newWall, wallInfo.OriginalWallInfo, newSp, WallEndType.Start, wallSplitInfo.StartIsNewEnd, wallSplitInfo.OriginalWallSplitGridPlanes, wallInfo.SplitGap, ref d, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
-                        SetAllowJoinAtEnd(newWall, wallInfo.OriginalWallInfo, newEp, WallEndType.End, wallSplitInfo.EndIsNewEnd, wallSplitInfo.OriginalWallSplitGridPlanes, wallInfo.SplitGap, ref d, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
+                        SetAllowJoinAtEnd(newWall, wallInfo.OriginalWallInfo, newSp, WallEndType.Start, wallSplitInfo.StartIsNewEnd, wallSplitInfo.OriginalWallSplitGridPlanes, wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
+                        SetAllowJoinAtEnd(newWall, wallInfo.OriginalWallInfo, newEp, WallEndType.End, wallSplitInfo.EndIsNewEnd, wallSplitInfo.OriginalWallSplitGridPlanes, wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
                     }
 
 
@@ -606,7 +606,7 @@ public class WallsSpliterBySpacingType
 
                 // Joins at split points must be off before shortening, or the shortened ends would
                 // join back across the gap.
-                d.ForEach(x => { x.Item1.DisallowWallJoinAtEnd(x.Item2); });
+                disallowJoins.ForEach(x => { x.Item1.DisallowWallJoinAtEnd(x.Item2); });
 
 
                 _docH.RegenerateDocument();
@@ -618,7 +618,7 @@ public class WallsSpliterBySpacingType
                 {
                     // The cast to int assumes WallEndType maps to the end index that
                     // MakeWallShorter expects.
-                    d.ForEach(x => { x.Item1.MakeWallShorter((int)x.Item2, x.Item3); });
+                    disallowJoins.ForEach(x => { x.Item1.MakeWallShorter((int)x.Item2, x.Item3); });
                 }
 
                 _docH.RegenerateDocument();
