@@ -255,10 +255,10 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
         /// Instance parameters are filtered through IsValidParameterForCopying. Type parameters are
         /// filtered only by being writable.
         /// </summary>
-        private void SaveParameters(Wall fi)
+        private void SaveParameters(Wall wall)
         {
             this._parameters = new List<ParameterInformation>();
-            foreach (var p in fi.ParametersSet())
+            foreach (var p in wall.ParametersSet())
             {
                 if (ParameterInformation.IsValidParameterForCopying(p))
                 {
@@ -270,10 +270,10 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
             this._typeParameters = new List<ParameterInformation>();
             // With no wall type the type list stays empty, not null, so later loops over it still
             // work.
-            if(fi.WallType is null)
+            if(wall.WallType is null)
                 return;
 
-            foreach (var p in fi.WallType.ParametersSet())
+            foreach (var p in wall.WallType.ParametersSet())
             {
                 if (!p.IsReadOnly)
                 {
@@ -287,7 +287,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
         /// else, since offsets only make sense against the correct levels. For other walls the
         /// heights are then taken from the profile's Z range.
         /// </summary>
-        public void RestoreParameters(Wall fi, CurveArray profile = null, bool isWallRectangle = false)
+        public void RestoreParameters(Wall wall, CurveArray profile = null, bool isWallRectangle = false)
         {
             // A non-short-circuit & is used here, so isWallRectangle is evaluated even when
             // _parameters is null.
@@ -300,11 +300,11 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                     // Lookup is by localized label text, so it depends on the parameter names in
                     // the running Revit language.
                     var ptopOffset = this._parameters.Find(x => x.definition.Name == topOffset);
-                    ptopOffset?.RestoreParameter(fi);
+                    ptopOffset?.RestoreParameter(wall);
 
                     var bottomOffset = LabelUtils.GetLabelFor(BuiltInParameter.WALL_BASE_CONSTRAINT);
                     var pbottomOffset = this._parameters.Find(x => x.definition.Name == bottomOffset);
-                    pbottomOffset?.RestoreParameter(fi);
+                    pbottomOffset?.RestoreParameter(wall);
                 }
                 catch
                 {
@@ -315,20 +315,20 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
             // which the constructor always does.
             foreach (var p in this._parameters)
             {
-                p.RestoreParameterSplitWall(fi, isWallRectangle);
+                p.RestoreParameterSplitWall(wall, isWallRectangle);
             }
 
-            var LC = (fi.Location as LocationCurve).Curve;
+            var LC = (wall.Location as LocationCurve).Curve;
             // Cyclic curves such as full circles are excluded from the profile-driven height path.
             if (!LC.IsCyclic && !isWallRectangle && profile != null && profile.Size > 0)
             {
                 try
                 {
-                    var line = fi.GetLocationCurveLineAsCopy();
+                    var line = wall.GetLocationCurveLineAsCopy();
 
                     var bottom = profile.FindSmallestZ();
 
-                    var wallBottom = fi.GetParameter(BuiltInParameter.WALL_BASE_OFFSET);
+                    var wallBottom = wall.GetParameter(BuiltInParameter.WALL_BASE_OFFSET);
                     if (wallBottom != null && !wallBottom.IsReadOnly)
                     {
                         // The base offset is measured relative to the location curve's start
@@ -346,16 +346,16 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
 
                     var top = profile.FindBiggestZ();
 
-                    var wallTop = fi.GetParameter(BuiltInParameter.WALL_TOP_OFFSET);
+                    var wallTop = wall.GetParameter(BuiltInParameter.WALL_TOP_OFFSET);
                     if (wallTop != null && !wallTop.IsReadOnly)
                     {
                         // WALL_HEIGHT_TYPE holds the top constraint level. Its project elevation
                         // is subtracted so the top offset becomes relative to that level.
-                        var level = fi.GetParameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
+                        var level = wall.GetParameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
 
                         if (level != null)
                         {
-                            var doc = fi.Document;
+                            var doc = wall.Document;
                             var l = doc.GetElement(level) as Level;
                             if (l != null)
                             {
@@ -368,14 +368,14 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                         var wallBaseIsBase = level.IntOrLong() == -1;
                         if (wallBaseIsBase)
                         {
-                            var cc = fi.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+                            var cc = wall.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
                             top -= line.GetEndPoint(0).Z;
                         }
 
                         wallTop.Set(top);
                     }
 
-                    var wallHeight = fi.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
+                    var wallHeight = wall.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
                     if (wallHeight != null && !wallHeight.IsReadOnly)
                     {
                         // Uses the adjusted bottom and top values, so the height is the top offset
@@ -391,7 +391,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
             {
                 try
                 {
-                    var lc = fi.GetLocationCurveCurve();
+                    var lc = wall.GetLocationCurveCurve();
 
                     double bottom = 0;
 
@@ -399,7 +399,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                     {
                         bottom = profile.FindSmallestZ();
 
-                        var wallBottom = fi.GetParameter(BuiltInParameter.WALL_BASE_OFFSET);
+                        var wallBottom = wall.GetParameter(BuiltInParameter.WALL_BASE_OFFSET);
                         if (wallBottom != null && !wallBottom.IsReadOnly)
                         {
                             bottom -= lc.GetEndPoint(0).Z;
@@ -415,14 +415,14 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
 
                     if (TopIsAttached)
                     {
-                        var wallTop = fi.GetParameter(BuiltInParameter.WALL_TOP_OFFSET);
+                        var wallTop = wall.GetParameter(BuiltInParameter.WALL_TOP_OFFSET);
                         if (wallTop != null && !wallTop.IsReadOnly)
                         {
-                            var level = fi.GetParameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
+                            var level = wall.GetParameter(BuiltInParameter.WALL_HEIGHT_TYPE).AsElementId();
         
                             if (level != null)
                             {
-                                var doc = fi.Document;
+                                var doc = wall.Document;
                                 var l = doc.GetElement(level) as Level;
                                 if (l != null)
                                 {
@@ -433,7 +433,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
                             var wallBaseIsBase = level.IntOrLong() == -1;
                             if (wallBaseIsBase)
                             {
-                                var userHeight = fi.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
+                                var userHeight = wall.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM).AsDouble();
                                 top -= lc.GetEndPoint(0).Z;
                             }
 
@@ -443,7 +443,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
 
                     if (BottomIsAttached && TopIsAttached)
                     {
-                        var wallHeight = fi.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
+                        var wallHeight = wall.GetParameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM);
                         if (wallHeight != null && !wallHeight.IsReadOnly)
                         {
                             // Height is the top minus the base offset, as for the profile-driven
