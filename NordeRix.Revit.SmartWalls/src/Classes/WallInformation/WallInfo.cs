@@ -208,12 +208,12 @@ namespace NordeRix.Revit.SmartWalls.Classes.WallInformation
             // matched only among openings that survived it. Each pair is visited in both
             // directions, and pairs sharing a UID are skipped.
             wallInfos.ForEach(x => x.RemoveOpeningsWithDifferentHost());
-            foreach (WallInfo inf in wallInfos)
+            foreach (WallInfo wallInfo in wallInfos)
             {
-                foreach (WallInfo iin in wallInfos)
+                foreach (WallInfo otherWallInfo in wallInfos)
                 {
-                    if (inf.OriginalWallInfo.UID != iin.OriginalWallInfo.UID)
-                        inf.RemoveDuplicateOpenings(iin);
+                    if (wallInfo.OriginalWallInfo.UID != otherWallInfo.OriginalWallInfo.UID)
+                        wallInfo.RemoveDuplicateOpenings(otherWallInfo);
                 }
 
             }
