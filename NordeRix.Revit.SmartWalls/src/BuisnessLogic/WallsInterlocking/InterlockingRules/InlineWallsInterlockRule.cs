@@ -89,7 +89,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
         /// <returns>The result of the interlocking rule calculation. Returns null if an error occurs.</returns>
         public InterlockingRuleResult Calculate(InterlockingRuleArgs args)
         {
-            InterlockingRuleResult b = null;
+            InterlockingRuleResult result = null;
             try
             {                
                 // Sort because this rule (algorithm) expects MainWall to be one which EndPoint is far from another wall 
@@ -109,12 +109,12 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 }
                 // On creation the main wall always gets the top tooth and the connected wall the
                 // bottom one.
-                b = AddToothForWalls(config: Config, wallsInformation: walls, toothRemoveSolid: solid, cuttingPosition: InterlockToothPosition.Top, cuttedPosition: InterlockToothPosition.Bottom);                
+                result = AddToothForWalls(config: Config, wallsInformation: walls, toothRemoveSolid: solid, cuttingPosition: InterlockToothPosition.Top, cuttedPosition: InterlockToothPosition.Bottom);                
             }
             catch (Exception)
             {
             }
-            return b;
+            return result;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
         /// Returns null if an error occurs.</returns>
         public InterlockingRuleResult Modify(InterlockingRuleArgs args)
         {
-            InterlockingRuleResult b = null;
+            InterlockingRuleResult result = null;
             try
             {
                 var wallsInformation = HelperInterlockingUtils.CollectSelectedWallsInfo(args);
@@ -193,13 +193,13 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 // connected wall always takes the opposite one.
                 var cuttingPosition = HelperInterlockingUtils.DefineToothPosition(args.WorkMode, endInfo.ToothPosition);
                 var cuttedPosition = cuttingPosition == InterlockToothPosition.Top ? InterlockToothPosition.Bottom : InterlockToothPosition.Top;
-                b = AddToothForWalls(config: config, wallsInformation: wallsInformation, toothRemoveSolid: solid, cuttingPosition: cuttingPosition, cuttedPosition: cuttedPosition);
+                result = AddToothForWalls(config: config, wallsInformation: wallsInformation, toothRemoveSolid: solid, cuttingPosition: cuttingPosition, cuttedPosition: cuttedPosition);
                
             }
             catch (Exception)
             {
             }
-            return b;
+            return result;
         }
 
         /// <summary>
