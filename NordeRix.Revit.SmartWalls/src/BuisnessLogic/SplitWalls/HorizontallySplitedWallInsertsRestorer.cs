@@ -125,9 +125,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 								}
 							}
 						}
-						catch (Exception exwsqe)
+						catch (Exception ex)
 						{
-							FileLogigng.WriteLine(@"RestoreSystemsOpening unexpected error", exwsqe);
+							FileLogigng.WriteLine(@"RestoreSystemsOpening unexpected error", ex);
 						}
 					}
 				}
