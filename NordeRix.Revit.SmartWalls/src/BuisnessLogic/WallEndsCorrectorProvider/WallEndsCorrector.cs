@@ -74,8 +74,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
         /// </summary>
         private void PullWallNearestEndsTogetherAndReverse(Wall wall, ElementUtils.WallUtils.WallEndType end, SearchResult wallsAtEnd)
         {
-            bool wallMaxLenghtAllowed = Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)end);
-            bool wallMinLenghtAllowed = Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wallsAtEnd.W, (int)wallsAtEnd.End);
+            bool wallJoinAllowed = Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wall, (int)end);
+            bool nearbyWallJoinAllowed = Autodesk.Revit.DB.WallUtils.IsWallJoinAllowedAtEnd(wallsAtEnd.W, (int)wallsAtEnd.End);
             Curve c = LocationUtils.GetLocationCurveCurveAsCopy(wall);
             var endPointWall = CurveUtils.GetEndPoint(c, (int)end);
             double lenght = endPointWall.DistanceTo(wallsAtEnd.EndPoint);
@@ -97,8 +97,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallEndsCorrectorProvider
             finally
             {
                 wall.MakeWallShorter((int)end, lenght);
-                wall.AllowWallJoinAtEnd(end, wallMaxLenghtAllowed);
-                wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, wallMinLenghtAllowed);
+                wall.AllowWallJoinAtEnd(end, wallJoinAllowed);
+                wallsAtEnd.W.AllowWallJoinAtEnd(wallsAtEnd.End, nearbyWallJoinAllowed);
             }
         }
     }
