@@ -424,7 +424,7 @@ public class WallsSpliterBySpacingType
                     // that level.
                     if (oldTopLevel == null || oldTopLevel.UniqueId == oldBaseLevel.UniqueId)
                     {
-                        wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = (Level)null;
+                        wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = null;
                         var realHeight = wallSplitInfo.ProfileByV.BP.Bottom.DistanceTo(wallSplitInfo.ProfileByV.BP.Top);
 
                         wallInfo[BuiltInParameter.WALL_USER_HEIGHT_PARAM].P[newWall] = realHeight;
@@ -551,7 +551,7 @@ public class WallsSpliterBySpacingType
                     {
                         if (oldTopLevel == null || oldTopLevel.UniqueId == oldBaseLevel.UniqueId)
                         {
-                            wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = (Level)null;
+                            wallInfo[BuiltInParameter.WALL_HEIGHT_TYPE].P[newWall] = null;
                             var realHeight = wallSplitInfo.ProfileByV.BP.Bottom.DistanceTo(wallSplitInfo.ProfileByV.BP.Top);
 
                             wallInfo[BuiltInParameter.WALL_USER_HEIGHT_PARAM].P[newWall] = realHeight;
