@@ -124,8 +124,8 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 
                 XYZ gp0MinusInf = gp0pp + (clonedProfileCurve.Direction().Negate() * 1000);
                 XYZ gp1MinusInf = gp1pp + (clonedProfileCurve.Direction().Negate() * 1000);
-                XYZ gp0PlusInf = gp0pp + (clonedProfileCurve.Direction() * 1000); ;
-                XYZ gp1PlusInf = gp1pp + (clonedProfileCurve.Direction() * 1000); ;
+                XYZ gp0PlusInf = gp0pp + (clonedProfileCurve.Direction() * 1000);
+                XYZ gp1PlusInf = gp1pp + (clonedProfileCurve.Direction() * 1000);
 
                 result = new List<XYZ>() { gp1MinusInf, gp0MinusInf, gp1PlusInf, gp0PlusInf };
             }
