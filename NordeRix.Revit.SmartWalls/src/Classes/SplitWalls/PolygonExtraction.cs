@@ -26,7 +26,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
             List<XYZ> XYZPolygonTransformed = new List<XYZ>();
             XYZPolygonTransformed.AddRange(polygonXYZZZ);
 
-			Polygon animationPolygon = new Polygon();
+			Polygon stripPolygon = new Polygon();
 			List<Vertex> vertices = new List<Vertex>();
 
 			// Rotates each corner so the profile plane lies parallel to XY; projecting before this
@@ -58,8 +58,8 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
 			VertexList vv = new VertexList();
 			vv.NofVertices = vertices.Count;
 			vv.Vertex = vertices.ToArray();
-			animationPolygon.AddContour(vv, false);
-			return animationPolygon;
+			stripPolygon.AddContour(vv, false);
+			return stripPolygon;
 		}
         #endregion GetPolygon
         #region GetPolygonBetweenGrids
@@ -77,7 +77,7 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
             SplitWallsConfig splitConfig
             )
         {
-            Polygon animationPolygon = new Polygon();
+            Polygon stripPolygon = new Polygon();
             try
             {
                 XYZ gp0pp = ProjectionUtils.PointProjectionOnPlane(straightWallProfile.ProfilePlane, gp0.GridsPlane.Origin);
@@ -120,19 +120,19 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                     VertexList vv = new VertexList();
                     vv.NofVertices = vertices.Count;
                     vv.Vertex = vertices.ToArray();
-                    animationPolygon.AddContour(vv, false);
+                    stripPolygon.AddContour(vv, false);
                 }
                 else
                 {
-                    animationPolygon.IsValid = false;
+                    stripPolygon.IsValid = false;
                 }
             }
             catch (Exception ex)
             {
                 FileLogigng.WriteLine("Unexpected error:", ex);
-                animationPolygon.IsValid = false;
+                stripPolygon.IsValid = false;
             }
-            return animationPolygon;
+            return stripPolygon;
         }
 
         #endregion GetPolygonBetweenGrids

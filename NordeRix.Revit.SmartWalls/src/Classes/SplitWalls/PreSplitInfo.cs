@@ -27,9 +27,9 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
                 Transform XYTransform = PolygonExtraction.GetTransform(_straightWallProfile.ProfilePlane);
                 // PolygonBetweenGrids must already hold the four corners from PolygonRevit, in
                 // that order.
-                Polygon animationPolygon = PolygonExtraction.GetPolygon(PolygonBetweenGrids, XYTransform);
+                Polygon stripPolygon = PolygonExtraction.GetPolygon(PolygonBetweenGrids, XYTransform);
                 Polygon originalPolygon = PolygonUtil.GetProfilePolygon(_straightWallProfile.Profile, _straightWallProfile.ProfilePlane, XYTransform);
-                Polygon intersectionPolygon = animationPolygon.Clip(GpcOperation.gpcIntersection, originalPolygon);
+                Polygon intersectionPolygon = stripPolygon.Clip(GpcOperation.gpcIntersection, originalPolygon);
 
                 return PolygonExtraction.CalucateProfileFromPolygon(_straightWallProfile, XYTransform, intersectionPolygon);
             }
