@@ -21,10 +21,10 @@ namespace NordeRix.Revit.SmartWalls.Classes.SplitWalls
         /// least four items; the input list itself is left unchanged because the corners are copied
         /// first.
         /// </summary>
-        public static Polygon GetPolygon(List<XYZ> polygonXYZZZ, Transform XYTransform)
+        public static Polygon GetPolygon(List<XYZ> cornerPoints, Transform XYTransform)
         {
             List<XYZ> XYZPolygonTransformed = new List<XYZ>();
-            XYZPolygonTransformed.AddRange(polygonXYZZZ);
+            XYZPolygonTransformed.AddRange(cornerPoints);
 
 			Polygon stripPolygon = new Polygon();
 			List<Vertex> vertices = new List<Vertex>();
