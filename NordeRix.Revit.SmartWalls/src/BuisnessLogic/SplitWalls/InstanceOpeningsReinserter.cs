@@ -49,7 +49,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                     var appropriateWalls = LookupForIntersectingWalls(instanceOpening);
                     if (!CollectionUtils.IsNullOrEmptyIList(appropriateWalls))
                     {
-                        var dummyTransform = Transform.CreateTranslation(XYZ.Zero);
+                        var insertTransform = Transform.CreateTranslation(XYZ.Zero);
                         if (appropriateWalls.Count == 1)
                         {
                             // The door category id is compared here and in
@@ -58,12 +58,12 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                             // point, so a door 3.0 above the base gets a +3.0 Z translation.
                             if (instanceOpening.Category.Id.IntOrLong() == (long)BuiltInCategory.OST_Doors)
                             {
-                                dummyTransform = Transform.CreateTranslation(XYZ.BasisZ * (appropriateWalls[0].BaseP.DistanceTo(instanceOpening.LocationP)));
+                                insertTransform = Transform.CreateTranslation(XYZ.BasisZ * (appropriateWalls[0].BaseP.DistanceTo(instanceOpening.LocationP)));
                             }
 
                             // A single piece needs no joining, so the opening goes straight into
                             // it and joinedGeometries is left untouched.
-                            var fi = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(appropriateWalls[0].W, instanceOpening, dummyTransform);
+                            var fi = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(appropriateWalls[0].W, instanceOpening, insertTransform);
                             if (fi != null)
                             {
                                 instanceOpening.RestoredFamilyInstance = fi;
@@ -79,7 +79,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 
                             var groupedWalls = GroupWalls(appropriateWalls);
 
-                            var targetWallForInsertWithTransform = DefineInsertionWall(instanceOpening, groupedWalls, ref dummyTransform);
+                            var targetWallForInsertWithTransform = DefineInsertionWall(instanceOpening, groupedWalls, ref insertTransform);
 
                             if (targetWallForInsertWithTransform != null)
                             {
@@ -93,7 +93,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                                 // into geometry that already spans every piece; the returned flat
                                 // list keeps the JoinInfo that UnJoinWallsGeometry needs later.
                                 appropriateWalls = JoinWallsGeometry(wallInfo, groupedWalls);
-                                var fi = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(targetWallForInsertWithTransform.W, instanceOpening, dummyTransform);
+                                var fi = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(targetWallForInsertWithTransform.W, instanceOpening, insertTransform);
                                 if (fi != null)
                                 {
                                     instanceOpening.RestoredFamilyInstance = fi;
