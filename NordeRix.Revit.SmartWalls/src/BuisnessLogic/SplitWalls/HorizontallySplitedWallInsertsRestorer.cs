@@ -156,8 +156,8 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 							var split = splits.Find(x => x.IsInBaseTopBoundaries(fi.LocationP));
 							if (split != null)
 							{
-								var tmpfi = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(split.W, fi, tf, true, true);
-								if (tmpfi != null)
+								var restoredInstance = wallInfo.OriginalWallInfo.ReinsertFamilyInstance(split.W, fi, tf, true, true);
+								if (restoredInstance != null)
 								{
 									try
 									{
@@ -168,7 +168,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 										{
 											locationPoint.Point = fi.LocationP;
 										}
-										inserts.Add(new RestoredFamilyInstance(tmpfi, split.W, new List<WallSplitResult>() { split }, fi));
+										inserts.Add(new RestoredFamilyInstance(restoredInstance, split.W, new List<WallSplitResult>() { split }, fi));
 									}
 									catch (Exception ex)
 									{
