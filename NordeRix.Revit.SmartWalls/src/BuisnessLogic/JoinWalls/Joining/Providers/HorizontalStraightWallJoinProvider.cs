@@ -176,16 +176,16 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                             // at the same point and copy whether joins were allowed there. If
                             // neither wall matches, the default is left.
                             XYZ startSp = newWallCurve.GetEndPoint(0);
-                            WallInfo sp = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(startSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(startSp));
-                            if (sp != null)
+                            WallInfo startWallInfo = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(startSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(startSp));
+                            if (startWallInfo != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, sp.OriginalWallInfo.IsJoinAllowedAtPoint(startSp));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.Start, startWallInfo.OriginalWallInfo.IsJoinAllowedAtPoint(startSp));
                             }
                             XYZ endSp = newWallCurve.GetEndPoint(1);
-                            WallInfo ep = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(endSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(endSp));
-                            if (ep != null)
+                            WallInfo endWallInfo = wallInfos.Find(x => x.OriginalWallInfo.StartPoint.IsTwoPointsEqualByDoubleComparison(endSp) || x.OriginalWallInfo.EndPoint.IsTwoPointsEqualByDoubleComparison(endSp));
+                            if (endWallInfo != null)
                             {
-                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, ep.OriginalWallInfo.IsJoinAllowedAtPoint(endSp));
+                                WallUtilities.AllowWallJoinAtEnd(newWall, WallUtils.WallEndType.End, endWallInfo.OriginalWallInfo.IsJoinAllowedAtPoint(endSp));
                             }
 
                             //весь этот процесс нужен, чтобы корректно скорректировались концы
