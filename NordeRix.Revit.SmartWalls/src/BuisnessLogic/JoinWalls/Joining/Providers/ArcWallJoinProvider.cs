@@ -249,7 +249,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                 // entry is then the lowest piece, and the last entry supplies the top.
                 wallInfos = wallInfos.OrderBy(x => x.BaseP.Origin.
                 DistanceTo(XYZ.Zero.NewPlane(XYZ.BasisZ), false, 1, -1)).ToList();
-                var maxWallLevel = wallInfos[0][BuiltInParameter.WALL_BASE_CONSTRAINT].Value as Level;
+                var baseLevel = wallInfos[0][BuiltInParameter.WALL_BASE_CONSTRAINT].Value as Level;
 
 
                 WallInfo.RemoveDuplicateInstanceOpenings(wallInfos);
@@ -273,7 +273,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers
                     var newWall = _docH.Doc.
                         NewWall(wallInfos[0].OriginalWallInfo.LC,
                         wallInfos[0].OriginalWallInfo.Type,
-                        maxWallLevel,
+                        baseLevel,
                         wallInfos.FirstOrDefault().BaseP.DistanceTo(wallInfos.LastOrDefault().TopP),
                         wallInfos[0].OriginalWallInfo.Offset,
                         wallInfos[0].OriginalWallInfo.IsFlipped);
