@@ -347,9 +347,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
                 // A 10000 by 10000 face is used so the extruded cutter is sure to cover the whole
                 // wall end whatever its size; only the extrusion depth between the two side planes
                 // of the connected wall is bounded.
-                Face startFaceBCPSR = startP.ConvertToPlanarFace(10000, 10000);
+                Face startFace = startP.ConvertToPlanarFace(10000, 10000);
 
-                var cuttingSolid = startFaceBCPSR.GetSolid(endP.Normal, dist);
+                var cuttingSolid = startFace.GetSolid(endP.Normal, dist);
                 if (cuttingSolid == null)
                 {
                     return null;
