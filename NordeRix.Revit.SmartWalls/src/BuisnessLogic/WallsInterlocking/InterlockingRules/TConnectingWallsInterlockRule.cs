@@ -504,11 +504,11 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallsInterlocking.Interlocking
 
                 Plane endP = botWall.Wi.Bp.FindPlaneByNormal(mainWall.VectorFromEnd.Negate());
                 double dist = startP.DistanceTo(endP);
-                var inflatedSolid = CreateCuttedToothLoop(config, connectedWallsEndsInfo, toothH, middleCurve, toothPosition);
+                var toothLoop = CreateCuttedToothLoop(config, connectedWallsEndsInfo, toothH, middleCurve, toothPosition);
                 // The notch loop lies on the connected wall's side; inflating it by the wall's
                 // thickness, measured between its two side planes, makes a cutter that goes all
                 // the way through the wall.
-                resultSolid = inflatedSolid.GetInflatedSolid(endP.Normal, dist);
+                resultSolid = toothLoop.GetInflatedSolid(endP.Normal, dist);
             }
             catch (Exception)
             {
