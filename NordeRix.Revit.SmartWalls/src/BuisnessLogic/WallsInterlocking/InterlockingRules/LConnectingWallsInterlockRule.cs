@@ -437,7 +437,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
                         cuttingToothPosition, WallConnectionType.Interlocked, endCutting,
                         cuttedWallDtoNew, 0);
 
-                    var groupedInfoСutting =
+                    var groupedInfoCutting =
                         WallAppliedInterlockSetting.CombineExistingWithNew(connectedWallsEndsInfo.MainWall.Wi,
                             wallAppliedInterlockSettingsInfoCutting, wCutting, cuttingEndSettings);
 
@@ -453,7 +453,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
                     var dto1 = new WallAndAppliedInterlockingConfig(
                         connectedWallsEndsInfo.MainWall.Wi,
                         wCutting,
-                        groupedInfoСutting);
+                        groupedInfoCutting);
 
                     var dto2 = new WallAndAppliedInterlockingConfig(
                         connectedWallsEndsInfo.ConnectedWall.Wi,
