@@ -407,23 +407,23 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
 
                 var endCutting = connectedWallsEndsInfo.MainWall.End;
                 var endCutted = connectedWallsEndsInfo.ConnectedWall.End;
-                Wall newWallCutting = null;
+                Wall wCutted = null;
                 // The end is passed by ref because the new wall's end can differ from the old one;
                 // the updated value is stored in the settings below.
                 var wCutting = _wallByProfileByVectorsCreator.RecreateWallWithTooth(connectedWallsEndsInfo.MainWall.Wi, cuttingNewProfile , ref endCutting);
                 // The second wall is created only if the first succeeded, so a single failure
                 // skips further changes.
                 if (wCutting != null)
-                    newWallCutting = _wallByProfileByVectorsCreator.RecreateWallWithTooth(connectedWallsEndsInfo.ConnectedWall.Wi, cuttedNewProfile , ref endCutted);
+                    wCutted = _wallByProfileByVectorsCreator.RecreateWallWithTooth(connectedWallsEndsInfo.ConnectedWall.Wi, cuttedNewProfile , ref endCutted);
 
-                if (wCutting != null && newWallCutting != null)
+                if (wCutting != null && wCutted != null)
                 {
                     DocH.CommitSubTransaction();
 
                     var cuttingWallDtoNew =
                         new ElementDto(wCutting);
                     var cuttedWallDtoNew =
-                        new ElementDto(newWallCutting);
+                        new ElementDto(wCutted);
 
                     // FixIds is called after commit because the new element ids exist then; it
                     // maps the stored data from the old walls to the new ones.
@@ -448,7 +448,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
 
                     var groupedInfoCutted =
                         WallAppliedInterlockSetting.CombineExistingWithNew(connectedWallsEndsInfo.ConnectedWall.Wi,
-                            wallAppliedInterlockSettingsInfoCutted, newWallCutting, cuttedEndSettings);
+                            wallAppliedInterlockSettingsInfoCutted, wCutted, cuttedEndSettings);
 
                     var dto1 = new WallAndAppliedInterlockingConfig(
                         connectedWallsEndsInfo.MainWall.Wi,
@@ -457,7 +457,7 @@ public class LConnectingWallsInterlockRule : IInterlockingRule
 
                     var dto2 = new WallAndAppliedInterlockingConfig(
                         connectedWallsEndsInfo.ConnectedWall.Wi,
-                        newWallCutting,
+                        wCutted,
                         groupedInfoCutted);
 
                     result = new InterlockingRuleResult(new List<WallAndAppliedInterlockingConfig>(2)
