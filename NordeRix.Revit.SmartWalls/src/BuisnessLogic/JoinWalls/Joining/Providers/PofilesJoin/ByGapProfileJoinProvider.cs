@@ -654,7 +654,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers.Po
         /// </summary>
         public static ConnectedWallsEndsInfo GetNearestToEndPointsOfProfilesLocationCurves(WallInfo wallInfo1, WallInfo wallInfo2)
         {
-            ConnectedWallsEndsInfo rSs = null;
+            ConnectedWallsEndsInfo result = null;
             try
             {
                 var lp1Sp = CurveUtils.GetEndPoint(wallInfo1.WallProfile.ProfileCurve, 0);
@@ -670,7 +670,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers.Po
                 var profile2Site = nearestPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(lp2Sp)) ? lp2Sp : lp2Ep;
                 var profile2End = nearestPoints.Any(x => x.IsTwoPointsEqualByDoubleComparison(lp2Sp)) ? 0 : 1;
 
-                rSs = new ConnectedWallsEndsInfo
+                result = new ConnectedWallsEndsInfo
                 {
                     MainWall = new WallEndInfo
                     {
@@ -691,7 +691,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.JoinWalls.Joining.Providers.Po
                 // ignored
             }
 
-            return rSs;
+            return result;
         }
     }
 }
