@@ -179,7 +179,7 @@ public class StraightWallByProfileByVectorsSplitInfoProvider : IValueProvider<Tu
                         {
                             var preSplitInfo = new PreSplitInfo
                             {
-                                IsGapWall = i%2!=0 ? true : false,
+                                IsGapWall = i%2!=0,
                                 ProfileByV = splitProfiles[0],
                                 Gp0 = i == 0 ? startGridPlane : resultGridPlanes[i - 1],
                                 Gp1 = resultGridPlanes[i],
