@@ -45,24 +45,24 @@ internal class ArcWallSplitGridsBySpacingProvider : IValueProvider<Tuple<Wall, S
 
             var splitedCurves = _curveSplitBySpacingProvider.Provide(Tuple.Create(item.Item2, locCurve, maxStudSpacing));
 
-            var height = item.Item4.GetWallTypeGap(item.Item1);
+            var gap = item.Item4.GetWallTypeGap(item.Item1);
 
             if (!CollectionUtils.IsNullOrEmptyIList(splitedCurves))
             {
                 // With maximal spacing, more than two pieces and a positive gap, the gaps are
                 // taken out of the length before it is shared. Example: length 10, gap 0.5, 4
                 // pieces gives (10 - 0.5*3) / 4 = 2.125 per piece.
-                if (item.Item2 == SpacingType.MaximalSpacing && splitedCurves?.Count > 2 && height > 0)
+                if (item.Item2 == SpacingType.MaximalSpacing && splitedCurves?.Count > 2 && gap > 0)
                 {
                     var separatingCountOfCurves = splitedCurves!.Count - 1;
-                    var doubleHorizontalStudCenterForWholePerimeter = height * separatingCountOfCurves;
+                    var doubleHorizontalStudCenterForWholePerimeter = gap * separatingCountOfCurves;
                     var totalLength = (locCurve.ApproximateLength - doubleHorizontalStudCenterForWholePerimeter);
                     var oneSplitStepLength = totalLength! / splitedCurves.Count;
 
                     // The step is a piece plus one whole gap, and the first offset is a piece plus
                     // half a gap, so each cut falls in the middle of its gap.
                     splitedCurves = SplitUtilities.GetSplitedCurveBySpacingFromStart(locCurve,
-                        oneSplitStepLength + height, oneSplitStepLength + height / 2);
+                        oneSplitStepLength + gap, oneSplitStepLength + gap / 2);
                 }
 
                 var distinctPoints = (splitedCurves!).GetEndPoints(true).GetDistinctPoints();

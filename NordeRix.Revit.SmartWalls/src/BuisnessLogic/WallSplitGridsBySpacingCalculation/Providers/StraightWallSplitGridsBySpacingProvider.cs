@@ -74,7 +74,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitGridsBySpacingCalcula
                 locCurve = locCurve.CreateReversed();
             }
 
-            var height = splitConfig.GetWallTypeGap(wall);
+            var gap = splitConfig.GetWallTypeGap(wall);
 
             var maxStudSpacing = spacingType == SpacingType.MaximalSpacing ? settings.MaxStudSpacing : settings.StudSpacing;
             var splitedCurves = _curveSplitBySpacingProvider.Provide(Tuple.Create(spacingType, locCurve, maxStudSpacing));
@@ -85,18 +85,18 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitGridsBySpacingCalcula
                 // direction instead of being re-split: the first sits at a piece plus half a gap,
                 // and each next one a piece plus a whole gap further on, giving Count - 1 inner
                 // cuts.
-                if (spacingType == SpacingType.MaximalSpacing && splitedCurves?.Count > 2 && height > 0)
+                if (spacingType == SpacingType.MaximalSpacing && splitedCurves?.Count > 2 && gap > 0)
                 {
                     var separatingCountOfCurves = splitedCurves!.Count - 1;
-                    var doubleHorizontalStudCenterForWholePerimeter = height * separatingCountOfCurves;
+                    var doubleHorizontalStudCenterForWholePerimeter = gap * separatingCountOfCurves;
                     var totalLength = (locCurve.ApproximateLength - doubleHorizontalStudCenterForWholePerimeter);
                     var oneSplitStepLength = totalLength! / splitedCurves.Count;
 
-                    var point = CurveUtils.GetEndPoint(locCurve, 0) + startToEndVec * (oneSplitStepLength + height / 2);
+                    var point = CurveUtils.GetEndPoint(locCurve, 0) + startToEndVec * (oneSplitStepLength + gap / 2);
                     points.Add(point);
                     for (int i = 1; i < splitedCurves.Count - 1; i++)
                     {
-                        point += startToEndVec * (oneSplitStepLength + height);
+                        point += startToEndVec * (oneSplitStepLength + gap);
                         points.Add(point);
                     }
                 }
@@ -116,7 +116,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.WallSplitGridsBySpacingCalcula
                         // points.
                         if (spacingType == SpacingType.StartWall || spacingType == SpacingType.EndWall || spacingType == SpacingType.FromBoth)
                         {
-                            points = GetPointsMovedByStep(distinctPoints, spacingType, height / 2, startToEndVec);
+                            points = GetPointsMovedByStep(distinctPoints, spacingType, gap / 2, startToEndVec);
 
                         }
                         else
