@@ -678,7 +678,7 @@ public class WallsSpliterHorizontallyBySpacingType
             _allLevels = LevelUtils.GetAllLevels(_docH.Doc);
         }
 
-        List<Tuple<Wall, WallUtils.WallEndType, double>> lines = new();
+        List<Tuple<Wall, WallUtils.WallEndType, double>> disallowJoins = new();
 
         int splitCount = 0;
 
@@ -752,11 +752,11 @@ public class WallsSpliterHorizontallyBySpacingType
                 {
                     allowJoinAtStart = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall, 
                   wallInfo.OriginalWallInfo, newWallStartPoint, WallUtils.WallEndType.Start, splitInfo.StartIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                  wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
+                  wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
 
                     allowJoinAtEnd = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall,
                  wallInfo.OriginalWallInfo, newWallEndPoint, WallUtils.WallEndType.End, splitInfo.EndIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                 wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
+                 wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
                 }
                 //Otherwise
                 else
@@ -772,21 +772,21 @@ public class WallsSpliterHorizontallyBySpacingType
                     {
                         allowJoinAtStart = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall,
                      wallInfo.OriginalWallInfo, newWallStartPoint, WallUtils.WallEndType.Start, splitInfo.StartIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                     wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
+                     wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
 
                         allowJoinAtEnd = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall,
                        wallInfo.OriginalWallInfo, newWallEndPoint, WallUtils.WallEndType.End, splitInfo.EndIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                       wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
+                       wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
                     }
                     else
                     {
                         allowJoinAtStart = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall,
                        wallInfo.OriginalWallInfo, newWallStartPoint, WallUtils.WallEndType.Start, splitInfo.StartIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                       wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
+                       wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.EndJoinIsAllowed);
 
                         allowJoinAtEnd = WallsSpliterBySpacingType.SetAllowJoinAtEnd(newWall,
                     wallInfo.OriginalWallInfo, newWallEndPoint, WallUtils.WallEndType.End, splitInfo.EndIsNewEnd, splitInfo.OriginalWallSplitGridPlanes,
-                    wallInfo.SplitGap, ref lines, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
+                    wallInfo.SplitGap, ref disallowJoins, wallInfo.OriginalWallInfo.StartJoinIsAllowed);
                     }
                 }
 
