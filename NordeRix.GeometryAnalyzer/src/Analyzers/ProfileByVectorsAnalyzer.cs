@@ -72,15 +72,15 @@ namespace NordeRix.GeometryAnalyzer.Analyzers
         public static ProfileByVectors JoinProfilesByCommonLines(ProfileByVectors first, ProfileByVectors second, double tolerance)
         {
             var secondContour = second.ContourLoop.Select(c => c.CurveProjectionOnPlane(first.P)).ToList();
-            var a = SplitAtEnds(first.ContourLoop, secondContour, tolerance);
-            var b = SplitAtEnds(secondContour, first.ContourLoop, tolerance);
+            var firstPieces = SplitAtEnds(first.ContourLoop, secondContour, tolerance);
+            var secondPieces = SplitAtEnds(secondContour, first.ContourLoop, tolerance);
             bool Same(Curve c, Curve o) => c.GetEndPoints().All(p => o.GetEndPoints().Any(q => q.IsAlmostEqualTo(p, tolerance)));
-            var common = a.Where(c => b.Any(o => Same(c, o))).ToList();
+            var common = firstPieces.Where(c => secondPieces.Any(o => Same(c, o))).ToList();
             if (common.Count == 0)
             {
                 return null;
             }
-            var rest = a.Except(common).Concat(b.Where(o => !common.Any(c => Same(c, o)))).ToList();
+            var rest = firstPieces.Except(common).Concat(secondPieces.Where(o => !common.Any(c => Same(c, o)))).ToList();
             ProfileByVectors joined = GetProfileByVectors(rest, first.P, first.PV);
             joined.ContourLoop = joined.ContourLoop.ConnectConnectedParallelCurves();
             joined.InnerLoops.AddRange(first.InnerLoops);
