@@ -21,8 +21,7 @@ namespace NordeRix.CommonControls.HelperClasses
                 {
                     // Only parsing is guarded: download errors propagate, while malformed JSON
                     // yields default(T).
-                    var deserializedTextObject = JsonConvert.DeserializeObject<T>(jsonString);
-                    return deserializedTextObject;
+                    return JsonConvert.DeserializeObject<T>(jsonString);
                 }
                 catch (System.Exception)
                 {
