@@ -52,12 +52,12 @@ namespace NordeRix.CommonControls.HelperClasses
             }
         }
 
-        public static string Serialize(object json)
+        public static string Serialize(object value)
         {
             try
             {
                 // A serialization failure returns null instead of throwing.
-                return JsonConvert.SerializeObject(json);
+                return JsonConvert.SerializeObject(value);
             }
             catch
             {
