@@ -8,11 +8,11 @@ namespace NordeRix.Revit.Extentions.Common.Controls
     // Compares items by 'defaultIndex', used to restore the original order.
     public class ListViewItemSorterForDefaultIndexes : IComparer<ListViewFieldsOrderListClass>
     {
-        public int Compare(ListViewFieldsOrderListClass index1, ListViewFieldsOrderListClass index2)
+        public int Compare(ListViewFieldsOrderListClass item1, ListViewFieldsOrderListClass item2)
         {
             // Ascending order; equal defaultIndex values compare equal, so their relative order
             // depends on the sort.
-            return index1.defaultIndex.CompareTo(index2.defaultIndex);
+            return item1.defaultIndex.CompareTo(item2.defaultIndex);
         }
     }
 }
