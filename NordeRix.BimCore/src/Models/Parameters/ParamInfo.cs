@@ -63,7 +63,7 @@ namespace NordeRix.BimCore.Models.Parameters
                 {
                     return;
                 }
-                object newValue = (object)value;
+                object newValue = value;
                 if (parameter.StorageType == StorageType.ElementId)
                 {
                     newValue = newValue is Element e ? e.Id : newValue ?? ElementId.InvalidElementId;
