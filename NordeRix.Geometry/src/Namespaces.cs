@@ -36,13 +36,6 @@ namespace NordeRix.Geometry.Extensions.Internal
     }
 }
 
-namespace NordeRix.Geometry.Models
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace NordeRix.Geometry.GeometryInfos
 {
     internal static class NamespaceMarker
