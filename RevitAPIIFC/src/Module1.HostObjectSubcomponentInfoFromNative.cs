@@ -10,7 +10,7 @@ internal partial class Module1
 /// produces a null proxy.
 /// </summary>
 internal static unsafe 
-void HostObjectSubcomponentInfoFromNative(NativeBlockSummit* nativeObj, 
+void HostObjectSubcomponentInfoFromNative(UniqueHostObjectSubcomponentInfoPtr* nativeObj, 
 	ref HostObjectSubcomponentInfoProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

@@ -11,7 +11,7 @@ internal partial class Module1
 /// ownership passes once.
 /// </summary>
 internal static unsafe 
-void IFCGeometryInfoFromNative(NativeBlockYarrow* nativeObj, ref IFCGeometryInfoProxy managedObj)
+void IFCGeometryInfoFromNative(UniqueIFCAPIGeometryInfoPtr* nativeObj, ref IFCGeometryInfoProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;
     

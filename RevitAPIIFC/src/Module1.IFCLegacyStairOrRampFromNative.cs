@@ -12,7 +12,7 @@ internal partial class Module1
 /// slot produces null.
 /// </summary>
 internal static unsafe 
-void IFCLegacyStairOrRampFromNative(NativeBlockReef* nativeObj, 
+void IFCLegacyStairOrRampFromNative(UniqueIFCLegacyStairOrRampPtr* nativeObj, 
 	ref IFCLegacyStairOrRampProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

@@ -12,7 +12,7 @@ internal partial class Module1
 /// cleared; null produces null.
 /// </summary>
 internal static unsafe 
-void IFCLevelInfoFromNative(NativeBlockSpruce* nativeObj, 
+void IFCLevelInfoFromNative(UniqueIFCLevelInfoPtr* nativeObj, 
 	ref IFCLevelInfoProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

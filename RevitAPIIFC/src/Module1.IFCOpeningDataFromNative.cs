@@ -13,7 +13,7 @@ internal partial class Module1
 /// produces null.
 /// </summary>
 internal static unsafe 
-void IFCOpeningDataFromNative(NativeBlockUpland* nativeObj, 
+void IFCOpeningDataFromNative(UniqueIFCOpeningDataPtr* nativeObj, 
 	ref IFCOpeningDataProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

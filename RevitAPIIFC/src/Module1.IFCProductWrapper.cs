@@ -11,7 +11,7 @@ internal partial class Module1
 /// cleared; an empty slot produces null.
 /// </summary>
 internal static unsafe 
-void IFCProductWrapperFromNative(NativeBlockZephyr* nativeObj, 
+void IFCProductWrapperFromNative(UniqueIFCAPIProductWrapperPtr* nativeObj, 
 	ref IFCProductWrapperProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

@@ -11,7 +11,7 @@ internal partial class Module1
 /// produces a null proxy.
 /// </summary>
 internal static unsafe 
-void IFCTransformSetterFromNative(NativeBlockAlder* nativeObj, 
+void IFCTransformSetterFromNative(UniqueIFCAPITmpTrfSetterPtr* nativeObj, 
 	ref IFCTransformSetterProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

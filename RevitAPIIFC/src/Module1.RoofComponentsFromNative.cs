@@ -12,7 +12,7 @@ internal partial class Module1
 /// slot produces null.
 /// </summary>
 internal static unsafe 
-void RoofComponentsFromNative(NativeBlockHaze* nativeObj, 
+void RoofComponentsFromNative(UniqueRoofComponentsPtr* nativeObj, 
 	ref RoofComponentsProxy managedObj)
 {
   void* pNative = *(void**) nativeObj;

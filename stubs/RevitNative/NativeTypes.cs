@@ -82,14 +82,14 @@ internal unsafe struct ProxyLink
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeHandle { }
 
 // unique_ptr-like blocks that hand their object over to a proxy.
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockSummit { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockYarrow { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockZephyr { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockAlder { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockReef { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockSpruce { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockUpland { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeBlockHaze { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueHostObjectSubcomponentInfoPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCAPIGeometryInfoPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCAPIProductWrapperPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCAPITmpTrfSetterPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCLegacyStairOrRampPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCLevelInfoPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueIFCOpeningDataPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct UniqueRoofComponentsPtr { }
 
 [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct _RTL_CRITICAL_SECTION { }
 

@@ -94,7 +94,7 @@ namespace NordeRix.Tests.Revit016
         public void FromNative_TakesOwnershipOutOfTheBlock_AndDisposeFreesTheNamedSize()
         {
             IFCLevelInfo* info = (IFCLevelInfo*)Module1.@new(104);
-            RevitAPIIFC::NativeBlockSpruce* block = (RevitAPIIFC::NativeBlockSpruce*)Module1.@new(8);
+            RevitAPIIFC::UniqueIFCLevelInfoPtr* block = (RevitAPIIFC::UniqueIFCLevelInfoPtr*)Module1.@new(8);
             *(IFCLevelInfo**)block = info;
             IFCLevelInfoProxy proxy = null;
 
@@ -180,7 +180,7 @@ namespace NordeRix.Tests.Revit016
             Thread thread = new Thread(() =>
             {
                 IFCAPIProductWrapper* wrapper = (IFCAPIProductWrapper*)Module1.@new(80);
-                RevitAPIIFC::NativeBlockZephyr* block = (RevitAPIIFC::NativeBlockZephyr*)&wrapper;
+                RevitAPIIFC::UniqueIFCAPIProductWrapperPtr* block = (RevitAPIIFC::UniqueIFCAPIProductWrapperPtr*)&wrapper;
                 IFCProductWrapperProxy proxy = null;
                 Module1.IFCProductWrapperFromNative(block, ref proxy);
                 native = (long)proxy.getNativeObjectAsIFCAPIProductWrapper();
