@@ -16,7 +16,7 @@ internal struct IFCAnyHandle
     [SpecialName]
     public static unsafe void Destroy(IFCAnyHandle* A_0)
     {
-        Module1.qnf(A_0);
+        Module1.DestructIFCAnyHandle(A_0);
     }
 }
 
@@ -29,7 +29,7 @@ internal struct ForgeTypeId
     [SpecialName]
     public static unsafe void Destroy(ForgeTypeId* A_0)
     {
-        Module1.qmx(A_0);
+        Module1.DestructForgeTypeId(A_0);
     }
 }
 
@@ -47,6 +47,6 @@ internal struct FailureDefinitionId
     [SpecialName]
     public static unsafe void Destroy(FailureDefinitionId* A_0)
     {
-        Module1.qmz(A_0);
+        Module1.DestructFailureDefinitionId(A_0);
     }
 }

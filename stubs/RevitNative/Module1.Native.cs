@@ -113,31 +113,30 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void qmx(ForgeTypeId* p) => Destruct(p);
-    internal static void qmz(FailureDefinitionId* p) => Destruct(p);
-    internal static void qnf(IFCAnyHandle* p) => Destruct(p);
-    internal static void qoi(IFCAPIProductWrapper* p) => Destruct(p);
-    internal static void qoz(IFCFamilyInstanceExtrusionExportResults* p) => Destruct(p);
-    internal static void qpa(IFCLegacyStairOrRamp* p) => Destruct(p);
-    internal static void qpb(HostObjectSubcomponentInfo* p) => Destruct(p);
-    internal static void qpc(RoofComponents* p) => Destruct(p);
-    internal static void qpd(IFCOpeningData* p) => Destruct(p);
-    internal static void qpe(IFCAPIGeometryInfo* p) => Destruct(p);
-    internal static void qpf(IFCLevelInfo* p) => Destruct(p);
-    internal static void qpg(ExporterIFC* p) => Destruct(p);
-    internal static void qpw(IFCHybridImportOptions* p) => Destruct(p);
-    internal static void qpx(IFCHybridImport* p) => Destruct(p);
-    internal static void qqb(IFCFileReadOptions* p) => Destruct(p);
-    internal static void qqd(ImporterIFC* p) => Destruct(p);
-    internal static void qsp(IFCTransaction* p) => Destruct(p);
-    internal static void qyo(IFCFileOwner* p) => Destruct(p);
-    internal static void raf(IFCExportBodyParams* p) => Destruct(p);
-    internal static void reh(IFCAPITmpTrfSetter* p) => Destruct(p);
-    internal static void reo(IFCLinkDocumentExportScope* p) => Destruct(p);
+    internal static void DestructForgeTypeId(ForgeTypeId* p) => Destruct(p);
+    internal static void DestructFailureDefinitionId(FailureDefinitionId* p) => Destruct(p);
+    internal static void DestructIFCAnyHandle(IFCAnyHandle* p) => Destruct(p);
     internal static void DestructProductWrapper(IFCAPIProductWrapper* p) => Destruct(p);
+    internal static void DestructIFCFamilyInstanceExtrusionExportResults(IFCFamilyInstanceExtrusionExportResults* p) => Destruct(p);
+    internal static void DestructIFCLegacyStairOrRamp(IFCLegacyStairOrRamp* p) => Destruct(p);
+    internal static void DestructHostObjectSubcomponentInfo(HostObjectSubcomponentInfo* p) => Destruct(p);
+    internal static void DestructRoofComponents(RoofComponents* p) => Destruct(p);
+    internal static void DestructIFCOpeningData(IFCOpeningData* p) => Destruct(p);
+    internal static void DestructIFCAPIGeometryInfo(IFCAPIGeometryInfo* p) => Destruct(p);
+    internal static void DestructIFCLevelInfo(IFCLevelInfo* p) => Destruct(p);
+    internal static void DestructExporterIFC(ExporterIFC* p) => Destruct(p);
+    internal static void DestructIFCHybridImportOptions(IFCHybridImportOptions* p) => Destruct(p);
+    internal static void DestructIFCHybridImport(IFCHybridImport* p) => Destruct(p);
+    internal static void DestructIFCFileReadOptions(IFCFileReadOptions* p) => Destruct(p);
+    internal static void DestructImporterIFC(ImporterIFC* p) => Destruct(p);
+    internal static void DestructIFCTransaction(IFCTransaction* p) => Destruct(p);
+    internal static void DestructIFCFileOwner(IFCFileOwner* p) => Destruct(p);
+    internal static void DestructIFCExportBodyParams(IFCExportBodyParams* p) => Destruct(p);
+    internal static void DestructIFCAPITmpTrfSetter(IFCAPITmpTrfSetter* p) => Destruct(p);
+    internal static void DestructIFCLinkDocumentExportScope(IFCLinkDocumentExportScope* p) => Destruct(p);
     internal static void DestroyPlane(Plane* p) => Destruct(p);
 
-    internal static void qps(IFCGuidKey* p)
+    internal static void DestructIFCGuidKey(IFCGuidKey* p)
     {
         Marshal.FreeHGlobal(p->m_guid);
         Destruct(p);

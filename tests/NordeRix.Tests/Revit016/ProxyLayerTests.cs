@@ -166,7 +166,7 @@ namespace NordeRix.Tests.Revit016
             Assert.True(Live(target));
             Assert.True(second.IsValidObject);
 
-            Module1.qpf(target);
+            Module1.DestructIFCLevelInfo(target);
             Module1.delete(target, 104);
             Assert.False(second.IsValidObject);
             Assert.Throws<InvalidObjectExceptionProxy>(() => ToNative(second));

@@ -87,7 +87,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     ImporterIFC* refObj = owned;
-                    Module1.qqd(refObj);
+                    Module1.DestructImporterIFC(refObj);
                     Module1.delete(refObj, 360UL);
                 }
                 else if (Module1.req() != null)
@@ -102,7 +102,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ImporterIFC* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qqd(toDelete);
+                        Module1.DestructImporterIFC(toDelete);
                         Module1.delete(toDelete, 360UL);
                     }
                 }

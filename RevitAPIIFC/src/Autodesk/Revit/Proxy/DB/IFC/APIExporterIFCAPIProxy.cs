@@ -36,7 +36,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           IFCFamilyInstanceExtrusionExportResults* pObj = obj;
-          global::Module1.qoz(pObj);
+          global::Module1.DestructIFCFamilyInstanceExtrusionExportResults(pObj);
           // The 56 passed with the pointer is the byte size this native type is deleted with. The
           // finalization branch below repeats it, so both must change together.
           global::Module1.delete((void*)pObj, 56ul);
@@ -44,7 +44,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         else if (global::Module1.req() != null)
         {
            // On the finalizer thread the object is queued on the hospice through nhh instead of
-           // being destroyed, so qoz and delete do not run here.
+           // being destroyed, so DestructIFCFamilyInstanceExtrusionExportResults and delete do not run here.
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
@@ -58,7 +58,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            IFCFamilyInstanceExtrusionExportResults* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qoz(pOwnedObj);
+             global::Module1.DestructIFCFamilyInstanceExtrusionExportResults(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 56ul);
            }
         }
@@ -113,7 +113,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Same ownership scheme for IFCLegacyStairOrRamp, released through qpa, the hospice call nhl
+    /// Same ownership scheme for IFCLegacyStairOrRamp, released through DestructIFCLegacyStairOrRamp, the hospice call nhl
     /// and the size 80.
     /// </summary>
     internal class IFCLegacyStairOrRampProxy: IDisposable
@@ -137,7 +137,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           IFCLegacyStairOrRamp* pObj = obj;
-          global::Module1.qpa(pObj);
+          global::Module1.DestructIFCLegacyStairOrRamp(pObj);
           global::Module1.delete((void*)pObj, 80ul);
         }
         else if (global::Module1.req() != null)
@@ -153,7 +153,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            IFCLegacyStairOrRamp* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qpa(pOwnedObj);
+             global::Module1.DestructIFCLegacyStairOrRamp(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 80ul);
            }
         }
@@ -294,7 +294,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           global::HostObjectSubcomponentInfo* pObj = obj;
-          global::Module1.qpb(pObj);
+          global::Module1.DestructHostObjectSubcomponentInfo(pObj);
           // 264 is the delete size for this type and must match the finalization branch.
           global::Module1.delete((void*)pObj, 264ul);
         }
@@ -311,7 +311,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            global::HostObjectSubcomponentInfo* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qpb(pOwnedObj);
+             global::Module1.DestructHostObjectSubcomponentInfo(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 264ul);
            }
         }
@@ -454,7 +454,7 @@ namespace Autodesk.Revit
 namespace Autodesk.Revit.Proxy.DB.IFC
 {
     /// <summary>
-    /// Same owned-or-weak scheme for RoofComponents, released through qpc, nhx and the size 64.
+    /// Same owned-or-weak scheme for RoofComponents, released through DestructRoofComponents, nhx and the size 64.
     /// </summary>
     internal class RoofComponentsProxy: IDisposable
     {
@@ -475,7 +475,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           global::RoofComponents* pObj = obj;
-          global::Module1.qpc(pObj);
+          global::Module1.DestructRoofComponents(pObj);
           global::Module1.delete((void*)pObj, 64ul);
         }
         else if (global::Module1.req() != null)
@@ -491,7 +491,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            global::RoofComponents* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qpc(pOwnedObj);
+             global::Module1.DestructRoofComponents(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 64ul);
            }
         }
@@ -621,7 +621,7 @@ namespace Autodesk.Revit
 namespace Autodesk.Revit.Proxy.DB.IFC
 {
     /// <summary>
-    /// Same owned-or-weak scheme for IFCOpeningData, released through qpd, nia and the size 48.
+    /// Same owned-or-weak scheme for IFCOpeningData, released through DestructIFCOpeningData, nia and the size 48.
     /// </summary>
     internal class IFCOpeningDataProxy: IDisposable
     {
@@ -642,7 +642,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           global::IFCOpeningData* pObj = obj;
-          global::Module1.qpd(pObj);
+          global::Module1.DestructIFCOpeningData(pObj);
           global::Module1.delete((void*)pObj, 48ul);
         }
         else if (global::Module1.req() != null)
@@ -658,7 +658,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            global::IFCOpeningData* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qpd(pOwnedObj);
+             global::Module1.DestructIFCOpeningData(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 48ul);
            }
         }
@@ -724,7 +724,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Owns one native IFCAPIGeometryInfo, released through qpe, njw and the size 96.
+    /// Owns one native IFCAPIGeometryInfo, released through DestructIFCAPIGeometryInfo, njw and the size 96.
     /// </summary>
     internal class IFCGeometryInfoProxy: IDisposable
     {
@@ -747,7 +747,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           IFCAPIGeometryInfo* pObj = obj;
-          global::Module1.qpe(pObj);
+          global::Module1.DestructIFCAPIGeometryInfo(pObj);
           global::Module1.delete((void*)pObj, 96ul);
         }
         else if (global::Module1.req() != null)
@@ -763,7 +763,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            IFCAPIGeometryInfo* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.qpe(pOwnedObj);
+             global::Module1.DestructIFCAPIGeometryInfo(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 96ul);
            }
         }
@@ -804,7 +804,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Owns one native IFCExportBodyParams, released through raf, nka and the size 168; its
+    /// Owns one native IFCExportBodyParams, released through DestructIFCExportBodyParams, nka and the size 168; its
     /// exception messages name that native type, not the wrapper.
     /// </summary>
     internal class IFCExtrusionCreationDataProxy: IDisposable
@@ -838,7 +838,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         if(disposing)
         {
           IFCExportBodyParams* pObj = obj;
-          global::Module1.raf(pObj);
+          global::Module1.DestructIFCExportBodyParams(pObj);
           global::Module1.delete((void*)pObj, 168ul);
         }
         else if (global::Module1.req() != null)
@@ -854,7 +854,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            IFCExportBodyParams* pOwnedObj = obj;
            if(pOwnedObj != null)
            {
-             global::Module1.raf(pOwnedObj);
+             global::Module1.DestructIFCExportBodyParams(pOwnedObj);
              global::Module1.delete((void*)pOwnedObj, 168ul);
            }
         }

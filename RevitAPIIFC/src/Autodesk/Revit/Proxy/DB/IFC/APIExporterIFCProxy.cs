@@ -40,7 +40,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     IFCLevelInfo* refObj = owned;
-                    Module1.qpf(refObj);
+                    Module1.DestructIFCLevelInfo(refObj);
                     Module1.delete(refObj, 104UL);
                 }
                 else if (Module1.req() != null)
@@ -57,7 +57,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     IFCLevelInfo* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qpf(toDelete);
+                        Module1.DestructIFCLevelInfo(toDelete);
                         Module1.delete(toDelete, 104UL);
                     }
                 }
@@ -321,7 +321,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     ExporterIFC* refObj = owned;
-                    Module1.qpg(refObj);
+                    Module1.DestructExporterIFC(refObj);
                     Module1.delete(refObj, 496UL);
                 }
                 else if (Module1.req() != null)
@@ -336,7 +336,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ExporterIFC* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qpg(toDelete);
+                        Module1.DestructExporterIFC(toDelete);
                         Module1.delete(toDelete, 496UL);
                     }
                 }

@@ -29,7 +29,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     IFCHybridImportOptions* refObj = owned;
-                    Module1.qpw(refObj);
+                    Module1.DestructIFCHybridImportOptions(refObj);
                     Module1.delete(refObj, 24UL);
                 }
                 else if (Module1.req() != null)
@@ -44,7 +44,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     IFCHybridImportOptions* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qpw(toDelete);
+                        Module1.DestructIFCHybridImportOptions(toDelete);
                         Module1.delete(toDelete, 24UL);
                     }
                 }
@@ -145,7 +145,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     IFCHybridImport* refObj = owned;
-                    Module1.qpx(refObj);
+                    Module1.DestructIFCHybridImport(refObj);
                     Module1.delete(refObj, 24UL);
                 }
                 else if (Module1.req() != null)
@@ -160,7 +160,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     IFCHybridImport* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qpx(toDelete);
+                        Module1.DestructIFCHybridImport(toDelete);
                         Module1.delete(toDelete, 24UL);
                     }
                 }

@@ -32,7 +32,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.qyo(ownedObject);
+                    global::Module1.DestructIFCFileOwner(ownedObject);
                     // Destroys the object and frees its 40 bytes; the size must match the native
                     // allocation.
                     global::Module1.delete((void*)ownedObject, 40ul);
@@ -49,7 +49,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.qyo(ownedObject);
+                        global::Module1.DestructIFCFileOwner(ownedObject);
                         global::Module1.delete((void*)ownedObject, 40ul);
                     }
                 }

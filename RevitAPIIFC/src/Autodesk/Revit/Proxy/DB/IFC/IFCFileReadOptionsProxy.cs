@@ -52,7 +52,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.qqb(ownedObject);
+                    global::Module1.DestructIFCFileReadOptions(ownedObject);
                     // The destructor call runs first, then the 16-byte block is freed; the size
                     // must match the native allocation.
                     global::Module1.delete((void*)ownedObject, 16ul);
@@ -69,7 +69,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.qqb(ownedObject);
+                        global::Module1.DestructIFCFileReadOptions(ownedObject);
                         global::Module1.delete((void*)ownedObject, 16ul);
                     }
                 }

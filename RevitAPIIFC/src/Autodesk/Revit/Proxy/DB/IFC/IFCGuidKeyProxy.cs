@@ -46,7 +46,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     IFCGuidKey* refObj = owned;
-                    Module1.qps(refObj);
+                    Module1.DestructIFCGuidKey(refObj);
                     Module1.delete(refObj, 8UL);
                 }
                 else if (Module1.req() != null)
@@ -61,7 +61,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     IFCGuidKey* toDelete = owned;
                     if (toDelete != null)
                     {
-                        Module1.qps(toDelete);
+                        Module1.DestructIFCGuidKey(toDelete);
                         Module1.delete(toDelete, 8UL);
                     }
                 }

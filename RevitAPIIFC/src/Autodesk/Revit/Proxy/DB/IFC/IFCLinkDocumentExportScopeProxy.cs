@@ -33,7 +33,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.reo(ownedObject);
+                    global::Module1.DestructIFCLinkDocumentExportScope(ownedObject);
                     global::Module1.delete((void*)ownedObject, 24ul);
                 }
                 else if (global::Module1.req() != null)
@@ -48,7 +48,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.reo(ownedObject);
+                        global::Module1.DestructIFCLinkDocumentExportScope(ownedObject);
                         global::Module1.delete((void*)ownedObject, 24ul);
                     }
                 }

@@ -39,7 +39,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.qoi(ownedObject);
+                    global::Module1.DestructProductWrapper(ownedObject);
                     // The 80-byte size must match the native allocation.
                     global::Module1.delete((void*)ownedObject, 80ul);
                 }
@@ -55,7 +55,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.qoi(ownedObject);
+                        global::Module1.DestructProductWrapper(ownedObject);
                         global::Module1.delete((void*)ownedObject, 80ul);
                     }
                 }

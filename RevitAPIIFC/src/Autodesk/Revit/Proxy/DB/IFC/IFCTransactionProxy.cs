@@ -52,7 +52,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.qsp(ownedObject);
+                    global::Module1.DestructIFCTransaction(ownedObject);
                     global::Module1.delete((void*)ownedObject, 16ul);
                 }
                 else if (global::Module1.req() != null)
@@ -66,7 +66,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.qsp(ownedObject);
+                        global::Module1.DestructIFCTransaction(ownedObject);
                         global::Module1.delete((void*)ownedObject, 16ul);
                     }
                 }

@@ -39,7 +39,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.reh(ownedObject);
+                    global::Module1.DestructIFCAPITmpTrfSetter(ownedObject);
                     // The 32-byte size must match the native allocation of the setter.
                     global::Module1.delete((void*)ownedObject, 32ul);
                 }
@@ -54,7 +54,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
                     {
-                        global::Module1.reh(ownedObject);
+                        global::Module1.DestructIFCAPITmpTrfSetter(ownedObject);
                         global::Module1.delete((void*)ownedObject, 32ul);
                     }
                 }
