@@ -157,27 +157,27 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ngk(DiscardedObjectsHospice* h, IFCLinkDocumentExportScope* p) => Discard(h, p);
-    internal static void ngm(DiscardedObjectsHospice* h, IFCRange* p) => Discard(h, p);
-    internal static void ngq(DiscardedObjectsHospice* h, IFCAPITmpTrfSetter* p) => Discard(h, p);
-    internal static void ngx(DiscardedObjectsHospice* h, IFCAPIProductWrapper* p) => Discard(h, p);
-    internal static void nhh(DiscardedObjectsHospice* h, IFCFamilyInstanceExtrusionExportResults* p) => Discard(h, p);
-    internal static void nhl(DiscardedObjectsHospice* h, IFCLegacyStairOrRamp* p) => Discard(h, p);
-    internal static void nht(DiscardedObjectsHospice* h, HostObjectSubcomponentInfo* p) => Discard(h, p);
-    internal static void nhx(DiscardedObjectsHospice* h, RoofComponents* p) => Discard(h, p);
-    internal static void nia(DiscardedObjectsHospice* h, IFCOpeningData* p) => Discard(h, p);
-    internal static void njw(DiscardedObjectsHospice* h, IFCAPIGeometryInfo* p) => Discard(h, p);
-    internal static void nka(DiscardedObjectsHospice* h, IFCExportBodyParams* p) => Discard(h, p);
-    internal static void nke(DiscardedObjectsHospice* h, IFCLevelInfo* p) => Discard(h, p);
-    internal static void nkg(DiscardedObjectsHospice* h, IFCConnectedWallData* p) => Discard(h, p);
-    internal static void nki(DiscardedObjectsHospice* h, ExporterIFC* p) => Discard(h, p);
-    internal static void nlh(DiscardedObjectsHospice* h, IFCGuidKey* p) => Discard(h, p);
-    internal static void nlk(DiscardedObjectsHospice* h, IFCHybridImportOptions* p) => Discard(h, p);
-    internal static void nln(DiscardedObjectsHospice* h, IFCHybridImport* p) => Discard(h, p);
-    internal static void nmw(DiscardedObjectsHospice* h, IFCFileReadOptions* p) => Discard(h, p);
-    internal static void nmx(DiscardedObjectsHospice* h, IFCFileOwner* p) => Discard(h, p);
-    internal static void nnc(DiscardedObjectsHospice* h, IFCTransaction* p) => Discard(h, p);
-    internal static void nnl(DiscardedObjectsHospice* h, ImporterIFC* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCLinkDocumentExportScope* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCRange* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCAPITmpTrfSetter* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCAPIProductWrapper* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCFamilyInstanceExtrusionExportResults* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCLegacyStairOrRamp* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, HostObjectSubcomponentInfo* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, RoofComponents* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCOpeningData* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCAPIGeometryInfo* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCExportBodyParams* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCLevelInfo* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCConnectedWallData* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, ExporterIFC* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCGuidKey* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCHybridImportOptions* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCHybridImport* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCFileReadOptions* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCFileOwner* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, IFCTransaction* p) => Discard(h, p);
+    internal static void AddToHospice(DiscardedObjectsHospice* h, ImporterIFC* p) => Discard(h, p);
 
     // Weak links.
     internal static ReferenceableClass* qrf(ReferenceableClass* p) => p;

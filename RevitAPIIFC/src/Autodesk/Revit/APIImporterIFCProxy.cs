@@ -94,7 +94,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
                     owned = m_pOwnedObject;
-                    Module1.nnl(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {

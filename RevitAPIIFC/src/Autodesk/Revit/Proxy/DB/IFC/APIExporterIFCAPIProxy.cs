@@ -43,12 +43,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         }
         else if (global::Module1.req() != null)
         {
-           // On the finalizer thread the object is queued on the hospice through nhh instead of
+           // On the finalizer thread the object is queued on the hospice through AddToHospice instead of
            // being destroyed, so DestructIFCFamilyInstanceExtrusionExportResults and delete do not run here.
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nhh(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -113,7 +113,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Same ownership scheme for IFCLegacyStairOrRamp, released through DestructIFCLegacyStairOrRamp, the hospice call nhl
+    /// Same ownership scheme for IFCLegacyStairOrRamp, released through DestructIFCLegacyStairOrRamp, the hospice call AddToHospice
     /// and the size 80.
     /// </summary>
     internal class IFCLegacyStairOrRampProxy: IDisposable
@@ -145,7 +145,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nhl(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -303,7 +303,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nht(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -454,7 +454,7 @@ namespace Autodesk.Revit
 namespace Autodesk.Revit.Proxy.DB.IFC
 {
     /// <summary>
-    /// Same owned-or-weak scheme for RoofComponents, released through DestructRoofComponents, nhx and the size 64.
+    /// Same owned-or-weak scheme for RoofComponents, released through DestructRoofComponents, AddToHospice and the size 64.
     /// </summary>
     internal class RoofComponentsProxy: IDisposable
     {
@@ -483,7 +483,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nhx(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -621,7 +621,7 @@ namespace Autodesk.Revit
 namespace Autodesk.Revit.Proxy.DB.IFC
 {
     /// <summary>
-    /// Same owned-or-weak scheme for IFCOpeningData, released through DestructIFCOpeningData, nia and the size 48.
+    /// Same owned-or-weak scheme for IFCOpeningData, released through DestructIFCOpeningData, AddToHospice and the size 48.
     /// </summary>
     internal class IFCOpeningDataProxy: IDisposable
     {
@@ -650,7 +650,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nia(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -724,7 +724,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Owns one native IFCAPIGeometryInfo, released through DestructIFCAPIGeometryInfo, njw and the size 96.
+    /// Owns one native IFCAPIGeometryInfo, released through DestructIFCAPIGeometryInfo, AddToHospice and the size 96.
     /// </summary>
     internal class IFCGeometryInfoProxy: IDisposable
     {
@@ -755,7 +755,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.njw(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {
@@ -804,7 +804,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
     }
     /// <summary>
-    /// Owns one native IFCExportBodyParams, released through DestructIFCExportBodyParams, nka and the size 168; its
+    /// Owns one native IFCExportBodyParams, released through DestructIFCExportBodyParams, AddToHospice and the size 168; its
     /// exception messages name that native type, not the wrapper.
     /// </summary>
     internal class IFCExtrusionCreationDataProxy: IDisposable
@@ -846,7 +846,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
 
            obj = m_pOwnedObject;
-           global::Module1.nka(pHospice, obj);
+           global::Module1.AddToHospice(pHospice, obj);
         }
         else if (global::Module1.rep())
         {

@@ -49,7 +49,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // The field is re-read here rather than reusing the earlier local, so it gives
                     // the same pointer on this path.
                     owned = m_pOwnedObject;
-                    Module1.nke(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {
@@ -187,7 +187,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 }
                 else if (Module1.req() != null)
                 {
-                    Module1.nkg(Module1.qoy(Module1.req()), m_pOwnedObject);
+                    Module1.AddToHospice(Module1.qoy(Module1.req()), m_pOwnedObject);
                 }
                 else if (Module1.rep())
                 {
@@ -328,7 +328,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
                     owned = m_pOwnedObject;
-                    Module1.nki(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {

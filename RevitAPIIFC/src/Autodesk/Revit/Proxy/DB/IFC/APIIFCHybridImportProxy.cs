@@ -36,7 +36,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
                     owned = m_pOwnedObject;
-                    Module1.nlk(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {
@@ -152,7 +152,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
                     owned = m_pOwnedObject;
-                    Module1.nln(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {

@@ -42,7 +42,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // During finalization the object is queued with the hospice instead of being
                     // destroyed on this thread.
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
-                    global::Module1.nmx(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

@@ -62,7 +62,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // On the finalizer thread the object is handed to the hospice instead of being
                     // destroyed in place.
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
-                    global::Module1.nmw(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

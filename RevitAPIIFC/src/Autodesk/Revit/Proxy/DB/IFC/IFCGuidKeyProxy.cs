@@ -53,7 +53,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
                     owned = m_pOwnedObject;
-                    Module1.nlh(hospice, owned);
+                    Module1.AddToHospice(hospice, owned);
                 }
                 else if (Module1.rep())
                 {

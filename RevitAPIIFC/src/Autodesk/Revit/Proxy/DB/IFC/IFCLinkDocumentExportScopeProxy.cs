@@ -41,7 +41,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
                     // Destruction is deferred to the hospice instead of running on the finalizer
                     // thread.
-                    global::Module1.ngk(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

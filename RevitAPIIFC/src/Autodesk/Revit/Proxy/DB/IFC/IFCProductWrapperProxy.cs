@@ -48,7 +48,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
                     // Hands the object to the hospice instead of destroying it on the finalizer
                     // thread.
-                    global::Module1.ngx(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

@@ -70,7 +70,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 }
                 else if (global::Module1.req() != null)
                 {
-                    global::Module1.ngm(global::Module1.qoy(global::Module1.req()), m_pOwnedObject);
+                    global::Module1.AddToHospice(global::Module1.qoy(global::Module1.req()), m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

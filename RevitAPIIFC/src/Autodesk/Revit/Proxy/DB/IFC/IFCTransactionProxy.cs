@@ -59,7 +59,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
                     // Queues the transaction for release outside the finalizer thread.
-                    global::Module1.nnc(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {

@@ -47,7 +47,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
                     // Queues the setter so it is destroyed outside the finalizer thread.
-                    global::Module1.ngq(hospice, m_pOwnedObject);
+                    global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
                 else if (global::Module1.rep())
                 {
