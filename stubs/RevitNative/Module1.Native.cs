@@ -143,11 +143,11 @@ internal unsafe partial class Module1
     }
 
     // The hospice is always there; finalizers queue their objects on it.
-    internal static DiscardedObjectsHospice* req() => s_hospice;
-    internal static DiscardedObjectsHospice* qoy(DiscardedObjectsHospice* hospice) => hospice;
+    internal static DiscardedObjectsHospice* HospiceInstance() => s_hospice;
+    internal static DiscardedObjectsHospice* HospicePointer(DiscardedObjectsHospice* hospice) => hospice;
 
     // Never destroy on the finalizer thread: the hospice takes every finalized object.
-    internal static bool rep() => false;
+    internal static bool MayDestroyOnFinalizer() => false;
 
     private static void Discard(DiscardedObjectsHospice* hospice, void* p)
     {

@@ -77,7 +77,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// The owned importer is freed now when disposing. On the finalizer path it goes to the
-        /// hospice, or is deleted only if rep() allows it; the pointer is then cleared.
+        /// hospice, or is deleted only if MayDestroyOnFinalizer() allows it; the pointer is then cleared.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -90,13 +90,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructImporterIFC(refObj);
                     Module1.delete(refObj, 360UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     ImporterIFC* toDelete = owned;

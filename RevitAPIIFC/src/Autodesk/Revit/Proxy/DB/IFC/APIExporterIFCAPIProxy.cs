@@ -24,8 +24,8 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       /// <summary>
       /// Frees the owned native object at most once: the early return on null and the reset at the
       /// end make later calls do nothing. With disposing true the object is destroyed on the
-      /// calling thread. During finalization it goes to the hospice when req() is non-null, is
-      /// destroyed directly only when rep() is true, and is otherwise left alone while the field is
+      /// calling thread. During finalization it goes to the hospice when HospiceInstance() is non-null, is
+      /// destroyed directly only when MayDestroyOnFinalizer() is true, and is otherwise left alone while the field is
       /// still cleared.
       /// </summary>
       internal virtual unsafe void ReleaseUnmanagedResources(bool disposing)
@@ -41,18 +41,18 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           // finalization branch below repeats it, so both must change together.
           global::Module1.delete((void*)pObj, 56ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
            // On the finalizer thread the object is queued on the hospice through AddToHospice instead of
            // being destroyed, so DestructIFCFamilyInstanceExtrusionExportResults and delete do not run here.
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
-           // Reached only when req() is null and rep() is true; this repeats the disposing path,
+           // Reached only when HospiceInstance() is null and MayDestroyOnFinalizer() is true; this repeats the disposing path,
            // including the size 56.
            obj = m_pOwnedObject;
            IFCFamilyInstanceExtrusionExportResults* pOwnedObj = obj;
@@ -62,7 +62,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
              global::Module1.delete((void*)pOwnedObj, 56ul);
            }
         }
-        // Cleared on every path past the null check, including when neither req() nor rep()
+        // Cleared on every path past the null check, including when neither HospiceInstance() nor MayDestroyOnFinalizer()
         // allowed a release, so getValidObject treats the wrapper as disposed from here on.
         m_pOwnedObject = null;
       }
@@ -140,14 +140,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructIFCLegacyStairOrRamp(pObj);
           global::Module1.delete((void*)pObj, 80ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            IFCLegacyStairOrRamp* pOwnedObj = obj;
@@ -298,14 +298,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           // 264 is the delete size for this type and must match the finalization branch.
           global::Module1.delete((void*)pObj, 264ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            global::HostObjectSubcomponentInfo* pOwnedObj = obj;
@@ -478,14 +478,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructRoofComponents(pObj);
           global::Module1.delete((void*)pObj, 64ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            global::RoofComponents* pOwnedObj = obj;
@@ -645,14 +645,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructIFCOpeningData(pObj);
           global::Module1.delete((void*)pObj, 48ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            global::IFCOpeningData* pOwnedObj = obj;
@@ -750,14 +750,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructIFCAPIGeometryInfo(pObj);
           global::Module1.delete((void*)pObj, 96ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            IFCAPIGeometryInfo* pOwnedObj = obj;
@@ -841,14 +841,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructIFCExportBodyParams(pObj);
           global::Module1.delete((void*)pObj, 168ul);
         }
-        else if (global::Module1.req() != null)
+        else if (global::Module1.HospiceInstance() != null)
         {
-           DiscardedObjectsHospice* pHospice = global::Module1.qoy(global::Module1.req());
+           DiscardedObjectsHospice* pHospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
 
            obj = m_pOwnedObject;
            global::Module1.AddToHospice(pHospice, obj);
         }
-        else if (global::Module1.rep())
+        else if (global::Module1.MayDestroyOnFinalizer())
         {
            obj = m_pOwnedObject;
            IFCExportBodyParams* pOwnedObj = obj;

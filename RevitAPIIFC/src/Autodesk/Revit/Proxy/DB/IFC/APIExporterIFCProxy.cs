@@ -28,7 +28,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// Frees the owned native object at most once, because the pointer is cleared afterwards.
         /// When disposing, it is destroyed and deleted at once. On the finalizer path it is handed
         /// to the discarded-objects hospice if one exists, otherwise it is deleted only when
-        /// Module1.rep() allows it. If neither holds, the pointer is dropped without freeing.
+        /// Module1.MayDestroyOnFinalizer() allows it. If neither holds, the pointer is dropped without freeing.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -43,15 +43,15 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructIFCLevelInfo(refObj);
                     Module1.delete(refObj, 104UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     // The field is re-read here rather than reusing the earlier local, so it gives
                     // the same pointer on this path.
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     IFCLevelInfo* toDelete = owned;
@@ -185,11 +185,11 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     Module1.delete(owned, 16UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    Module1.AddToHospice(Module1.qoy(Module1.req()), m_pOwnedObject);
+                    Module1.AddToHospice(Module1.HospicePointer(Module1.HospiceInstance()), m_pOwnedObject);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     Module1.delete(m_pOwnedObject, 16UL);
                 }
@@ -311,7 +311,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// Release is used only here for owned exporters. On the finalizer path the object is
-        /// deferred to the hospice, or deleted only when Module1.rep() allows it.
+        /// deferred to the hospice, or deleted only when Module1.MayDestroyOnFinalizer() allows it.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -324,13 +324,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructExporterIFC(refObj);
                     Module1.delete(refObj, 496UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     ExporterIFC* toDelete = owned;

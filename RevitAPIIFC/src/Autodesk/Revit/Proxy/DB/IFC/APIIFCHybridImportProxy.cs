@@ -19,7 +19,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// While disposing, the object is destroyed and freed at once. On the finalizer path it is
-        /// left to the hospice, and freed here only if rep() allows it with no hospice present.
+        /// left to the hospice, and freed here only if MayDestroyOnFinalizer() allows it with no hospice present.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -32,13 +32,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructIFCHybridImportOptions(refObj);
                     Module1.delete(refObj, 24UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     IFCHybridImportOptions* toDelete = owned;
@@ -135,7 +135,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// Release happens at most once, and the branches are ordered: dispose first, then the
-        /// hospice, then a rep()-gated delete.
+        /// hospice, then a MayDestroyOnFinalizer()-gated delete.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -148,13 +148,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructIFCHybridImport(refObj);
                     Module1.delete(refObj, 24UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     IFCHybridImport* toDelete = owned;

@@ -37,14 +37,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // allocation.
                     global::Module1.delete((void*)ownedObject, 40ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
                     // During finalization the object is queued with the hospice instead of being
                     // destroyed on this thread.
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)

@@ -42,7 +42,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// Three release paths: an explicit dispose destroys the object at once; a finalizer hands
-        /// it to the hospice when one exists; otherwise it is destroyed inline only when rep()
+        /// it to the hospice when one exists; otherwise it is destroyed inline only when MayDestroyOnFinalizer()
         /// allows it. In every path the field is then cleared, so a second call does nothing.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -57,14 +57,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // must match the native allocation.
                     global::Module1.delete((void*)ownedObject, 16ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
                     // On the finalizer thread the object is handed to the hospice instead of being
                     // destroyed in place.
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)

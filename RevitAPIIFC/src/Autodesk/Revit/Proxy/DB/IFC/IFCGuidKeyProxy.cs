@@ -35,7 +35,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// Destroy and delete the 8-byte key when disposing. On the finalizer path it is deferred
-        /// to the hospice, or deleted only when rep() allows it. The pointer is cleared afterwards
+        /// to the hospice, or deleted only when MayDestroyOnFinalizer() allows it. The pointer is cleared afterwards
         /// so release happens at most once.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -49,13 +49,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     Module1.DestructIFCGuidKey(refObj);
                     Module1.delete(refObj, 8UL);
                 }
-                else if (Module1.req() != null)
+                else if (Module1.HospiceInstance() != null)
                 {
-                    DiscardedObjectsHospice* hospice = Module1.qoy(Module1.req());
+                    DiscardedObjectsHospice* hospice = Module1.HospicePointer(Module1.HospiceInstance());
                     owned = m_pOwnedObject;
                     Module1.AddToHospice(hospice, owned);
                 }
-                else if (Module1.rep())
+                else if (Module1.MayDestroyOnFinalizer())
                 {
                     owned = m_pOwnedObject;
                     IFCGuidKey* toDelete = owned;

@@ -23,7 +23,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// Releases only the owned pointer. An explicit dispose destroys the object and frees its
-        /// 24 bytes. A finalizer defers to the hospice, or destroys it inline only when rep()
+        /// 24 bytes. A finalizer defers to the hospice, or destroys it inline only when MayDestroyOnFinalizer()
         /// allows.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -36,14 +36,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::Module1.DestructIFCLinkDocumentExportScope(ownedObject);
                     global::Module1.delete((void*)ownedObject, 24ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     // Destruction is deferred to the hospice instead of running on the finalizer
                     // thread.
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)

@@ -29,7 +29,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// An explicit dispose destroys the wrapper and frees its 80 bytes. A finalizer defers to
-        /// the hospice when one exists, or destroys it inline only if rep() allows. The weak handle
+        /// the hospice when one exists, or destroys it inline only if MayDestroyOnFinalizer() allows. The weak handle
         /// is not released here.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -43,14 +43,14 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // The 80-byte size must match the native allocation.
                     global::Module1.delete((void*)ownedObject, 80ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     // Hands the object to the hospice instead of destroying it on the finalizer
                     // thread.
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)

@@ -56,7 +56,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// An explicit dispose frees the 16 bytes at once. A finalizer hands the range to the
-        /// hospice when one exists, and otherwise frees it only if rep() allows. The pointer is
+        /// hospice when one exists, and otherwise frees it only if MayDestroyOnFinalizer() allows. The pointer is
         /// cleared afterwards in every case.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -68,11 +68,11 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     global::Module1.delete((void*)ownedObject, 16ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
-                    global::Module1.AddToHospice(global::Module1.qoy(global::Module1.req()), m_pOwnedObject);
+                    global::Module1.AddToHospice(global::Module1.HospicePointer(global::Module1.HospiceInstance()), m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     global::Module1.delete((void*)m_pOwnedObject, 16ul);
                 }

@@ -42,7 +42,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// An explicit dispose destroys the transaction and frees its 16 bytes. A finalizer defers
-        /// to the hospice when one exists, and otherwise destroys it only if rep() allows. The
+        /// to the hospice when one exists, and otherwise destroys it only if MayDestroyOnFinalizer() allows. The
         /// pointer is then cleared, so repeated calls are harmless.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -55,13 +55,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::Module1.DestructIFCTransaction(ownedObject);
                     global::Module1.delete((void*)ownedObject, 16ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     // Queues the transaction for release outside the finalizer thread.
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)

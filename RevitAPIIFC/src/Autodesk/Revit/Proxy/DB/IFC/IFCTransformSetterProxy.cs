@@ -29,7 +29,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         /// <summary>
         /// An explicit dispose destroys the setter and frees its 32 bytes. A finalizer defers to
-        /// the hospice, or destroys it inline only when rep() allows. Only the owned pointer is
+        /// the hospice, or destroys it inline only when MayDestroyOnFinalizer() allows. Only the owned pointer is
         /// handled here.
         /// </summary>
         internal virtual unsafe void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -43,13 +43,13 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     // The 32-byte size must match the native allocation of the setter.
                     global::Module1.delete((void*)ownedObject, 32ul);
                 }
-                else if (global::Module1.req() != null)
+                else if (global::Module1.HospiceInstance() != null)
                 {
-                    global::DiscardedObjectsHospice* hospice = global::Module1.qoy(global::Module1.req());
+                    global::DiscardedObjectsHospice* hospice = global::Module1.HospicePointer(global::Module1.HospiceInstance());
                     // Queues the setter so it is destroyed outside the finalizer thread.
                     global::Module1.AddToHospice(hospice, m_pOwnedObject);
                 }
-                else if (global::Module1.rep())
+                else if (global::Module1.MayDestroyOnFinalizer())
                 {
                     ownedObject = m_pOwnedObject;
                     if (ownedObject != null)
