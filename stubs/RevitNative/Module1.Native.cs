@@ -224,10 +224,10 @@ internal unsafe partial class Module1
     internal static void* mwi(WeakIFCOpeningDataPtr* p, uint flags) => DeleteLink(p, flags);
     internal static void* mwj(WeakRoofComponentsPtr* p, uint flags) => DeleteLink(p, flags);
     internal static void* mwk(WeakHostObjectSubcomponentInfoPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwl(ajp* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwm(ajo* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwn(ajn* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwo(ajm* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwl(WeakIFCAPIProductWrapperPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwm(WeakIFCAPITmpTrfSetterPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwn(WeakIFCLinkDocumentExportScopePtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* mwo(WeakIFCFileOwnerPtr* p, uint flags) => DeleteLink(p, flags);
 
     internal static void validateManagedInstance(void* weakLink)
     {

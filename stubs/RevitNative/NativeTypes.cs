@@ -67,10 +67,10 @@ internal unsafe struct ProxyLink
 
 // Blocks that hold one ProxyLink, one per weak holder.
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ProxyLinkHandle { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ajm { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ajn { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ajo { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ajp { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WeakIFCFileOwnerPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WeakIFCLinkDocumentExportScopePtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WeakIFCAPITmpTrfSetterPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct WeakIFCAPIProductWrapperPtr { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeWeakHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeWeakImporterHandle { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct NativeWeakHybridImportHandle { }

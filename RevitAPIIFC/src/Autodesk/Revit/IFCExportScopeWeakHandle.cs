@@ -9,7 +9,7 @@ namespace Autodesk.Revit
     /// </summary>
     internal class IFCExportScopeWeakHandle : IDisposable
     {
-        private unsafe ajn *m_weakPtr;
+        private unsafe WeakIFCLinkDocumentExportScopePtr *m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCExportScopeWeakHandle()
@@ -30,9 +30,9 @@ namespace Autodesk.Revit
         {
             deleteWeakPointer();
             // Allocates an 8-byte link block that is later filled in place by qrg.
-            ajn* allocated = (ajn*)Module1.@new(8ul);
+            WeakIFCLinkDocumentExportScopePtr* allocated = (WeakIFCLinkDocumentExportScopePtr*)Module1.@new(8ul);
             bool constructed = false;
-            ajn* weakPtr;
+            WeakIFCLinkDocumentExportScopePtr* weakPtr;
             try 
             {
                 if (allocated != null)
@@ -83,7 +83,7 @@ namespace Autodesk.Revit
         {
             try 
             {
-                ajn* weakPtr = m_weakPtr;
+                WeakIFCLinkDocumentExportScopePtr* weakPtr = m_weakPtr;
                 if (weakPtr != null)
                 {
                     // Frees only the link block; the export scope it points to is left alone.

@@ -9,7 +9,7 @@ namespace Autodesk.Revit
     /// </summary>
     internal class IFCFileOwnerWeakHandle : IDisposable
     {
-        private unsafe ajm *m_weakPtr;
+        private unsafe WeakIFCFileOwnerPtr *m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
 
         ~IFCFileOwnerWeakHandle()
@@ -32,7 +32,7 @@ namespace Autodesk.Revit
         {
             try 
             {
-                ajm* weakPtr = m_weakPtr;
+                WeakIFCFileOwnerPtr* weakPtr = m_weakPtr;
                 if (weakPtr != null)
                 {
                     // Deletes the link object itself, not the owner it points to.

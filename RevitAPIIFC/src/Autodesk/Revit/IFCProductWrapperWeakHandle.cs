@@ -8,12 +8,12 @@ namespace Autodesk.Revit
     /// </summary>
     internal class IFCProductWrapperWeakHandle : IDisposable
     {
-        private unsafe ajp *m_weakPtr;
+        private unsafe WeakIFCAPIProductWrapperPtr *m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCProductWrapperWeakHandle(IFCAPIProductWrapper* pObject)
         {
-            m_weakPtr = (ajp*)Module1.@new(8ul);
+            m_weakPtr = (WeakIFCAPIProductWrapperPtr*)Module1.@new(8ul);
             Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
         }
 
@@ -36,7 +36,7 @@ namespace Autodesk.Revit
         {
             try 
             {
-                ajp* weakPtr = m_weakPtr;
+                WeakIFCAPIProductWrapperPtr* weakPtr = m_weakPtr;
                 if (weakPtr != null)
                 {
                     // Frees only the link; the product wrapper it points to is left untouched.

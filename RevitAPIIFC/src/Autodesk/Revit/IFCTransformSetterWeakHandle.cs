@@ -8,12 +8,12 @@ namespace Autodesk.Revit
     /// </summary>
     internal class IFCTransformSetterWeakHandle : IDisposable
     {
-        private unsafe ajo *m_weakPtr;
+        private unsafe WeakIFCAPITmpTrfSetterPtr *m_weakPtr;
         internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCTransformSetterWeakHandle(IFCAPITmpTrfSetter* pObject)
         {
-            m_weakPtr = (ajo*)Module1.@new(8ul);
+            m_weakPtr = (WeakIFCAPITmpTrfSetterPtr*)Module1.@new(8ul);
             Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
         }
 
@@ -37,7 +37,7 @@ namespace Autodesk.Revit
         {
             try 
             {
-                ajo* weakPtr = m_weakPtr;
+                WeakIFCAPITmpTrfSetterPtr* weakPtr = m_weakPtr;
                 if (weakPtr != null)
                 {
                     // Deletes the link block itself.
