@@ -180,9 +180,9 @@ internal unsafe partial class Module1
     internal static void AddToHospice(DiscardedObjectsHospice* h, ImporterIFC* p) => Discard(h, p);
 
     // Weak links.
-    internal static ReferenceableClass* qrf(ReferenceableClass* p) => p;
+    internal static ReferenceableClass* AsReferenceable(ReferenceableClass* p) => p;
 
-    internal static void qrg(ProxyLink* link, ReferenceableClass* target)
+    internal static void ConstructProxyLink(ProxyLink* link, ReferenceableClass* target)
     {
         link->m_target = target;
         if (target != null)
@@ -194,7 +194,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void* qqz(ProxyLink* link) => link->m_target;
+    internal static void* GetProxyLinkTarget(ProxyLink* link) => link->m_target;
 
     internal static void DestroyProxyLink(ProxyLink* link)
     {
@@ -216,18 +216,18 @@ internal unsafe partial class Module1
         return link;
     }
 
-    internal static void* mwc(NativeWeakImporterHandle* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwd(NativeWeakHybridImportHandle* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwe(NativeWeakHybridImportOptionsHandle* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwg(NativeWeakHandle* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwh(WeakIFCLevelInfoPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwi(WeakIFCOpeningDataPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwj(WeakRoofComponentsPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwk(WeakHostObjectSubcomponentInfoPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwl(WeakIFCAPIProductWrapperPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwm(WeakIFCAPITmpTrfSetterPtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwn(WeakIFCLinkDocumentExportScopePtr* p, uint flags) => DeleteLink(p, flags);
-    internal static void* mwo(WeakIFCFileOwnerPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(NativeWeakImporterHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(NativeWeakHybridImportHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(NativeWeakHybridImportOptionsHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(NativeWeakHandle* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCLevelInfoPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCOpeningDataPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakRoofComponentsPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakHostObjectSubcomponentInfoPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCAPIProductWrapperPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCAPITmpTrfSetterPtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCLinkDocumentExportScopePtr* p, uint flags) => DeleteLink(p, flags);
+    internal static void* DeleteWeakLink(WeakIFCFileOwnerPtr* p, uint flags) => DeleteLink(p, flags);
 
     internal static void validateManagedInstance(void* weakLink)
     {

@@ -13,12 +13,12 @@ namespace Autodesk.Revit
     internal class WeakImporterHolder : IDisposable
     {
         private unsafe NativeWeakImporterHandle* m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe ImporterIFC* getValidPtr()
         {
             Module1.validateManagedInstance((void*)m_weakPtr);
-            ImporterIFC* ptr = (ImporterIFC*)Module1.qqz((ProxyLink*)m_weakPtr);
+            ImporterIFC* ptr = (ImporterIFC*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)ptr);
             return ptr;
         }
@@ -32,7 +32,7 @@ namespace Autodesk.Revit
             {
                 if (m_weakPtr != null)
                 {
-                    Module1.mwc(m_weakPtr, 1U);
+                    Module1.DeleteWeakLink(m_weakPtr, 1U);
                 }
             }
             finally

@@ -10,7 +10,7 @@ namespace Autodesk.Revit
     internal class IFCExportScopeWeakHandle : IDisposable
     {
         private unsafe WeakIFCLinkDocumentExportScopePtr *m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCExportScopeWeakHandle()
         {
@@ -29,7 +29,7 @@ namespace Autodesk.Revit
         internal unsafe void assign(IFCLinkDocumentExportScope* pObject)
         {
             deleteWeakPointer();
-            // Allocates an 8-byte link block that is later filled in place by qrg.
+            // Allocates an 8-byte link block that is later filled in place by ConstructProxyLink.
             WeakIFCLinkDocumentExportScopePtr* allocated = (WeakIFCLinkDocumentExportScopePtr*)Module1.@new(8ul);
             bool constructed = false;
             WeakIFCLinkDocumentExportScopePtr* weakPtr;
@@ -40,13 +40,13 @@ namespace Autodesk.Revit
                     ReferenceableClass* target;
                     if (pObject != null)
                     {
-                        target = Module1.qrf((ReferenceableClass*)pObject);
+                        target = Module1.AsReferenceable((ReferenceableClass*)pObject);
                     }
                     else
                     {
                         target = null;
                     }
-                    Module1.qrg((ProxyLink*)allocated, target);
+                    Module1.ConstructProxyLink((ProxyLink*)allocated, target);
                     weakPtr = allocated;
                 }
                 else
@@ -73,7 +73,7 @@ namespace Autodesk.Revit
             Module1.validateManagedInstance((void*)m_weakPtr);
             // Resolves the link and checks the target, so an export scope that has been destroyed
             // fails here.
-            IFCLinkDocumentExportScope* validPtr = (IFCLinkDocumentExportScope*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCLinkDocumentExportScope* validPtr = (IFCLinkDocumentExportScope*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
             GC.KeepAlive((object)this);
             return validPtr;
@@ -87,7 +87,7 @@ namespace Autodesk.Revit
                 if (weakPtr != null)
                 {
                     // Frees only the link block; the export scope it points to is left alone.
-                    Module1.mwn(weakPtr, 1u);
+                    Module1.DeleteWeakLink(weakPtr, 1u);
                 }
             } finally
             {

@@ -10,7 +10,7 @@ namespace Autodesk.Revit
     internal class IFCFileOwnerWeakHandle : IDisposable
     {
         private unsafe WeakIFCFileOwnerPtr *m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         ~IFCFileOwnerWeakHandle()
         {
@@ -22,7 +22,7 @@ namespace Autodesk.Revit
             // Both the link and its target are checked, so a link whose target is gone fails here
             // instead of returning a dangling pointer.
             Module1.validateManagedInstance((void*)m_weakPtr);
-            IFCFileOwner* validPtr = (IFCFileOwner*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCFileOwner* validPtr = (IFCFileOwner*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
             GC.KeepAlive((object)this);
             return validPtr;
@@ -36,7 +36,7 @@ namespace Autodesk.Revit
                 if (weakPtr != null)
                 {
                     // Deletes the link object itself, not the owner it points to.
-                    Module1.mwo(weakPtr, 1u);
+                    Module1.DeleteWeakLink(weakPtr, 1u);
                 }
             } finally
             {

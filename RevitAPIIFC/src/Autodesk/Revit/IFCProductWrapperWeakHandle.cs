@@ -9,12 +9,12 @@ namespace Autodesk.Revit
     internal class IFCProductWrapperWeakHandle : IDisposable
     {
         private unsafe WeakIFCAPIProductWrapperPtr *m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCProductWrapperWeakHandle(IFCAPIProductWrapper* pObject)
         {
             m_weakPtr = (WeakIFCAPIProductWrapperPtr*)Module1.@new(8ul);
-            Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+            Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
         }
 
         ~IFCProductWrapperWeakHandle()
@@ -26,7 +26,7 @@ namespace Autodesk.Revit
         {
             // Validates the link and its target, so a destroyed product wrapper fails here.
             Module1.validateManagedInstance((void*)m_weakPtr);
-            IFCAPIProductWrapper* validPtr = (IFCAPIProductWrapper*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCAPIProductWrapper* validPtr = (IFCAPIProductWrapper*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
             GC.KeepAlive((object)this);
             return validPtr;
@@ -40,7 +40,7 @@ namespace Autodesk.Revit
                 if (weakPtr != null)
                 {
                     // Frees only the link; the product wrapper it points to is left untouched.
-                    Module1.mwl(weakPtr, 1u);
+                    Module1.DeleteWeakLink(weakPtr, 1u);
                 }
             } finally
             {

@@ -9,12 +9,12 @@ namespace Autodesk.Revit
     internal class IFCTransformSetterWeakHandle : IDisposable
     {
         private unsafe WeakIFCAPITmpTrfSetterPtr *m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe IFCTransformSetterWeakHandle(IFCAPITmpTrfSetter* pObject)
         {
             m_weakPtr = (WeakIFCAPITmpTrfSetterPtr*)Module1.@new(8ul);
-            Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+            Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
         }
 
         ~IFCTransformSetterWeakHandle()
@@ -27,7 +27,7 @@ namespace Autodesk.Revit
             // Fails when the link is missing or its setter has been destroyed, instead of
             // returning a dangling pointer.
             Module1.validateManagedInstance((void*)m_weakPtr);
-            IFCAPITmpTrfSetter* validPtr = (IFCAPITmpTrfSetter*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCAPITmpTrfSetter* validPtr = (IFCAPITmpTrfSetter*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
             GC.KeepAlive((object)this);
             return validPtr;
@@ -41,7 +41,7 @@ namespace Autodesk.Revit
                 if (weakPtr != null)
                 {
                     // Deletes the link block itself.
-                    Module1.mwm(weakPtr, 1u);
+                    Module1.DeleteWeakLink(weakPtr, 1u);
                 }
             } finally
             {

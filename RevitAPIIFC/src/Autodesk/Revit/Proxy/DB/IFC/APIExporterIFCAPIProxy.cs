@@ -199,22 +199,22 @@ namespace Autodesk.Revit
 {
     /// <summary>
     /// Holds a native weak pointer to a HostObjectSubcomponentInfo; disposing deletes that weak
-    /// pointer through mwk.
+    /// pointer through DeleteWeakLink.
     /// </summary>
     internal class HostObjectSubcomponentInfoWeakRef: IDisposable
     {
       private unsafe WeakHostObjectSubcomponentInfoPtr* m_weakPtr;
-      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
       internal unsafe HostObjectSubcomponentInfoWeakRef(global::HostObjectSubcomponentInfo* pObject)
       {
         m_weakPtr = (WeakHostObjectSubcomponentInfoPtr*)Module1.@new(8ul);
-        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
       }
 
       /// <summary>
-      /// The finally clears the field even if mwk throws, so a second call can never pass the same
-      /// weak pointer to mwk again.
+      /// The finally clears the field even if DeleteWeakLink throws, so a second call can never pass the same
+      /// weak pointer to DeleteWeakLink again.
       /// </summary>
       private unsafe void deleteWeakPointer()
       {
@@ -222,7 +222,7 @@ namespace Autodesk.Revit
         {
           var weakPtr = m_weakPtr;
           if (weakPtr != null)
-            Module1.mwk(weakPtr, 1u);
+            Module1.DeleteWeakLink(weakPtr, 1u);
         }
         finally
         {
@@ -231,14 +231,14 @@ namespace Autodesk.Revit
       }
       
       /// <summary>
-      /// The weak pointer goes through validateManagedInstance before qqz reads it, and the
+      /// The weak pointer goes through validateManagedInstance before GetProxyLinkTarget reads it, and the
       /// resolved object goes through validateNativeInstance before it is returned. KeepAlive keeps
       /// this wrapper from being collected while m_weakPtr is still in use.
       /// </summary>
       internal unsafe global::HostObjectSubcomponentInfo* getValidPtr()
       {
         Module1.validateManagedInstance(m_weakPtr);
-        global::HostObjectSubcomponentInfo* ownedPointer = (global::HostObjectSubcomponentInfo*) Module1.qqz((ProxyLink*)m_weakPtr);
+        global::HostObjectSubcomponentInfo* ownedPointer = (global::HostObjectSubcomponentInfo*) Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
         Module1.validateNativeInstance(ownedPointer);
         GC.KeepAlive(this);
         return ownedPointer;
@@ -394,17 +394,17 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 namespace Autodesk.Revit
 {
     /// <summary>
-    /// Same weak-pointer scheme for RoofComponents, deleted through mwj.
+    /// Same weak-pointer scheme for RoofComponents, deleted through DeleteWeakLink.
     /// </summary>
     internal class RoofComponentsWeakRef: IDisposable
     {
       private unsafe WeakRoofComponentsPtr* m_weakPtr;
-      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
       internal unsafe RoofComponentsWeakRef(global::RoofComponents* pObject)
       {
         m_weakPtr = (WeakRoofComponentsPtr*)Module1.@new(8ul);
-        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
       }
 
       private unsafe void deleteWeakPointer()
@@ -413,7 +413,7 @@ namespace Autodesk.Revit
         {
           var weakPtr = m_weakPtr;
           if (weakPtr != null)
-            Module1.mwj(weakPtr, 1u);
+            Module1.DeleteWeakLink(weakPtr, 1u);
         }
         finally
         {
@@ -424,7 +424,7 @@ namespace Autodesk.Revit
       internal unsafe global::RoofComponents* getValidPtr()
       {
         Module1.validateManagedInstance(m_weakPtr);
-        global::RoofComponents* ownedPointer = (global::RoofComponents*) Module1.qqz((ProxyLink*)m_weakPtr);
+        global::RoofComponents* ownedPointer = (global::RoofComponents*) Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
         Module1.validateNativeInstance(ownedPointer);
         GC.KeepAlive(this);
         return ownedPointer;
@@ -561,17 +561,17 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 namespace Autodesk.Revit
 {
     /// <summary>
-    /// Same weak-pointer scheme for IFCOpeningData, deleted through mwi.
+    /// Same weak-pointer scheme for IFCOpeningData, deleted through DeleteWeakLink.
     /// </summary>
     internal class IFCOpeningDataWeakRef: IDisposable
     {
       private unsafe WeakIFCOpeningDataPtr* m_weakPtr;
-      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
       internal unsafe IFCOpeningDataWeakRef(global::IFCOpeningData* pObject)
       {
         m_weakPtr = (WeakIFCOpeningDataPtr*)Module1.@new(8ul);
-        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
       }
 
       private unsafe void deleteWeakPointer()
@@ -580,7 +580,7 @@ namespace Autodesk.Revit
         {
           var weakPtr = m_weakPtr;
           if (weakPtr != null)
-            Module1.mwi(weakPtr, 1u);
+            Module1.DeleteWeakLink(weakPtr, 1u);
         }
         finally
         {
@@ -591,7 +591,7 @@ namespace Autodesk.Revit
       internal unsafe global::IFCOpeningData* getValidPtr()
       {
         Module1.validateManagedInstance(m_weakPtr);
-        global::IFCOpeningData* ownedPointer = (global::IFCOpeningData*) Module1.qqz((ProxyLink*)m_weakPtr);
+        global::IFCOpeningData* ownedPointer = (global::IFCOpeningData*) Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
         Module1.validateNativeInstance(ownedPointer);
         GC.KeepAlive(this);
         return ownedPointer;
@@ -899,17 +899,17 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 namespace Autodesk.Revit
 {
     /// <summary>
-    /// Same weak-pointer scheme for IFCLevelInfo, deleted through mwh.
+    /// Same weak-pointer scheme for IFCLevelInfo, deleted through DeleteWeakLink.
     /// </summary>
     internal class IFCLevelInfoWeakRef: IDisposable
     {
       private unsafe WeakIFCLevelInfoPtr* m_weakPtr;
-      internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+      internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
       internal unsafe IFCLevelInfoWeakRef(global::IFCLevelInfo* pObject)
       {
         m_weakPtr = (WeakIFCLevelInfoPtr*)Module1.@new(8ul);
-        Module1.qrg((ProxyLink*)m_weakPtr, Module1.qrf((ReferenceableClass*)pObject));
+        Module1.ConstructProxyLink((ProxyLink*)m_weakPtr, Module1.AsReferenceable((ReferenceableClass*)pObject));
       }
 
       private unsafe void deleteWeakPointer()
@@ -918,7 +918,7 @@ namespace Autodesk.Revit
         {
           var weakPtr = m_weakPtr;
           if (weakPtr != null)
-            Module1.mwh(weakPtr, 1u);
+            Module1.DeleteWeakLink(weakPtr, 1u);
         }
         finally
         {
@@ -929,7 +929,7 @@ namespace Autodesk.Revit
       internal unsafe global::IFCLevelInfo* getValidPtr()
       {
         Module1.validateManagedInstance(m_weakPtr);
-        global::IFCLevelInfo* ownedPointer = (global::IFCLevelInfo*) Module1.qqz((ProxyLink*)m_weakPtr);
+        global::IFCLevelInfo* ownedPointer = (global::IFCLevelInfo*) Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
         Module1.validateNativeInstance(ownedPointer);
         GC.KeepAlive(this);
         return ownedPointer;

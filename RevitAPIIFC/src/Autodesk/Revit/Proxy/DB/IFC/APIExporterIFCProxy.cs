@@ -239,12 +239,12 @@ namespace Autodesk.Revit
         /// Native weak handle; it is null before assignment and again after deletion.
         /// </summary>
         private unsafe NativeWeakHandle* m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
 
         internal unsafe ExporterIFC* getValidPtr()
         {
             Module1.validateManagedInstance((void*)m_weakPtr);
-            ExporterIFC* ptr = (ExporterIFC*)Module1.qqz((ProxyLink*)m_weakPtr);
+            ExporterIFC* ptr = (ExporterIFC*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)ptr);
             return ptr;
         }
@@ -262,7 +262,7 @@ namespace Autodesk.Revit
             {
                 if (m_weakPtr != null)
                 {
-                    Module1.mwg(m_weakPtr, 1U);
+                    Module1.DeleteWeakLink(m_weakPtr, 1U);
                 }
             }
             finally

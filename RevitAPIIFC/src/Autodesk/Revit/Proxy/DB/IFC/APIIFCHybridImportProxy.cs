@@ -279,7 +279,7 @@ namespace Autodesk.Revit
     internal class WeakHybridImportOptionsHolder : IDisposable
     {
         private unsafe NativeWeakHybridImportOptionsHandle* m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();
 
@@ -290,7 +290,7 @@ namespace Autodesk.Revit
         internal unsafe IFCHybridImportOptions* getValidPtr()
         {
             Module1.validateManagedInstance((void*)m_weakPtr);
-            IFCHybridImportOptions* ptr = (IFCHybridImportOptions*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCHybridImportOptions* ptr = (IFCHybridImportOptions*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)ptr);
             GC.KeepAlive(this);
             return ptr;
@@ -306,7 +306,7 @@ namespace Autodesk.Revit
             {
                 if (m_weakPtr != null)
                 {
-                    Module1.mwe(m_weakPtr, 1U);
+                    Module1.DeleteWeakLink(m_weakPtr, 1U);
                 }
             }
             finally
@@ -338,7 +338,7 @@ namespace Autodesk.Revit
     internal class WeakHybridImportHolder : IDisposable
     {
         private unsafe NativeWeakHybridImportHandle* m_weakPtr;
-        internal unsafe bool isValid() => m_weakPtr != null && Module1.qqz((ProxyLink*)m_weakPtr) != null;
+        internal unsafe bool isValid() => m_weakPtr != null && Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr) != null;
         internal unsafe WeakHybridImportHolder() => m_weakPtr = null;
         private unsafe void OnDispose() => deleteWeakPointer();
         private unsafe void OnFinalize() => deleteWeakPointer();
@@ -360,10 +360,10 @@ namespace Autodesk.Revit
                 {
                     ReferenceableClass* refClass;
                     if (pObject != null)
-                        refClass = Module1.qrf((ReferenceableClass*)pObject);
+                        refClass = Module1.AsReferenceable((ReferenceableClass*)pObject);
                     else
                         refClass = null;
-                    Module1.qrg((ProxyLink*)allocated, refClass);
+                    Module1.ConstructProxyLink((ProxyLink*)allocated, refClass);
                     result = allocated;
                     success = true;
                 }
@@ -392,7 +392,7 @@ namespace Autodesk.Revit
         internal unsafe IFCHybridImport* getValidPtr()
         {
             Module1.validateManagedInstance((void*)m_weakPtr);
-            IFCHybridImport* ptr = (IFCHybridImport*)Module1.qqz((ProxyLink*)m_weakPtr);
+            IFCHybridImport* ptr = (IFCHybridImport*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)ptr);
             GC.KeepAlive(this);
             return ptr;
@@ -404,7 +404,7 @@ namespace Autodesk.Revit
             {
                 if (m_weakPtr != null)
                 {
-                    Module1.mwd(m_weakPtr, 1U);
+                    Module1.DeleteWeakLink(m_weakPtr, 1U);
                 }
             }
             finally
