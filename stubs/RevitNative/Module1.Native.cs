@@ -60,36 +60,36 @@ internal unsafe partial class Module1
         Marshal.FreeHGlobal((IntPtr)p);
     }
 
-    internal static IFCRange* mbo() => (IFCRange*)@new(16UL);
+    internal static IFCRange* NewIFCRange() => (IFCRange*)@new(16UL);
 
-    internal static IFCRange* mbo(double start, double end)
+    internal static IFCRange* NewIFCRange(double start, double end)
     {
-        IFCRange* range = mbo();
+        IFCRange* range = NewIFCRange();
         range->start = start;
         range->end = end;
         return range;
     }
 
-    internal static IFCRange* mbo(IFCRangeProxy from)
+    internal static IFCRange* NewIFCRange(IFCRangeProxy from)
     {
         IFCRange* source = from.getNativeObjectAsIFCRange();
-        return mbo(source->start, source->end);
+        return NewIFCRange(source->start, source->end);
     }
 
-    internal static IFCExportBodyParams* mdo() => (IFCExportBodyParams*)@new(168UL);
+    internal static IFCExportBodyParams* NewIFCExportBodyParams() => (IFCExportBodyParams*)@new(168UL);
 
-    internal static IFCGuidKey* mfy(string ifcGuid)
+    internal static IFCGuidKey* NewIFCGuidKey(string ifcGuid)
     {
         IFCGuidKey* key = (IFCGuidKey*)@new(8UL);
         key->m_guid = Marshal.StringToHGlobalUni(ifcGuid);
         return key;
     }
 
-    internal static IFCGuidKey* mfy(IFCGuidKeyProxy other) => mfy(Marshal.PtrToStringUni(other.getNativeObjectAsIFCGuidKey()->m_guid));
+    internal static IFCGuidKey* NewIFCGuidKey(IFCGuidKeyProxy other) => NewIFCGuidKey(Marshal.PtrToStringUni(other.getNativeObjectAsIFCGuidKey()->m_guid));
 
-    internal static IFCFileReadOptions* mhd() => (IFCFileReadOptions*)@new(16UL);
+    internal static IFCFileReadOptions* NewIFCFileReadOptions() => (IFCFileReadOptions*)@new(16UL);
 
-    internal static IFCTransaction* mhh(IFCFileProxy file)
+    internal static IFCTransaction* NewIFCTransaction(IFCFileProxy file)
     {
         IFCFileOwner* owner = file.getNativeObjectAsIFCFileOwner();
         IFCTransaction* transaction = (IFCTransaction*)@new(16UL);

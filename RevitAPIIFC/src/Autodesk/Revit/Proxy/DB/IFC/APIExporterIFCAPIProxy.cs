@@ -821,12 +821,12 @@ namespace Autodesk.Revit.Proxy.DB.IFC
       }
 
       /// <summary>
-      /// Allocates its own native object through mdo and owns it. Unlike the pointer constructor, a
+      /// Allocates its own native object through NewIFCExportBodyParams and owns it. Unlike the pointer constructor, a
       /// null result is not rejected, and the wrapper then acts as already disposed.
       /// </summary>
       internal unsafe IFCExtrusionCreationDataProxy()
       {
-        m_pOwnedObject = global::Module1.mdo();
+        m_pOwnedObject = global::Module1.NewIFCExportBodyParams();
         GC.KeepAlive(this);
       }
 

@@ -27,7 +27,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         internal unsafe IFCFileReadOptionsProxy()
         {
-            m_pOwnedObject = global::Module1.mhd();
+            m_pOwnedObject = global::Module1.NewIFCFileReadOptions();
             // Keeps this wrapper reachable until the native pointer is stored, so the finalizer
             // cannot run in between.
             GC.KeepAlive((object)this);

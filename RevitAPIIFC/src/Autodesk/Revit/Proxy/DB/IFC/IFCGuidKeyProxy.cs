@@ -16,7 +16,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         internal unsafe IFCGuidKeyProxy(string ifcGuid)
         {
-            m_pOwnedObject = Module1.mfy(ifcGuid);
+            m_pOwnedObject = Module1.NewIFCGuidKey(ifcGuid);
             GC.KeepAlive(this);
         }
 
@@ -26,7 +26,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// </summary>
         internal unsafe IFCGuidKeyProxy(IFCGuidKeyProxy other)
         {
-            m_pOwnedObject = Module1.mfy(other);
+            m_pOwnedObject = Module1.NewIFCGuidKey(other);
             GC.KeepAlive(this);
         }
 

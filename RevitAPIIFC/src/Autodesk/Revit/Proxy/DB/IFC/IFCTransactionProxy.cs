@@ -28,7 +28,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         internal unsafe IFCTransactionProxy(IFCFileProxy @file)
         {
             // Creates the transaction against the given file wrapper's native object.
-            m_pOwnedObject = global::Module1.mhh(@file);
+            m_pOwnedObject = global::Module1.NewIFCTransaction(@file);
             // Keeps the wrapper alive until the new pointer has been stored.
             GC.KeepAlive((object)this);
         }
