@@ -75,7 +75,7 @@ namespace Autodesk.Revit
             // fails here.
             IFCLinkDocumentExportScope* validPtr = (IFCLinkDocumentExportScope*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return validPtr;
         }
 

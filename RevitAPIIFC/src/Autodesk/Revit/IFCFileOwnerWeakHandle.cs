@@ -24,7 +24,7 @@ namespace Autodesk.Revit
             Module1.validateManagedInstance((void*)m_weakPtr);
             IFCFileOwner* validPtr = (IFCFileOwner*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
             Module1.validateNativeInstance((void*)validPtr);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return validPtr;
         }
 

@@ -75,7 +75,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     isValid = m_wpRefObject.isValid();
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return isValid;
             }
         }
@@ -99,7 +99,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 throw new InvalidObjectExceptionProxy(new FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIIFCToolkitWrapperProxy.cpp", 2243, "Autodesk::Revit::Proxy::DB::IFC::IFCFileProxy::getValidObject"), "Cannot access disposed object of type IFCFileOwner.");
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return validObject;
         }
 

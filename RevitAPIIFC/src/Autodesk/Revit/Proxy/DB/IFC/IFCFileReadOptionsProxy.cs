@@ -30,7 +30,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             m_pOwnedObject = global::Module1.NewIFCFileReadOptions();
             // Keeps this wrapper reachable until the native pointer is stored, so the finalizer
             // cannot run in between.
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         // Release the native object.

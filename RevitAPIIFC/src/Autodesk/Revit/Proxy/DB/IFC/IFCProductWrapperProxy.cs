@@ -83,7 +83,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     isValid = m_wpRefObject.isValid();
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return isValid;
             }
         }
@@ -106,7 +106,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 throw new InvalidObjectExceptionProxy(new FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCAPIProxy.cpp", 786, "Autodesk::Revit::Proxy::DB::IFC::IFCProductWrapperProxy::getValidObject"), "Cannot access disposed object of type IFCAPIProductWrapper.");
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return validObject;
         }
 

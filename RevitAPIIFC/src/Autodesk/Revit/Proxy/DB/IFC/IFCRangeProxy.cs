@@ -30,21 +30,21 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             // Creates an independent native copy of the source range, and this wrapper owns that
             // copy.
             m_pOwnedObject = global::Module1.NewIFCRange(from);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         internal unsafe IFCRangeProxy(double start, double end)
         {
             // Builds a native range from the given start and end values.
             m_pOwnedObject = global::Module1.NewIFCRange(start, end);
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         internal unsafe IFCRangeProxy()
         {
             m_pOwnedObject = global::Module1.NewIFCRange();
             // Keeps the wrapper reachable until the new pointer is stored.
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         // Release the native object.

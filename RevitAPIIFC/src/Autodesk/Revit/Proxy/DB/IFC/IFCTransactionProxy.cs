@@ -30,7 +30,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             // Creates the transaction against the given file wrapper's native object.
             m_pOwnedObject = global::Module1.NewIFCTransaction(@file);
             // Keeps the wrapper alive until the new pointer has been stored.
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
         }
 
         // Release the native object.

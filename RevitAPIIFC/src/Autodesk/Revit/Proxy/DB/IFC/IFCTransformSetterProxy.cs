@@ -82,7 +82,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     isValid = m_wpRefObject.isValid();
                 }
-                GC.KeepAlive((object)this);
+                GC.KeepAlive(this);
                 return isValid;
             }
         }
@@ -105,7 +105,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 throw new InvalidObjectExceptionProxy(new FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCAPIProxy.cpp", 451, "Autodesk::Revit::Proxy::DB::IFC::IFCTransformSetterProxy::getValidObject"), "Cannot access disposed object of type IFCAPITmpTrfSetter.");
             }
-            GC.KeepAlive((object)this);
+            GC.KeepAlive(this);
             return validObject;
         }
 
