@@ -76,9 +76,9 @@ void* DestroyProductWrapper(IFCAPIProductWrapper* wrapper, uint flags)
   DestructProductWrapper(wrapper);
   if ((flags & 1u) != 0u)
   {
-    delete((void*) wrapper, 80UL);
+    delete(wrapper, 80UL);
   }
-  return (void*) wrapper;
+  return wrapper;
 }
 
 } // class Module1

@@ -17,9 +17,9 @@ namespace Autodesk.Revit
 
         internal unsafe ImporterIFC* getValidPtr()
         {
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             ImporterIFC* ptr = (ImporterIFC*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)ptr);
+            Module1.validateNativeInstance(ptr);
             return ptr;
         }
 

@@ -60,7 +60,7 @@ namespace Autodesk.Revit
             {
                 if (!constructed)
                 {
-                    Module1.delete((void*)allocated, 8ul);
+                    Module1.delete(allocated, 8ul);
                 }
             }
             // The field is set only after the link is fully constructed, so it never points at a
@@ -70,11 +70,11 @@ namespace Autodesk.Revit
 
         internal unsafe IFCLinkDocumentExportScope* getValidPtr()
         {
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             // Resolves the link and checks the target, so an export scope that has been destroyed
             // fails here.
             IFCLinkDocumentExportScope* validPtr = (IFCLinkDocumentExportScope*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)validPtr);
+            Module1.validateNativeInstance(validPtr);
             GC.KeepAlive(this);
             return validPtr;
         }

@@ -21,9 +21,9 @@ namespace Autodesk.Revit
         {
             // Both the link and its target are checked, so a link whose target is gone fails here
             // instead of returning a dangling pointer.
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             IFCFileOwner* validPtr = (IFCFileOwner*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)validPtr);
+            Module1.validateNativeInstance(validPtr);
             GC.KeepAlive(this);
             return validPtr;
         }

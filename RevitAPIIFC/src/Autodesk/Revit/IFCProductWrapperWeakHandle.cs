@@ -25,9 +25,9 @@ namespace Autodesk.Revit
         internal unsafe IFCAPIProductWrapper* getValidPtr()
         {
             // Validates the link and its target, so a destroyed product wrapper fails here.
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             IFCAPIProductWrapper* validPtr = (IFCAPIProductWrapper*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)validPtr);
+            Module1.validateNativeInstance(validPtr);
             GC.KeepAlive(this);
             return validPtr;
         }

@@ -26,9 +26,9 @@ namespace Autodesk.Revit
         {
             // Fails when the link is missing or its setter has been destroyed, instead of
             // returning a dangling pointer.
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             IFCAPITmpTrfSetter* validPtr = (IFCAPITmpTrfSetter*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)validPtr);
+            Module1.validateNativeInstance(validPtr);
             GC.KeepAlive(this);
             return validPtr;
         }

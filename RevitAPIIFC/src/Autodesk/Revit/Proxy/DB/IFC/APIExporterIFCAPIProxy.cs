@@ -39,7 +39,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::Module1.DestructIFCFamilyInstanceExtrusionExportResults(pObj);
           // The 56 passed with the pointer is the byte size this native type is deleted with. The
           // finalization branch below repeats it, so both must change together.
-          global::Module1.delete((void*)pObj, 56ul);
+          global::Module1.delete(pObj, 56ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -59,7 +59,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructIFCFamilyInstanceExtrusionExportResults(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 56ul);
+             global::Module1.delete(pOwnedObj, 56ul);
            }
         }
         // Cleared on every path past the null check, including when neither HospiceInstance() nor MayDestroyOnFinalizer()
@@ -138,7 +138,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         {
           IFCLegacyStairOrRamp* pObj = obj;
           global::Module1.DestructIFCLegacyStairOrRamp(pObj);
-          global::Module1.delete((void*)pObj, 80ul);
+          global::Module1.delete(pObj, 80ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -154,7 +154,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructIFCLegacyStairOrRamp(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 80ul);
+             global::Module1.delete(pOwnedObj, 80ul);
            }
         }
         m_pOwnedObject = null;
@@ -296,7 +296,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
           global::HostObjectSubcomponentInfo* pObj = obj;
           global::Module1.DestructHostObjectSubcomponentInfo(pObj);
           // 264 is the delete size for this type and must match the finalization branch.
-          global::Module1.delete((void*)pObj, 264ul);
+          global::Module1.delete(pObj, 264ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -312,7 +312,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructHostObjectSubcomponentInfo(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 264ul);
+             global::Module1.delete(pOwnedObj, 264ul);
            }
         }
         m_pOwnedObject = null;
@@ -476,7 +476,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         {
           global::RoofComponents* pObj = obj;
           global::Module1.DestructRoofComponents(pObj);
-          global::Module1.delete((void*)pObj, 64ul);
+          global::Module1.delete(pObj, 64ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -492,7 +492,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructRoofComponents(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 64ul);
+             global::Module1.delete(pOwnedObj, 64ul);
            }
         }
         m_pOwnedObject = null;
@@ -643,7 +643,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         {
           global::IFCOpeningData* pObj = obj;
           global::Module1.DestructIFCOpeningData(pObj);
-          global::Module1.delete((void*)pObj, 48ul);
+          global::Module1.delete(pObj, 48ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -659,7 +659,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructIFCOpeningData(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 48ul);
+             global::Module1.delete(pOwnedObj, 48ul);
            }
         }
         m_pOwnedObject = null;
@@ -748,7 +748,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         {
           IFCAPIGeometryInfo* pObj = obj;
           global::Module1.DestructIFCAPIGeometryInfo(pObj);
-          global::Module1.delete((void*)pObj, 96ul);
+          global::Module1.delete(pObj, 96ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -764,7 +764,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructIFCAPIGeometryInfo(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 96ul);
+             global::Module1.delete(pOwnedObj, 96ul);
            }
         }
         m_pOwnedObject = null;
@@ -839,7 +839,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         {
           IFCExportBodyParams* pObj = obj;
           global::Module1.DestructIFCExportBodyParams(pObj);
-          global::Module1.delete((void*)pObj, 168ul);
+          global::Module1.delete(pObj, 168ul);
         }
         else if (global::Module1.HospiceInstance() != null)
         {
@@ -855,7 +855,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
            if(pOwnedObj != null)
            {
              global::Module1.DestructIFCExportBodyParams(pOwnedObj);
-             global::Module1.delete((void*)pOwnedObj, 168ul);
+             global::Module1.delete(pOwnedObj, 168ul);
            }
         }
         m_pOwnedObject = null;

@@ -243,9 +243,9 @@ namespace Autodesk.Revit
 
         internal unsafe ExporterIFC* getValidPtr()
         {
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             ExporterIFC* ptr = (ExporterIFC*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)ptr);
+            Module1.validateNativeInstance(ptr);
             return ptr;
         }
 

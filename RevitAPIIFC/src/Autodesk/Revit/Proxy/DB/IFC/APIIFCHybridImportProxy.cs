@@ -289,9 +289,9 @@ namespace Autodesk.Revit
         /// </summary>
         internal unsafe IFCHybridImportOptions* getValidPtr()
         {
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             IFCHybridImportOptions* ptr = (IFCHybridImportOptions*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)ptr);
+            Module1.validateNativeInstance(ptr);
             GC.KeepAlive(this);
             return ptr;
         }
@@ -391,9 +391,9 @@ namespace Autodesk.Revit
         /// </summary>
         internal unsafe IFCHybridImport* getValidPtr()
         {
-            Module1.validateManagedInstance((void*)m_weakPtr);
+            Module1.validateManagedInstance(m_weakPtr);
             IFCHybridImport* ptr = (IFCHybridImport*)Module1.GetProxyLinkTarget((ProxyLink*)m_weakPtr);
-            Module1.validateNativeInstance((void*)ptr);
+            Module1.validateNativeInstance(ptr);
             GC.KeepAlive(this);
             return ptr;
         }

@@ -35,7 +35,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::Module1.DestructIFCFileOwner(ownedObject);
                     // Destroys the object and frees its 40 bytes; the size must match the native
                     // allocation.
-                    global::Module1.delete((void*)ownedObject, 40ul);
+                    global::Module1.delete(ownedObject, 40ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -50,7 +50,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructIFCFileOwner(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 40ul);
+                        global::Module1.delete(ownedObject, 40ul);
                     }
                 }
                 m_pOwnedObject = null;

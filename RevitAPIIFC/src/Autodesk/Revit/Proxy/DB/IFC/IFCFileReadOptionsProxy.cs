@@ -55,7 +55,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     global::Module1.DestructIFCFileReadOptions(ownedObject);
                     // The destructor call runs first, then the 16-byte block is freed; the size
                     // must match the native allocation.
-                    global::Module1.delete((void*)ownedObject, 16ul);
+                    global::Module1.delete(ownedObject, 16ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -70,7 +70,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructIFCFileReadOptions(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 16ul);
+                        global::Module1.delete(ownedObject, 16ul);
                     }
                 }
                 // Clearing the pointer makes later access throw through getValidObject and makes

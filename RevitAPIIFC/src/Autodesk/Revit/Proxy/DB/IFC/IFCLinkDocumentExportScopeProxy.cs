@@ -34,7 +34,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     global::Module1.DestructIFCLinkDocumentExportScope(ownedObject);
-                    global::Module1.delete((void*)ownedObject, 24ul);
+                    global::Module1.delete(ownedObject, 24ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -49,7 +49,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructIFCLinkDocumentExportScope(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 24ul);
+                        global::Module1.delete(ownedObject, 24ul);
                     }
                 }
                 // Clearing the pointer makes the wrapper fall back to the weak handle, and makes a

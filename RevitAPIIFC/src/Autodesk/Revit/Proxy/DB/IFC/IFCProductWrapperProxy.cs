@@ -41,7 +41,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     global::Module1.DestructProductWrapper(ownedObject);
                     // The 80-byte size must match the native allocation.
-                    global::Module1.delete((void*)ownedObject, 80ul);
+                    global::Module1.delete(ownedObject, 80ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -56,7 +56,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructProductWrapper(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 80ul);
+                        global::Module1.delete(ownedObject, 80ul);
                     }
                 }
                 // Clearing the pointer turns repeated release into a no-op and routes later access

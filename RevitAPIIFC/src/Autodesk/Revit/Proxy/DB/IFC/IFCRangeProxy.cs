@@ -66,7 +66,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
             {
                 if (disposing)
                 {
-                    global::Module1.delete((void*)ownedObject, 16ul);
+                    global::Module1.delete(ownedObject, 16ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -74,7 +74,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 }
                 else if (global::Module1.MayDestroyOnFinalizer())
                 {
-                    global::Module1.delete((void*)m_pOwnedObject, 16ul);
+                    global::Module1.delete(m_pOwnedObject, 16ul);
                 }
                 m_pOwnedObject = null;
             }

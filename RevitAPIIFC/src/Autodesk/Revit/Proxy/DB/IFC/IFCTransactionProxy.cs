@@ -53,7 +53,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 if (disposing)
                 {
                     global::Module1.DestructIFCTransaction(ownedObject);
-                    global::Module1.delete((void*)ownedObject, 16ul);
+                    global::Module1.delete(ownedObject, 16ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -67,7 +67,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructIFCTransaction(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 16ul);
+                        global::Module1.delete(ownedObject, 16ul);
                     }
                 }
                 m_pOwnedObject = null;

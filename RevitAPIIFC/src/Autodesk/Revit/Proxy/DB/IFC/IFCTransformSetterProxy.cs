@@ -41,7 +41,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                 {
                     global::Module1.DestructIFCAPITmpTrfSetter(ownedObject);
                     // The 32-byte size must match the native allocation of the setter.
-                    global::Module1.delete((void*)ownedObject, 32ul);
+                    global::Module1.delete(ownedObject, 32ul);
                 }
                 else if (global::Module1.HospiceInstance() != null)
                 {
@@ -55,7 +55,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
                     if (ownedObject != null)
                     {
                         global::Module1.DestructIFCAPITmpTrfSetter(ownedObject);
-                        global::Module1.delete((void*)ownedObject, 32ul);
+                        global::Module1.delete(ownedObject, 32ul);
                     }
                 }
                 // Once cleared, access falls back to the weak handle and a repeated release does
