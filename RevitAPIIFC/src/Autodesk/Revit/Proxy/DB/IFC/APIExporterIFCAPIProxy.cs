@@ -76,8 +76,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         var pOwnedObject = m_pOwnedObject;
         if (pOwnedObject == null)
           throw new Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCAPIProxy.cpp", 913, "Autodesk::Revit::Proxy::DB::IFC::IFCFamilyInstanceExtrusionExportResultsProxy::getValidObject"), "Cannot access disposed object of type IFCFamilyInstanceExtrusionExportResults.");
-        IFCFamilyInstanceExtrusionExportResults* ownedObject = pOwnedObject;
-      return ownedObject;
+        return pOwnedObject;
       }
       
       internal unsafe IFCFamilyInstanceExtrusionExportResults* getNativeObjectAsIFCFamilyInstanceExtrusionExportResults()
@@ -165,8 +164,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         var pOwnedObject = m_pOwnedObject;
         if (pOwnedObject == null)
           throw new Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCAPIProxy.cpp", 1148, "Autodesk::Revit::Proxy::DB::IFC::IFCLegacyStairOrRampProxy::getValidObject"), "Cannot access disposed object of type IFCLegacyStairOrRamp.");
-        IFCLegacyStairOrRamp* ownedObject = pOwnedObject;
-      return ownedObject;
+        return pOwnedObject;
       }
       
       internal unsafe IFCLegacyStairOrRamp* getNativeObjectAsIFCLegacyStairOrRamp()
@@ -775,8 +773,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         var pOwnedObject = m_pOwnedObject;
         if (pOwnedObject == null)
           throw new Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCAPIProxy.cpp", 2994, "Autodesk::Revit::Proxy::DB::IFC::IFCGeometryInfoProxy::getValidObject"), "Cannot access disposed object of type IFCAPIGeometryInfo.");
-        IFCAPIGeometryInfo* ownedObject = pOwnedObject;
-      return ownedObject;
+        return pOwnedObject;
       }
       
       internal unsafe IFCAPIGeometryInfo* getNativeObjectAsIFCAPIGeometryInfo()
@@ -866,8 +863,7 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         var pOwnedObject = m_pOwnedObject;
         if (pOwnedObject == null)
           throw new Autodesk.Revit.Proxy.Exceptions.InvalidObjectExceptionProxy(new Autodesk.Revit.Proxy.Exceptions.FunctionIdProxy("F:\\Ship\\2026_px64\\Source\\Interface\\IntfIFCAPI\\gensrc\\APIExporterIFCProxy.cpp", 716, "Autodesk::Revit::Proxy::DB::IFC::IFCExtrusionCreationDataProxy::getValidObject"), "Cannot access disposed object of type IFCExportBodyParams.");
-        IFCExportBodyParams* ownedObject = pOwnedObject;
-      return ownedObject;
+        return pOwnedObject;
       }
       
       internal unsafe IFCExportBodyParams* getNativeObjectAsIFCExportBodyParams()
