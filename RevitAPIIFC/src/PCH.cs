@@ -14,9 +14,9 @@ internal struct IFCAnyHandle
     private long m_storage;
 
     [SpecialName]
-    public static unsafe void Destroy(IFCAnyHandle* A_0)
+    public static unsafe void Destroy(IFCAnyHandle* handle)
     {
-        Module1.DestructIFCAnyHandle(A_0);
+        Module1.DestructIFCAnyHandle(handle);
     }
 }
 
@@ -27,9 +27,9 @@ internal struct ForgeTypeId
     private long m_storage;
 
     [SpecialName]
-    public static unsafe void Destroy(ForgeTypeId* A_0)
+    public static unsafe void Destroy(ForgeTypeId* typeId)
     {
-        Module1.DestructForgeTypeId(A_0);
+        Module1.DestructForgeTypeId(typeId);
     }
 }
 
@@ -45,8 +45,8 @@ internal struct FailureDefinitionId
     private int m_storage;
 
     [SpecialName]
-    public static unsafe void Destroy(FailureDefinitionId* A_0)
+    public static unsafe void Destroy(FailureDefinitionId* failureId)
     {
-        Module1.DestructFailureDefinitionId(A_0);
+        Module1.DestructFailureDefinitionId(failureId);
     }
 }

@@ -41,9 +41,9 @@ namespace Autodesk.Revit
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -159,9 +159,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// The weak holder is disposed in a finally block, so it is released even if native release
         /// throws.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { ReleaseUnmanagedResources(true); }
                 finally { m_wpRefObject.Dispose(); }

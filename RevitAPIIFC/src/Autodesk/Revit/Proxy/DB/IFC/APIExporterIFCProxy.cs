@@ -123,9 +123,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// that managed object to its own finalizer. The finally block disposes the holder even if
         /// native release throws.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { ReleaseUnmanagedResources(true); }
                 finally { m_wpRefObject.Dispose(); }
@@ -209,9 +209,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         internal unsafe IFCConnectedWallData* getNativeObjectAsIFCConnectedWallData() => getValidObject();
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 ReleaseUnmanagedResources(true);
             }
@@ -274,9 +274,9 @@ namespace Autodesk.Revit
         /// <summary>
         /// Both dispose paths do the same thing, because the holder owns only the native handle.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -392,9 +392,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// <summary>
         /// The disposing path always disposes the weak holder, even when native release throws.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { ReleaseUnmanagedResources(true); }
                 finally { m_wpRefObject.Dispose(); }
@@ -439,9 +439,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         protected virtual void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing) { }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { OnDispose(); }
                 finally { base.Dispose(true); }

@@ -101,9 +101,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         /// The weak holder is released only on explicit dispose, after native release, inside a
         /// finally block.
         /// </summary>
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { ReleaseUnmanagedResources(true); }
                 finally { m_wpRefObject.Dispose(); }
@@ -213,9 +213,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
 
         internal unsafe IFCHybridImport* getNativeObjectAsIFCHybridImport() => getValidObject();
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { ReleaseUnmanagedResources(true); }
                 finally { m_wpRefObject.Dispose(); }
@@ -258,9 +258,9 @@ namespace Autodesk.Revit.Proxy.DB.IFC
         private unsafe void OnFinalize() => ReleaseUnmanagedResources(false);
         protected virtual void ReleaseUnmanagedResources([MarshalAs(UnmanagedType.U1)] bool disposing) { }
 
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 try { OnDispose(); }
                 finally { base.Dispose(true); }
@@ -315,9 +315,9 @@ namespace Autodesk.Revit
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
@@ -413,9 +413,9 @@ namespace Autodesk.Revit
             }
         }
 
-        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (A_0)
+            if (disposing)
             {
                 deleteWeakPointer();
             }
