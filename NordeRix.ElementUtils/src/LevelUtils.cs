@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using NordeRix.Utilities;
 
 namespace NordeRix.ElementUtils
 {
@@ -17,7 +18,7 @@ namespace NordeRix.ElementUtils
         public static Level GetLevelByElevationOrNearest(double elevation, bool orNearest, Document doc, List<Level> levels, bool below = true)
         {
             levels = levels ?? GetAllLevels(doc);
-            Level result = levels.FirstOrDefault(l => Math.Abs(l.Elevation - elevation) < 1e-5);
+            Level result = levels.FirstOrDefault(l => Math.Abs(l.Elevation - elevation) < DoubleUtilities.Tolerance);
             if (result == null)
             {
                 result = below
