@@ -85,7 +85,7 @@ namespace NordeRix.ElementUtils
     public static class BeamUtils
     {
         /// <summary>True when the cutter may cut the host with a void: the host takes void cuts and the cutter is a family instance.</summary>
-        public static bool CantCutVoids(this Element host, Element cutter) =>
+        public static bool CanCutVoids(this Element host, Element cutter) =>
             InstanceVoidCutUtils.CanBeCutWithVoid(host) && cutter is FamilyInstance;
     }
 }

@@ -225,9 +225,9 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 						// other crossed piece is given a void cut.
 						if (wallData.W.UniqueId != restoredInsert.Host.UniqueId)
 						{
-							// When CantCutVoids returns false, that piece is passed over without
+							// When CanCutVoids returns false, that piece is passed over without
 							// adding a cut.
-							if (wallData.W.CantCutVoids(restoredInsert.E) == false)
+							if (wallData.W.CanCutVoids(restoredInsert.E) == false)
 							{
 								continue;
 							}

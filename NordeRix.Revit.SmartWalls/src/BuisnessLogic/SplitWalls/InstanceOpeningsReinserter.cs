@@ -145,7 +145,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
 
         /// <summary>
         /// Adds a void cut to every piece except the opening's own host, and only where
-        /// CantCutVoids holds for that pair. Each failure is logged and the loop carries on with
+        /// CanCutVoids holds for that pair. Each failure is logged and the loop carries on with
         /// the next piece.
         /// </summary>
         private void AddCutForInstanceOpening(FamilyInstance fi, List<WallBasicInfo> appropriateWalls)
@@ -157,7 +157,7 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                     try
                     {
                         var host = appropriateWalls[i].W;
-                        if (fi.Host.UniqueId != host.UniqueId && host.CantCutVoids(fi))
+                        if (fi.Host.UniqueId != host.UniqueId && host.CanCutVoids(fi))
                         {
                             try
                             {

@@ -255,10 +255,10 @@ namespace NordeRix.Revit.SmartWalls.BuisnessLogic.SplitWalls
                     {
                         WallSplitResult splitResult = restoredInsert.IntersectingSplits[k];
                         // The host piece already holds the opening, so it is skipped. The other
-                        // pieces are cut only when the CantCutVoids check returns true for that
+                        // pieces are cut only when the CanCutVoids check returns true for that
                         // pair.
                         if (splitResult.W.UniqueId != restoredInsert.Host.UniqueId &&
-                            ElementUtils.BeamUtils.CantCutVoids(splitResult.W, restoredInsert.E))
+                            ElementUtils.BeamUtils.CanCutVoids(splitResult.W, restoredInsert.E))
                         {
                             try
                             {
