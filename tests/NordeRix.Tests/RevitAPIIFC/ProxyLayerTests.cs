@@ -15,7 +15,7 @@ using IFCRange = RevitAPIIFC::IFCRange;
 using Module1 = RevitAPIIFC::Module1;
 using VWall = RevitAPIIFC::VWall;
 
-namespace NordeRix.Tests.Revit016
+namespace NordeRix.Tests.RevitAPIIFC
 {
     public unsafe class ProxyLayerTests
     {
